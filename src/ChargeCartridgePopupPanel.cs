@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// Offers one cartridge for a rewarded video when the player has none.
+/// </summary>
+public class ChargeCartridgePopupPanel : BasePopup
+{
+	public delegate void OnWatchAdsCallbackEvent();
+
+	public Text descriptionText;
+	public Image cartridgeImage;
+	public Text cartridgeCountText;
+
+	protected OnWatchAdsCallbackEvent onWatchAdsCallbackEvent;
+    public void OnWatchedAd()
+    {
+        GlobalUi.Instance.fyberSdk.ShowVideo(RewardAds);
+    }
+
+    /// <summary>
+    /// Grants and saves before closing so the reward persists even if the callback changes screens.
+    /// </summary>
+    void RewardAds()
+    {
+        // The ad grants one cartridge, while the count text shows settings.cartridgeChargeCount.
+        Global.Instance.AddItem(cartridgeName, 1);
+        Global.Instance.SaveItems();
+        OnCancelEvent();
+        if (onWatchAdsCallbackEvent != null)
+        {
+            onWatchAdsCallbackEvent();
+        }
+    }
+
+	private string itemName;
+    private string cartridgeName;
+    public override void Init(OnConfirmCallbackEvent confirmCallbackFunction = null, OnCancelCallbackEvent cancelCallbackFunction = null, params string[] values)
+    {
+        base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
+
+        // values[0] must be a cartridge shop key; a missing key throws on the dictionary lookup.
+        itemName = values[0];
+        cartridgeName = GameData.Instance.cartridgeShops[itemName].itemName;
+		string itemText = GameData.Instance.localizedTexts[GameData.Instance.items[cartridgeName].nameKey];
+		descriptionText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.localizedTexts["Popup_NoHaveCartridgeItem"], itemText));
+		cartridgeCountText.text = "x " + GameData.Instance.settings.cartridgeChargeCount.ToString();
+
+		cartridgeImage.sprite = MainMenuLoadManager.Instance.GetSprite("Ui/BonusStageThumbnail", "Cartridge_" + itemName);
+	}
+
+    public void SetWatchedAdsCallbackEvent(OnWatchAdsCallbackEvent watchAdsCallbackEvent = null)
+	{
+		onWatchAdsCallbackEvent = watchAdsCallbackEvent;
+	}
+}

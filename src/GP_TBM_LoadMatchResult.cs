@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GP_TBM_LoadMatchResult : GooglePlayResult {
+
+	/// <summary>
+	/// Public field, null unless filled after construction.
+	/// </summary>
+	public GP_TBM_Match CachedMatch;
+	public GP_TBM_LoadMatchResult(string code) : base(code) {
+
+	}
+}

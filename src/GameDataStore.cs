@@ -1,0 +1,243 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// Data들 객체화해서 가지고 있는 파일
+
+public class GameDataStore
+{
+    private static GameDataStore instance;
+    public static GameDataStore Instance
+    {
+        get
+        {
+            while (instance == null)
+            {
+            }
+
+            return instance;
+        }
+    }
+
+    public Dictionary<string, string> localizedStrings;
+    public Dictionary<string, string> fallbackStrings;
+    public Dictionary<string, BonusStageInfo> bonusStages;
+    public Dictionary<string, ChapterInfo> chapters;
+    public Dictionary<string, DifficultyInfo> difficulties;
+    public Dictionary<string, StageInfo> stages;
+    public Dictionary<string, GameModeInfo> gameModes;
+    public Dictionary<string, BossRushInfo> bossRushes;
+    public Dictionary<string, DialogueInfo> dialogues;
+    public Dictionary<string, WeaponInfo> weapons;
+    public Dictionary<string, ShopWeaponInfo> shopWeapons;
+    public Dictionary<string, HelmetInfo> helmets;
+    public Dictionary<string, MissionInfo> missions;
+    public Dictionary<string, AchievementInfo> achievements;
+    public Dictionary<string, ItemInfo> items;
+    public Dictionary<string, ItemDropInfo> itemDrops;
+    public Dictionary<int, LevelInfo> levels;
+    public Dictionary<string, MenuDialogueInfo[]> menuDialogues;
+    public Dictionary<string, RadioDialogueInfo[]> radioDialogues;
+    public Dictionary<string, RadioDialogueInfo[]> radioDialogueSets;
+    public string[] difficultyIds;
+    public string[] gameModeIds;
+    public TutorialInfo tutorial;
+    public EtcInfo etcInfo;
+
+    public static readonly SystemLanguage[] supportedLanguages;
+
+    public static readonly string[] languageNames;
+
+    public bool isInitialized
+    {
+        get
+        {
+            return initialized;
+        }
+        set
+        {
+            initialized = value;
+        }
+    }
+
+    private bool initialized;
+
+    public void Init()
+    {
+        while (!initialized)
+        {
+        }
+    }
+
+    /// <summary>
+    /// index must lie within supportedLanguages, or IndexOutOfRangeException is thrown.
+    /// </summary>
+    public static SystemLanguage GetGameLanguage(int index)
+    {
+        return supportedLanguages[index];
+    }
+
+    public void WaitForInitialization()
+    {
+        while (!initialized)
+        {
+        }
+    }
+
+    public bool GetIsInitialized()
+    {
+        return initialized;
+    }
+
+    /// <summary>
+    /// isInitialized, SetIsInitialized, ApplyInitialized and SetInitializedFlag all write the same
+    /// flag.
+    /// </summary>
+    public void SetIsInitialized(bool value)
+    {
+        initialized = value;
+    }
+
+    public void ApplyInitialized(bool value)
+    {
+        initialized = value;
+    }
+
+    public void SetInitializedFlag(bool value)
+    {
+        initialized = value;
+    }
+
+    /// <summary>
+    /// Returns whichever key the dictionary enumerates first; difficulties must hold at least one
+    /// entry.
+    /// </summary>
+    public string GetFirstDifficulty()
+    {
+        var enumerator = difficulties.GetEnumerator();
+        enumerator.MoveNext();
+
+        return enumerator.Current.Key;
+    }
+
+    /// <summary>
+    /// Reads Global.Instance.difficultyId, takes that difficulty's last chapter, then that
+    /// chapter's last stage.
+    /// </summary>
+    public string GetCurrentLastStageId()
+    {
+        return GetLastStageId(GetLastChapterId(Global.Instance.difficultyId));
+    }
+
+    /// <summary>
+    /// Takes the first chapter of the current difficulty, then that chapter's first stage.
+    /// </summary>
+    public string GetCurrentFirstStageId()
+    {
+        return GetFirstStageId(GetFirstChapterId(Global.Instance.difficultyId));
+    }
+
+    public string GetLastStageOfDifficulty()
+    {
+        return GetLastStageId(GetLastChapterId(Global.Instance.difficultyId));
+    }
+
+    public string GetLastStageIdInCurrentDifficulty()
+    {
+        return GetLastStageId(GetLastChapterId(Global.Instance.difficultyId));
+    }
+
+    public string GetFirstStageIdInCurrentDifficulty()
+    {
+        return GetFirstStageId(GetFirstChapterId(Global.Instance.difficultyId));
+    }
+
+    public string GetCurrentFirstStage()
+    {
+        return GetFirstStageId(GetFirstChapterId(Global.Instance.difficultyId));
+    }
+
+    /// <summary>
+    /// An unknown id throws KeyNotFoundException; the AAAAAAAAAAAAAAAAAAAAAiy array must be
+    /// non-empty.
+    /// </summary>
+    public string GetFirstChapterId(string difficultyId)
+    {
+        return difficulties[difficultyId].AAAAAAAAAAAAAAAAAAAAAiy[0];
+    }
+
+    public string GetDifficultyFirstChapter(string difficultyId)
+    {
+        return difficulties[difficultyId].AAAAAAAAAAAAAAAAAAAAAiy[0];
+    }
+
+    public string GetDifficultyLastChapter(string difficultyId)
+    {
+        var chapterInfo = difficulties[difficultyId];
+        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+    }
+
+    public string GetDifficultyLastChapterId(string difficultyId)
+    {
+        var chapterInfo = difficulties[difficultyId];
+        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+    }
+
+    public string GetFirstDifficultyId()
+    {
+        var enumerator = difficulties.GetEnumerator();
+        enumerator.MoveNext();
+
+        return enumerator.Current.Key;
+    }
+
+    public string GetChapterLastStage(string chapterId)
+    {
+        var chapterInfo = chapters[chapterId];
+        return chapterInfo.AAAAAAAAAAAAAAAir[chapterInfo.AAAAAAAAAAAAAAAir.Length - 1];
+    }
+
+    public string GetChapterLastStageId(string chapterId)
+    {
+        var chapterInfo = chapters[chapterId];
+        return chapterInfo.AAAAAAAAAAAAAAAir[chapterInfo.AAAAAAAAAAAAAAAir.Length - 1];
+    }
+
+    public string GetDifficultyFirstChapterId(string difficultyId)
+    {
+        var chapterInfo = difficulties[difficultyId];
+        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[0];
+    }
+
+    /// <summary>
+    /// Takes the last entry of the difficulty's AAAAAAAAAAAAAAAAAAAAAiy array; an empty array
+    /// throws IndexOutOfRangeException.
+    /// </summary>
+    public string GetLastChapterId(string difficultyId)
+    {
+        var chapterInfo = difficulties[difficultyId];
+        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+    }
+
+    /// <summary>
+    /// chapterId must be a key of chapters, and its AAAAAAAAAAAAAAAir array must be non-empty.
+    /// </summary>
+    public string GetFirstStageId(string chapterId)
+    {
+        return chapters[chapterId].AAAAAAAAAAAAAAAir[0];
+    }
+
+    public string GetChapterFirstStage(string chapterId)
+    {
+        return chapters[chapterId].AAAAAAAAAAAAAAAir[0];
+    }
+
+    /// <summary>
+    /// Index Length - 1 is the final stage. With a single stage, the first and last stage ids are
+    /// the same.
+    /// </summary>
+    public string GetLastStageId(string chapterId)
+    {
+        var stageInfo = chapters[chapterId];
+        return stageInfo.AAAAAAAAAAAAAAAir[stageInfo.AAAAAAAAAAAAAAAir.Length - 1];
+    }
+}

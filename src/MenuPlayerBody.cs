@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MenuPlayerBody : AtlasPivotToPositionUpdate
+{
+	protected override void LateUpdate ()
+	{
+		// The sprite is swapped for the menu's copy by name every frame before the base class
+		// runs, so the base works on the menu sprite.
+		image.sprite = MainMenuLoadManager.Instance.GetSprite ("Player/Bodies/", image.sprite.name);
+		base.LateUpdate ();
+	}
+}

@@ -1,0 +1,171 @@
+using UnityEngine;
+
+public class MissionManager
+{
+    public enum MissionClearType
+    {
+        NoClear,    //클리어 실패
+        NewClear,   //신규 클리어
+        AlreadyClear    //이미 클리어
+    };
+    private static MissionManager instance;
+    /// <summary>
+    /// Created lazily on first access with no locking, so it assumes access from a single thread.
+    /// </summary>
+    public static MissionManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new MissionManager();
+            }
+            return instance;
+        }
+    }
+
+    private HitInfo _hitInfo = new HitInfo(0);
+    /// <summary>
+    /// The first check short-circuits: once a stage has recorded this mission as cleared,
+    /// AlreadyClear is returned without evaluating any score, so a mission cannot be cleared twice.
+    /// </summary>
+    public MissionClearType IsCompleteMission(MissionInfo mission, string missionId, string stageId)
+    {
+        //클리어 한적 있으면 스킵
+        if (Global.Instance.ContainStageClearMissionList(stageId, missionId) == true)
+        {
+            return MissionClearType.AlreadyClear;
+        }
+        bool bClear = false;
+        switch (mission.MissionType)
+        {
+            case "ClearStage":
+                // This compares against the stage's total clear count kept in Global, not against
+                // the current stage's scores.
+                bClear = mission.MissionValue <= Global.Instance.GetStageTotalClearCount(stageId);
+                break;
+            case "PrimaryWeaponMoreMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPrimaryWeaponUseCount();
+                break;
+            // "Limit" and "More" pairs mirror each other: PrimaryWeaponUseLimit needs strictly
+            // fewer uses than MissionValue, while PrimaryWeaponMoreMore needs at least that many,
+            // so the same count can never pass both.
+            case "PrimaryWeaponUseLimit":
+                bClear = mission.MissionValue > StageScoreManager.Instance.GetPrimaryWeaponUseCount();
+                break;
+            case "SecondaryWeaponUseLimit":
+                bClear = mission.MissionValue > StageScoreManager.Instance.GetSecondaryWeaponUseCount();
+                break;
+            case "SecondaryWeaponUseMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetSecondaryWeaponUseCount();
+                break;
+            case "DamageToBossSpecialWeapon":
+                // Boss damage missions ignore MissionValue; any positive damage from the named
+                // weapon or type clears them.
+                bClear = 0 < StageScoreManager.Instance.GetDamageBySpecialWeapon(mission.MissionValueStr);
+                break;
+            case "DamageToBossWeaponType":
+                bClear = 0 < StageScoreManager.Instance.GetDamageByWeaponType(mission.MissionValueStr);
+                break;
+            case "KillAssistantEnemyMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetAssistantEnemyDieCount();
+                break;
+            case "TimeLimit":
+                // Time and move limits use >= and so allow reaching the target exactly, unlike the
+                // weapon, poison and spider web limits, which use a strict >.
+                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPlayTimeToFloor();
+                break;
+            case "TimeMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPlayTimeToFloor();
+                break;
+            case "PrevStageTimeLimit":
+                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPrevStagePlayTimeToFloor();
+                break;
+            case "FinishPrimaryWeapon":    //무기 anotherOption
+                // Finish missions read the hit stored by EndStage, so EndStage must run before
+                // this check or the default HitInfo(0) is judged. An empty MissionValueStr matches
+                // by primary or non-primary hit; otherwise only the exact WeaponAnotherOption
+                // counts.
+                bClear = ((string.IsNullOrEmpty(mission.MissionValueStr) && _hitInfo.IsPrimaryNomalHit == true)
+                    || (string.IsNullOrEmpty(mission.MissionValueStr) == false && _hitInfo.WeaponAnotherOption == mission.MissionValueStr));
+                break;
+            case "FinishSecondaryWeapon":    //무기 anotherOption
+                bClear = ((string.IsNullOrEmpty(mission.MissionValueStr) && !_hitInfo.IsPrimaryNomalHit)
+                    || (string.IsNullOrEmpty(mission.MissionValueStr) == false && _hitInfo.WeaponAnotherOption == mission.MissionValueStr));
+                break;
+            case "Combo":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetMaxCombo();
+                break;
+            case "PrimaryWeaponCombo":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPrimaryMaxCombo();
+                break;
+            case "SecondaryWeaponCombo":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetSecondaryMaxCombo();
+                break;
+            case "PrimaryWeaponEvadeLimit":
+                // Evade counts shots that produced no hit id: uses minus hit ids. With 10 uses, 7
+                // hit ids and MissionValue 4, 3 misses is fewer than 4, so it clears.
+                bClear = mission.MissionValue > (StageScoreManager.Instance.GetPrimaryWeaponUseCount() - StageScoreManager.Instance.GetPrimaryWeaponHitIdCount());
+                break;
+            case "SecondaryWeaponEvadeLimit":
+                bClear = mission.MissionValue > (StageScoreManager.Instance.GetSecondaryWeaponUseCount() - StageScoreManager.Instance.GetSecondaryWeaponHitIdCount());
+                break;
+            case "PullBackLimit":
+                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPullBackCount();
+                break;
+            case "PullBackMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPullBackCount();
+                break;
+            case "MoveLimit":
+                bClear = mission.MissionValue >= StageScoreManager.Instance.GetMoveDistance();
+                break;
+            case "MoveMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetMoveDistance();
+                break;
+            case "GetItemMore":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetItemTotalCount();
+                break;
+            case "GetSchematic":
+                bClear = StageScoreManager.Instance.HasSchematic();
+                break;
+            case "GetSpecialItem":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetItemCount(mission.MissionValueStr);
+                break;
+            case "ReviveLimit":
+                bClear = mission.MissionValue >= StageScoreManager.Instance.GetReviveCount();
+                break;
+            case "UseSpecialHelmet":
+                bClear = mission.MissionValueStr == Global.Instance.helmetId;
+                break;
+            case "PoisonLimit":
+                bClear = mission.MissionValue > StageScoreManager.Instance.GetPoisonCount();
+                break;
+            case "SpiderWebLimit":
+                bClear = mission.MissionValue > StageScoreManager.Instance.GetSpiderWebCount();
+                break;
+            case "KillDashJetSkiSoldier":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetDashJetSkiSoldierKillCount();
+                break;
+            case "StopShootingPascalLaser":
+                bClear = mission.MissionValue <= StageScoreManager.Instance.GetStopShootingPascalLaserCount();
+                break;
+            // An unknown type is logged and left with bClear false, so it reports NoClear rather
+            // than throwing.
+            default:
+                Debug.LogError($"Mission Type is Not Exist : {mission.MissionType}");
+                break;
+        }
+        //임무 성공시 클리어 처리
+        if (bClear == true)
+            return MissionClearType.NewClear;   //신규 클리어
+        return MissionClearType.NoClear;    //클리어 실패
+    }
+    /// <summary>
+    /// Keeps the final hit of the stage for the Finish missions; the stored value is replaced on
+    /// every call.
+    /// </summary>
+    public void EndStage(HitInfo lastHitInfo)
+    {
+        _hitInfo = lastHitInfo;
+    }
+}

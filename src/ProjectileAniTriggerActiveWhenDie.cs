@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ProjectileAniTriggerActiveWhenDie : Projectile
+{
+    public Animator animator;
+
+    public bool defaultRotationWhenDie = true;
+
+    public override void PostInit()
+    {
+        this.animator.SetTrigger(MetaData.AniTriggerActive);
+    }
+
+    /// <summary>
+    /// base.StartDie is not called, so removal is left to the death animation.
+    /// </summary>
+    protected override void StartDie()
+    {
+        this.isEnableMove = false;
+        this.animator.SetTrigger(MetaData.AniTriggerDie);
+        if(this.defaultRotationWhenDie) {
+            base.transform.localRotation = Quaternion.identity;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class RoccoPoisonBomb : StickBomb
+{
+    public Animator animator;
+
+    public override void Init(Vector3 position, Vector3 direction, float speed, float height = 0f, float heightSpeed = 0f, float angularSpeed = 0f)
+    {
+        base.Init(position, direction, speed, height, heightSpeed, angularSpeed);
+        animator.SetTrigger(MetaData.Rocco_Projectile_FlySpin_Trigger);
+    }
+
+    /// <summary>
+    /// Unlike the base bomb, death plays an explosion animation instead of ending at once; the
+    /// isDead guard keeps repeat calls from firing the callback or sound twice.
+    /// </summary>
+    protected override void StartDie()
+    {
+        if (isDead)
+        {
+            return;
+        }
+
+        isDead = true;
+
+        if (OnDieCallback != null)
+        {
+            OnDieCallback(this);
+            // Cleared after use so the callback runs at most once per life.
+            OnDieCallback = null;
+        }
+
+        SoundManager.Instance.PlayEffectNoOverlap(explosionClipArray[UnityEngine.Random.Range(0, explosionClipArray.Length)], 0.5f);
+
+        animator.SetTrigger(MetaData.Rocco_Projectile_Explosion_Trigger);
+    }
+}

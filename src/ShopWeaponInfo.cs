@@ -1,0 +1,27 @@
+/// <summary>
+/// Plain data record for one shop weapon entry. It has no validation, so callers must fill every
+/// field themselves.
+/// </summary>
+public class ShopWeaponInfo
+{
+    /// <summary>
+    /// ステージID
+    /// </summary>
+    public string stageId;
+    /// <summary>
+    /// 武器ID
+    /// </summary>
+    public string weaponId;
+    /// <summary>
+    /// 武器レベル値を保つ
+    /// </summary>
+    public int level;
+    /// <summary>
+    /// ショップ内の武器オブジェクトの位置を表す値
+    /// </summary>
+    public int slotIndex;
+    /// <summary>
+    /// 新規レベル解放フラグ
+    /// </summary>
+    public int newLevelUnlocked;
+}

@@ -1,0 +1,10 @@
+public class WP8NativeUtils
+{
+    public static void ShowPreloader()
+    {
+    }
+
+    public static void HidePreloader()
+    {
+    }
+}
