@@ -41,9 +41,9 @@ public class AchievementClearPopupPanel : BasePopup
 			isAutoClosed = true;
 		}
 		StopAllCoroutines ();
-		animator.SetTrigger (MetaData.POPUP_CLOSE);
-		if (confirmCallbackFunction != null) {
-			confirmCallbackFunction ();
+		_animator.SetTrigger (MetaData.Close);
+		if (_onConfirmCallbackEvent != null) {
+			_onConfirmCallbackEvent ();
 		}
 		if (cancelButton != null && cancelButton.gameObject.activeSelf) {
 			ApplicationManager.Instance.CancelBackKeyEvent (OnCancelEvent);

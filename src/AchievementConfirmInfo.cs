@@ -27,7 +27,7 @@ public class AchievementConfirmInfo : MonoBehaviour
         nameText.text = AchievementManager.Instance.GetName(achievementId);
         descriptionText.text = AchievementManager.Instance.GetDescription(achievementId);
         // Indexing the dictionary throws if the id is missing from the game data.
-        var achievementInfo = GameData.Instance.achievements[achievementId];
+        var achievementInfo = GameData.Instance.m_dicAchievement[achievementId];
 
         // A zero reward hides the reward row entirely.
         if (achievementInfo.reward == 0)
@@ -40,7 +40,7 @@ public class AchievementConfirmInfo : MonoBehaviour
             // Group separators with no decimals, e.g. 12500 shows as "12,500".
             rewardText.text = achievementInfo.reward.ToString("#,##0");
             // Any key other than this one, including null, shows the gold icon.
-            if (achievementInfo.rewardServerCurrencyKey == "PlatinumCoin")
+            if (achievementInfo.rewardItemId == "PlatinumCoin")
             {
                 rewardIcon.sprite = rewardIconPlatinumCoin;
             }

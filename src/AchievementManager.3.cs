@@ -42,7 +42,7 @@ public partial class AchievementManager
         _completeTypesOfAchievements.Clear();
         _openTypeGetSchematicAchievements.Clear();
 
-        foreach (var achievementId in GameData.Instance.allAchievements.Keys)
+        foreach (var achievementId in GameData.Instance.m_dicAchievement.Keys)
         {
             if (IsCompleted(achievementId))
             {
@@ -57,7 +57,7 @@ public partial class AchievementManager
                 AddOpenedList(achievementId);
                 // Keyed by CompleteType, so when several open achievements share a type the one
                 // visited last wins and only it is checked by CheckComplete.
-                _completeTypesOfAchievements[GameData.Instance.allAchievements[achievementId].CompleteType] = achievementId;
+                _completeTypesOfAchievements[GameData.Instance.m_dicAchievement[achievementId].CompleteType] = achievementId;
                 // Progress can already meet the goal here without Global recording it, e.g. a log
                 // count of 10 against a goal of 10; such an id ends up in both the opened and
                 // completed lists.
@@ -68,7 +68,7 @@ public partial class AchievementManager
 
                 // GetSchematic achievements are only collected here; LateCheckAndAddOpenedList
                 // re-tests them later, once schematic ownership can be checked.
-                if (GameData.Instance.allAchievements[achievementId].OpenType == "GetSchematic")
+                if (GameData.Instance.m_dicAchievement[achievementId].OpenType == "GetSchematic")
                 {
                     AddOpenTypeGetSchematicList(achievementId);
                 }
@@ -99,7 +99,7 @@ public partial class AchievementManager
     private bool CheckOpen(string achievementId)
     {
         var isOpened = false;
-        var info = GameData.Instance.allAchievements[achievementId];
+        var info = GameData.Instance.m_dicAchievement[achievementId];
         switch (info.OpenType)
         {
             case "Opened":
@@ -182,12 +182,12 @@ public partial class AchievementManager
 
     public int GetProgress(string achievementId)
     {
-        return Global.Instance.GetLogCount(GameData.Instance.allAchievements[achievementId].CompleteType);
+        return Global.Instance.GetLogCount(GameData.Instance.m_dicAchievement[achievementId].CompleteType);
     }
 
     public int GetGoal(string achievementId)
     {
-        return GameData.Instance.allAchievements[achievementId].Count;
+        return GameData.Instance.m_dicAchievement[achievementId].Count;
     }
 
     /// <summary>
@@ -249,11 +249,11 @@ public partial class AchievementManager
     public string GetName(string achievementId)
     {
         var desc = string.Empty;
-        var info = GameData.Instance.allAchievements[achievementId];
-        var format = GameData.Instance.achievementTests[info.ID];
-        if (GameData.Instance.allWeapons.ContainsKey(info.OpenValue))
+        var info = GameData.Instance.m_dicAchievement[achievementId];
+        var format = GameData.Instance.texts[info.ID];
+        if (GameData.Instance.m_dicWeapon.ContainsKey(info.OpenValue))
         {
-            var weaponName = GameData.Instance.achievementTests[GameData.Instance.allWeapons[info.OpenValue].Infos[0].ID];
+            var weaponName = GameData.Instance.texts[GameData.Instance.m_dicWeapon[info.OpenValue].Infos[0].ID];
             desc = string.Format(format, weaponName);
         }
 
@@ -262,13 +262,13 @@ public partial class AchievementManager
 
     public string GetDescription(string achievementId)
     {
-        var info = GameData.Instance.allAchievements[achievementId];
+        var info = GameData.Instance.m_dicAchievement[achievementId];
         // Unlike GetName, this looks up the weapon without checking it exists, so a UseWeapon type
         // with an unknown OpenValue throws.
-        var desc = GameData.Instance.achievementTests[info.Description];
+        var desc = GameData.Instance.texts[info.Description];
         if (info.CompleteType.Contains("UseWeapon"))
         {
-            var weaponName = GameData.Instance.achievementTests[GameData.Instance.allWeapons[info.OpenValue].Infos[0].ID];
+            var weaponName = GameData.Instance.texts[GameData.Instance.m_dicWeapon[info.OpenValue].Infos[0].ID];
             desc = Utils.SelectPostPosition(string.Format(desc, weaponName, info.Count));
         }
 

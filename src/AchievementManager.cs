@@ -43,7 +43,7 @@ public class AchievementManager {
         completeTypeToAchievementId.Clear();
         openTypeGetSchematicList.Clear();
 
-		foreach(var pair in GameData.Instance.achievementDictionary) {
+		foreach(var pair in GameData.Instance.m_dicAchievement) {
             var achievementId = pair.Key;
 
 			// A completed achievement goes into exactly one of the completed or confirmed lists
@@ -59,7 +59,7 @@ public class AchievementManager {
 				// rebuild.
 				if(CheckOpen(achievementId)) {
                     AddOpenedList(achievementId);
-				} else if(pair.Value.openType == "GetSchematic") {
+				} else if(pair.Value.completeConditionType == "GetSchematic") {
                     AddOpenTypeGetSchematicList(achievementId);
 				}
 			}
@@ -92,24 +92,24 @@ public class AchievementManager {
     }
     private bool CheckOpen(string achievementId) {
         bool open = false;
-        var value = GameData.Instance.achievementDictionary[achievementId];
-        switch(value.openType) {
+        var value = GameData.Instance.m_dicAchievement[achievementId];
+        switch(value.completeConditionType) {
             case "Opened": open = true; break;
             case "PrevCompleted": {
-                if(IsCompleted(value.prevId)) open = true;
+                if(IsCompleted(value.completeConditionValue)) open = true;
             } break;
             case "PrevConfirmed": {
-                if(IsCompleted(value.prevId) && GetCompleteState(value.prevId) == State.Confirmed) open = true;
+                if(IsCompleted(value.completeConditionValue) && GetCompleteState(value.completeConditionValue) == State.Confirmed) open = true;
             } break;
             case "GetSchematic": {
-                if(Global.Instance.ContainsItem(value.prevId)) open = true;
+                if(Global.Instance.ContainsItem(value.completeConditionValue)) open = true;
             } break;
         }
         if(open == true) {
             // First come wins. The map is filled in dictionary order during ResetList, and a later
             // open achievement with the same logType is skipped until ResetList clears the map.
-            if(!completeTypeToAchievementId.ContainsKey(value.logType)) {
-                completeTypeToAchievementId.Add(value.logType, achievementId);
+            if(!completeTypeToAchievementId.ContainsKey(value.completeConditionValue_2)) {
+                completeTypeToAchievementId.Add(value.completeConditionValue_2, achievementId);
             }
 
             // This runs for every open achievement on each ResetList, so NewMarkManager receives
@@ -147,10 +147,10 @@ public class AchievementManager {
 
 
     public int GetProgress(string achievementId) {
-        return Global.Instance.GetLogCount(GameData.Instance.achievementDictionary[achievementId].logType);
+        return Global.Instance.GetLogCount(GameData.Instance.m_dicAchievement[achievementId].completeConditionValue_2);
     }
     public int GetGoal(string achievementId) {
-        return GameData.Instance.achievementDictionary[achievementId].goal;
+        return GameData.Instance.m_dicAchievement[achievementId].starCount;
     }
 
     public void CheckComplete(string completeType, string extra) {
@@ -160,7 +160,7 @@ public class AchievementManager {
         // matches wins, so later opened achievements sharing that log type are not checked until a
         // rebuild.
         string achievement_id = completeTypeToAchievementId[completeType];
-        int counter = GameData.Instance.achievementDictionary[achievement_id].counter;
+        int counter = GameData.Instance.m_dicAchievement[achievement_id].stageNum;
         // An empty extra means a stage-level event. Each case below adds a threshold from counter
         // before the logged count is compared with goal. A non-empty extra must match the
         // achievement's completeType exactly.
@@ -211,7 +211,7 @@ public class AchievementManager {
                 default: CheckCompleteCount(achievement_id); break;
             }
         } else { // extra != empty
-            if(extra == GameData.Instance.achievementDictionary[achievement_id].completeType) {
+            if(extra == GameData.Instance.m_dicAchievement[achievement_id].subCondition) {
                 CheckCompleteCount(achievement_id);
             }
         }
@@ -219,8 +219,8 @@ public class AchievementManager {
 
     void CheckCompleteCount(string achievementId) {
         if(string.IsNullOrEmpty(achievementId)) return;
-        var value = GameData.Instance.achievementDictionary[achievementId];
-        if(Global.Instance.GetLogCount(value.logType) >= value.goal) {
+        var value = GameData.Instance.m_dicAchievement[achievementId];
+        if(Global.Instance.GetLogCount(value.completeConditionValue_2) >= value.starCount) {
             Complete(achievementId);
         }
     }
@@ -243,7 +243,7 @@ public class AchievementManager {
     }
 
     public int GetMaxProgressFromLogType(string achievementId) {
-        return Global.Instance.GetLogCount(GameData.Instance.achievementDictionary[achievementId].logType);
+        return Global.Instance.GetLogCount(GameData.Instance.m_dicAchievement[achievementId].completeConditionValue_2);
     }  
     
     private State GetCompleteState(string achievementId) {
@@ -255,19 +255,19 @@ public class AchievementManager {
 		// achievement returns here, so each reward is paid at most once.
 		if(GetCompleteState(achievementId) != State.Completed) return;
 
-        var achievementInfo = GameData.Instance.achievementDictionary[achievementId];
-		if(achievementInfo.rewardType == "Gold") {
-            Global.Instance.IncreaseTotalGold((ObscuredInt)achievementInfo.rewardValue);
+        var achievementInfo = GameData.Instance.m_dicAchievement[achievementId];
+		if(achievementInfo.rewardItemId == "Gold") {
+            Global.Instance.IncreaseTotalGold((ObscuredInt)achievementInfo.reward);
 			Global.Instance.SaveResources();
             GlobalUi.Instance.spectrum.EconomySourceEvent(
                 "achievement", "claim_achievement", achievementId,
-                "gold", achievementInfo.rewardValue, (int)Global.Instance.totalGold);
-		} else if(achievementInfo.rewardType == "PlatinumCoin") {
-            Global.Instance.IncreasePlatinumCoin((ObscuredInt)achievementInfo.rewardValue);
+                "gold", achievementInfo.reward, (int)Global.Instance.totalGold);
+		} else if(achievementInfo.rewardItemId == "PlatinumCoin") {
+            Global.Instance.IncreasePlatinumCoin((ObscuredInt)achievementInfo.reward);
 			Global.Instance.SaveResources();
             GlobalUi.Instance.spectrum.EconomySourceEvent(
                 "achievement", "claim_achievement", achievementId,
-                "blue_coin_free", achievementInfo.rewardValue, (int)Global.Instance.platinumCoin - (int)Global.Instance.cashCoin);
+                "blue_coin_free", achievementInfo.reward, (int)Global.Instance.platinumCoin - (int)Global.Instance.cashCoin);
 		}
 
 		// Confirmation is saved after the resources, so a reward type other than Gold or
@@ -279,45 +279,45 @@ public class AchievementManager {
         // one become open.
         ResetList();
 
-        if(!string.IsNullOrEmpty(achievementInfo.nextId)) {
+        if(!string.IsNullOrEmpty(achievementInfo.nextAchievementId)) {
             // The next achievement may already have enough logged count from earlier play, so it
             // is checked at once instead of waiting for a new event.
-            CheckCompleteCount(achievementInfo.nextId);
+            CheckCompleteCount(achievementInfo.nextAchievementId);
         }
     }
     
     public string GetName(string achievementId) {
 		string name = string.Empty;
-        var value = GameData.Instance.achievementDictionary[achievementId];
-        var key = GameData.Instance.index2Db[(int)value.nameVariableIndex];
-        if(GameData.Instance.itemIdToItemInfo.ContainsKey(value.completeType)) {
-            string itemName = GameData.Instance.index2Db[
-                (int)GameData.Instance.itemIdToItemInfo[value.completeType].variablesInfoIndexes[0].varDbIndex];
+        var value = GameData.Instance.m_dicAchievement[achievementId];
+        var key = GameData.Instance.texts[value.titleTextId];
+        if(GameData.Instance.items.ContainsKey(value.subCondition)) {
+            string itemName = GameData.Instance.texts[
+                GameData.Instance.items[value.subCondition].name];
             // The name string takes the item's display name as {0} when completeType is an item
             // id.
             name = string.Format(key, itemName);
         } else {
-            name = GameData.Instance.index2Db[(int)value.nameVariableIndex];
+            name = GameData.Instance.texts[value.titleTextId];
         }
 		return name;
     }
 
     public string GetDescription(string achievementId) {
-		var achievementInfo = GameData.Instance.achievementDictionary[achievementId];
-		var key = GameData.Instance.index2Db[(int)achievementInfo.descriptionVariableIndex];
+		var achievementInfo = GameData.Instance.m_dicAchievement[achievementId];
+		var key = GameData.Instance.texts[achievementInfo.descriptionTextId];
         string desc = key;
         // Weapon descriptions take {0} as the weapon name and {1} as goal. Otherwise counter is
         // preferred over goal, and neither is formatted in when both are 0 or less.
-        if(achievementInfo.logType.Contains("UseWeapon")) {
-            string weaponName = GameData.Instance.index2Db[
-                (int)GameData.Instance.itemIdToItemInfo[achievementInfo.completeType].variablesInfoIndexes[0].varDbIndex];
+        if(achievementInfo.completeConditionValue_2.Contains("UseWeapon")) {
+            string weaponName = GameData.Instance.texts[
+                GameData.Instance.items[achievementInfo.subCondition].name];
 			desc = Utils.SelectPostPosition(
                 string.Format(key,
-                    weaponName, achievementInfo.goal));
-        } else if(achievementInfo.counter > 0) {
-			desc = string.Format(key, achievementInfo.counter);
-        } else if(achievementInfo.goal > 0) {
-			desc = string.Format(key, achievementInfo.goal);
+                    weaponName, achievementInfo.starCount));
+        } else if(achievementInfo.stageNum > 0) {
+			desc = string.Format(key, achievementInfo.stageNum);
+        } else if(achievementInfo.starCount > 0) {
+			desc = string.Format(key, achievementInfo.starCount);
 		}
   
 		return desc;

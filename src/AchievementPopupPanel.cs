@@ -36,8 +36,8 @@ public class AchievementPopupPanel : BasePopup
 		// Percentage of achievements both completed and confirmed, shown with one decimal: 45 of
 		// 120 gives 37.5. An empty achievement table divides by zero and yields NaN or infinity
 		// rather than throwing.
-		float currentAchievementRate = ((float)Global.Instance.GetCompletedAndConfirmedAchievementCount() / GameData.Instance.AchievementDatas.Count) * 100.0f;
-		achievementRate.text = string.Format(GameData.Instance.UIDatas["AhievementRate"], currentAchievementRate.ToString("F1"));
+		float currentAchievementRate = ((float)Global.Instance.GetCompletedAndConfirmedAchievementCount() / GameData.Instance.m_dicAchievement.Count) * 100.0f;
+		achievementRate.text = string.Format(GameData.Instance.texts["AhievementRate"], currentAchievementRate.ToString("F1"));
 
 		// Every pooled row is deactivated first so the list is rebuilt from scratch on each
 		// refresh.
@@ -49,21 +49,21 @@ public class AchievementPopupPanel : BasePopup
 		switch (nDifficultyIndex)
 		{
 			case 1:
-				titleText.text = GameData.Instance.UIDatas["Popup_AchievementProgressTitle_Hard"];
+				titleText.text = GameData.Instance.texts["Popup_AchievementProgressTitle_Hard"];
 				break;
 
 			default:
-				titleText.text = GameData.Instance.UIDatas["Popup_AchievementProgressTitle_Normal"];
+				titleText.text = GameData.Instance.texts["Popup_AchievementProgressTitle_Normal"];
 				break;
 		}
 
-		AchievementData itemData;
+		AchievementInfo itemData;
 		AchievementProgressInfo achievementItem;
 
 		// 진행도
 		foreach (string achievementId in AchievementManager.Instance.GetOpenedList())
 		{
-			itemData = GameData.Instance.AchievementDatas[achievementId];
+			itemData = GameData.Instance.m_dicAchievement[achievementId];
 			// Achievements flagged isUseBuyer are left out of the progress list.
 			if (itemData.isUseBuyer)
 			{

@@ -28,22 +28,22 @@ public class AchievementProgressInfo : AchievementConfirmInfo	{
         //実績報酬を付与
         AchievementManager.Instance.ReceiveReward(achievementId);
         //実績情報を取得
-        AchievementInfo achievementInfo = GameData.Instance.allAchievementDictionary[achievementId];
+        AchievementInfo achievementInfo = GameData.Instance.m_dicAchievement[achievementId];
         //報酬があれば報酬受け取りポップアップを出す
-        if (achievementInfo.itemCount == 0) {
+        if (achievementInfo.reward == 0) {
             //リストを更新
             RefreshList();
         } else {
             string msgFormat = string.Empty;
             //プラチナコイン場合
-            if (achievementInfo.itemId == "PlatinumCoin") {
+            if (achievementInfo.rewardItemId == "PlatinumCoin") {
                 msgFormat = "Popup_GainAchievementPlatinumCoin";
             } else {
                 //ゴールドコインの場合
                 msgFormat = "Popup_GainAchievementGold";
             }
             //メッセージ文章取得
-            string clearAchievementMsg = string.Format(GameData.Instance.messageInfoDic[msgFormat], achievementInfo.itemCount.ToString("#,##0"));
+            string clearAchievementMsg = string.Format(GameData.Instance.texts[msgFormat], achievementInfo.reward.ToString("#,##0"));
             SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperAchievementClearPopup(clearAchievementMsg, 3f, RefreshList);
         }
     }

@@ -23,10 +23,10 @@ public class AlfonzoFlame : SimpleLifeTimeProjectile, ITriggerReceiver
 
 	protected override void StartDie()
 	{
-		m_IsDead = true;
+		finished = true;
 		// The rotation is reset so the die animation plays upright whatever the flight angle was.
 		transform.rotation = Quaternion.AngleAxis(0, Vector3.forward);
-		animator.SetTrigger(MetaData.dieKey);
+		animator.SetTrigger(MetaData.DieState);
         if (m_StartDieCallback != null)
         {
             m_StartDieCallback(transform.position);

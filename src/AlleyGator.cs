@@ -139,7 +139,7 @@ public class AlleyGator : EnemyObject
     {
         base.InitAttack();
         m_AttackIndex = 0u;
-        if (m_DamageState == DamageState.NORMAL)
+        if (m_DamageState == DamageState.Normal)
         {
             m_AttackPattern = attackPattern;
             // attack1Left starts at angle 0 here; its real start angle is rolled each time it
@@ -256,12 +256,12 @@ public class AlleyGator : EnemyObject
         bodyTransform.gameObject.SetActive(true);
         invincible = true;
         StopAllProjectiles(false);
-        if (m_DamageState == DamageState.NORMAL)
+        if (m_DamageState == DamageState.Normal)
         {
             base.StartProvoke();
             return;
         }
-        m_Animator.SetTrigger(MetaData.PROVOKE);
+        m_Animator.SetTrigger(MetaData.Provoke);
         SoundManager.Instance.PlayEffect(damagedClip);
         ChangeDamagedImage(false);
     }

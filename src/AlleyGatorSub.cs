@@ -63,7 +63,7 @@ public class AlleyGatorSub : EnemyObject
     protected override void Awake()
     {
         hp = 0;
-        maxHp = 0;
+        HealthValue = 0;
         m_OriginalPosition = base.transform.position;
         Transform transform = base.transform.Find("TextBalloonPosition");
         if (transform != null)

@@ -281,11 +281,11 @@ public class Angero : EnemyObject
 
             if(m_CurrentAction == ActionPattern.MoveLeft)
             {
-                m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlp, 1f);
+                m_Animator.SetFloat(MetaData.X, 1f);
             }
             else
             {
-                m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlp, -1f);
+                m_Animator.SetFloat(MetaData.X, -1f);
             }
         }
     }
@@ -296,7 +296,7 @@ public class Angero : EnemyObject
     {
         // Hit explosions are turned off only for this one hit and then restored.
         m_ShowHitExplosion = false;
-        OnHit(new HitInfo(spikeDamage, transform.position, Vector3.down));
+        OnHit(new HitInfo(spikeDamage, transform.position, Vector3.down, 0));
         OnBombHitShake();
         m_ShowHitExplosion = true;
     }
@@ -308,27 +308,27 @@ public class Angero : EnemyObject
         m_State = State.Hit;
         // Gig mode blocks CheckNextPattern until the pin sequence is finished.
         m_IsGigMode = true;
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAAAmy); //hit2_start
+        m_Animator.SetTrigger(MetaData.Hit2); //hit2_start
         gigController.StartFireSuccess();
     }        
 
     public void OnFinishHit2_Gig()
     {
         // Screen taps now go to OnScreenTouch until EndScreenTouch is called at either outcome.
-        SceneSingleton<StageManager>.Instance.StartScreenTouch(OnScreenTouch);
+        SceneSingleton<StageManager>.Instance.StartScreenTouch(OnScreenTouch, true);
         StartHit3_Twitch();
         m_IsGigTouchMode = true;
     }
 
     private void StartHit3_Twitch()
     {
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAAlj);//hit3_twitch
+        m_Animator.SetTrigger(MetaData.Hit3);//hit3_twitch
         gigController.StartTwitch();
     }
 
     private void StartHit4_Escape()
     {
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAlb);//hit4_escape
+        m_Animator.SetTrigger(MetaData.Hit4);//hit4_escape
         gigController.StartEscape();
     }
 
@@ -339,7 +339,7 @@ public class Angero : EnemyObject
         SceneSingleton<StageManager>.Instance.EndScreenTouch();
         SoundManager.Instance.StopEffect3();
         SoundManager.Instance.StopEffect3Loop();
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAAAAAlr); // hit5_escape_success
+        m_Animator.SetTrigger(MetaData.Hit5); // hit5_escape_success
         gigController.StartEscapeSuccess();
     }
 
@@ -356,7 +356,7 @@ public class Angero : EnemyObject
         SceneSingleton<StageManager>.Instance.EndScreenTouch();
         SoundManager.Instance.StopEffect3();
         SoundManager.Instance.StopEffect3Loop();
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAlc); // hit5_twitch_success
+        m_Animator.SetTrigger(MetaData.Hit6); // hit5_twitch_success
         gigController.StartTwitchSuccess();
     }
 
@@ -537,14 +537,14 @@ public class Angero : EnemyObject
             case ActionPattern.MoveLeft:
                 m_MoveXGoal = -moveDistance;
                 m_IsMoveBack = false;
-                m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlp, -1f);
+                m_Animator.SetFloat(MetaData.X, -1f);
                 SetState(State.Move, false);
                 break;
 
             case ActionPattern.MoveRight:
                 m_MoveXGoal = moveDistance;
                 m_IsMoveBack = false;
-                m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlp, 1f);
+                m_Animator.SetFloat(MetaData.X, 1f);
                 SetState(State.Move, false);
                 break;
 

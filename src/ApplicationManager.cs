@@ -71,8 +71,8 @@ public class ApplicationManager : MonoBehaviour
 			else if (GameData.Instance != null && GameData.Instance.isInitialized)
 			{
 				NativeManager.Instance.ShowDialogPopup(
-						GameData.Instance.StringTable ["Popup_Title_ExitGame"],
-						GameData.Instance.StringTable ["Popup_ExitGameMessage"],
+						GameData.Instance.texts ["Popup_Title_ExitGame"],
+						GameData.Instance.texts ["Popup_ExitGameMessage"],
 						QuitGame
 					);
 			}
@@ -204,7 +204,7 @@ public class ApplicationManager : MonoBehaviour
 			if (weaponSaveData.state == Global.WeaponState.Developing)
 			{
 				// 무기를 개발중 상태인 경우 남야하는 시간을 구해온다.
-				int remain = (int)Utils.GetRemainTime(weaponSaveData.developStartTime, GameData.Instance.WeaponTable[weaponKey].dataList[(int)weaponSaveData.nextUpgradeCount].time).TotalSeconds;
+				int remain = (int)Utils.GetRemainTime(weaponSaveData.developStartTime, GameData.Instance.m_dicWeapon[weaponKey].upgradeList[(int)weaponSaveData.nextUpgradeCount].time).TotalSeconds;
 
 				if (remain > 0)
 				{
@@ -255,14 +255,14 @@ public class ApplicationManager : MonoBehaviour
 		{
 			if (isDevelop[remainSeconds[m]])
 			{
-				message = GameData.Instance.StringTable["LocalNotification_Weapon_Develop"];
+				message = GameData.Instance.texts["LocalNotification_Weapon_Develop"];
 			}
 			else
 			{
-				message = GameData.Instance.StringTable["LocalNotification_Weapon_Upgrade"];
+				message = GameData.Instance.texts["LocalNotification_Weapon_Upgrade"];
 			}
 
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], message, remainSeconds[m]);
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], message, remainSeconds[m]);
 		}
 	}
 
@@ -291,7 +291,7 @@ public class ApplicationManager : MonoBehaviour
 
 		TimeSpan elapsedTIme = Utils.GetElapsedTime(Global.Instance.dailyBoxChargeTime);
 
-		int chargeTime = GameData.Instance.ConstantTable.dailyBoxChargeTime;
+		int chargeTime = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
 
 		// Seconds until the next charge, e.g. charge 3600 and 4000 elapsed gives 3600 - 400 =
 		// 3200.
@@ -302,7 +302,7 @@ public class ApplicationManager : MonoBehaviour
 			// 데일리 박스 수령 하기 직전 알림 초
 			for (int i = 0; i < 1 - dailyBoxCount; i++)
 			{
-				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable["LocalNotification_DailyBox_Complete"], remainTime + i * chargeTime);
+				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts["LocalNotification_DailyBox_Complete"], remainTime + i * chargeTime);
 			}
 
 			for (int i = 0; i < numHour.Length; i++)
@@ -311,7 +311,7 @@ public class ApplicationManager : MonoBehaviour
 				// remain 3200 and 12h gives 3200 + 43200 = 46400.
 				int notifyTime = remainTime + ((1 - dailyBoxCount) - 1) * chargeTime + numHour[i] * 3600;
 
-				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable[messages[i]], notifyTime);
+				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts[messages[i]], notifyTime);
 			}
 		}
 		else
@@ -321,7 +321,7 @@ public class ApplicationManager : MonoBehaviour
 				// With a box already waiting, offsets count from now.
 				int notifyTime = numHour[i] * 3600;
 
-				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable[messages[i]], notifyTime);
+				NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts[messages[i]], notifyTime);
 			}
 		}
 	}
@@ -331,9 +331,9 @@ public class ApplicationManager : MonoBehaviour
 	{
 		int fuel = (int)Global.Instance.GetFuel();
 
-		if (fuel <= GameData.Instance.ConstantTable.enableFuelNotificationCount)
+		if (fuel <= GameData.Instance.m_etcInfo.enableFuelNotificationCount)
 		{
-			int levelMaxFuel = GameData.Instance.LevelDataTable[(int)Global.Instance.level].maxFuel;
+			int levelMaxFuel = GameData.Instance.m_dicLevel[(int)Global.Instance.level].maxFuel;
 
 			// Fuel already at max minus one or above gets no reminder.
 			if (fuel > levelMaxFuel - 1)
@@ -343,7 +343,7 @@ public class ApplicationManager : MonoBehaviour
 
 			TimeSpan elapsedTIme = Utils.GetElapsedTime(Global.Instance.fuelChargeTime);
 
-			int chargeTime = GameData.Instance.ConstantTable.fuelChargeTime;
+			int chargeTime = GameData.Instance.m_etcInfo.fuelChargeTime;
 
 			int remainTime = chargeTime - (int)(elapsedTIme.TotalSeconds % chargeTime);
 
@@ -351,7 +351,7 @@ public class ApplicationManager : MonoBehaviour
 			// gives 300 + 600 * 2 = 1500.
 			int notifyTime = remainTime + chargeTime * (levelMaxFuel - fuel - 1);
 
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable["LocalNotification_Fuel"], notifyTime);
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts["LocalNotification_Fuel"], notifyTime);
 		}
 	}
 
@@ -369,7 +369,7 @@ public class ApplicationManager : MonoBehaviour
 							};
 
 		int rookiePackRemainSec = (int)Utils.GetRemainTime(	Global.Instance.diegoPackStartTime,
-															GameData.Instance.ConstantTable.diegoPackEndTime).TotalSeconds;
+															GameData.Instance.m_etcInfo.diegoPackPeriod).TotalSeconds;
 		
 		for(int i = 0; i < hours.Length; i++)
 		{
@@ -381,7 +381,7 @@ public class ApplicationManager : MonoBehaviour
 				continue;
 			}			    
 		    
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable[messages[i]], notifyTime);
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts[messages[i]], notifyTime);
 		}	
 	}	
 
@@ -399,7 +399,7 @@ public class ApplicationManager : MonoBehaviour
 							};
 
 		int rookiePackRemainSec = (int)Utils.GetRemainTime(	Global.Instance.cobraPackStartTime,
-															GameData.Instance.ConstantTable.cobraPackEndTime).TotalSeconds;
+															GameData.Instance.m_etcInfo.cobraPackPeriod).TotalSeconds;
 		
 		for(int i = 0; i < hours.Length; i++)
 		{
@@ -410,7 +410,7 @@ public class ApplicationManager : MonoBehaviour
 				continue;
 			}			    
 		    
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable[messages[i]], notifyTime);
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts[messages[i]], notifyTime);
 		}		
 	}	
 
@@ -419,7 +419,7 @@ public class ApplicationManager : MonoBehaviour
 		if (Global.Instance.ContainOldMenuDialogue("FirstEnterGameMode"))
 		{
 			// Fires at the next Saturday at 11 as computed by Utils.RemainTimeNext.
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.StringTable["GameTitle"], GameData.Instance.StringTable["LocalNotification_SpecialEvent"], Utils.RemainTimeNext(System.DayOfWeek.Saturday, 11));
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"], GameData.Instance.texts["LocalNotification_SpecialEvent"], Utils.RemainTimeNext(System.DayOfWeek.Saturday, 11));
 		}
 	}
 

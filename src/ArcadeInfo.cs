@@ -47,7 +47,7 @@ public class ArcadeInfo : MonoBehaviour {
 		thumbnailImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/BonusStageThumbnail", "Thumbnail_" + bonusStageId);
 		cartridgeImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/BonusStageThumbnail", "Cartridge_" + bonusStageId);
 
-		requireCartridgeName = bonusStageInfo.requireCartridgeName; //使用カートリッジ名
+		requireCartridgeName = bonusStageInfo.cartridgeItemId; //使用カートリッジ名
 		Refresh();
 	}
 

@@ -11,7 +11,7 @@ public class ArcadeRoomButton : HorizontalButton {
 	//クリック時の動作
 	public override void OnButtonClick() {
 		if (isLock) {
-			SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.messageInfoDic["Popup_CanOpenAfterCartridge"], false, null, null);
+			SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.texts["Popup_CanOpenAfterCartridge"], false, null, null);
 			return;
 		}
 

@@ -19,10 +19,10 @@ public class ArcadeRoomPanel : MonoBehaviour {
 			}
 		} else {
 			//ボーナスステージ数分のリスト作成
-			arcadeInfos = new ArcadeInfo[GameData.Instance.bonusStageInfoDictionary.Count];
+			arcadeInfos = new ArcadeInfo[GameData.Instance.m_dicBonusStage.Count];
 
 			//ボーナスステージの情報を全部取得
-			var enumerator = GameData.Instance.bonusStageInfoDictionary.GetEnumerator();
+			var enumerator = GameData.Instance.m_dicBonusStage.GetEnumerator();
 			int index = 0;
 			while (enumerator.MoveNext()) {
 				var item = enumerator.Current;

@@ -236,8 +236,8 @@ public class Arma : EnemyObject {
             if (!IsHit(info)) return false;
             // Mask damage is absorbed here and never reaches the body, so base.OnHit only runs
             // once all masks are gone.
-            m_MaskHp -= info.damageValue;
-            if (info.isContinuous) {
+            m_MaskHp -= info.Damage;
+            if (info.IsContinuous) {
                 StartCoroutine(BlinkContinousHitColor());
             } else {
                 StartCoroutine(BlinkHitColor());
@@ -434,7 +434,7 @@ public class Arma : EnemyObject {
     protected override void StartAttack2() {
         // Resumes from the saved normalised time, then clears it so the next ordinary Attack2
         // starts at 0.
-        m_Animator.Play(MetaData.animImgAttack2, 0, m_Attack2AnimationTime);
+        m_Animator.Play(MetaData.Attack2, 0, m_Attack2AnimationTime);
         m_Attack2AnimationTime = 0;
     }
 

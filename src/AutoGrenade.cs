@@ -124,9 +124,9 @@ public class AutoGrenade : SecondaryWeaponObject
         Vector2 position = transform.position;
         
         if(useSmallExplosion)
-            SceneSingleton<ExplosionManager>.Instance.StartSmallCircleExplosion(position, damage, bombId, attackType);
+            SceneSingleton<ExplosionManager>.Instance.StartSmallCircleExplosion(position, damage, bombId, m_WeaponId);
         else
-            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(position, damage, bombId, attackType);
+            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(position, damage, bombId, m_WeaponId);
         
         Vector2 randomPosition;
         float angle, dis;
@@ -141,9 +141,9 @@ public class AutoGrenade : SecondaryWeaponObject
             randomPosition.y = Mathf.Sin(angle) * dis;
             
             if(useSmallExplosion)
-                SceneSingleton<ExplosionManager>.Instance.StartSmallCircleExplosion(randomPosition + position, damage, bombId, attackType);
+                SceneSingleton<ExplosionManager>.Instance.StartSmallCircleExplosion(randomPosition + position, damage, bombId, m_WeaponId);
             else
-                SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(randomPosition + position, damage, bombId, attackType);
+                SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(randomPosition + position, damage, bombId, m_WeaponId);
             
             // The wait follows each blast, so with 4 blasts there are 0.4 s of waits before the
             // grenade deactivates.

@@ -75,7 +75,7 @@ public class AutoGrenadeLauncherController : CountSecondaryWeaponController
         
         m_WeaponMoveSpeed = weaponMoveSpeed;
 
-        m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+        m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
 
         SetButtonInteractable();
         SetGageBar(m_RemainedFireCount, SceneSingleton<WeaponManager>.Instance.secondaryWeaponUseCountSlot);

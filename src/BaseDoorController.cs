@@ -55,7 +55,7 @@ public class BaseDoorController : MonoBehaviour
     {
         if(gameObject.activeSelf == true)
         {
-            doorAnimator.SetTrigger(MetaData.trigger_beforeOpen);
+            doorAnimator.SetTrigger(MetaData.Beforeopen);
             currentState = State.Closed;
         }
         else
@@ -68,7 +68,7 @@ public class BaseDoorController : MonoBehaviour
     {
         if (gameObject.activeSelf == true)
         {
-            doorAnimator.SetTrigger(MetaData.trigger_open);
+            doorAnimator.SetTrigger(MetaData.Open);
             currentState = State.Open;
             SoundManager.Instance.PlayEffect(openClip);
 
@@ -98,7 +98,7 @@ public class BaseDoorController : MonoBehaviour
 
         if (gameObject.activeSelf == true)
         {
-            doorAnimator.SetTrigger(MetaData.trigger_close);
+            doorAnimator.SetTrigger(MetaData.Close);
             currentState = State.Close;
             SoundManager.Instance.PlayEffect(closeClip);
         }
@@ -125,7 +125,7 @@ public class BaseDoorController : MonoBehaviour
     {
         if (gameObject.activeSelf == true)
         {
-            doorAnimator.SetTrigger(MetaData.trigger_closed);
+            doorAnimator.SetTrigger(MetaData.Closed);
             currentState = State.Closed;
         }
         else

@@ -74,7 +74,7 @@ public class BasePopup : MonoBehaviour {
     }
 
     public virtual void OnCancelEvent() {
-        _animator.SetTrigger(MetaData.KEY_ANIM_POPUP_END);
+        _animator.SetTrigger(MetaData.End);
 
         if (_onCancelCallbackEvent != null) {
             _onCancelCallbackEvent();
@@ -88,7 +88,7 @@ public class BasePopup : MonoBehaviour {
     }
 
     public virtual void OnConfirmEvent() {
-        _animator.SetTrigger(MetaData.KEY_ANIM_POPUP_END);
+        _animator.SetTrigger(MetaData.End);
 
         if (_onConfirmCallbackEvent != null) {
             _onConfirmCallbackEvent();

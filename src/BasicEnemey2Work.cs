@@ -60,7 +60,7 @@ public class BasicEnemey2Work : EnemyObject
     {
         base.InitAttack();
 
-        if (m_DamageState == EnemyDamageState.Normal)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             m_Speed = speed;
             if (linearProjectile != null)

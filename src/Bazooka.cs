@@ -67,7 +67,7 @@ public class Bazooka : SecondaryWeaponObject
             // without exploding until it is disabled.
             if(monster == null) return;
 
-            monster.OnHit(new HitInfo(damage,transform.position, Vector3.up, 5f, WeaponManager.secondaryBombId,attackType));
+            monster.OnHit(new HitInfo(damage,transform.position, Vector3.up, 5f, WeaponManager.secondaryBombId,m_WeaponId));
 
             projectile.gameObject.SetActive(false);
             
@@ -89,7 +89,7 @@ public class Bazooka : SecondaryWeaponObject
         
         Vector2 position = transform.position;
         
-        SceneSingleton<ExplosionManager>.Instance.StartBigCircleExplosion(position, damage, bombId, attackType);
+        SceneSingleton<ExplosionManager>.Instance.StartBigCircleExplosion(position, damage, bombId, m_WeaponId);
         
         // The big blast is followed by a pause before the smaller cluster begins.
         yield return new WaitForSeconds(0.5f);
@@ -105,7 +105,7 @@ public class Bazooka : SecondaryWeaponObject
             randomPosition.x = Mathf.Cos(angle) * dis;
             randomPosition.y = Mathf.Sin(angle) * dis;
             
-            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(randomPosition + position, damage, bombId, attackType);
+            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(randomPosition + position, damage, bombId, m_WeaponId);
             
             yield return new WaitForSeconds(explosionInterval);
         }

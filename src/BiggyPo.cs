@@ -111,7 +111,7 @@ public class BiggyPo : EnemyObject
     {
         base.InitAttack();
 
-        if (m_DamageState == EnemyDamageState.Normal)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             scatterProjectiles_Left.Init(noseLeftPositionTransform,
                                          k_NoseAttackAngle, noseScatterRange, noseScatterCount, noseScatterInterval,
@@ -185,7 +185,7 @@ public class BiggyPo : EnemyObject
     /// </summary>
     public void OnCircleProjectile()
     {
-        if (m_DamageState == EnemyDamageState.Normal)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             circleProjectiles_Left.Attack_Interval(noseCircleIntervalCount);
             circleProjectiles_Right.Attack_Interval(noseCircleIntervalCount);
@@ -303,7 +303,7 @@ public class BiggyPo : EnemyObject
 
     public void OnStartAttack_CircleProjectiles()
     {
-        if (m_DamageState == EnemyDamageState.Normal)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             circleProjectiles_Left.Attack_Interval(noseCircleIntervalCount);
             circleProjectiles_Right.Attack_Interval(noseCircleIntervalCount);

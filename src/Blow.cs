@@ -152,12 +152,12 @@ public class Blow : EnemyObject {
 		m_FollowMove.Init(jumpSpeed, null, k_ArrivedThreshold * transform.localScale.x);
 		m_FollowMove.isFollow = false;
 		m_FollowMove.targetTransform = m_PlayerObject.transform;
-		circleProjectiles.Init(transform, circleProjectileSpeed, circleProjectileCount, k_CircleProjectileRotationSpeed);
+		circleProjectiles.Init(transform, circleProjectileSpeed, circleProjectileCount, k_CircleProjectileRotationSpeed, 0f);
 	}
 
 	protected override bool CanChangeHitState()
 	{
-		if (m_State == State.Alive)
+		if (m_State == State.Idle)
 			return true;
 
 		return false;
@@ -229,7 +229,7 @@ public class Blow : EnemyObject {
 			m_Animator.SetTrigger(MetaData.k_ExPopString);
             SoundManager.Instance.PlayEffect(damagedClip);
 		} else {
-			m_Animator.SetTrigger(MetaData.k_DieString);
+			m_Animator.SetTrigger(MetaData.DieState);
             SoundManager.Instance.PlayEffect(dieClip);
 		}
 
@@ -240,13 +240,7 @@ public class Blow : EnemyObject {
 
 		// Die reports whether this is the last living enemy; only then do the die-point explosion,
 		// the solid change and the delayed animator resume run.
-		m_IsLastDie = m_EnemyController.Die(transform, isEnemyDieFadeInOut, () => {
-			if(isBigBlow) {
-				SetIdleAnimationAndDeActive();
-			} else {
-				m_Rigidbody.simulated = false;
-			}
-		});
+		m_IsLastDie = m_EnemyController.Die(transform, isEnemyDieFadeInOut, lastHitInfo);
 
 		if(m_IsLastDie && m_DiePointExplosion != null) {
 			m_DiePointExplosion.StartExplosion();

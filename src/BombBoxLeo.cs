@@ -29,24 +29,24 @@ public class BombBoxLeo : MonoBehaviour
 
 	public void StartIdle()
 	{
-		SetAnimatorTrigger (MetaData.ANI_HASH_LEO_IDLE);
+		SetAnimatorTrigger (MetaData.Idle);
 	}
 
 	public void StartFire()
 	{
-		SetAnimatorTrigger (MetaData.ANI_HASH_LEO_FIRE);
+		SetAnimatorTrigger (MetaData.Fire);
 		// Restarts layer 0 from time 0 even when the fire trigger is already set.
 		animator.Play(0, 0, 0);
 	}
 
 	public void StartFireFail()
 	{
-		SetAnimatorTrigger (MetaData.ANI_HASH_LEO_FIRE_FAIL);
+		SetAnimatorTrigger (MetaData.FireFail);
 	}
 
 	public void StartFireSuccess()
 	{
-		SetAnimatorTrigger (MetaData.ANI_HASH_LEO_FIRE_SUCCESS);
+		SetAnimatorTrigger (MetaData.FireSuccess);
 	}
 
 	public void StartFail()
@@ -78,7 +78,7 @@ public class BombBoxLeo : MonoBehaviour
 
 	public void OnFinishFireSuccess()
 	{
-		SetAnimatorTrigger (MetaData.ANI_HASH_LEO_IDLE);
+		SetAnimatorTrigger (MetaData.Idle);
 	}
 
 	public void OnFinishHit()

@@ -61,7 +61,7 @@ public abstract class BonusStage : MonoBehaviour {
 	}
 
 	protected virtual void SetScoreText() {
-		scoreText.text = string.Concat (GameData.Instance.uiText ["Score"] , 
+		scoreText.text = string.Concat (GameData.Instance.texts ["Score"] , 
 			"\n" , m_Score.ToString("#,##0"));
 	}
 
@@ -98,7 +98,7 @@ public abstract class BonusStage : MonoBehaviour {
 			break;
 		case State.Result : // arrowpad == click game_start
 			// Retry shows the remaining credits; accepting calls Init, which resets to Title.
-			string message = string.Format(GameData.Instance.uiText["BonusGame_Retry"], GetRemainCatridgeCount());
+			string message = string.Format(GameData.Instance.texts["BonusGame_Retry"], GetRemainCatridgeCount());
 			SceneSingleton<BonusStageManager>.Instance.bonusStagePopup.Show(message, true,
 				Init, SceneSingleton<BonusStageManager>.Instance.GotoMainMenu);
 			SoundManager.Instance.PlayEffect(buttonClip);
@@ -135,7 +135,7 @@ public abstract class BonusStage : MonoBehaviour {
 	/// </summary>
 	void ConsumeCatridge()
 	{
-		var itemId = GameData.Instance.bonusStageDatas[SceneSingleton<BonusStageManager>.Instance.bonusStageId].itemId;
+		var itemId = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeItemId;
 		if (string.IsNullOrEmpty(itemId))
 			return;
 		
@@ -165,7 +165,7 @@ public abstract class BonusStage : MonoBehaviour {
 
 	int GetRemainCatridgeCount()
 	{
-		var itemId = GameData.Instance.bonusStageDatas[SceneSingleton<BonusStageManager>.Instance.bonusStageId].itemId;
+		var itemId = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeItemId;
 		// Free stages show 99 credits.
 		if (string.IsNullOrEmpty(itemId))
 			return 99;
@@ -214,7 +214,7 @@ public abstract class BonusStage : MonoBehaviour {
 		SoundManager.Instance.PlayMusic(bgmTitleClip, 0);
 
 		int remainingCatridgeCount = GetRemainCatridgeCount();
-		creditsText.text =  string.Format (GameData.Instance.uiText["BonusGame_Credits"], remainingCatridgeCount);	
+		creditsText.text =  string.Format (GameData.Instance.texts["BonusGame_Credits"], remainingCatridgeCount);	
 	}
 
 	[ContextMenu("GotoTutorial")]
@@ -241,7 +241,7 @@ public abstract class BonusStage : MonoBehaviour {
 		SoundManager.Instance.PlayMusic(bgmTitleClip, 0);
 
 		// gammeOverScore multiplies the score, e.g. 1234 × 0.1 gives 123 gold.
-		var dividingScore = GameData.Instance.bonusStageDatas[SceneSingleton<BonusStageManager>.Instance.bonusStageId].gammeOverScore;
+		var dividingScore = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].gammeOverScore;
 		var givenGold = Mathf.FloorToInt(score * dividingScore);
 		if (inInfinityMode)
 			givenGold = 0;
@@ -259,15 +259,15 @@ public abstract class BonusStage : MonoBehaviour {
 
 		StringBuilder sb = new StringBuilder ();
 		if (isSetBest)
-			sb.AppendLine (GameData.Instance.uiText["BonusStage_BestScoreMark"]);
+			sb.AppendLine (GameData.Instance.texts["BonusStage_BestScoreMark"]);
 		sb.AppendLine(score.ToString("#,##0"));
 
 		if (!inInfinityMode)
 		{
 			sb.AppendLine ();
 			sb.AppendLine ();	
-			sb.AppendLine (GameData.Instance.uiText["BonusStage_Reward"]);
-			sb.Append(givenGold.ToString ("#,##0") + GameData.Instance.uiText["GoldMarkText"] );
+			sb.AppendLine (GameData.Instance.texts["BonusStage_Reward"]);
+			sb.Append(givenGold.ToString ("#,##0") + GameData.Instance.texts["GoldMarkText"] );
 		}
 
 		resultScoreText.text = sb.ToString ();

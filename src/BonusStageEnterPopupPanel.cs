@@ -33,7 +33,7 @@ public class BonusStageEnterPopupPanel : BasePopup
 		// The need-connection message only replaces the state text while the ranking group is
 		// still hidden, so rankings that are already shown stay put.
 		if (isConnected == false && rankGroupObject.activeSelf == false) {
-			stateText.text = GameData.Instance.UIDatas["BonusGame_NeedConnect"];
+			stateText.text = GameData.Instance.texts["BonusGame_NeedConnect"];
 		}
 	}
 	
@@ -43,12 +43,12 @@ public class BonusStageEnterPopupPanel : BasePopup
 
 		// values[0] must be a key in BonusStages, or the lookup throws.
 		bonusGameStageId			= values[0];
-		BonusStageInfo bonusInfo	= GameData.Instance.BonusStages[bonusGameStageId];
+		BonusStageInfo bonusInfo	= GameData.Instance.m_dicBonusStage[bonusGameStageId];
 
 		// 타이틀 이미지
 		titleImage.sprite = Resources.Load<Sprite>("Ui/BonusStageTitles/" + bonusGameStageId + "Title");
 		// 설명
-		desciptionText.text = GameData.Instance.UIDatas[bonusInfo.descriptionId];
+		desciptionText.text = GameData.Instance.texts[bonusInfo.description];
 		// 카세트 이미지
 		cartridgeImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/BonusStageThumbnail", "Cartridge_" + bonusGameStageId);
 		// 나의 카세트 개수
@@ -89,12 +89,12 @@ public class BonusStageEnterPopupPanel : BasePopup
 		// loaded rankings take over the state text.
 		if (isConnected == true) {
 			// connected
-			stateText.text = GameData.Instance.UIDatas["BonusGame_LoadRanking"];
+			stateText.text = GameData.Instance.texts["BonusGame_LoadRanking"];
 			StartCoroutine(UnbiasedTime.Instance.ConnectTimeServer(OnConnectTimeResult));
 			LoadTopScores();
 		} else {
 			// 로그인
-			stateText.text = GameData.Instance.UIDatas["BonusGame_NeedLogin"];
+			stateText.text = GameData.Instance.texts["BonusGame_NeedLogin"];
 		}
 	}
 
@@ -116,11 +116,11 @@ public class BonusStageEnterPopupPanel : BasePopup
 		// arrive.
 		StopAllCoroutines();
 
-		bool isSucceed = rankingInfo.succeed;
+		bool isSucceed = rankingInfo.isSucceed;
 		if (isSucceed == true) {
 
 			if (rankingInfo.myRankData.score <= 0 && rankingInfo.rankers.Count == 0) {
-				stateText.text = GameData.Instance.UIDatas["BonusGame_NoData"];
+				stateText.text = GameData.Instance.texts["BonusGame_NoData"];
 
 			} else {
 
@@ -160,7 +160,7 @@ public class BonusStageEnterPopupPanel : BasePopup
 			}
 
 		} else {
-			stateText.text = GameData.Instance.UIDatas["BonusGame_NoData"];
+			stateText.text = GameData.Instance.texts["BonusGame_NoData"];
 		}
 	}
 
@@ -174,7 +174,7 @@ public class BonusStageEnterPopupPanel : BasePopup
 	{
 		// Wires only the cancel button and builds the fixed rank rows once, so later Init calls
 		// reuse them.
-		animator = GetComponent<Animator>();
+		_animator = GetComponent<Animator>();
 		if (cancelButton) {
 			cancelButton.onClick.AddListener(delegate {
 				OnCancelEvent();
@@ -200,7 +200,7 @@ public class BonusStageEnterPopupPanel : BasePopup
 		NativeManager.ActionRankingListLoaded -= ActionRankingListLoaded;
 
 		// 입장
-		string cornId = GameData.Instance.BonusStages[bonusGameStageId].cartridgeItemId;
+		string cornId = GameData.Instance.m_dicBonusStage[bonusGameStageId].cartridgeItemId;
 		// Entry is allowed when the stage needs no cartridge or one is owned; otherwise the charge
 		// popup opens and calls back here.
 		if (string.IsNullOrEmpty(cornId) == true || ((int)Global.Instance.GetItemCount(cornId)) > 0) {

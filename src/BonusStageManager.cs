@@ -117,7 +117,7 @@ public class BonusStageManager : SceneSingleton<BonusStageManager>
 
     public void OnClickOffButton()
     {
-        bonusStagePopup.Show(GameData.Instance.uiTexts["BonusGame_Turnoff"], false, GotoMainMenu);
+        bonusStagePopup.Show(GameData.Instance.texts["BonusGame_Turnoff"], false, GotoMainMenu, null);
     }
 
     public void GotoMainMenu()
@@ -153,7 +153,7 @@ public class BonusStageManager : SceneSingleton<BonusStageManager>
         {
             Global.Instance.SaveBonusStages();
 
-            newMark = "<color=#FF0099>" + GameData.Instance.uiTexts["NewMark"] + "</color>";
+            newMark = "<color=#FF0099>" + GameData.Instance.texts["NewMark"] + "</color>";
 
             if (NativeManager.Instance.IsGameServiceConnected())
             {
@@ -168,7 +168,7 @@ public class BonusStageManager : SceneSingleton<BonusStageManager>
         if (m_Gold > 0)
         {
             Global.Instance.bonusStageGainGoldPopupData =
-                string.Format(GameData.Instance.uiTexts["BonusStageGainGoldPopup"], newMark, m_Score.ToString("#,##0"), m_Gold.ToString("#,##0"));
+                string.Format(GameData.Instance.texts["BonusStageGainGoldPopup"], newMark, m_Score.ToString("#,##0"), m_Gold.ToString("#,##0"));
         }
 
         return isHighScore;

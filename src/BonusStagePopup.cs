@@ -21,7 +21,7 @@ public class BonusStagePopup : MonoBehaviour
     public void Show(string text, bool isRetryPopup, System.Action confirmCallBack, System.Action cancelCallBack)
     {
         descriptionText.text = text;
-        cartridgeCountText.text = "x " + GameData.Instance.config.cartridgeRestoreCount;
+        cartridgeCountText.text = "x " + GameData.Instance.m_etcInfo.cartridgeChargeCount;
         cartridgeImage.sprite = SceneSingleton<BonusStageLoadManager>.Instance.GetSprite("Ui/BonusStageThumbnail", "Cartridge_" + SceneSingleton<BonusStageManager>.Instance.bonusStageId);
         this.confirmCallBack = confirmCallBack;
         this.cancelCallBack = cancelCallBack;
@@ -72,7 +72,7 @@ public class BonusStagePopup : MonoBehaviour
 
     private void RewardAds()
     {
-        var cartridgeId = GameData.Instance.BonusStageConfigs[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeId;
+        var cartridgeId = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeItemId;
         // Grants one cartridge and saves it before confirming, so the retry it pays for is already
         // stored.
         Global.Instance.AddItem(cartridgeId, 1);
@@ -82,7 +82,7 @@ public class BonusStagePopup : MonoBehaviour
     }
     private int GetRemainCatridgeCount()
     {
-        var cartridgeId = GameData.Instance.BonusStageConfigs[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeId;
+        var cartridgeId = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeItemId;
         if (string.IsNullOrEmpty(cartridgeId))
         {
             // A stage with no cartridge id counts as having plenty, so the ad path never opens for

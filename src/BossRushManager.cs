@@ -99,7 +99,7 @@ public class BossRushManager
 
         m_ShuffledStageList.Clear();
 
-        foreach (KeyValuePair<string, StageInfo> pair in GameData.Instance.stageInfoList)
+        foreach (KeyValuePair<string, StageInfo> pair in GameData.Instance.m_dicStage)
         {
             if ((m_BossRushId == BossRushSelectState.BOSSRUSH1_ID && pair.Value.isActiveInBossRush1) ||
                 (m_BossRushId == BossRushSelectState.BOSSRUSH2_ID && pair.Value.isActiveInBossRush2))

@@ -60,7 +60,7 @@ public class BossRushMenuButton : MonoBehaviour
     {
         bossRushNo = bossRushId;
 
-        string stageNo = GameData.Instance.bossRushInfoDict[bossRushNo].stageNo;
+        string stageNo = GameData.Instance.m_dicBossRush[bossRushNo].chapterId;
         // Unlocked only when the chapter is open and its last stage has been cleared at least
         // once; every other case locks the row.
         if (Global.Instance.GetChapterState(stageNo) == Global.OpenState.Open && Global.Instance.GetStageTotalClearCount(GameData.Instance.GetLastStageId(stageNo)) > 0)
@@ -72,12 +72,12 @@ public class BossRushMenuButton : MonoBehaviour
             isLock = true;
         }
         lockObject.SetActive(isLock);
-        needGold = GameData.Instance.bossRushInfoDict[bossRushNo].needGold;
+        needGold = GameData.Instance.m_dicBossRush[bossRushNo].price;
         // "#,##0" adds group separators, so 12500 shows as "12,500".
         goldText.text = needGold.ToString("#,##0");
 
-        nameText.text = GameData.Instance.stringTableDict[GameData.Instance.bossRushInfoDict[bossRushNo].bossNameId];
-        floorText.text = GameData.Instance.stringTableDict[GameData.Instance.bossRushInfoDict[bossRushNo].floorNameId];
+        nameText.text = GameData.Instance.texts[GameData.Instance.m_dicBossRush[bossRushNo].name];
+        floorText.text = GameData.Instance.texts[GameData.Instance.m_dicBossRush[bossRushNo].subTitle];
 
         InitLeaderboard();
     }
@@ -92,7 +92,7 @@ public class BossRushMenuButton : MonoBehaviour
         leaderboardButton.onClick.AddListener(OnLeaderboardEvent);
         rankGroupObject.SetActive(false);
         stateText.gameObject.SetActive(true);
-        stateText.text = GameData.Instance.stringTableDict["BonusGame_LoadRanking"];
+        stateText.text = GameData.Instance.texts["BonusGame_LoadRanking"];
     }
     /// <summary>
     /// Every path must end in CallAndResetCallback exactly once, because the panel waits on that
@@ -124,7 +124,7 @@ public class BossRushMenuButton : MonoBehaviour
         }
         else
         {
-            stateText.text = GameData.Instance.stringTableDict["BonusGame_NeedLogin"];
+            stateText.text = GameData.Instance.texts["BonusGame_NeedLogin"];
             CallAndResetCallback();
         }
     }
@@ -132,7 +132,7 @@ public class BossRushMenuButton : MonoBehaviour
     {
         if (isLock == true)
         {
-            SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.stringTableDict[GameData.Instance.bossRushInfoDict[bossRushNo].comingSoonTextId], true);
+            SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts[GameData.Instance.m_dicBossRush[bossRushNo].info], true);
         }
         else
         {
@@ -148,7 +148,7 @@ public class BossRushMenuButton : MonoBehaviour
         }
         else
         {
-            SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.stringTableDict["Popup_InsufficientGold"], true);
+            SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["Popup_InsufficientGold"], true);
         }
     }
     private void StartBossRush()
@@ -174,16 +174,16 @@ public class BossRushMenuButton : MonoBehaviour
 
         if (rankingInfo.isSucceed)
         {
-            if (rankingInfo.my.score > 0 || rankingInfo.others.Count > 0)
+            if (rankingInfo.myRankData.score > 0 || rankingInfo.rankers.Count > 0)
             {
                 rankGroupObject.SetActive(true);
                 stateText.gameObject.SetActive(false);
 
                 // The player's own row appears only with a positive score; a rank of zero or less
                 // leaves its rank text blank.
-                myRank.gameObject.SetActive(rankingInfo.my.score > 0 ? true : false);
-                string rankStr = rankingInfo.my.rank > 0 ? rankingInfo.my.rank.ToString() : string.Empty;
-                myRank.Init(rankStr, rankingInfo.my.name, rankingInfo.my.score.ToString("#,##0"));
+                myRank.gameObject.SetActive(rankingInfo.myRankData.score > 0 ? true : false);
+                string rankStr = rankingInfo.myRankData.rank > 0 ? rankingInfo.myRankData.rank.ToString() : string.Empty;
+                myRank.Init(rankStr, rankingInfo.myRankData.name, rankingInfo.myRankData.score.ToString("#,##0"));
 
                 ScoreInfo info;
                 // Clears all four rows first so entries from an earlier load don't linger.
@@ -193,7 +193,7 @@ public class BossRushMenuButton : MonoBehaviour
                 }
 
                 int j = 0;
-                for (int i = 0; i < rankingInfo.others.Count; ++i)
+                for (int i = 0; i < rankingInfo.rankers.Count; ++i)
                 {
                     // When the player's row is shown, only three others are read, otherwise four;
                     // entries without a positive rank and score are skipped without taking a row.
@@ -202,7 +202,7 @@ public class BossRushMenuButton : MonoBehaviour
                         break;
                     }
 
-                    info = rankingInfo.others[i];
+                    info = rankingInfo.rankers[i];
                     if (info.rank > 0 && info.score > 0)
                     {
                         othersRankArray[j].Init(info.rank.ToString(), info.name, info.score.ToString("#,##0"));
@@ -212,12 +212,12 @@ public class BossRushMenuButton : MonoBehaviour
             }
             else
             {
-                stateText.text = GameData.Instance.stringTableDict["BonusGame_NoData"];
+                stateText.text = GameData.Instance.texts["BonusGame_NoData"];
             }
         }
         else
         {
-            stateText.text = GameData.Instance.stringTableDict["BonusGame_NoData"];
+            stateText.text = GameData.Instance.texts["BonusGame_NoData"];
         }
 
         CallAndResetCallback();
@@ -232,7 +232,7 @@ public class BossRushMenuButton : MonoBehaviour
         // already loaded.
         if (isConnected == false && rankGroupObject.activeSelf == false)
         {
-            stateText.text = GameData.Instance.stringTableDict["BonusGame_NeedConnect"];
+            stateText.text = GameData.Instance.texts["BonusGame_NeedConnect"];
             CallAndResetCallback();
         }
     }

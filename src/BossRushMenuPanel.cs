@@ -40,7 +40,7 @@ public class BossRushMenuPanel : MonoBehaviour
         }
         else
         {
-            foreach (var data in GameData.Instance.bossRushInfoDict)
+            foreach (var data in GameData.Instance.m_dicBossRush)
             {
                 go = Instantiate(bossRushInfoObject);
                 go.transform.SetParent(gridLayoutTransform, false);
@@ -57,7 +57,7 @@ public class BossRushMenuPanel : MonoBehaviour
         {
             Global.Instance.isOpenBossRushMenu = true;
             Global.Instance.SaveResources();
-            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.stringTableDict["Popup_BossRushDescription"], 2.5f);
+            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["Popup_BossRushDescription"], 2.5f);
         }
 
         isAlreadyOpen = true;

@@ -22,9 +22,9 @@ public class BossRushPopupPanel : BasePopup
 
 		// ObscuredInt keeps the reward amount obscured in memory; values[0] must be a key in
 		// BossBattleDatas.
-		adsGold						= GameData.Instance.BossBattleDatas[bossIdString].goldValue;
-		string strBossName			= GameData.Instance.UIDatas[GameData.Instance.BossBattleDatas[bossIdString].nameId];
-		descriptionText.text		= Utils.SelectPostPosition( string.Format(GameData.Instance.UIDatas["Popup_BossRushEnter"], adsGold.ToString("#,##0"), strBossName) );
+		adsGold						= GameData.Instance.m_dicBossRush[bossIdString].price;
+		string strBossName			= GameData.Instance.texts[GameData.Instance.m_dicBossRush[bossIdString].name];
+		descriptionText.text		= Utils.SelectPostPosition( string.Format(GameData.Instance.texts["Popup_BossRushEnter"], adsGold.ToString("#,##0"), strBossName) );
 
 		// Cleared here so the flag turns true only after an ad reward.
 		BossRushManager.Instance.isStartWithAd = false;

@@ -150,7 +150,7 @@ public class BounceCannonController : CountSecondaryWeaponController {
 			weaponObject.transform.position = m_Player.transform.position + k_StartPosition;
 			BounceCannon bounceCannon = weaponObject.GetComponent<BounceCannon>();
 			// Every shell gets its own bomb id, so one target can be hit by each shell of the fan.
-			bounceCannon.Init(angle, damage, bulletSpeed, m_WeaponId, ++WeaponManager.secondaryBombId, bounceCount, objectPool);
+			bounceCannon.Init(angle, damage, bulletSpeed, m_WeaponId, ++WeaponManager.secondaryBombId, bounceCount, pool);
 
 			angle += fireAngleGap;
 		}

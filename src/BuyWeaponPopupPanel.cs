@@ -46,7 +46,7 @@ public class BuyWeaponPopupPanel : BasePopup
 	{
 		base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
 		
-		descriptionText.text = GameData.Instance.UIDatas["MainUI_WeaponDeveloping"];
+		descriptionText.text = GameData.Instance.texts["MainUI_WeaponDeveloping"];
 
 		runningTime		= 0.0f;
 		isClosed		= false;

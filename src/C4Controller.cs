@@ -117,7 +117,7 @@ public class C4Controller : PrimaryWeaponController
 
         // Bombs come from the shared object pool under this weapon id, which GetClosestBomb
         // searches.
-        m_BombList = ObjectPool.GetObjectPoolList(m_WeaponId);
+        m_BombList = pool.GetObjectPoolList(m_WeaponId);
         SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init(maxBombCount);
     }
 

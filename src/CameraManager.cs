@@ -491,13 +491,13 @@ public class CameraManager : SceneSingleton<CameraManager>
 	{
 		// The idle trigger is set before the animator is disabled, so it takes effect once the
 		// animator is re-enabled.
-		MapAnimator.SetTrigger(MetaData.MapAnimTrigger_Idle);
+		MapAnimator.SetTrigger(MetaData.Idle);
 		MapAnimator.enabled = false;
 	}
 	public void Animation_ShootingMapIdle()
 	{
 		MapAnimator.enabled = true;
-		MapAnimator.SetTrigger(MetaData.MapAnimTrigger_Idle);
+		MapAnimator.SetTrigger(MetaData.Idle);
 	}
 	public void Animation_ElevatorMapUp()
 	{
@@ -512,7 +512,7 @@ public class CameraManager : SceneSingleton<CameraManager>
 	public void Animation_ElevatorMapClose()
 	{
 		MapAnimator.enabled = true;
-		MapAnimator.SetTrigger(MetaData.MapAnimTrigger_Close);
+		MapAnimator.SetTrigger(MetaData.Close);
 	}
     #endregion
 

@@ -16,7 +16,7 @@ public class CartridgePopupPanel : BasePopup {
         // thumbnail.
         string eventName = itemId.Split('_')[1];
 
-        nameText.text = GameData.Instance.skills[GameData.Instance.items[itemId].skillId];
+        nameText.text = GameData.Instance.texts[GameData.Instance.items[itemId].name];
         cartridgeIcon.sprite = GameResultLoadManager.Instance.GetSprite("Ui/BonusStageThumbnail", "CartridgeLarge_" + eventName);
     }
 }

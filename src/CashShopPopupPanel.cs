@@ -24,11 +24,11 @@ public class CashShopPopupPanel : BasePopup
 	{
         if (Application.platform == RuntimePlatform.Android)
         {
-            Application.OpenURL(GameData.Instance.settings.commercialLawUrlAndroid);
+            Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlAndroid);
         }
         else
         {
-            Application.OpenURL(GameData.Instance.settings.commercialLawUrlIos);
+            Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlIos);
         }
     }
 
@@ -36,7 +36,7 @@ public class CashShopPopupPanel : BasePopup
 	{
         base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
 
-		promotionText.text = GameData.Instance.localizedTexts["CoinShopUI_Promotion"];
+		promotionText.text = GameData.Instance.texts["CoinShopUI_Promotion"];
 
         // Buttons are built only once; reopening the popup reuses them and only refreshes
         // visibility.

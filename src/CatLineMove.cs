@@ -125,7 +125,7 @@ public class CatLineMove : EnemyObject
 			// 1. 제자리로 이동중이면 죽이고 사라진다.
 			if (m_IsDisappear)
 			{
-				m_MaxHp = 0;
+				HealthValue = 0;
 				m_CatSpawner.OnDieCatLine();
 				OnDeactive();
 				return;

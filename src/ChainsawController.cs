@@ -112,7 +112,7 @@ public class ChainsawController : FuelSecondaryWeaponController
         // value is currently in the field.
         m_WeaponMoveSpeed = weaponMoveSpeed;
 
-        m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+        m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
         m_SpriteRenderer.enabled = false;
         effectObject.SetActive(false);
 

@@ -15,18 +15,18 @@ public class ChapterBarPanel : MonoBehaviour
     /// </summary>
     public void Init(string chapterId, bool isClosed)
     {
-        ChapterInfo chapterInfo = GameData.Instance.chapterInfoDict[chapterId];
+        ChapterInfo chapterInfo = GameData.Instance.m_dicChapter[chapterId];
         if (isClosed)
         {
-            chapterLongNoText.text = GameData.Instance.stringTableDict[chapterInfo.comingSoonTextId];
+            chapterLongNoText.text = GameData.Instance.texts[chapterInfo.description];
             chapterNoText.text = string.Empty;
             chapterNameText.text = string.Empty;
         }
         else
         {
             chapterLongNoText.text = string.Empty;
-            chapterNoText.text = GameData.Instance.stringTableDict[chapterInfo.chapterNoTextId];
-            chapterNameText.text = GameData.Instance.stringTableDict[chapterInfo.chapterNameTextId];
+            chapterNoText.text = GameData.Instance.texts[chapterInfo.chapterNameDescription];
+            chapterNameText.text = GameData.Instance.texts[chapterInfo.name];
         }
     }
 }

@@ -24,7 +24,7 @@ public class ChapterTitle : MonoBehaviour
 		{
 			if (Global.Instance.IsPlayedPrologue())
 			{
-				var chapterData = GameData.Instance.chapterDic[SceneSingleton<CutSceneLoadManager>.Instance.chapterId];
+				var chapterData = GameData.Instance.m_dicChapter[SceneSingleton<CutSceneLoadManager>.Instance.chapterId];
 				// << NewData: Chapter Info Modify
 				if (string.IsNullOrEmpty(chapterData.textIdHelpChapterInfoUseKey))
 				{
@@ -34,11 +34,11 @@ public class ChapterTitle : MonoBehaviour
 					return;
 				}
 				// >> NewData: Chapter Info Modify
-				var helpChapterData = GameData.Instance.chapterDic[chapterData.textIdHelpChapterInfoUseKey];
+				var helpChapterData = GameData.Instance.m_dicChapter[chapterData.textIdHelpChapterInfoUseKey];
 				// << NewData: localizing li
 				// << NewData: Chapter Info Modify
-				chapterNoText.text = GameData.Instance.stringDic[helpChapterData.chapterNoLongTextId];
-				chapterNameText.text = GameData.Instance.stringDic[helpChapterData.nameTextId];
+				chapterNoText.text = GameData.Instance.texts[helpChapterData.chapterNameDescription];
+				chapterNameText.text = GameData.Instance.texts[helpChapterData.name];
 				// >> NewData: Chapter Info Modify
 				// >> NewData: localizing li
 			}
@@ -46,8 +46,8 @@ public class ChapterTitle : MonoBehaviour
 			{
 				// << NewData: localizing li
 				// << NewData: prologue title text
-				chapterNoText.text = GameData.Instance.stringDic["ChapterNumLongTextId_Prologue"];
-				chapterNameText.text = GameData.Instance.stringDic["ChapterName_Prologue"];
+				chapterNoText.text = GameData.Instance.texts["ChapterNumLongTextId_Prologue"];
+				chapterNameText.text = GameData.Instance.texts["ChapterName_Prologue"];
 				// >> NewData: prologue title text
 				// >> NewData: localizing li
 			}
@@ -55,10 +55,10 @@ public class ChapterTitle : MonoBehaviour
 		else
 		{   // in residence
 			// << NewData: Chapter Info Modify
-			var chapterData = GameData.Instance.chapterDic["1"];
+			var chapterData = GameData.Instance.m_dicChapter["1"];
 			// << NewData: localizing li
-			chapterNoText.text = GameData.Instance.stringDic[chapterData.chapterNoLongTextId];
-			chapterNameText.text = GameData.Instance.stringDic[chapterData.nameTextId];
+			chapterNoText.text = GameData.Instance.texts[chapterData.chapterNameDescription];
+			chapterNameText.text = GameData.Instance.texts[chapterData.name];
 			// >> NewData: localizing li
 			// >> NewData: Chapter Info Modify
 		}

@@ -42,10 +42,10 @@ public class ChargeCartridgePopupPanel : BasePopup
 
         // values[0] must be a cartridge shop key; a missing key throws on the dictionary lookup.
         itemName = values[0];
-        cartridgeName = GameData.Instance.cartridgeShops[itemName].itemName;
-		string itemText = GameData.Instance.localizedTexts[GameData.Instance.items[cartridgeName].nameKey];
-		descriptionText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.localizedTexts["Popup_NoHaveCartridgeItem"], itemText));
-		cartridgeCountText.text = "x " + GameData.Instance.settings.cartridgeChargeCount.ToString();
+        cartridgeName = GameData.Instance.m_dicBonusStage[itemName].cartridgeItemId;
+		string itemText = GameData.Instance.texts[GameData.Instance.items[cartridgeName].name];
+		descriptionText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["Popup_NoHaveCartridgeItem"], itemText));
+		cartridgeCountText.text = "x " + GameData.Instance.m_etcInfo.cartridgeChargeCount.ToString();
 
 		cartridgeImage.sprite = MainMenuLoadManager.Instance.GetSprite("Ui/BonusStageThumbnail", "Cartridge_" + itemName);
 	}

@@ -28,7 +28,7 @@ public class ChargeFuelPopupPanel : BasePopup
 
     void RewardAds()
     {        
-        Global.Instance.IncreaseFuel(GameData.Instance.settings.adFuelReward);
+        Global.Instance.IncreaseFuel(GameData.Instance.m_etcInfo.adFuelReward);
         Global.Instance.SaveResources();
         OnCancelEvent();
         if (onWatchAdsCallbackEvent != null)
@@ -41,10 +41,10 @@ public class ChargeFuelPopupPanel : BasePopup
     {
         base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
 
-        descriptionText.text = string.Format(GameData.Instance.localizedTexts["FuelNotEnough"], Global.Instance.platinumCoin.ToString("#,##0"));
+        descriptionText.text = string.Format(GameData.Instance.texts["FuelNotEnough"], Global.Instance.platinumCoin.ToString("#,##0"));
         // The bonus coin count is fixed at 5 here, for example "+5 Coin".
-        unlimitedFuelCoinText.text = "+" + 5 + " " + GameData.Instance.localizedTexts["Coin"];
-        unlimitedFuelPriceText.text = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAPUnlimitedFuel").price;
+        unlimitedFuelCoinText.text = "+" + 5 + " " + GameData.Instance.texts["Coin"];
+        unlimitedFuelPriceText.text = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAPUnlimitedFuel").priceText;
     }
 
 	public void SetWatchedAdsCallbackEvent(bool showAdGroup, OnConfirmCallbackEvent watchAdsCallbackEvent = null)

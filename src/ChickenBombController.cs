@@ -80,7 +80,7 @@ public class ChickenBombController : PrimaryWeaponController
         // The pool is sized to maxBombCount after upgrades, so the bomb count must be final before
         // this call.
         Load(this.weaponObject, (int)this.maxBombCount, true);
-        m_BombList = GetObjectPoolList(this.m_WeaponId);
+        m_BombList = pool.GetObjectPoolList(this.m_WeaponId);
         SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init((int)this.maxBombCount);
         
         m_IsCharging = false;

@@ -777,7 +777,7 @@ public class Chimera : EnemyObject
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.provoke);
+            m_Animator.SetTrigger(MetaData.Provoke);
             SoundManager.Instance.PlayEffect(damagedClip);
             ChangeDamagedImage(false);
             SceneSingleton<CameraManager>.Instance.ChangeTarget(transform, 0.5f);

@@ -11,15 +11,16 @@ public class ChimeraMissile : Missile
     public float arrivedRange = 0.3f;
     public float maxLifeTime = 10f;
     private float _lifeTime;
+    private float _heightDistance;
 
     protected override void Update()
     {
-        if (_isExplosion)
+        if (isEndExplotion)
         {
             return;
         }
 
-        transform.Translate(0f, _moveSpeed * Time.deltaTime, 0f);
+        transform.Translate(0f, speed * Time.deltaTime, 0f);
 
         // Steering and the lifetime countdown start only after the climb distance reaches zero, so
         // climb time never counts against maxLifeTime.
@@ -27,38 +28,38 @@ public class ChimeraMissile : Missile
         {
             // Target position is refreshed only during followingTime; afterwards it is frozen and
             // the turn rate keeps growing, so the missile curls in on the last known spot.
-            if (_followingTime < followingTime)
+            if (currentTime < followingTime)
             {
-                _followingTime += Time.deltaTime;
-                TargetObjectPosition = TargetTransform.position;
+                currentTime += Time.deltaTime;
+                targetPos = targetTransform.position;
             }
             else
             {
-                RotateSpeed += ROTATE_ACCELERATION * Time.deltaTime;
+                rotationSpeed += ROTATE_ACCELERATION * Time.deltaTime;
             }
 
             _lifeTime -= Time.deltaTime;
-            if (Utils.IsArrived(transform.position, TargetObjectPosition, arrivedRange) || _lifeTime < 0f)
+            if (Utils.IsArrived(transform.position, targetPos, arrivedRange) || _lifeTime < 0f)
             {
                 StartExplosion();
                 return;
             }
             else
             {
-                _rotationValue += Time.deltaTime * RotateSpeed;
+                _change += Time.deltaTime * rotationSpeed;
                 // Looks from the target toward the missile with forward as up, then x and y are
                 // zeroed so only the z-axis turn remains for 2D.
-                _diffQuat = Quaternion.LookRotation(transform.position - TargetObjectPosition , Vector3.forward);
-                _diffQuat.x = 0f;
-                _diffQuat.y = 0f;
-                // _rotationValue only grows, so the Slerp factor climbs past 1 and the turn
+                rot = Quaternion.LookRotation(transform.position - targetPos , Vector3.forward);
+                rot.x = 0f;
+                rot.y = 0f;
+                // _change only grows, so the Slerp factor climbs past 1 and the turn
                 // becomes a snap.
-                transform.rotation = Quaternion.Slerp(transform.rotation, _diffQuat, _rotationValue);
+                transform.rotation = Quaternion.Slerp(transform.rotation, rot, _change);
             }
         }
         else
         {
-            _heightDistance -= _moveSpeed * Time.deltaTime;
+            _heightDistance -= speed * Time.deltaTime;
         }
     }
 

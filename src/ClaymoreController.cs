@@ -70,7 +70,7 @@ public class ClaymoreController : PrimaryWeaponController
         Load(weaponObject, maxBombCount, true);
         // Pools as many mines and explosions as can be active at once.
         SceneSingleton<ExplosionManager>.Instance.Load(claymoreExplosionPrefab, maxBombCount, true);
-        m_BombList = ObjectPoolingDic.GetObjectPoolList(m_WeaponId);
+        m_BombList = pool.GetObjectPoolList(m_WeaponId);
         SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init(maxBombCount);
 
         m_IsCharging = false;

@@ -5,7 +5,7 @@ public class CobraPackPanel : PurchaseCoinPanel {
     public Text             timerText;
 
     protected override void OnPurchaseEvent() {
-        _confirmButtonOfPopup.OnConfirmEvent();
+        m_CashShopPopupPanel.OnConfirmEvent();
 
         GlobalUi.Instance.globalPopup.ShowCobraPackPopupPanel(false, null, OnCancelEvent);
     }
@@ -26,7 +26,7 @@ public class CobraPackPanel : PurchaseCoinPanel {
     }
 
     private void RefreshTimerText() {
-        System.TimeSpan diff = Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.coreDBInfo.maxCobraPackLimitTime);
+        System.TimeSpan diff = Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.m_etcInfo.cobraPackPeriod);
 
         if ((int)diff.TotalSeconds <= 0) {
             timerText.text = "00:00:00";

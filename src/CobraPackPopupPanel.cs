@@ -49,7 +49,7 @@ public class CobraPackPopupPanel : BasePopup
 
     void RefreshTimerText()
     {
-        System.TimeSpan remainTimeSpan = Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.settings.cobraPackDuration);
+        System.TimeSpan remainTimeSpan = Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.m_etcInfo.cobraPackPeriod);
         // Truncating to whole seconds shows zeros once under one second remains, and never a
         // negative time.
         if ((int)remainTimeSpan.TotalSeconds <= 0)
@@ -125,7 +125,7 @@ public class CobraPackPopupPanel : BasePopup
 		doNotShowTodayToggle.gameObject.SetActive(values[0] == "ShowToggle");
 
 		productInfo = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAP2Cobra");
-		priceText.text = productInfo.price;
+		priceText.text = productInfo.priceText;
 
 		SelectSprite();
 	}

@@ -103,15 +103,15 @@ public class CommunicationPanel : MonoBehaviour {
     #endregion
     #region 메시지
     public void ShowMessage() {
-        string messageText = GameData.Instance.textPopups[dialogueInfo.textPopupKey];
-        communicationController.StartTextBalloon(dialogueInfo.sender, dialogueInfo.receiver, messageText, dialogueInfo.icon);
+        string messageText = GameData.Instance.texts[dialogueInfo.messageTextId];
+        communicationController.StartTextBalloon(dialogueInfo.characterName, dialogueInfo.characterExpression, messageText, dialogueInfo.speakerInfo);
         // Time scales with text length, 3 s per 40 characters, clamped to 0.05 to 3 s; a
         // 20-character message gives 1.5 s.
         float messageTime = Mathf.Clamp(communicationMaxTime * messageText.Length / len30Value, backgroundIndicatorTime, communicationMaxTime);
         soundWave.SetTime(messageTime);
         if (!StageManager.Instance.dialogueController.isSkipCommunication)
         {
-            if (dialogueInfo.sender == "Hero")
+            if (dialogueInfo.characterName == "Hero")
             {
                 SoundManager.Instance.PlaySteadyEffect(sendSpeakClip[Random.Range(0, sendSpeakClip.Length)]);
             }
@@ -119,9 +119,9 @@ public class CommunicationPanel : MonoBehaviour {
             {
                 // Stops any playing effect before a received voice or speech sound starts.
                 SoundManager.Instance.StopEffect();
-                if (!string.IsNullOrEmpty(dialogueInfo.voiceData))
+                if (!string.IsNullOrEmpty(dialogueInfo.audioClip))
                 {
-                    SoundManager.Instance.PlaySteadyEffect(Resources.Load<AudioClip>("Sounds/Voices/" + dialogueInfo.voiceData));
+                    SoundManager.Instance.PlaySteadyEffect(Resources.Load<AudioClip>("Sounds/Voices/" + dialogueInfo.audioClip));
                 }
                 else
                 {

@@ -75,10 +75,10 @@ public class CommunicationTextBalloon : MonoBehaviour {
         }
 
         state_ = State.ToBack;
-        animator_.SetTrigger(MetaData.CHANGE_TO_BACK);
+        animator_.SetTrigger(MetaData.ToBack);
 
-        profileAnimator.SetTrigger(MetaData.LOOP);
-        profileNoiseAnimator.SetTrigger(MetaData.LOOP);
+        profileAnimator.SetTrigger(MetaData.Loop);
+        profileNoiseAnimator.SetTrigger(MetaData.Loop);
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ public class CommunicationTextBalloon : MonoBehaviour {
         // animation running.
         switch (shakeType) {
             case "":
-                profileAnimator.SetTrigger(MetaData.LOOP);
+                profileAnimator.SetTrigger(MetaData.Loop);
                 break;
             case "Once":
                 profileAnimator.SetTrigger(MetaData.CHARACTER_JITTER_ONCE);
@@ -127,7 +127,7 @@ public class CommunicationTextBalloon : MonoBehaviour {
             default:
                 break;
         }
-        profileNoiseAnimator.SetTrigger(MetaData.NOISE_ONCE);
+        profileNoiseAnimator.SetTrigger(MetaData.Once);
     }
 
     public void Close() {
@@ -144,8 +144,8 @@ public class CommunicationTextBalloon : MonoBehaviour {
 
         state_ = State.Closed;
 
-        profileAnimator.SetTrigger(MetaData.LOOP);
-        profileNoiseAnimator.SetTrigger(MetaData.LOOP);
+        profileAnimator.SetTrigger(MetaData.Loop);
+        profileNoiseAnimator.SetTrigger(MetaData.Loop);
     }
 
     public IEnumerator Show(CommunicationTextBalloonController.Direction direction, Sprite profileSprite, string displayName, string message, bool isRed, string shakeType) {
@@ -166,7 +166,7 @@ public class CommunicationTextBalloon : MonoBehaviour {
             if ((beforeName_ == string.Empty) || (beforeName_ == displayName)) {
                 SetValues(profileSprite, displayName, message, isRed, shakeType);
                 state_ = State.Open;
-                animator_.SetTrigger(MetaData.CHANGE_TO_ACTIVE);
+                animator_.SetTrigger(MetaData.ToFront);
             } else {
                 animator_.SetTrigger(MetaData.LOWER_CLOSE);
 
@@ -257,7 +257,7 @@ public class CommunicationTextBalloonController : MonoBehaviour {
         // Throws KeyNotFoundException if Load was not called or no sprite is named
         // Character_Expression, e.g. Hero1_Normal.
         Sprite profileSprite = profileSprites_[spriteName];
-        string displayName = GameData.Instance.dialogueTextManager["Dialogue_CharacterName_" + characterName];
+        string displayName = GameData.Instance.texts["Dialogue_CharacterName_" + characterName];
         if (direction == Direction.Upper) {
             StartCoroutine(upperTextBalloon.Show(direction, profileSprite, displayName, message, isRed, shakeType));
             lowerTextBAlloon.ToBack();

@@ -15,6 +15,6 @@ public class ConfirmAgePopupPanel : BasePopup
 		int birthYear = Global.Instance.birthYear;
 		int birthMonth = Global.Instance.birthMonth;
 		// The localized text takes year as {0} and month as {1}, for example 2005 and 3.
-		descriptionText.text = string.Format(GameData.Instance.localizedTexts["Popup_ConfirmAge_Description"], birthYear, birthMonth);
+		descriptionText.text = string.Format(GameData.Instance.texts["Popup_ConfirmAge_Description"], birthYear, birthMonth);
     }
 }

@@ -29,7 +29,7 @@ public class ConfirmPurchasePopupPanel : BasePopup
 		// coin line at all.
 		if ((int)product.platinumCoinCount > 0)
 		{
-			stringBuilder.Append(GameData.Instance.gameText["BlueCoin"]);
+			stringBuilder.Append(GameData.Instance.texts["BlueCoin"]);
 			stringBuilder.Append(" x ");
 			stringBuilder.Append(product.platinumCoinCount.ToString());
 			// Bonus text is appended only inside the coin line, so a bonus with no base coins is
@@ -39,7 +39,7 @@ public class ConfirmPurchasePopupPanel : BasePopup
 				stringBuilder.Append(" (+ ");
 				stringBuilder.Append(product.bonusPlatinumCoinCount.ToString());
 				stringBuilder.Append(" ");
-				stringBuilder.Append(GameData.Instance.gameText["BonusCoins"]);
+				stringBuilder.Append(GameData.Instance.texts["BonusCoins"]);
 				stringBuilder.Append(")");
 			}
 			stringBuilder.Append("\n");
@@ -49,44 +49,44 @@ public class ConfirmPurchasePopupPanel : BasePopup
 		switch (productID)
 		{
 		case "IAP10Ultimate":
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerCharacterMaker["PaperBag"].skinName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicHelmet["PaperBag"].textId]);
 			stringBuilder.Append(" ");
-			stringBuilder.Append(GameData.Instance.gameText["Helmet"]);
+			stringBuilder.Append(GameData.Instance.texts["Helmet"]);
 			stringBuilder.Append(" x 1 \n");
 			// Formats with group separators, e.g. 10000 becomes "10,000" under an English culture,
 			// followed by the localized gold word.
-			stringBuilder.Append(10000.ToString("#,##0") + GameData.Instance.gameText["Gold"]);
+			stringBuilder.Append(10000.ToString("#,##0") + GameData.Instance.texts["Gold"]);
 			break;
 		case "IAP5Starter":
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerCharacterMaker["Rookie"].skinName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicHelmet["Rookie"].textId]);
 			stringBuilder.Append(" ");
-			stringBuilder.Append(GameData.Instance.gameText["Helmet"]);
+			stringBuilder.Append(GameData.Instance.texts["Helmet"]);
 			stringBuilder.Append(" x 1 \n");
 			break;
 		case "IAP2Cobra":
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerCharacterMaker["WhiteTiger"].skinName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicHelmet["WhiteTiger"].textId]);
 			stringBuilder.Append(" ");
-			stringBuilder.Append(GameData.Instance.gameText["Helmet"]);
+			stringBuilder.Append(GameData.Instance.texts["Helmet"]);
 			stringBuilder.Append(" x 1 \n");
 			break;
 		case "IAP3Killer":
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerCharacterMaker["KillerMask"].skinName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicHelmet["KillerMask"].textId]);
 			stringBuilder.Append(" ");
-			stringBuilder.Append(GameData.Instance.gameText["Helmet"]);
+			stringBuilder.Append(GameData.Instance.texts["Helmet"]);
 			stringBuilder.Append(" x 1 \n");
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerAccessoryMaker["KillerSaw"].purchaseLevels[0].itemNickName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicWeapon["KillerSaw"].upgradeList[0].nameTextId]);
 			stringBuilder.Append(" x 1 \n");
 			break;
 		case "IAP5Diego":
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerCharacterMaker["Asuka"].skinName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicHelmet["Asuka"].textId]);
 			stringBuilder.Append(" ");
-			stringBuilder.Append(GameData.Instance.gameText["Helmet"]);
+			stringBuilder.Append(GameData.Instance.texts["Helmet"]);
 			stringBuilder.Append(" x 1 \n");
-			stringBuilder.Append(GameData.Instance.gameText[GameData.Instance.playerAccessoryMaker["BounceCannon"].purchaseLevels[0].itemNickName]);
+			stringBuilder.Append(GameData.Instance.texts[GameData.Instance.m_dicWeapon["BounceCannon"].upgradeList[0].nameTextId]);
 			stringBuilder.Append(" x 1 \n");
 			break;
 		case "IAPUnlimitedFuel":
-			stringBuilder.Append(GameData.Instance.gameText["Popup_UnlimitedFuel"]);
+			stringBuilder.Append(GameData.Instance.texts["Popup_UnlimitedFuel"]);
 			stringBuilder.Append(" x 1 \n");
 			break;
 		}
@@ -114,11 +114,11 @@ public class ConfirmPurchasePopupPanel : BasePopup
 
 	public void OnClickURLButton()
 	{
-		Application.OpenURL(GameData.Instance.fixedData.inAppPurchaseTermsOfUseUrl);
+		Application.OpenURL(GameData.Instance.m_etcInfo.inAppPurchaseTermsOfUseUrl);
 	}
 
 	public void OnCoolingoffRightButtonEvent()
 	{
-		Application.OpenURL(GameData.Instance.fixedData.inAppPurchaseTermsOfUseUrl);
+		Application.OpenURL(GameData.Instance.m_etcInfo.inAppPurchaseTermsOfUseUrl);
 	}
 }

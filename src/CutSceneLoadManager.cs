@@ -49,7 +49,7 @@ public class CutSceneLoadManager : SceneSingleton<CutSceneLoadManager>
                 this.chapterId = Global.Instance.chapterId;
                 // Throws if the chapter id is missing from chapterIdData; the chapter id must be
                 // valid once the prologue has been played.
-                this.cutSceneId = GameData.Instance.chapterIdData[chapterId].cutSceneId;
+                this.cutSceneId = GameData.Instance.m_dicChapter[chapterId].cutSceneId;
             }
             else
             {

@@ -132,7 +132,7 @@ public class CutSceneManager : SceneSingleton<CutSceneManager>
         else
         {
             //프롤로그는 무조건 waltz
-            GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.FadeInOut, "Waltz");
+            GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.FadeInOut, "Waltz", false);
         }
     }
 

@@ -46,9 +46,9 @@ public class CutSceneMenuButton : MonoBehaviour
         // The prologue path never reads chapterInfo, so a null chapterInfo is accepted here only.
         if (isPrologue)
         {
-            sb.Append(GameData.Instance.textTable["ChapterNumLongTextId_Prologue"]);
+            sb.Append(GameData.Instance.texts["ChapterNumLongTextId_Prologue"]);
             sb.Append(" ");
-            sb.Append(GameData.Instance.textTable["ChapterName_Prologue"]);
+            sb.Append(GameData.Instance.texts["ChapterName_Prologue"]);
             nameText.text = sb.ToString();
 
             thumbnail.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/CutsceneThumbnail", "Chapter_Prologue");
@@ -64,13 +64,13 @@ public class CutSceneMenuButton : MonoBehaviour
         // short name.
         if (chapterInfo.difficultyId == "Hard")
         {
-            sb.Append(GameData.Instance.textTable[EpilogueCutSceneNameTextId]);
+            sb.Append(GameData.Instance.texts[EpilogueCutSceneNameTextId]);
         }
         else
         {
-            sb.Append(GameData.Instance.textTable[chapterInfo.chapterNumTextId]);
+            sb.Append(GameData.Instance.texts[chapterInfo.chapterNameDescription]);
             sb.Append(" ");
-            sb.Append(GameData.Instance.textTable[chapterInfo.chapterShortNameTextId]);
+            sb.Append(GameData.Instance.texts[chapterInfo.name]);
         }
         nameText.text = sb.ToString();
 

@@ -32,7 +32,7 @@ public class CutSceneMenuPanel : MonoBehaviour
             prologueButton.Init(null, string.Empty);
 
             // chapterInfoのカットシーンのあるものを上から生成する
-            foreach (var item in GameData.Instance.chapterDictionary)
+            foreach (var item in GameData.Instance.m_dicChapter)
             {
                 // Buttons are added only for chapters that have a cutscene and whose cutscene was
                 // already played, in dictionary order.

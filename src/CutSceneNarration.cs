@@ -53,7 +53,7 @@ public class CutSceneNarration : MonoBehaviour
 	public void SetText()
 	{
 		string textId = m_narrationArray[m_narrationIndex];
-		narrationText.text = GameData.Instance.stringDic[textId];
+		narrationText.text = GameData.Instance.texts[textId];
 	}
 
 	// called by animation event

@@ -48,7 +48,7 @@ public class DailyBoxPanel : MonoBehaviour
         // OnFinishAnimation still shows popups for them.
         if (Global.Instance.totalDailyBoxCount == 1)
         {
-            m_gainedBluePlatinumCoinCount = GameData.Instance.gameConfig.first10thBluePlatinumCoinCount;
+            m_gainedBluePlatinumCoinCount = GameData.Instance.m_etcInfo.first10thBluePlatinumCoinCount;
             if (m_gainedBluePlatinumCoinCount > 0)
             {
                 Global.Instance.IncreasePlatinumCoin(m_gainedBluePlatinumCoinCount);
@@ -61,7 +61,7 @@ public class DailyBoxPanel : MonoBehaviour
                     (int)Global.Instance.platinumCoin - (int)Global.Instance.cashCoin);
             }
 
-            m_gainedGold = GameData.Instance.gameConfig.first10thGold;
+            m_gainedGold = GameData.Instance.m_etcInfo.first10thGold;
             if (m_gainedGold > 0)
             {
                 Global.Instance.IncreaseTotalGold(m_gainedGold);
@@ -80,9 +80,9 @@ public class DailyBoxPanel : MonoBehaviour
             // The coin bonus is paid only on every Nth box count, where N is
             // dailyBoxBluePlatinumGrantRequiredCount. N must be non-zero or the modulo throws. The
             // maximum bound is made inclusive with +1.
-            if ((int)Global.Instance.totalDailyBoxCount % GameData.Instance.gameConfig.dailyBoxBluePlatinumGrantRequiredCount == 0)
+            if ((int)Global.Instance.totalDailyBoxCount % GameData.Instance.m_etcInfo.dailyBoxBluePlatinumGrantRequiredCount == 0)
             {
-                m_gainedBluePlatinumCoinCount = Random.Range(GameData.Instance.gameConfig.dailyBoxBluePlatinumGrantCountMin, GameData.Instance.gameConfig.dailyBoxBluePlatinumGrantCountMax + 1);
+                m_gainedBluePlatinumCoinCount = Random.Range(GameData.Instance.m_etcInfo.dailyBoxBluePlatinumGrantCountMin, GameData.Instance.m_etcInfo.dailyBoxBluePlatinumGrantCountMax + 1);
                 if (m_gainedBluePlatinumCoinCount > 0)
                 {
                     Global.Instance.IncreasePlatinumCoin(m_gainedBluePlatinumCoinCount);
@@ -137,7 +137,7 @@ public class DailyBoxPanel : MonoBehaviour
                     // With 2 schematics and a count of 10 that is 2 in 10. A count of 0 or less
                     // leaves the pool empty, and the Random.Range pick below then indexes an empty
                     // list.
-                    for (int i = 0; i < GameData.Instance.gameConfig.schematicReturnProbabilityCount; ++i)
+                    for (int i = 0; i < GameData.Instance.m_etcInfo.schematicReturnProbabilityCount; ++i)
                     {
                         if (i < normalSchematicList.Count)
                         {
@@ -169,7 +169,7 @@ public class DailyBoxPanel : MonoBehaviour
             foreach (KeyValuePair<string, BonusStageSaveData> item in m_bonusStageSaveDataDictionary)
             {
                 // This indexer throws if a saved bonus stage key has no entry in the game data.
-                string t = GameData.Instance.bonusStageDataDictionary[item.Key].ministoneItem;
+                string t = GameData.Instance.m_dicBonusStage[item.Key].ministoneItem;
                 if (!string.IsNullOrEmpty(t))
                     ministoneList.Add(t);
             }
@@ -179,7 +179,7 @@ public class DailyBoxPanel : MonoBehaviour
             // Same padding as the schematic roll: each owned bonus stage with a ministone adds one
             // real entry, and the rest up to ministoneReturnProbabilityCount are blanks that mean
             // no stone.
-            for (int i = 0; i < GameData.Instance.gameConfig.ministoneReturnProbabilityCount; ++i)
+            for (int i = 0; i < GameData.Instance.m_etcInfo.ministoneReturnProbabilityCount; ++i)
             {
                 if (i < ministoneList.Count)
                 {
@@ -200,7 +200,7 @@ public class DailyBoxPanel : MonoBehaviour
             // The roll is inclusive of returnGoldMax because of the +1, and is then floored to a
             // multiple of ten. A roll of 347 gives 340, and any roll under 10 gives 0, which skips
             // the grant and the popup.
-            m_gainedGold = Random.Range(GameData.Instance.gameConfig.returnGoldMin, GameData.Instance.gameConfig.returnGoldMax + 1) / 10 * 10;
+            m_gainedGold = Random.Range(GameData.Instance.m_etcInfo.returnGoldMin, GameData.Instance.m_etcInfo.returnGoldMax + 1) / 10 * 10;
 
             if (m_gainedGold > 0)
             {
@@ -287,7 +287,7 @@ public class DailyBoxPanel : MonoBehaviour
     {
         // Disabled at once so repeated taps cannot start more server checks while one is pending.
         dailyBoxButton.interactable = false;
-        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.loadingTextDictionary["Popup_Loading"], 0f, null);
+        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.texts["Popup_Loading"], 0f, null);
         StartCoroutine(UnbiasedTime.Instance.ConnectTimeServer(b =>
         {
             GlobalUi.Instance.globalPopup.CloseLoadingPopup();
@@ -301,13 +301,13 @@ public class DailyBoxPanel : MonoBehaviour
                 else
                 {
                     UnityAnalytics.Instance.CustomEvent("Hacker_Speed");
-                    GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.loadingTextDictionary["Popup_NetworkError"], true, new BasePopup.OnConfirmCallbackEvent(Reset), null);
+                    GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true, new BasePopup.OnConfirmCallbackEvent(Reset), null);
                 }
             }
             else
             {
-                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.loadingTextDictionary["Popup_NetworkError"], true, new BasePopup.OnConfirmCallbackEvent(Reset), null);
-                Debug.Log(GameData.Instance.loadingTextDictionary["Popup_NetworkError"]);
+                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true, new BasePopup.OnConfirmCallbackEvent(Reset), null);
+                Debug.Log(GameData.Instance.texts["Popup_NetworkError"]);
             }
         }
         ));
@@ -379,7 +379,7 @@ public class DailyBoxPanel : MonoBehaviour
             Global.Instance.ResetDailyBoxChargeTime(1);
             Global.Instance.SetAndGetDailyBoxCount();
             Global.Instance.SaveResources();
-            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.loadingTextDictionary["Popup_DailyBoxDescription"], 2f, null);
+            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["Popup_DailyBoxDescription"], 2f, null);
         }
 
         Reset();
@@ -398,8 +398,8 @@ public class DailyBoxPanel : MonoBehaviour
         tapToOpenObject.SetActive(false);
         dailyBoxOpenGroupObject.SetActive(true);
 
-        m_dailyBoxAnimator.ResetTrigger(MetaData.closeTrigger);
-        m_dailyBoxAnimator.SetTrigger(MetaData.openTrigger);
+        m_dailyBoxAnimator.ResetTrigger(MetaData.Close);
+        m_dailyBoxAnimator.SetTrigger(MetaData.Open);
 
         SceneSingleton<MainMenuManager>.Instance.OpenUpperLowerMenus();
 
@@ -434,7 +434,7 @@ public class DailyBoxPanel : MonoBehaviour
             fullText.gameObject.SetActive(false);
 
             System.TimeSpan ts = Utils.GetElapsedTime(Global.Instance.dailyBoxChargeTime);
-            int waitingTime = GameData.Instance.gameConfig.dailyBoxChargeTime;
+            int waitingTime = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
             // The countdown wraps on each charge period. With a period of 3600 and 4000 seconds
             // elapsed, 4000 % 3600 = 400, so 3200 seconds remain. The result is always
             // 1..waitingTime for a positive period, and a zero period throws on the modulo.
@@ -460,7 +460,7 @@ public class DailyBoxPanel : MonoBehaviour
     {
         timeFrameObject.SetActive(true);
         dailyBoxOpenGroupObject.SetActive(false);
-        m_dailyBoxAnimator.SetTrigger(MetaData.closeTrigger);
+        m_dailyBoxAnimator.SetTrigger(MetaData.Close);
         SceneSingleton<MainMenuManager>.Instance.CloseUpperLowerMenus();
         tapToOpenObject.SetActive(true);
         UpdateTime();

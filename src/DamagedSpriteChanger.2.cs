@@ -4,7 +4,7 @@ using UnityEngine;
 /// Swaps an enemy's animated frames for damaged versions, matched by sprite name, while damage mode
 /// is on. This copy works in Update.
 /// </summary>
-public class DamagedSpriteChanger : MonoBehaviour
+public class DamagedSpriteChanger : MonoBehaviour, IDamagedSpriteChanger
 {
     public string[] spriteNameArray;
     public Sprite[] spriteArray;

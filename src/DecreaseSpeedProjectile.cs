@@ -11,16 +11,16 @@ public class DecreaseSpeedProjectile : Projectile
     /// </summary>
     protected override void Update()
     {
-        if (IsStart == false) return;
+        if (isEnableMove == false) return;
         base.Update();
 
-        if (m_Speed > minSpeed)
+        if (speed > minSpeed)
         {
-            m_Speed -= decreaseSpeed * UnityEngine.Time.deltaTime;
+            speed -= decreaseSpeed * UnityEngine.Time.deltaTime;
             // Clamp so a large frame step cannot take the speed below the minimum.
-            if (m_Speed < minSpeed)
+            if (speed < minSpeed)
             {
-                m_Speed = minSpeed;
+                speed = minSpeed;
             }
         }
     }

@@ -39,8 +39,8 @@ public class DialogueController : MonoBehaviour
 	private void ShowObjectTextBalloon()
 	{
 		_isWaitForCommunicationProcess = false;
-		string description = GameData.Instance.objectDescriptions[_currentDialogueInfo.targetId];
-		objectTextBalloonController.StartTextBalloon(_currentDialogueInfo.objectTransform, description, _currentDialogueInfo.dialogeClipName, _currentDialogueInfo.balloonDuration, isSkipCommunication);
+		string description = GameData.Instance.texts[_currentDialogueInfo.messageTextId];
+		objectTextBalloonController.StartTextBalloon(_currentDialogueInfo.speakerPosition, description, _currentDialogueInfo.audioClip, _currentDialogueInfo.hold, isSkipCommunication);
 	}
 
 	/// <summary>
@@ -55,8 +55,8 @@ public class DialogueController : MonoBehaviour
 		string difficultyId = Global.Instance.difficultyId;
 		for (int i = 0; i < dialogueIdArray.Length; i++)
 		{
-			DialogueInfo dialogueInfo = GameData.Instance.dialogueInfos[dialogueIdArray[i]];
-			if (string.IsNullOrEmpty(dialogueInfo.difficulityId) || difficultyId == dialogueInfo.difficulityId)
+			DialogueInfo dialogueInfo = GameData.Instance.m_dicDialogue[dialogueIdArray[i]];
+			if (string.IsNullOrEmpty(dialogueInfo.difficulty) || difficultyId == dialogueInfo.difficulty)
 			{
 				_dialogueInfoQueue.Enqueue(dialogueInfo);
 			}
@@ -125,10 +125,10 @@ public class DialogueController : MonoBehaviour
 	private void StartCameraShakeByFinishCommunication()
 	{
 		_isWaitForCommunicationProcess = false;
-		if (!string.IsNullOrEmpty(_currentDialogueInfo.dialogeClipName))
+		if (!string.IsNullOrEmpty(_currentDialogueInfo.audioClip))
 		{
 			SoundManager.Instance.StopEffect2();
-			SoundManager.Instance.PlayEffect2(Resources.Load<AudioClip>("Sounds/Voices/" + _currentDialogueInfo.dialogeClipName));
+			SoundManager.Instance.PlayEffect2(Resources.Load<AudioClip>("Sounds/Voices/" + _currentDialogueInfo.audioClip));
 		}
 		StartCoroutine(StartCameraShakeCoroutine());
 	}
@@ -271,7 +271,7 @@ public class DialogueController : MonoBehaviour
 		{
 			_currentDialogueInfo = _dialogueInfoQueue.Dequeue();
 			objectTextBalloonController.FinishTextBalloon();
-			if (_currentDialogueInfo.type == "Ui")
+			if (_currentDialogueInfo.dialogueType == "Ui")
 			{
 				if (communicationPanel.isActiveAndEnabled)
 				{
@@ -287,7 +287,7 @@ public class DialogueController : MonoBehaviour
 					communicationPanel.SetValue(_currentDialogueInfo);
 				}
 			}
-			else if (_currentDialogueInfo.type == "Object")
+			else if (_currentDialogueInfo.dialogueType == "Object")
 			{
 				if (communicationPanel.isActiveAndEnabled)
 				{
@@ -299,7 +299,7 @@ public class DialogueController : MonoBehaviour
 					ShowObjectTextBalloon();
 				}
 			}
-			else if (_currentDialogueInfo.type == "CameraShake")
+			else if (_currentDialogueInfo.dialogueType == "CameraShake")
 			{
 				if (communicationPanel.isActiveAndEnabled)
 				{
@@ -311,7 +311,7 @@ public class DialogueController : MonoBehaviour
 					StartCameraShakeByFinishCommunication();
 				}
 			}
-			else if (_currentDialogueInfo.type == "DialogeFunction")
+			else if (_currentDialogueInfo.dialogueType == "DialogeFunction")
 			{
 				StageManager.Instance.enemy.DialogeFunction();
 			}

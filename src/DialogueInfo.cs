@@ -31,4 +31,8 @@ public class DialogueInfo
 
     public string extraData;
     public string difficulty; //ダイアログの難易度
+    public string speakerInfo;         //吹き出しの揺れ (shakeType)
+    public string speakerPosition;     //オブジェクトの種別
+    public bool hold;                  //カメラを向けるか
+    public string audioClip;           //ボイス
 }

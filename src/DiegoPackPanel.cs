@@ -5,7 +5,7 @@ public class DiegoPackPanel : PurchaseCoinPanel {
     public Text         timerText;
 
     private void RefreshTimerText() {
-        System.TimeSpan diff = Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.coreDBInfo.maxDiegoPackLimitTime);
+        System.TimeSpan diff = Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.m_etcInfo.diegoPackPeriod);
 
         if ((int)diff.TotalSeconds <= 0) {
             timerText.text = "00:00:00";
@@ -23,7 +23,7 @@ public class DiegoPackPanel : PurchaseCoinPanel {
     }
 
     protected override void OnPurchaseEvent() {
-        _confirmButtonOfPopup.OnConfirmEvent();
+        m_CashShopPopupPanel.OnConfirmEvent();
         GlobalUi.Instance.globalPopup.ShowDiegoPackPopupPanel(false, null, OnCancelEvent);
     }
 

@@ -115,7 +115,7 @@ public class DiegoPackPopupPanel : BasePopup
 		// values must not be empty.
 		doNotShowTodayToggle.gameObject.SetActive((!(values[0] == "ShowToggle")) ? true : false);
 		diegoProduct = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAP5Diego");
-		priceText.text = diegoProduct.priceString;
+		priceText.text = diegoProduct.priceText;
 		SelectSprite();
 	}
 
@@ -186,7 +186,7 @@ public class DiegoPackPopupPanel : BasePopup
 	/// </summary>
 	private void RefreshTimerText()
 	{
-		TimeSpan remainTime = Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.fixedData.diegoPackDuration);
+		TimeSpan remainTime = Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.m_etcInfo.diegoPackPeriod);
 		// The int cast truncates, so under one second left already displays as "00:00:00".
 		if ((int)remainTime.TotalSeconds <= 0)
 		{

@@ -34,6 +34,6 @@ public class DisappearProjectile : Projectile
     }
     protected override void StartDie()
     {
-        m_Animator.SetTrigger(MetaData.DIE);
+        m_Animator.SetTrigger(MetaData.DieState);
     }
 }

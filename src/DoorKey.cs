@@ -15,13 +15,13 @@ public class DoorKey : Item
 	{
 		// When obtained, the key flies to the target and comes down to its resting height; only
 		// when both are reached does it count as picked up.
-		if (m_IsObtain)
+		if (isObtaining)
 		{
-			if (Utils.IsArrived(transform.position, m_ObtainTargetTransform.position, k_returnToPlayerMoveThreshold))
+			if (Utils.IsArrived(transform.position, obtainTarget.position, ArriveDistance))
 			{
 				Vector3 localPosition = bodyTransform.localPosition;
 
-				if (Utils.IsArrived(localPosition.y, m_DefaultHeight, k_returnToPlayerMoveThreshold))
+				if (Utils.IsArrived(localPosition.y, obtainHeight, ArriveDistance))
 				{
 					SoundManager.Instance.PlayEffect(itemGetClip);
 
@@ -33,21 +33,21 @@ public class DoorKey : Item
 			}
 
 			// Pickup is called off if the target is inactive or the player has died.
-			bool isCancelObtain = m_ObtainTargetTransform.gameObject.activeSelf == false || m_Player.state == MovingObject.State.Die;
+			bool isCancelObtain = obtainTarget.gameObject.activeSelf == false || obtainTargetMover.state == MovingObject.State.Die;
 			if (isCancelObtain)
 			{
 				CancelObtain();
 			}
 			else
 			{
-				float moveDelta = m_MoveSpeed * Time.deltaTime;
+				float moveDelta = obtainSpeed * Time.deltaTime;
 
-				transform.position = Vector3.MoveTowards(transform.position, m_ObtainTargetTransform.position, moveDelta);
+				transform.position = Vector3.MoveTowards(transform.position, obtainTarget.position, moveDelta);
 				// Speeds up by 10 units per second every second, so a far-off key still catches
 				// up.
-				m_MoveSpeed += 10f * Time.deltaTime;
+				obtainSpeed += 10f * Time.deltaTime;
 
-				bodyTransform.localPosition = Vector3.up * Mathf.MoveTowards(bodyTransform.localPosition.y, m_DefaultHeight, moveDelta);
+				bodyTransform.localPosition = Vector3.up * Mathf.MoveTowards(bodyTransform.localPosition.y, obtainHeight, moveDelta);
 			}
 		}
 		else

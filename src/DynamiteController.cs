@@ -60,7 +60,7 @@ public class DynamiteController : PrimaryWeaponController
 	
         // One pooled object per bomb, so maxBombCount must already reflect the upgrade.
         Load(this.weaponObject, (int)this.maxBombCount, true);
-        m_BombList = GetObjectPoolList(this.m_WeaponId);
+        m_BombList = pool.GetObjectPoolList(this.m_WeaponId);
         SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init((int)this.maxBombCount);
     }
 

@@ -40,11 +40,11 @@ public class ElectricShieldSoldier : ElectricSoldier
 			{
 				// Damage beyond what is left in the shield is dropped, not carried over to the
 				// body.
-				m_ShieldHp -= info.value;
+				m_ShieldHp -= info.Damage;
 
 				if (m_ShieldHp > 0)
 				{
-					if (info.isContinous)
+					if (info.IsContinuous)
 						StartCoroutine(BlinkContinousHitColor());
 					else
 						StartCoroutine(BlinkHitColor());
@@ -52,7 +52,7 @@ public class ElectricShieldSoldier : ElectricSoldier
 				}
 				else
 				{
-					Vector3 hitDirection = info.direction;
+					Vector3 hitDirection = info.Direction;
 					shieldRenderer.gameObject.SetActive(false);
 
 					// A hit with no direction scatters the fragments away from the hit point.

@@ -242,7 +242,7 @@ public class ElectricSoldier : EnemyObject
 		base.OnFinishDie();
 		// For a non-normal enemy, the dialogue only plays when there is no controller or this was
 		// the last enemy to die; otherwise it goes straight to Solid.
-		if (m_EnemyType != EnemyType.Normal && (m_EnemyController == null || 
+		if (m_EnemyType != EnemyType.Assistant && (m_EnemyController == null || 
 		                                        m_EnemyController.lastDeadEnemyTransform == gameObject.transform))
 		{
 			if (m_EnemyController != null)
@@ -260,7 +260,7 @@ public class ElectricSoldier : EnemyObject
 	public override void OnFinishSolid()
 	{
 	    base.OnFinishSolid();
-		if (m_EnemyType != EnemyType.Normal && (m_EnemyController == null || 
+		if (m_EnemyType != EnemyType.Assistant && (m_EnemyController == null || 
 		                                        m_EnemyController.lastDeadEnemyTransform == gameObject.transform))
 		{
 		    StartStageClearDialogue();
@@ -343,8 +343,8 @@ public class ElectricSoldier : EnemyObject
 			}
 			else
 			{
-				m_Animator.SetFloat(MetaData.moveX, Mathf.Cos(m_FollowMove.targetAngle * Mathf.Deg2Rad));
-				m_Animator.SetFloat(MetaData.moveY, Mathf.Sin(m_FollowMove.targetAngle * Mathf.Deg2Rad));
+				m_Animator.SetFloat(MetaData.X, Mathf.Cos(m_FollowMove.targetAngle * Mathf.Deg2Rad));
+				m_Animator.SetFloat(MetaData.Y, Mathf.Sin(m_FollowMove.targetAngle * Mathf.Deg2Rad));
 			}
 		}
 	}

@@ -45,12 +45,12 @@ public class EnemyController : EnemyObject
             subEnemyObjectArray[i].SetEnemyController(this);           
             hp += subEnemyObjectArray[i].hp;
         }
-        m_InitialHp = hp;
+        HealthValue = hp;
         m_DieCount = 0;
         m_EnemyType = EnemyType.Main;
         SetCameraTargetPositionToCenterOfEnemyObjects();
         // HP Bar seteup
-        SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, (int)m_InitialHp, true);
+        SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, (int)HealthValue, true);
     }
     #endregion
 
@@ -85,7 +85,7 @@ public class EnemyController : EnemyObject
     {       
         // Health starts at zero here and is only summed in Init.
         hp = 0;
-        m_InitialHp = 0;
+        HealthValue = 0;
         m_OriginalPosition = transform.position;
 
         // An optional child named CameraTargetPosition overrides the camera focus. Without it, the

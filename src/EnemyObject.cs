@@ -73,6 +73,7 @@ public class EnemyObject : MovingObject {
     protected int m_ItemDropCount;
     protected int m_NormalHitDropCount;
     protected int m_DieDropCount;
+    protected int doubleBombCount;
     private bool m_ReserveIdleAnimationAndDeActive;
 
     private Dictionary<int, bool> m_PrimaryWeaponHitIds = new Dictionary<int, bool> ();
@@ -151,7 +152,7 @@ public class EnemyObject : MovingObject {
     /// replaced after the current frame has finished rendering.
     /// </summary>
     private System.Collections.IEnumerator ChangeAnimator (RuntimeAnimatorController animator) {
-        m_Animator.SetTrigger (MetaData.DefaultIdleAnimationTrigger);
+        m_Animator.SetTrigger (MetaData.Idle);
         m_InWaitingAnimatorChange = true;
 
         yield return new WaitForEndOfFrame ();
@@ -296,12 +297,12 @@ public class EnemyObject : MovingObject {
 
     protected override bool SaveHitId (HitInfo info) {
         if (base.SaveHitId (info)) {
-            // Refraction hits and all other hits are tracked in separate sets, so one bomb id can
+            // Primary hits and all other hits are tracked in separate sets, so one hit id can
             // land one of each kind.
-            if (info.isRefractionAttack && !m_PrimaryWeaponHitIds.ContainsKey(info.bombId)) {
-                m_PrimaryWeaponHitIds.Add (info.bombId, true);
-            } else if (!m_SecondayWeaponHitIds.ContainsKey(info.bombId)) {
-                m_SecondayWeaponHitIds.Add (info.bombId, true);
+            if (info.IsPrimary && !m_PrimaryWeaponHitIds.ContainsKey(info.HitId)) {
+                m_PrimaryWeaponHitIds.Add (info.HitId, true);
+            } else if (!m_SecondayWeaponHitIds.ContainsKey(info.HitId)) {
+                m_SecondayWeaponHitIds.Add (info.HitId, true);
             }
 
             return true;
@@ -319,21 +320,21 @@ public class EnemyObject : MovingObject {
     }
 
     public override bool OnHit (HitInfo info) {
-        // Very large hits are logged and reported, then still applied. Damage above maxHp is then
+        // Very large hits are logged and reported, then still applied. Damage above HealthValue is then
         // capped.
-        if (info.hitDamage >= 20000) {
-            Debug.LogWarning ("Damage Is Too Much : " + info.hitDamage + " WeaponId : " + info.weaponId);
+        if (info.Damage >= 20000) {
+            Debug.LogWarning ("Damage Is Too Much : " + info.Damage + " WeaponId : " + info.WeaponId);
             UnityAnalytics.Instance.CustomEvent ("Hacker_TooMuchDamage");
         }
 
-        if (maxHp < info.hitDamage) {
-            info.hitDamage = maxHp;
+        if (HealthValue < info.Damage) {
+            info.Damage = HealthValue;
         }
 
         bool isHit = base.OnHit (info);
 
         if (isHit) {
-            DropItem (info.hitDamage, transform.position);
+            DropItem (info.Damage, transform.position);
             CheckAndSetDamagedMode ();
 
             // isOnlyCheck and notChangeHitState still count the damage and drop items, but skip
@@ -356,7 +357,7 @@ public class EnemyObject : MovingObject {
             // Assistant enemies add nothing to the combo, the score damage or the stage HP bar.
             if (m_EnemyType != EnemyType.Assistant) {
                 SceneSingleton<ComboTextPanel>.Instance.ShowComboText (Singleton<StageScoreManager>.Instance.AddDamage (info));
-                SceneSingleton<StageManager>.Instance.DecreaseHp (info.hitDamage);
+                SceneSingleton<StageManager>.Instance.DecreaseHp (info.Damage);
             }
 
             if (doubleBombCount > 0) {
@@ -441,7 +442,7 @@ public class EnemyObject : MovingObject {
         }
 
         if (m_Animator.isInitialized) {
-            m_Animator.SetTrigger (MetaData.DefaultIdleAnimationTrigger);
+            m_Animator.SetTrigger (MetaData.Idle);
         }
 
         m_ReserveIdleAnimationAndDeActive = true;
@@ -538,9 +539,9 @@ public class EnemyObject : MovingObject {
         SoundManager.Instance.PlayEffect (dieClip);
 
         if (m_EnemyType == EnemyType.Main) {
-            SceneSingleton<StageManager>.Instance.WinGame (isEnemyDieFadeInOut, showHasItemEffect, transform);
+            SceneSingleton<StageManager>.Instance.WinGame (isEnemyDieFadeInOut, lastHitInfo, transform);
         } else if (m_EnemyType == EnemyType.Sub) {
-            m_EnemyController.Die (transform, isEnemyDieFadeInOut, showHasItemEffect);
+            m_EnemyController.Die (transform, isEnemyDieFadeInOut, lastHitInfo);
         } else {
             Singleton<StageScoreManager>.Instance.AssistantEnemyDie ();
         }
@@ -587,7 +588,7 @@ public class EnemyObject : MovingObject {
         if (SceneSingleton<StageManager>.Instance.enemyObject == gameObject) {
             m_EnemyType = EnemyType.Main;
 
-            SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, maxHp);
+            SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, HealthValue);
         } else {
             m_EnemyType = EnemyType.Assistant;
         }
@@ -611,20 +612,20 @@ public class EnemyObject : MovingObject {
 
     protected override bool CheckBombIdAndInvincible (HitInfo info) {
         // Returning true means the hit is refused.
-        if (invincible || maxHp <= 0) {
+        if (invincible || HealthValue <= 0) {
             return true;
         }
 
-        // A bomb id of -1 is never deduplicated, so those hits always pass this check.
-        if (info.bombId == -1) {
+        // A hit id of -1 is never deduplicated, so those hits always pass this check.
+        if (info.HitId == -1) {
             return false;
         }
 
-        if (info.isRefractionAttack) {
-            return m_PrimaryWeaponHitIds.ContainsKey (info.bombId);
+        if (info.IsPrimary) {
+            return m_PrimaryWeaponHitIds.ContainsKey (info.HitId);
         }
 
-        return m_SecondayWeaponHitIds.ContainsKey (info.bombId);
+        return m_SecondayWeaponHitIds.ContainsKey (info.HitId);
     }
 
     public override void StartProvoke () {
@@ -654,9 +655,9 @@ public class EnemyObject : MovingObject {
             return;
         }
 
-        // maxHp is compared with the damaged half of starting hp, so this triggers once when
+        // HealthValue is compared with the damaged half of starting hp, so this triggers once when
         // remaining hp reaches half of starting hp. The Normal check stops it from repeating.
-        if (m_DamageState == DamageState.Normal && maxHp > 0 && maxHp <= m_DamagedItemDropMaxHp) {
+        if (m_DamageState == DamageState.Normal && HealthValue > 0 && HealthValue <= m_DamagedItemDropMaxHp) {
             m_DamageState = DamageState.Damaged;
 
             if (m_DamagedPointExplosion != null) {

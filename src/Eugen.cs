@@ -131,20 +131,20 @@ public class Eugen : EnemyObject {
 	private void SetByDamagedState() {
 		if (m_DamageState == DamageState.Normal) {
 			hp = normalMaxHp;
-			m_hp = hp;
-			SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, (int)m_hp, true);
+			HealthValue = hp;
+			SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, (int)HealthValue, true);
 
 			m_Animator = normalAnimator;
 			m_AnimationLoopUtil = normalAnimationLoopUtil;
 			m_Speed = speed;
 			m_AttackPattern = attackPattern;
 			if (damagedAnimator.isInitialized == true) {
-				damagedAnimator.SetTrigger (MetaData.idleHash);
+				damagedAnimator.SetTrigger (MetaData.Idle);
 			}
 		} else {
 			hp = damagedMaxHp;
-			m_hp = hp;
-			SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, (int)m_hp, false);
+			HealthValue = hp;
+			SceneSingleton<StageManager>.Instance.SetHpBar (gameObject, (int)HealthValue, false);
 
 			SceneSingleton<StageManager>.Instance.hpBar.SetFillMax ();
 
@@ -154,7 +154,7 @@ public class Eugen : EnemyObject {
 			m_AttackPattern = attackPattern_Damaged;
 			// This checks the damaged animator's initialization before triggering the normal one.
 			if (damagedAnimator.isInitialized == true) {
-				normalAnimator.SetTrigger (MetaData.idleHash);
+				normalAnimator.SetTrigger (MetaData.Idle);
 			}
 		}
 
@@ -227,7 +227,7 @@ public class Eugen : EnemyObject {
 	protected override void CheckAndSetDamagedMode() {
 		// Instead of dying in the Normal phase at 0 or 1 hp, the boss becomes invincible and goes
 		// to Die, which StartDie turns into the phase change.
-		if (m_DamageState == DamageState.Normal && m_hp >= 0 && m_hp <= 1) {
+		if (m_DamageState == DamageState.Normal && HealthValue >= 0 && HealthValue <= 1) {
 
 			if (m_DamagedPointExplosion != null) {
 				m_DamagedPointExplosion.StartExplosion ();
@@ -322,7 +322,7 @@ public class Eugen : EnemyObject {
 		if (m_DidProvoke == true) {
 			m_Animator.SetTrigger (MetaData.idleSpecialHash);
 		} else {
-			m_Animator.SetTrigger (MetaData.idleHash);
+			m_Animator.SetTrigger (MetaData.Idle);
 		}
 	}
 
@@ -339,7 +339,7 @@ public class Eugen : EnemyObject {
 			CancelReservedState ();
 			m_DamageState = DamageState.Damaged;
 			m_State = State.Provoke;
-			m_Animator.SetTrigger (MetaData.dieHash);
+			m_Animator.SetTrigger (MetaData.DieState);
 
 			invincible = true;
 

@@ -9,13 +9,14 @@ public class EugenBreathProjectile : Projectile {
 	public Animator animator = null;
 	private Eugen m_Eugen = null;
 	public float bottomLimitReduce = 1;
+	[SerializeField] private float m_TargetPositionOffsetY;
 
 	public void SetData(Eugen eugen) {
 		m_Eugen = eugen;
 	}
 
 	public override void PostInit() {
-		animator.SetTrigger (MetaData.idleHash);
+		animator.SetTrigger (MetaData.Idle);
 
 		// Keeps the target Y at least bottomLimitReduce above the bottom of the attack bounds,
 		// e.g. min.y -5 and limit 1 clamp the target Y to -4.
@@ -29,8 +30,8 @@ public class EugenBreathProjectile : Projectile {
 	/// still fire the split event.
 	/// </summary>
 	protected override void StartDie() {
-		animator.SetTrigger (MetaData.hitHash);
-		m_IsFire = false;
+		animator.SetTrigger (MetaData.Hit);
+		isEnableMove = false;
 	}
 
 	/// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// A weapon button that fires on press; dragging from it steers the joystick instead.
 /// </summary>
 [RequireComponent(typeof(Button))]
-public class EventDelegateButton : EventTrigger
+public class EventDelegateButton : UnityEngine.EventSystems.EventTrigger
 {
 	public FloatingJoystick joystick;
 	public Button button;

@@ -28,11 +28,11 @@ public class EventScene : MonoBehaviour {
     public void OnTextBalloon() {
         eventSceneControlPanel.ShowTextBalloon();
         
-        animator.ResetTrigger(MetaData.NEXT_TRIGGER);
+        animator.ResetTrigger(MetaData.Next);
     }
 
     public void OnResetNextTrigger() {
-        animator.ResetTrigger(MetaData.NEXT_TRIGGER);
+        animator.ResetTrigger(MetaData.Next);
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ public class EventSceneControlPanel : MonoBehaviour {
     public void Init() {
         objectTextBalloon.gameObject.SetActive(false);
 
-        m_dialogueIds = GameData.Instance.m_allStageEventSceneInfoArray[Global.Instance.stageId].reactionDialogueListSO;
+        m_dialogueIds = GameData.Instance.m_dicStage[Global.Instance.stageId].events;
 
         nextButton.interactable = false;
         m_currentDialogueCount = 0;
@@ -110,19 +110,19 @@ public class EventSceneControlPanel : MonoBehaviour {
         if(m_dialogueIds.Length <= m_currentDialogueCount)
             return;
 
-        DialogueInfo dialogueInfo = GameData.Instance.m_dialogueTable[m_dialogueIds[m_currentDialogueCount]];
+        DialogueInfo dialogueInfo = GameData.Instance.m_dicDialogue[m_dialogueIds[m_currentDialogueCount]];
 
         objectTextBalloon.gameObject.SetActive(true);
         if(m_isUseRectTransformEventScene) {
-            objectTextBalloon.Init(m_eventScene.textballoonPosition, GameData.Instance.m_communicationTable[dialogueInfo.conversationPart]);
+            objectTextBalloon.Init(m_eventScene.textballoonPosition, GameData.Instance.texts[dialogueInfo.messageTextId]);
         }
         else {
-            objectTextBalloon.InitOtherCamera(m_eventScene.textballoonPosition, GameData.Instance.m_communicationTable[dialogueInfo.conversationPart]);
+            objectTextBalloon.InitOtherCamera(m_eventScene.textballoonPosition, GameData.Instance.texts[dialogueInfo.messageTextId]);
         }
 
 
-        if(!string.IsNullOrEmpty(dialogueInfo.soundId))
-            SoundManager.Instance.PlayEffect(Resources.Load <AudioClip>("Sounds/Voices/" + dialogueInfo.soundId));
+        if(!string.IsNullOrEmpty(dialogueInfo.audioClip))
+            SoundManager.Instance.PlayEffect(Resources.Load <AudioClip>("Sounds/Voices/" + dialogueInfo.audioClip));
 
         m_currentDialogueCount++;
     }
@@ -149,12 +149,12 @@ public class EventSceneControlPanel : MonoBehaviour {
 
         // Resumes a scene paused by a balloon or radio event before sending the next trigger.
         m_eventScene.animator.speed = 1;
-        m_eventScene.animator.SetTrigger(MetaData.NEXT_TRIGGER);
+        m_eventScene.animator.SetTrigger(MetaData.Next);
     }
 
     public void OnCloseEventScene() {
         nextButton.interactable = false;
-        m_animator.SetTrigger(MetaData.CLOSE_TRIGGER);
+        m_animator.SetTrigger(MetaData.Close);
     }
 
     public void OnFinishClose() {

@@ -36,17 +36,17 @@ public class ExpViewer : MonoBehaviour {
             {
                 if (onSetValue)
                 {
-                    levelText.text = GameData.Instance.localeTable["Level"] + Global.Instance.level;
+                    levelText.text = GameData.Instance.texts["Level"] + Global.Instance.level;
                 }
                 else
                 {
-                    levelText.text = GameData.Instance.localeTable["Level"] + level;
+                    levelText.text = GameData.Instance.texts["Level"] + level;
                 }
                 // Fill uses progress within the level: (maxExp - minExp) over the level's span.
                 // For example, minExp 100, maxExp 160 and a level total of 300 give 60/200, a 30%
                 // fill.
                 scaleController.SetValue(maxExp - minExp,
-                 GameData.Instance.levelDatalist[level].totalEXP - minExp, false);
+                 GameData.Instance.m_dicLevel[level].nextExp - minExp, false);
             }
 
             // 숫자 표시랑 다르게 로딩창 사라지고 시작할때의 레벨 보여주기
@@ -60,12 +60,12 @@ public class ExpViewer : MonoBehaviour {
         {
             level = (int)Global.Instance.level;
             maxExp = (int)Global.Instance.exp;
-            minExp = GameData.Instance.levelDatalist[level - 1].totalEXP;
+            minExp = GameData.Instance.m_dicLevel[level - 1].nextExp;
             scaleController.SetValue(0, false);
         }
         else
         {
-            scaleController.SetValue(maxExp - minExp, GameData.Instance.levelDatalist[level].totalEXP - minExp, false);
+            scaleController.SetValue(maxExp - minExp, GameData.Instance.m_dicLevel[level].nextExp - minExp, false);
         }
 
         // Set once so this Update never runs the setup again. Further steps are driven by the
@@ -97,7 +97,7 @@ public class ExpViewer : MonoBehaviour {
             scaleController.UseAccelAnimation = false;
 
             // 최대 경험치로 게이지 만들기
-            maxExp = GameData.Instance.levelDatalist[level].totalEXP;
+            maxExp = GameData.Instance.m_dicLevel[level].nextExp;
 
             // text 및 게이지 표시
             SetAnimation();
@@ -107,19 +107,19 @@ public class ExpViewer : MonoBehaviour {
     void SetAnimation()
     {
         float tMax = maxExp - minExp;
-        float tMin = GameData.Instance.levelDatalist[level].totalEXP - minExp;
+        float tMin = GameData.Instance.m_dicLevel[level].nextExp - minExp;
 
         scaleController.SetValue(tMax, tMin, true);
 
         // On the last table entry the text reads max level and the bar is drawn full.
-        if (GameData.Instance.levelDatalist.Count - 1 == level)
+        if (GameData.Instance.m_dicLevel.Count - 1 == level)
         {
-            levelText.text = GameData.Instance.localeTable["MainUI_MaxLevel"];
+            levelText.text = GameData.Instance.texts["MainUI_MaxLevel"];
             scaleController.SetValue(tMin, tMin, true);
         }
         else
         {
-            levelText.text = GameData.Instance.localeTable["Level"] + level;
+            levelText.text = GameData.Instance.texts["Level"] + level;
             scaleController.SetValue(tMax, tMin, true);
         }
     }
@@ -131,7 +131,7 @@ public class ExpViewer : MonoBehaviour {
     void GageAniComplete()
     {
         level++;
-        minExp = GameData.Instance.levelDatalist[level - 1].totalEXP;
+        minExp = GameData.Instance.m_dicLevel[level - 1].nextExp;
         scaleController.OnAniComplete = null;
         scaleController.UseAccelAnimation = true;
         scaleController.SetValue(0, false);

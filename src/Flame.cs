@@ -82,7 +82,7 @@ public class Flame : SecondaryWeaponObject, ITriggerReceiver
         if (m_IsDisappear) return;
 
         m_IsDisappear = true;
-        m_Animator.SetTrigger(MetaData.disappear);
+        m_Animator.SetTrigger(MetaData.Disappear);
     }
 
     public void OnTriggerEnter2D(Collider2D other)
@@ -98,7 +98,7 @@ public class Flame : SecondaryWeaponObject, ITriggerReceiver
             BaseObject baseObject = other.GetComponentInParent<BaseObject>();
             if (baseObject != null)
             {
-                bool isDestroy = baseObject.OnHit(new HitInfo(damage, transform.position, direction, speed, damageId, weaponId, true, false));
+                bool isDestroy = baseObject.OnHit(new HitInfo(damage, transform.position, direction, speed, damageId, m_WeaponId, true, false));
                 if (isDestroy)
                 {
                     PlayExplosionSound();

@@ -57,7 +57,7 @@ public class FlaskBombController : PrimaryWeaponController
         }
 
         Load(this.weaponObject, (int)this.maxBombCount, true);
-        m_BombList = GetObjectPoolList(this.m_WeaponId);
+        m_BombList = pool.GetObjectPoolList(this.m_WeaponId);
         SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init((int)this.maxBombCount);
         // One large explosion per flask that can be out at the same time.
         SceneSingleton<ExplosionManager>.Instance.Load(this.explosionObject, (int)this.maxBombCount, true);

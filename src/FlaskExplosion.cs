@@ -39,7 +39,7 @@ public class FlaskExplosion : SimpleExplosion
                 smallExplosionObject.name, transform.position + pos).GetComponent<SimpleExplosion>();
 
             // Damage is scaled and rounded, e.g. 100 times 0.35 gives 35.
-            explosion.Init(Mathf.RoundToInt(m_BombDamage * m_SecondExplosionDamageRate), bombId, m_WeaponId);
+            explosion.Init(Mathf.RoundToInt(_damage * m_SecondExplosionDamageRate), bombId, _weaponId);
 
             startRad += rad;
         }

@@ -46,7 +46,7 @@ public class FuelViewer : MonoBehaviour
             if (acumTime == 0)
             {
                 maxFuel = (int)Global.Instance.GetFuel();
-                minFuel = GameData.Instance.levelDatalist[(int)Global.Instance.level].maxFuel;
+                minFuel = GameData.Instance.m_dicLevel[(int)Global.Instance.level].maxFuel;
                 fuelText.text = maxFuel.ToString() + "/" + minFuel;
             }
 
@@ -85,7 +85,7 @@ public class FuelViewer : MonoBehaviour
         else
         {
             maxFuel = (int)Global.Instance.GetFuel();
-            minFuel = GameData.Instance.levelDatalist[(int)Global.Instance.level].maxFuel;
+            minFuel = GameData.Instance.m_dicLevel[(int)Global.Instance.level].maxFuel;
         }
         scaleController.SetValue(maxFuel, minFuel, false);
         fuelText.text = maxFuel.ToString() + "/" + minFuel;
@@ -94,7 +94,7 @@ public class FuelViewer : MonoBehaviour
     void SetFuelValue()
     {
         maxFuel = (int)Global.Instance.GetFuel();
-        minFuel = GameData.Instance.levelDatalist[(int)Global.Instance.level].maxFuel;
+        minFuel = GameData.Instance.m_dicLevel[(int)Global.Instance.level].maxFuel;
         scaleController.SetValue(maxFuel, minFuel, true);
         fuelText.text = maxFuel.ToString() + "/" + minFuel;
         
@@ -118,7 +118,7 @@ public class FuelViewer : MonoBehaviour
         {
             fuelChargeTimeText.enabled = true;
             TimeSpan elapsedTime = Utils.GetElapsedTime(Global.Instance.fuelChargeTime);
-            int maxTime = GameData.Instance.values.fuelChargeTime;
+            int maxTime = GameData.Instance.m_etcInfo.fuelChargeTime;
             // The remaining time wraps every charge period. For a 300 s period with 700 s elapsed,
             // 700 % 300 = 100, so 200 s are shown.
             int leftTime = maxTime - (int)(elapsedTime.TotalSeconds % maxTime);

@@ -87,7 +87,7 @@ public class FyberSDK : MonoBehaviour
         RewardedVideoRequester.Create().NotifyUserOnCompletion(false).WithVirtualCurrencyRequester(virtualCurrencyRequester).Request();
         // The loading popup stays up until a handler closes it or CheckTimeout fires after 60
         // seconds.
-        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.ctrUiContent["Popup_Loading"], 0f, null);
+        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.texts["Popup_Loading"], 0f, null);
         // Started by name so StopCoroutine("CheckTimeout") in the handlers can cancel it.
         base.StartCoroutine("CheckTimeout");
     }
@@ -97,14 +97,14 @@ public class FyberSDK : MonoBehaviour
         base.StopCoroutine("CheckTimeout");
         GlobalUi.Instance.globalPopup.CloseLoadingPopup();
         Debug.Log("[Fyber] OnRequestError: " + error.Description);
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_NetworkError"], false, null, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], false, null, null);
     }
 
     private void OnAdNotAvailable(FyberPlugin.AdFormat adFormat)
     {
         base.StopCoroutine("CheckTimeout");
         GlobalUi.Instance.globalPopup.CloseLoadingPopup();
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_AdIsNotReady"], false, null, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_AdIsNotReady"], false, null, null);
         // Only the rewarded-video format clears the stored ad. The popups above are shown for any
         // format.
         if (adFormat == FyberPlugin.AdFormat.REWARDED_VIDEO)
@@ -137,7 +137,7 @@ public class FyberSDK : MonoBehaviour
     {
         yield return new WaitForSeconds(60f);
         GlobalUi.Instance.globalPopup.CloseLoadingPopup();
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_NetworkError"], false, null, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], false, null, null);
         yield break;
     }
 
@@ -175,7 +175,7 @@ public class FyberSDK : MonoBehaviour
         base.StopCoroutine("CheckTimeout");
         GlobalUi.Instance.globalPopup.CloseLoadingPopup();
         Debug.Log(string.Format("[Fyber] Delta of coins request failed.\nError Type: {0}\nError Code: {1}\nError Message: {2}", vcsError.Type, vcsError.Code, vcsError.Message));
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_NetworkError"], false, null, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], false, null, null);
     }
 
     private void OnAdFinished(AdResult result)
@@ -205,7 +205,7 @@ public class FyberSDK : MonoBehaviour
             GlobalUi.Instance.globalPopup.CloseLoadingPopup();
             if (result.Message == "ERROR")
             {
-                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_NetworkError"], false, null, null);
+                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], false, null, null);
             }
         }
     }
@@ -238,7 +238,7 @@ public class FyberSDK : MonoBehaviour
         VirtualCurrencyRequester virtualCurrencyRequester = VirtualCurrencyRequester.Create().ForCurrencyId("fuel").NotifyUserOnReward(false);
         RewardedVideoRequester.Create().NotifyUserOnCompletion(false).WithVirtualCurrencyRequester(virtualCurrencyRequester).Request();
         // Same as ShowVideo except for the second popup argument.
-        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.ctrUiContent["Popup_Loading"], -1235f, null);
+        GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.texts["Popup_Loading"], -1235f, null);
         base.StartCoroutine("CheckTimeout");
     }
 
@@ -294,6 +294,6 @@ public class FyberSDK : MonoBehaviour
         base.StopCoroutine("CheckTimeout");
         GlobalUi.Instance.globalPopup.CloseLoadingPopup();
         Debug.Log(string.Format("[Fyber] Delta of coins request failed.\nError Type: {0}\nError Code: {1}\nError Message: {2}", vcsError.Type, vcsError.Code, vcsError.Message));
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.ctrUiContent["Popup_NetworkError"], false, null, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], false, null, null);
     }
 }

@@ -12,9 +12,15 @@ public class GameData
 
 	private bool mIsInitialized = false;
 
-	public Dictionary<string, string> m_dicAchievementGetTitleText = new Dictionary<string, string>();
+	/// <summary>
+	/// Text table: text id to the text in the game language (column languageIndex + 1 of Text).
+	/// </summary>
+	public Dictionary<string, string> texts = new Dictionary<string, string>();
 
-	public Dictionary<string, string> m_dicAchievementText = new Dictionary<string, string>();
+	/// <summary>
+	/// The texts shown before the game data has loaded, from Resources/Pretext.
+	/// </summary>
+	public Dictionary<string, string> pretexts = new Dictionary<string, string>();
 
 	public Dictionary<string, BonusStageInfo> m_dicBonusStage = new Dictionary<string, BonusStageInfo>();
 
@@ -22,6 +28,9 @@ public class GameData
 
 	public Dictionary<string, DifficultyInfo> m_dicDifficulty = new Dictionary<string, DifficultyInfo>();
 
+	/// <summary>
+	/// Stages and game modes: every game mode is also added here under its own id.
+	/// </summary>
 	public Dictionary<string, StageInfo> m_dicStage = new Dictionary<string, StageInfo>();
 
 	public Dictionary<string, GameModeInfo> m_dicGameMode = new Dictionary<string, GameModeInfo>();
@@ -40,9 +49,15 @@ public class GameData
 
 	public Dictionary<string, AchievementInfo> m_dicAchievement = new Dictionary<string, AchievementInfo>();
 
-	public string[] m_strBonusData;
+	/// <summary>
+	/// Text ids of the material shop greetings (column 0 of ShopDialogues).
+	/// </summary>
+	public string[] shopMessageCount = new string[0];
 
-	public string[] m_strFindPlayerData;
+	/// <summary>
+	/// Dialogue ids played the first time the player dies (telegraph FirstDie).
+	/// </summary>
+	public string[] dialogueForFirstDie = new string[0];
 
 	public Dictionary<string, ItemInfo> items = new Dictionary<string, ItemInfo>();
 
@@ -52,9 +67,9 @@ public class GameData
 
 	public Dictionary<string, MenuDialogueInfo[]> m_dicMenuDialogue = new Dictionary<string, MenuDialogueInfo[]>();
 
-	public Dictionary<string, RadioDialogueInfo[]> m_dicRadioDialogue_KR = new Dictionary<string, RadioDialogueInfo[]>();
+	public Dictionary<string, RadioDialogueInfo[]> radioDialogues = new Dictionary<string, RadioDialogueInfo[]>();
 
-	public Dictionary<string, RadioDialogueInfo[]> m_dicRadioDialogue_JP = new Dictionary<string, RadioDialogueInfo[]>();
+	public Dictionary<string, RadioDialogueInfo[]> mandatoryRadioDialogues = new Dictionary<string, RadioDialogueInfo[]>();
 
 	public TutorialInfo m_tutorialInfo = new TutorialInfo();
 
@@ -112,16 +127,6 @@ public class GameData
 		}
 	}
 
-	public bool GetIsInitialized()
-	{
-		return this.mIsInitialized;
-	}
-
-	public void SetIsInitialized(bool value)
-	{
-		this.mIsInitialized = value;
-	}
-
 	/// <summary>
 	/// Parsing runs only while mIsInitialized is false. This method never sets the flag itself, so
 	/// whoever finishes parsing must set isInitialized, or every call parses again.
@@ -136,58 +141,14 @@ public class GameData
 		SceneSingleton<GameDataParser>.Instance.DataParsing_Pretext();
 	}
 
-	public void Initialize()
-	{
-		Init();
-	}
-
 	/// <summary>
-	/// Follows previewBeforeId back to the head of the preview chain. Every id along the way must
-	/// be a key in m_dicGameMode, and a chain that loops back on itself never ends.
+	/// Follows previousStageID (set from the GameModes nextId column) back to the head of the game
+	/// mode chain. Every id along the way must be a key in m_dicGameMode, and a chain that loops back
+	/// on itself never ends.
 	/// </summary>
 	public string GetFirstGameModeStageId(string selectedGameModeStageId)
 	{
 		string id = selectedGameModeStageId;
-		while (!string.IsNullOrEmpty(m_dicGameMode[id].previewBeforeId))
-		{
-			id = m_dicGameMode[id].previewBeforeId;
-		}
-		
-		return id;
-	}
-
-	public string GetFirst_GameModeStageID(string selectedGameModeStageId)
-	{
-		return GetFirstGameModeStageId(selectedGameModeStageId);
-	}
-
-	/// <summary>
-	/// Mirror of the first-stage walk, following previewNextId forward. The same rules apply: every
-	/// id must be present and the links must not form a cycle.
-	/// </summary>
-	public string GetLastGameModeStageId(string selectedGameModeStageId)
-	{
-		string id = selectedGameModeStageId;
-		while (!string.IsNullOrEmpty(m_dicGameMode[id].previewNextId))
-		{
-			id = m_dicGameMode[id].previewNextId;
-		}
-		
-		return id;
-	}
-
-	public string GetLast_GameModeStageID(string selectedGameModeStageId)
-	{
-		return GetLastGameModeStageId(selectedGameModeStageId);
-	}
-
-	/// <summary>
-	/// Follows previousStageID instead of previewBeforeId, so it can return a different head than
-	/// GetFirstGameModeStageId for the same id.
-	/// </summary>
-	public string FindStartGameModeId(string gameModeId)
-	{
-		string id = gameModeId;
 		while (!string.IsNullOrEmpty(m_dicGameMode[id].previousStageID))
 		{
 			id = m_dicGameMode[id].previousStageID;
@@ -196,9 +157,19 @@ public class GameData
 		return id;
 	}
 
-	public string findStartGameModeID(string gameModeId)
+	/// <summary>
+	/// Mirror of the first-stage walk, following nextStageID forward. The same rules apply: every
+	/// id must be present and the links must not form a cycle.
+	/// </summary>
+	public string GetLastGameModeStageId(string selectedGameModeStageId)
 	{
-		return FindStartGameModeId(gameModeId);
+		string id = selectedGameModeStageId;
+		while (!string.IsNullOrEmpty(m_dicGameMode[id].nextStageID))
+		{
+			id = m_dicGameMode[id].nextStageID;
+		}
+		
+		return id;
 	}
 
 	/// <summary>
@@ -209,11 +180,6 @@ public class GameData
 		return m_dicChapter[chapterId].stage[0];
 	}
 
-	public string GetFirst_StageID(string chapterId)
-	{
-		return GetFirstStageId(chapterId);
-	}
-
 	/// <summary>
 	/// Depends on Global.Instance.difficultyId naming a loaded difficulty that has at least one
 	/// chapter.
@@ -221,11 +187,6 @@ public class GameData
 	public string GetFirstStageIdInCurrentDifficulty()
 	{
 		return GetFirstStageId(GetFirstChapterId(Global.Instance.difficultyId));
-	}
-
-	public string GetFirst_StageID_InCurrentDifficulty()
-	{
-		return GetFirstStageIdInCurrentDifficulty();
 	}
 
 	public string GetFirstChapterId(string difficultyId)
@@ -256,19 +217,9 @@ public class GameData
 		return stageIDs[stageIDs.Length - 1];
 	}
 
-	public string GetLast_StageID(string chapterId)
-	{
-		return GetLastStageId(chapterId);
-	}
-
 	public string GetLastStageIdInCurrentDifficulty()
 	{
 		return GetLastStageId(GetLastChapterId(Global.Instance.difficultyId));
-	}
-
-	public string GetLast_StageID_InCurrentDifficulty()
-	{
-		return GetLastStageIdInCurrentDifficulty();
 	}
 
 	public string GetLastChapterId(string difficultyId)
@@ -293,11 +244,6 @@ public class GameData
 		return id;
 	}
 
-	public string findStartID(string stageId)
-	{
-		return FindStartStageId(stageId);
-	}
-
 	public string FindEndStageId(string stageId)
 	{
 		string id;
@@ -308,11 +254,6 @@ public class GameData
 		}
 
 		return id;
-	}
-
-	public string findEndID(string stageId)
-	{
-		return FindEndStageId(stageId);
 	}
 
 	/// <summary>
@@ -329,25 +270,6 @@ public class GameData
 		}
 		
 		return id;
-	}
-	public string findStartAchievementID(string achievementId)
-	{
-		return FindStartAchievementId(achievementId);
-	}
-
-	public string GetFirst_ChapterID(string difficultyId)
-	{
-		return GetFirstChapterId(difficultyId);
-	}
-
-	public string GetLast_chapterID(string difficultyId)
-	{
-		return GetLastChapterId(difficultyId);
-	}
-
-	public string GetFirstDifficultyId()
-	{
-		return GetFirstDifficulty();
 	}
 
 	/// <summary>
@@ -372,11 +294,6 @@ public class GameData
 		return -1;
 	}
 
-	public int GetDifficulty_Index(string difficultyId)
-	{
-		return GetDifficultyIndex(difficultyId);
-	}
-
 	/// <summary>
 	/// Reverse of GetDifficultyIndex. An out-of-range or negative index returns string.Empty.
 	/// </summary>
@@ -396,11 +313,6 @@ public class GameData
 		}
 
 		return string.Empty;
-	}
-
-	public string GetDifficulty_ID(int difficultyIndex)
-	{
-		return GetDifficultyId(difficultyIndex);
 	}
 
 	/// <summary>

@@ -189,10 +189,10 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			id              = rawData[idx++, i];
 			weaponData      = new WeaponInfo();
 			weaponData.name = rawData[idx++, i];
-			weaponData.subTitle = rawData[idx++, i];
+			weaponData.weaponType = rawData[idx++, i];
 			weaponData.description = rawData[idx++, i];
 			weaponData.price        = int.Parse(rawData[idx++, i]);
-			weaponData.upgrade = new UpgradeInfo[0];
+			weaponData.upgradeList = new UpgradeInfo[0];
 			weaponData.locked = false;
 			// Each weapon row has 6 upgrade slots. Slot 0 has 4 cells with no changeToId, and
 			// slots 1 to 5 have 5 cells each, so upgrade data takes 4 + 5×5 = 29 cells after the 5
@@ -220,8 +220,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 					upgradeList.Add(new UpgradeInfo(changeToId, last_idx, need_ring, need_chest, amount));
 				}
 			}
-			weaponData.upgrade = upgradeList.ToArray ();
-			GameData.Instance.weapons.Add(id, weaponData);
+			weaponData.upgradeList = upgradeList.ToArray ();
+			GameData.Instance.m_dicWeapon.Add(id, weaponData);
 		}
 	}
 
@@ -261,7 +261,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			idx = 0;
 			id              = rawData[idx++, i];
 			helmetData      = new HelmetInfo();
-			helmetData.name = rawData[idx++, i];
+			helmetData.textId = rawData[idx++, i];
 			helmetData.heegungLevel = rawData[idx++, i];
 			helmetData.peabodyHp = rawData[idx++, i];
 			helmetData.delgadoHp = rawData[idx++, i];
@@ -272,7 +272,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			helmetData.resurrectionCount = rawData[idx++, i];
 			helmetData.icon = rawData[idx++, i];
 
-			GameData.Instance.helmets.Add(id, helmetData);
+			GameData.Instance.m_dicHelmet.Add(id, helmetData);
 		}
 	}
 
@@ -297,9 +297,25 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			difficultyData.changeByClearedId = rawData[idx++, i];
 			difficultyData.icon = rawData[idx++, i];
 
-			difficultyData.chapters = new string[0];
-			GameData.Instance.difficulties.Add(id, difficultyData);
+			// The table names no starting weapons: a difficulty starts with the first weapon of
+			// each type in the Weapons table, which is parsed before this one.
+			difficultyData.primaryWeaponId = FindFirstWeaponId (MetaData.PrimaryWeaponXY);
+			difficultyData.secondaryWeaponId = FindFirstWeaponId (MetaData.SecondaryWeaponXY);
+			difficultyData.chapter = new string[0];
+			difficultyData.difficultyIndex = i;
+			difficultyData.accessPreviousDifficulty = string.Empty;
+			GameData.Instance.m_dicDifficulty.Add(id, difficultyData);
 		}
+	}
+
+	string FindFirstWeaponId(string weaponType)
+	{
+		foreach (KeyValuePair<string, WeaponInfo> weapon in GameData.Instance.m_dicWeapon) {
+			if (weapon.Value.weaponType == weaponType) {
+				return weapon.Key;
+			}
+		}
+		return string.Empty;
 	}
 
 	void DataParsing_Chapters(string assetName)
@@ -323,8 +339,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			chapterData.unlockChapterId = rawData[idx++, i];
 			chapterData.stageFailMessageId = rawData[idx++, i];
 			
-			chapterData.stages = new string[0];
-			GameData.Instance.chapters.Add (id, chapterData);
+			chapterData.stage = new string[0];
+			chapterData.nextChapterId = string.Empty;
+			GameData.Instance.m_dicChapter.Add (id, chapterData);
 			// Groups chapter ids by difficulty in row order, so each difficulty's chapters array
 			// follows file order. Every difficultyId must exist in Difficulties, or line 291
 			// throws.
@@ -336,7 +353,19 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		var e_difficulty = table_difficultyId.GetEnumerator ();
 		while (e_difficulty.MoveNext ()) {
 			var p = e_difficulty.Current;
-			GameData.Instance.difficulties [p.Key].chapters = p.Value.ToArray ();
+			GameData.Instance.m_dicDifficulty [p.Key].chapter = p.Value.ToArray ();
+		}
+		// Each difficulty opened by clearing another one points back at it, and each chapter
+		// unlocked by another one is that one's next chapter.
+		foreach (var p in GameData.Instance.m_dicDifficulty) {
+			if (!string.IsNullOrEmpty (p.Value.changeByClearedId)) {
+				GameData.Instance.m_dicDifficulty [p.Value.changeByClearedId].accessPreviousDifficulty = p.Key;
+			}
+		}
+		foreach (var p in GameData.Instance.m_dicChapter) {
+			if (!string.IsNullOrEmpty (p.Value.unlockChapterId)) {
+				GameData.Instance.m_dicChapter [p.Value.unlockChapterId].nextChapterId = p.Key;
+			}
 		}
 	}
 
@@ -354,8 +383,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			idx = 0;
 			id              = rawData[idx++, i];
 			stageData      = new StageInfo();
-			stageData.prevPartId = rawData[idx++, i];
-			stageData.nextId = rawData[idx++, i];
+			stageData.previewBeforeId = rawData[idx++, i];
+			stageData.nextStageID = rawData[idx++, i];
 			stageData.chapterId = rawData[idx++, i];
 			stageData.stageNameDescription = rawData[idx++, i];
 			stageData.description = rawData[idx++, i];
@@ -365,8 +394,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.unlockStageId = rawData[idx++, i];
 			stageData.lockStageMessage = rawData[idx++, i];
 			stageData.locked = bool.Parse(rawData[idx++, i]);
-			stageData.icon = rawData[idx++, i];
-			stageData.stageNumber = int.Parse(rawData[idx++, i]);
+			stageData.imageId = rawData[idx++, i];
+			stageData.stageLevel = int.Parse(rawData[idx++, i]);
 			stageData.timeLimit = int.Parse(rawData[idx++, i]);
 			stageData.bonusGameId = rawData[idx++, i];
 			stageData.score1 = int.Parse(rawData[idx++, i]);
@@ -380,6 +409,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.rewardWeaponId = rawData[idx++, i];
 			stageData.isBoss = bool.Parse(rawData[idx++, i]);
 			stageData.clearable = bool.Parse(rawData[idx++, i]);
+			// No column names a stage's helmet: none is given.
+			stageData.openHelmetId = string.Empty;
 			stageData.gameStart = new string[0];
 			stageData.gameStart2 = new string[0];
 			stageData.enemyDie = new string[0];
@@ -387,9 +418,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.firstClear = new string[0];
 			stageData.clear = new string[0];
 			stageData.failMessage = new string[0];
-			stageData.missionIds = new string[0];
-			stageData.itemDrop = new string[0];
-			GameData.Instance.stages.Add(id, stageData);
+			stageData.missionId = new string[0];
+			stageData.dropItem = new string[0];
+			GameData.Instance.m_dicStage.Add(id, stageData);
 			// Stages with an empty chapterId are not listed under any chapter.
 			if (!string.IsNullOrEmpty (stageData.chapterId)) {
 				if (!chapterTable.ContainsKey (stageData.chapterId)) {
@@ -402,21 +433,21 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		// Links are resolved after all rows are read, so a row may refer to a stage defined later
 		// in the file. A non-empty nextId must name an existing stage, whereas a prevPartId that
 		// is missing is silently ignored.
-		var e = GameData.Instance.stages.GetEnumerator ();
+		var e = GameData.Instance.m_dicStage.GetEnumerator ();
 		while (e.MoveNext ()) {
 			var p = e.Current;
-			if(!string.IsNullOrEmpty(p.Value.nextId)){
-				GameData.Instance.stages [p.Value.nextId].previousId = p.Key;
+			if(!string.IsNullOrEmpty(p.Value.nextStageID)){
+				GameData.Instance.m_dicStage [p.Value.nextStageID].previousStageID = p.Key;
 			}
-			var prevPartId = p.Value.prevPartId;
-			if (!string.IsNullOrEmpty (prevPartId) && GameData.Instance.stages.ContainsKey (prevPartId)) {
-				GameData.Instance.stages [prevPartId].nextPartId = p.Key;
+			var prevPartId = p.Value.previewBeforeId;
+			if (!string.IsNullOrEmpty (prevPartId) && GameData.Instance.m_dicStage.ContainsKey (prevPartId)) {
+				GameData.Instance.m_dicStage [prevPartId].previewNextId = p.Key;
 			}
 			// A stage that is part of a multi-part chain takes its display texts, music and max
 			// score from the chain's end stage, so only the end row needs those cells filled in.
 			var endStageId = GameData.Instance.FindEndStageId (p.Key);
 			if (endStageId != p.Key) {
-				var endStage = GameData.Instance.stages [endStageId];
+				var endStage = GameData.Instance.m_dicStage [endStageId];
 				p.Value.stageNameDescription = endStage.stageNameDescription;
 				p.Value.description = endStage.description;
 				p.Value.bgmAudioClip = endStage.bgmAudioClip;
@@ -428,8 +459,15 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		var ec = chapterTable.GetEnumerator ();
 		while (ec.MoveNext ()) {
 			var p = ec.Current;
-			GameData.Instance.chapters [p.Key].stages = p.Value.ToArray ();
+			GameData.Instance.m_dicChapter [p.Key].stage = p.Value.ToArray ();
+			// A stage is played with the player of its chapter's difficulty.
+			var playerId = GameData.Instance.m_dicDifficulty [GameData.Instance.m_dicChapter [p.Key].difficultyId].playerId;
+			foreach (var stageId in p.Value) {
+				GameData.Instance.m_dicStage [stageId].gamePlayerPrefabName = playerId;
+			}
 		}
+		// A new game starts on the first stage of the first chapter of the first difficulty.
+		GameData.Instance.m_etcInfo.tutorialStageId = GameData.Instance.GetFirstStageId (GameData.Instance.GetFirstChapterId (GameData.Instance.GetFirstDifficulty ()));
 	}
 
 	void DataParsing_GameModes(string assetName)
@@ -445,7 +483,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			idx = 0;
 			id              = rawData[idx++, i];
 			gameModeData      = new GameModeInfo();
-			gameModeData.nextId = rawData[idx++, i];
+			gameModeData.nextStageID = rawData[idx++, i];
 			gameModeData.stageNameDescription = rawData[idx++, i];
 			gameModeData.description = rawData[idx++, i];
 			gameModeData.info = rawData[idx++, i];
@@ -453,7 +491,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.sceneList = rawData[idx++, i];
 			gameModeData.lockStageMessage = rawData[idx++, i];
 			gameModeData.locked = bool.Parse(rawData[idx++, i]);
-			gameModeData.icon = rawData[idx++, i];
+			gameModeData.imageId = rawData[idx++, i];
 			gameModeData.timeLimit = int.Parse(rawData[idx++, i]);
 			gameModeData.bonusGameId = rawData[idx++, i];
 			gameModeData.score1 = int.Parse(rawData[idx++, i]);
@@ -463,6 +501,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.maxScore = int.Parse(rawData[idx++, i]);
 			gameModeData.damagePenalty = int.Parse(rawData[idx++, i]);
 			gameModeData.noDestroy = bool.Parse(rawData[idx++, i]);
+			gameModeData.openHelmetId = string.Empty;
 			gameModeData.gameStart = new string[0];
 			gameModeData.gameStart2 = new string[0];
 			gameModeData.enemyDie = new string[0];
@@ -470,21 +509,21 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.firstClear = new string[0];
 			gameModeData.clear = new string[0];
 			gameModeData.failMessage = new string[0];
-			gameModeData.missionIds = new string[0];
-			gameModeData.itemDrop = new string[0];
-			GameData.Instance.gameModes.Add(id, gameModeData);
+			gameModeData.missionId = new string[0];
+			gameModeData.dropItem = new string[0];
+			GameData.Instance.m_dicGameMode.Add(id, gameModeData);
 			// Game modes are also registered as stages, so ids must not collide with stage ids.
 			// Later tables that look stages up by id then find modes too. Any nextId must name
 			// another game mode.
-			GameData.Instance.stages.Add(id, gameModeData);
+			GameData.Instance.m_dicStage.Add(id, gameModeData);
 		}
 
-		var e = GameData.Instance.gameModes.GetEnumerator ();
+		var e = GameData.Instance.m_dicGameMode.GetEnumerator ();
 		while (e.MoveNext ()) {
 			var p = e.Current;
-			var nextId = p.Value.nextId;
+			var nextId = p.Value.nextStageID;
 			if (!string.IsNullOrEmpty (nextId)) {
-				GameData.Instance.gameModes [nextId].previousId = p.Key;
+				GameData.Instance.m_dicGameMode [nextId].previousStageID = p.Key;
 			}
 		}
 	}
@@ -508,8 +547,19 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				bossRushData.subTitle = rawData [idx++, i];
 				bossRushData.price = int.Parse (rawData [idx++, i]);
 				bossRushData.info = rawData [idx++, i];
-				bossRushData.icon = rawData [idx++, i];
-				GameData.Instance.bossRushModes.Add (id, bossRushData);
+				bossRushData.bossRushIcon = rawData [idx++, i];
+				// The bosses are stage ids separated by commas; the mode belongs to the chapter of
+				// its last boss.
+				string[] bosses = bossRushData.bossList.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+				foreach (var bossStageId in bosses) {
+					if (id == BossRushSelectState.BOSSRUSH1_ID) {
+						GameData.Instance.m_dicStage [bossStageId].isActiveInBossRush1 = true;
+					} else if (id == BossRushSelectState.BOSSRUSH2_ID) {
+						GameData.Instance.m_dicStage [bossStageId].isActiveInBossRush2 = true;
+					}
+				}
+				bossRushData.chapterId = bosses.Length > 0 ? GameData.Instance.m_dicStage [bosses [bosses.Length - 1]].chapterId : string.Empty;
+				GameData.Instance.m_dicBossRush.Add (id, bossRushData);
 			}
 		}
 	}
@@ -533,7 +583,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				bonusStageData.info = rawData [idx++, i];
 				bonusStageData.icon = rawData [idx++, i];
 				bonusStageData.starCount = float.Parse (rawData [idx++, i]);
-				GameData.Instance.bonusStages.Add (id, bonusStageData);
+				// The cartridge that plays it is the item "X_<id>" when Items has one.
+				bonusStageData.cartridgeItemId = GameData.Instance.items.ContainsKey ("X_" + id) ? "X_" + id : string.Empty;
+				GameData.Instance.m_dicBonusStage.Add (id, bonusStageData);
 			}
 		}
 	}
@@ -566,18 +618,18 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			id = rawData [idx++, i];
 			dialogueInfo = new DialogueInfo ();
 			dialogueInfo.stageId = rawData [idx++, i];
-			dialogueInfo.telegraph = rawData [idx++, i];
-			dialogueInfo.dialogueHead = rawData [idx++, i];
-			dialogueInfo.speakerName = rawData [idx++, i];
+			dialogueInfo.scenarioId = rawData [idx++, i];
+			dialogueInfo.dialogueType = rawData [idx++, i];
+			dialogueInfo.characterName = rawData [idx++, i];
 			dialogueInfo.speakerInfo = rawData [idx++, i];
-			dialogueInfo.expression = rawData [idx++, i];
+			dialogueInfo.characterExpression = rawData [idx++, i];
 			dialogueInfo.speakerPosition = rawData [idx++, i];
 			dialogueInfo.hold = bool.Parse (rawData [idx++, i]);
 			dialogueInfo.audioClip = rawData [idx++, i];
-			dialogueInfo.dialogueMessage = rawData [idx++, i];
-			GameData.Instance.dialogues.Add (id, dialogueInfo);
+			dialogueInfo.messageTextId = rawData [idx++, i];
+			GameData.Instance.m_dicDialogue.Add (id, dialogueInfo);
 
-			var telegraph = dialogueInfo.telegraph;
+			var telegraph = dialogueInfo.scenarioId;
 			if (telegraph == "GameStart") {
 				if (!start_dic.ContainsKey (dialogueInfo.stageId)) {
 					start_dic.Add (dialogueInfo.stageId, new List<string> ());
@@ -631,7 +683,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		// Each stageId used with a grouped telegraph must exist in stages, which by now includes
 		// game modes, or the lookup throws. A telegraph value not listed above is kept in
 		// dialogues but is not grouped anywhere.
-		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.stages;
+		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.m_dicStage;
 		var ed = start_dic.GetEnumerator ();
 		while (ed.MoveNext ()) {
 			var p = ed.Current;
@@ -668,14 +720,14 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			var key = p.Key;
 			tStagesTable [key].firstClear = p.Value.ToArray ();
 		}
-		GameData.Instance.tutorialData.startOfTutorial = tutorial_start_list.ToArray();
-		GameData.Instance.tutorialData.giveWeaponCountupGuide = tutorial_weapon_list.ToArray();
-		GameData.Instance.tutorialData.afterPlantBomb = tutorial_bomb_list.ToArray();
-		GameData.Instance.tutorialData.afterDestoryObject = tutorial_object_list.ToArray();
-		GameData.Instance.tutorialData.enemyComeFirst = tutorial_enemycome_list.ToArray();
-		GameData.Instance.tutorialData.enemyAttackFirst = tutorial_enemyattack_list.ToArray();
-		GameData.Instance.tutorialData.enemyAttackSecond = tutorial_enemysecattack_list.ToArray ();
-		GameData.Instance.tutorialData.giveNextUpgradeCountupGuide = tutorial_upgrade_list.ToArray ();
+		GameData.Instance.m_tutorialInfo.stage_1 = tutorial_start_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_2 = tutorial_weapon_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_3 = tutorial_bomb_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_4 = tutorial_object_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_5 = tutorial_enemycome_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_6 = tutorial_enemyattack_list.ToArray();
+		GameData.Instance.m_tutorialInfo.stage_7 = tutorial_enemysecattack_list.ToArray ();
+		GameData.Instance.m_tutorialInfo.stage_8 = tutorial_upgrade_list.ToArray ();
 		GameData.Instance.dialogueForFirstDie = playerDie_list.ToArray();
 	}
 
@@ -698,31 +750,33 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				achievementInfo.completeConditionValue_2 = rawData [idx++, i];
 				achievementInfo.stageNum = int.Parse (rawData [idx++, i]);
 				achievementInfo.starCount = int.Parse (rawData [idx++, i]);
-				achievementInfo.description = rawData [idx++, i];
-				achievementInfo.eventReward = int.Parse (rawData [idx++, i]);
-				achievementInfo.targetType = rawData [idx++, i];
-				achievementInfo.flavorText = rawData [idx++, i];
-				achievementInfo.type = rawData [idx++, i];
+				achievementInfo.descriptionTextId = rawData [idx++, i];
+				achievementInfo.reward = int.Parse (rawData [idx++, i]);
+				achievementInfo.rewardItemId = rawData [idx++, i];
+				achievementInfo.titleTextId = rawData [idx++, i];
+				achievementInfo.category = rawData [idx++, i];
 				achievementInfo.androidId = rawData [idx++, i];
-				achievementInfo.startAchievementId = string.Empty;
+				achievementInfo.nextAchievementId = string.Empty;
+				achievementInfo.preAchievementId = string.Empty;
 				achievementInfo.subCondition = string.Empty;
 				// Requires Weapons to be parsed already. If the value is not a weapon id, it is
 				// treated as an achievement id and resolved through the start of that achievement
 				// chain, which must already be in the table.
 				if (achievementInfo.completeConditionValue_2 == "UseWeapon") {
-					if (GameData.Instance.weapons.ContainsKey (achievementInfo.completeConditionValue)) {
+					if (GameData.Instance.m_dicWeapon.ContainsKey (achievementInfo.completeConditionValue)) {
 						achievementInfo.subCondition = achievementInfo.completeConditionValue;
 					} else {
-						achievementInfo.subCondition = GameData.Instance.achievements [GameData.Instance.FindStartAchievementId (achievementInfo.completeConditionValue)].completeConditionValue;
+						achievementInfo.subCondition = GameData.Instance.m_dicAchievement [GameData.Instance.FindStartAchievementId (achievementInfo.completeConditionValue)].completeConditionValue;
 					}
 					achievementInfo.completeConditionValue_2 += achievementInfo.subCondition;
 				}
 				// The referenced previous achievement must appear on an earlier row, because this
 				// indexer throws for an id that has not been added yet.
 				if (achievementInfo.completeConditionType == "PrevCompleted" || achievementInfo.completeConditionType == "PrevConfirmed") {
-					GameData.Instance.achievements [achievementInfo.completeConditionValue].startAchievementId = id;
+					GameData.Instance.m_dicAchievement [achievementInfo.completeConditionValue].nextAchievementId = id;
+					achievementInfo.preAchievementId = achievementInfo.completeConditionValue;
 				}
-				GameData.Instance.achievements.Add (id, achievementInfo);
+				GameData.Instance.m_dicAchievement.Add (id, achievementInfo);
 			}
 		}
 	}
@@ -818,8 +872,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		}
 
 
-		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.stages;
-		Dictionary<string, GameModeInfo> tGameModeTable = GameData.Instance.gameModes;
+		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.m_dicStage;
+		Dictionary<string, GameModeInfo> tGameModeTable = GameData.Instance.m_dicGameMode;
 		var ed = dic.GetEnumerator ();
 		while (ed.MoveNext ()) {
 			var p = ed.Current;
@@ -861,7 +915,10 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			audioClip = rawData [idx++, i];
 			dialogueMessage = rawData [idx++, i];
 
-			dialogueInfo = new MenuDialogueInfo(telegraph, dialogueHead, speakerName, speakerInfo, expression, audioClip, dialogueMessage);
+			// telegraph names the tutorial button to point at, speakerInfo the balloon's shake,
+			// audioClip the gesture to play; menu dialogues have no difficulty column.
+			dialogueInfo = new MenuDialogueInfo(speakerName, expression, dialogueMessage, telegraph, speakerInfo, audioClip, string.Empty);
+			dialogueInfo.Category = dialogueHead;
 			if (!list.ContainsKey (screenId)) {
 				list.Add (screenId, new List<MenuDialogueInfo>());
 			}
@@ -873,7 +930,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		while (e.MoveNext ()) {
 			var p = e.Current;
 			screenId = p.Key;
-			GameData.Instance.menuDialogues [screenId] = p.Value.ToArray ();
+			GameData.Instance.m_dicMenuDialogue [screenId] = p.Value.ToArray ();
 		}
 	}
 
@@ -914,8 +971,12 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 
 				// Every shop weapon id must exist in Weapons; listing a weapon here marks it as
 				// locked.
-				GameData.Instance.weapons [shopWeaponData.weaponId].locked = true;
-				GameData.Instance.shopWeapons.Add (id, shopWeaponData);
+				var shopWeapon = GameData.Instance.m_dicWeapon [shopWeaponData.weaponId];
+				shopWeapon.locked = true;
+				shopWeapon.requiredLevel = shopWeaponData.level;
+				shopWeapon.isPerishable = shopWeaponData.trialDays > 0;
+				shopWeaponData.platinumCoin = shopWeapon.price;
+				GameData.Instance.m_dicShopWeapon.Add (id, shopWeaponData);
 			}
 		}
 	}
@@ -934,28 +995,44 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			itemDropInfo = new ItemDropInfo ();
 			itemDropInfo.stageId = rawData [idx++, i];
 			itemDropInfo.spawnPositionId = rawData[idx++, i];
-			itemDropInfo.itemId = int.Parse (rawData [idx++, i]);
+			itemDropInfo.item = rawData [idx++, i];
 			itemDropInfo.probability = int.Parse(rawData[idx++, i]);
 			itemDropInfo.tickCountToFallThrough = int.Parse( rawData[idx++, i] );
 			itemDropInfo.onlyOnceOnEachStage = bool.Parse( rawData[idx++, i] );
 			itemDropInfo.onlyCheckOnVictory = bool.Parse( rawData[idx++, i] );
+			itemDropInfo.NormalHitProb = itemDropInfo.spawnPositionId == "NormalHit" ? itemDropInfo.probability : 0;
+			itemDropInfo.DamagedHitProb = itemDropInfo.spawnPositionId == "DamagedHit" ? itemDropInfo.probability : 0;
+			itemDropInfo.DestroyedProb = itemDropInfo.spawnPositionId == "Destroyed" ? itemDropInfo.probability : 0;
 			if (!stageTable.ContainsKey (itemDropInfo.stageId)) {
 				stageTable.Add (itemDropInfo.stageId, new List<string> ());
 			}
 			// Grouping uses the row id in column 0, which is the same value as id.
 			stageTable [itemDropInfo.stageId].Add (rawData [0, i]);
-			GameData.Instance.itemDrops.Add (id, itemDropInfo);
+			GameData.Instance.m_dicItemDrop.Add (id, itemDropInfo);
 		}
 
-		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.stages;
-		Dictionary<string, GameModeInfo> tGameModeTable = GameData.Instance.gameModes;
+		Dictionary<string, StageInfo> tStagesTable = GameData.Instance.m_dicStage;
+		Dictionary<string, GameModeInfo> tGameModeTable = GameData.Instance.m_dicGameMode;
 		var ed = stageTable.GetEnumerator ();
 		while (ed.MoveNext ()) {
 			var p = ed.Current;
+			StageInfo dropStage;
 			if (tStagesTable.ContainsKey (p.Key)) {
-				tStagesTable [p.Key].itemDrop = p.Value.ToArray ();
+				dropStage = tStagesTable [p.Key];
 			} else {
-				tGameModeTable [p.Key].itemDrop = p.Value.ToArray ();
+				dropStage = tGameModeTable [p.Key];
+			}
+			dropStage.dropItem = p.Value.ToArray ();
+			// How many drops fall on each kind of hit.
+			foreach (var dropId in p.Value) {
+				var drop = GameData.Instance.m_dicItemDrop [dropId];
+				if (drop.spawnPositionId == "NormalHit") {
+					dropStage.NormalHitRewardCount++;
+				} else if (drop.spawnPositionId == "DamagedHit") {
+					dropStage.DamagedHitRewardCount++;
+				} else if (drop.spawnPositionId == "Destroyed") {
+					dropStage.DestroyedRewardCount++;
+				}
 			}
 		}
 	}
@@ -975,23 +1052,23 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				id = rawData [idx++, i];
 				missionInfo = new MissionInfo ();
 				missionInfo.stageId = rawData [idx++, i];
-				missionInfo.type = rawData [idx++, i];
-				missionInfo.message = rawData [idx++, i];
+				missionInfo.category = rawData [idx++, i];
+				missionInfo.detailTextId = rawData [idx++, i];
 				missionInfo.improvementValue = int.Parse (rawData [idx++, i]);
-				missionInfo.rewardValue = int.Parse (rawData [idx++, i]);
+				missionInfo.reward = int.Parse (rawData [idx++, i]);
 				missionInfo.condition = rawData [idx++, i];
 				missionInfo.targetType = rawData [idx++, i];
 				if (!dic.ContainsKey (missionInfo.stageId)) {
 					dic.Add (missionInfo.stageId, new List<string> ());
 				}
 				dic [missionInfo.stageId].Add (rawData[0, i]);
-				GameData.Instance.missions.Add (id, missionInfo);
+				GameData.Instance.m_dicMission.Add (id, missionInfo);
 			}
 			var ed = dic.GetEnumerator ();
 			while (ed.MoveNext ()) {
 				var p = ed.Current;
 				// Mission stage ids must exist in stages, which includes game modes.
-				GameData.Instance.stages [p.Key].missionIds = p.Value.ToArray ();
+				GameData.Instance.m_dicStage [p.Key].missionId = p.Value.ToArray ();
 			}
 		}
 	}
@@ -1038,6 +1115,14 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				itemData.icon = rawData [idx++, i];
 				itemData.price = int.Parse (rawData [idx++, i]);
 				itemData.needGold = int.Parse (rawData [idx++, i]);
+				// Schematic ids are weapon ids and cartridge ids read X_<bonus stage id>.
+				if (GameData.Instance.m_dicWeapon.ContainsKey (id)) {
+					itemData.itemType = "Schematic";
+				} else if (id.StartsWith ("X_")) {
+					itemData.itemType = "Cartridge";
+				} else {
+					itemData.itemType = "Material";
+				}
 
 				GameData.Instance.items.Add (id, itemData);
 			}
@@ -1057,12 +1142,12 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			idx = 0;
 			tableIndex = int.Parse (rawData [idx++, i]);
 			levelInfo = new LevelInfo ();
-			levelInfo.start = int.Parse (rawData [idx++, i]);
-			levelInfo.end = int.Parse (rawData [idx++, i]);
+			levelInfo.currExp = int.Parse (rawData [idx++, i]);
+			levelInfo.nextExp = int.Parse (rawData [idx++, i]);
 			levelInfo.start_sachika = int.Parse (rawData [idx++, i]);
 			levelInfo.end_sachika = int.Parse (rawData [idx++, i]);
-			GameData.Instance.levelTable.Add (tableIndex, levelInfo);
-			perLv = levelInfo.start;
+			GameData.Instance.m_dicLevel.Add (tableIndex, levelInfo);
+			perLv = levelInfo.currExp;
 		}
 	}
 
@@ -1079,11 +1164,11 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 		string[,] rawData = LoadAndParsingData (assetName);
 		{
 			int lineIndex = 0;
-			EtcInfo etcData = GameData.Instance.etc;
+			EtcInfo etcData = GameData.Instance.m_etcInfo;
 			etcData.showPhrases = bool.Parse (rawData [1, lineIndex++]); 
 			etcData.ten = rawData [1, lineIndex++];
 			etcData.thousand = int.Parse (rawData [1, lineIndex++]);
-			etcData.energyForMaxMp = int.Parse (rawData [1, lineIndex++]);
+			etcData.fuelChargePerCoin = int.Parse (rawData [1, lineIndex++]);
 			etcData.fuelChargeTime = int.Parse (rawData [1, lineIndex++]);
 			etcData.healForContinueCost = int.Parse (rawData [1, lineIndex++]);
 			etcData.healForContinuePercent = int.Parse (rawData [1, lineIndex++]);
@@ -1147,6 +1232,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.level_up_text_version = rawData [1, lineIndex++];
 			etcData.level_up_text_version_plural = rawData [1, lineIndex++];
 			etcData.userAgreementsUpdateVersion = int.Parse (rawData [1, lineIndex++]);
+			foreach (var level in GameData.Instance.m_dicLevel.Values) {
+				level.goldReward = etcData.levelUpRewardGold;
+			}
 		}
 	}
 }

@@ -67,7 +67,7 @@ public class GameFailPopup : MonoBehaviour
         // zero for the free revive, then the stage's platinum coin cost.
         if (Global.Instance.isBossRushMode)
         {
-            reviveCostText.text = GameData.Instance.bossRushModeControlData.bossRushModeContinueCost.ToString();
+            reviveCostText.text = GameData.Instance.m_etcInfo.healForContinueCost.ToString();
             return;
         }
 
@@ -119,8 +119,8 @@ public class GameFailPopup : MonoBehaviour
 
             // Shows the remaining continues, e.g. a max of 3 with 1 used gives "x 2"; the button
             // locks once all are used.
-            reviveLimitCountText.text = "x " + (GameData.Instance.bossRushModeControlData.bossRushModeMaxContinueCount - BossRushManager.Instance.reviveCount);
-            reviveButton.interactable = BossRushManager.Instance.reviveCount < GameData.Instance.bossRushModeControlData.bossRushModeMaxContinueCount;
+            reviveLimitCountText.text = "x " + (GameData.Instance.m_etcInfo.maxReviveCount - BossRushManager.Instance.reviveCount);
+            reviveButton.interactable = BossRushManager.Instance.reviveCount < GameData.Instance.m_etcInfo.maxReviveCount;
         }
         else
         {
@@ -133,38 +133,38 @@ public class GameFailPopup : MonoBehaviour
             Global.Instance.SaveStages();
 
             Global.Instance.IncreaseLog("DieInStage", 1, string.Empty);
-            totalDeathText.text = GameData.Instance.words["GamePlay_TotalDeath"] + Global.Instance.GetStageTotalDeath(stageId).ToString("#,##0");
+            totalDeathText.text = GameData.Instance.texts["GamePlay_TotalDeath"] + Global.Instance.GetStageTotalDeath(stageId).ToString("#,##0");
             // Comments come from the current stage id, not the end stage id used for the score.
-            var comments = GameData.Instance.stageDataDict[Global.Instance.stageId].gamePlayPopupYuiComments;
+            var comments = GameData.Instance.m_dicStage[Global.Instance.stageId].failMessage;
             if (comments.Length == 0 || canUsePromotionReviveButton_ == true)
                 yuiCommunicationGroup.SetActive(false);
             else
             {
                 if (Global.Instance.IsNormalDifficulty())
-                    yuiNameText.text = GameData.Instance.words["Dialogue_CharacterName_Yui"];
+                    yuiNameText.text = GameData.Instance.texts["Dialogue_CharacterName_Yui"];
                 else
                 {
                     profileImage.sprite = profileLeo;
-                    yuiNameText.text = GameData.Instance.words["Dialogue_CharacterName_RetiredLeo"];
+                    yuiNameText.text = GameData.Instance.texts["Dialogue_CharacterName_RetiredLeo"];
                 }
                 yuiCommunicationGroup.SetActive(true);
                 // Random.value can return 1.0, which would give an index equal to Length.
-                yuiCommunicationText.text = GameData.Instance.words[comments[(int)(Random.value * comments.Length)]];
+                yuiCommunicationText.text = GameData.Instance.texts[comments[(int)(Random.value * comments.Length)]];
             }
         }
-        stageLevelText.text = Utils.GetFloorString(GameData.Instance.stageDataDict[stageId].floor);
+        stageLevelText.text = Utils.GetFloorString(GameData.Instance.m_dicStage[stageId].stageLevel);
         bombUsedText.text = stageScoreManager.GetPrimaryWeaponUseCount().ToString();
         servivedText.text = Utils.TimeToStringMMSS(stageScoreManager.GetPlayTimeToFloor());
         hitLandedText.text = stageScoreManager.GetGivenDamageCount().ToString("#,##0");
         var hpPercent = 0.0f;
         // Only boss stages show damage dealt, as the share of boss HP removed, e.g. 300 of 1000 HP
         // left gives 70.0%; other stages show 0.0%.
-        if (SceneSingleton<StageManager>.Instance.stageType == StageManager.StageType.Boss)
+        if (SceneSingleton<StageManager>.Instance.stageType == StageManager.StageType.Normal)
             hpPercent = 1.0f - ((float)SceneSingleton<StageManager>.Instance.enemy.currentHp / SceneSingleton<StageManager>.Instance.enemy.hp);
         totalDamageText.text = hpPercent.ToString("#,##0.0%");
 
         maxFuel_ = (int)Global.Instance.GetFuel();
-        fuelNeedToRetry_ = GameData.Instance.stageDataDict[stageId].retryFuelCost;
+        fuelNeedToRetry_ = GameData.Instance.m_dicStage[stageId].energyCost;
         // The helmet effect may lower the stage's retry fuel cost.
         fuelNeedToRetry_ = HelmetEffectManager.Instance.GetDecreasedRetryFuelCost(fuelNeedToRetry_);
         
@@ -172,7 +172,7 @@ public class GameFailPopup : MonoBehaviour
 
         RefreshPlatinumCoin();
         if (Global.Instance.isBossRushMode)
-            reviveCostPanelText.text = GameData.Instance.bossRushModeControlData.bossRushModeContinueCost.ToString();
+            reviveCostPanelText.text = GameData.Instance.m_etcInfo.healForContinueCost.ToString();
         else if (canUsePromotionReviveButton_)
             reviveCostPanelText.text = "0";
         else
@@ -205,7 +205,7 @@ public class GameFailPopup : MonoBehaviour
         {
             yield return new WaitForSeconds(0.5f);
             // SetFreeCoinAnimation runs as the callback once the dialogue is done.
-            SceneSingleton<StageManager>.Instance.dialogueController.StartDialogue(GameData.Instance.initialRevivePopupPromotionDialogue, SetFreeCoinAnimation, false);
+            SceneSingleton<StageManager>.Instance.dialogueController.StartDialogue(GameData.Instance.dialogueForFirstDie, SetFreeCoinAnimation, false);
         }
     }
 

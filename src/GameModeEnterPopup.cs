@@ -49,12 +49,12 @@ public class GameModeEnterPopup : BasePopup
 		base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
 
 		gameModeId = values[0];
-		var strings = GameData.Instance.strings;
-		this.gameModeInfo = GameData.Instance.gameModeInfos[gameModeId];
+		var strings = GameData.Instance.texts;
+		this.gameModeInfo = GameData.Instance.m_dicGameMode[gameModeId];
 
-		floorText.text = gameModeInfo.floor;   //floor
-        subTitleNameText.text = strings[gameModeInfo.subTitleNameKey];
-        titleNameText.text = strings[gameModeInfo.titleNameKey];
+		floorText.text = gameModeInfo.stageLevel.ToString();   //floor
+        subTitleNameText.text = strings[gameModeInfo.description];
+        titleNameText.text = strings[gameModeInfo.stageNameDescription];
         stageImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/StageTitleBars", gameModeId);
 		fuelCostText.text = gameModeInfo.energyCost.ToString();
 
@@ -71,7 +71,7 @@ public class GameModeEnterPopup : BasePopup
 		// one.
 		enterButton.gameObject.SetActive(!disableEnterButton.gameObject.activeSelf);
 
-		if (string.IsNullOrEmpty(gameModeInfo.requiredHelmetId))
+		if (string.IsNullOrEmpty(gameModeInfo.openHelmetId))
 		{
             helmetImage.gameObject.SetActive(false);
 
@@ -82,13 +82,13 @@ public class GameModeEnterPopup : BasePopup
 		{
             helmetImage.gameObject.SetActive(true);
 
-			helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", gameModeInfo.requiredHelmetId);
+			helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", gameModeInfo.openHelmetId);
 			helmetImage.GetComponent<AtlasPivotToPositionOnce>().Init();
 			this.helmetSizeLimiter.ResetSize();
 
 			// The check mark shows only when the player owns the required helmet; otherwise the
 			// info button takes its place.
-			helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(gameModeInfo.requiredHelmetId));
+			helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(gameModeInfo.openHelmetId));
 			helmetInfoButton.gameObject.SetActive(!helmetCheckObject.activeSelf);
 		}
 
@@ -107,7 +107,7 @@ public class GameModeEnterPopup : BasePopup
 		{
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(cantEnterString, false, null, null);
 		}
-		else if (GameData.Instance.gameModeInfos[this.gameModeId].energyCost > (int)Global.Instance.GetFuel())
+		else if (GameData.Instance.m_dicGameMode[this.gameModeId].energyCost > (int)Global.Instance.GetFuel())
 		{
             // After a successful platinum-coin charge the confirm is retried, so the fuel check
             // runs again with the new amount.
@@ -115,14 +115,14 @@ public class GameModeEnterPopup : BasePopup
 		}
 		else
 		{
-			string startGameModeId = GameData.Instance.FindStartGameModeId(this.gameModeId);
+			string startGameModeId = GameData.Instance.GetFirstGameModeStageId(this.gameModeId);
 
 
 			GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.Door, startGameModeId, false);
 
 
 			// The scene change is requested before the popup closes through base.OnConfirmEvent.
-			Global.Instance.isEnterGamePlay = true;
+			Global.Instance.isGameMode = true;
 
 			base.OnConfirmEvent();
 		}
@@ -130,11 +130,11 @@ public class GameModeEnterPopup : BasePopup
 
 	public void OnShowHelmetInfo()
 	{
-		if (string.IsNullOrEmpty(gameModeInfo.requiredHelmetId))
+		if (string.IsNullOrEmpty(gameModeInfo.openHelmetId))
 		{
 			return;
 		}
-		SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(gameModeInfo.requiredHelmetId, null);
+		SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(gameModeInfo.openHelmetId, null);
 	}
     
     
@@ -144,17 +144,17 @@ public class GameModeEnterPopup : BasePopup
     /// </summary>
     private string CanEnter()
 	{
-		if (!Global.Instance.CanEnterStage(this.gameModeInfo.unlockStage))
+		if (!Global.Instance.CanEnterStage(this.gameModeInfo.unlockStageId))
 		{
-			return GameData.Instance.strings["Popup_BlockEnterStage"];
+			return GameData.Instance.texts["Popup_BlockEnterStage"];
 		}
 		else if (!Utils.IsGameModeDay())
 		{
-			return GameData.Instance.strings["GameMode_NoEventTime"];
+			return GameData.Instance.texts["GameMode_NoEventTime"];
 		}
 		else if (!this.CanLevel())
 		{
-			return string.Format(GameData.Instance.strings["GameMode_CantEnterLowLevel"], gameModeInfo.requiredLevel);
+			return string.Format(GameData.Instance.texts["GameMode_CantEnterLowLevel"], gameModeInfo.unlockStageLevel);
 		}
 		else
 		{
@@ -174,18 +174,18 @@ public class GameModeEnterPopup : BasePopup
 
 	private bool CanLevel()
 	{
-		return (int)Global.Instance.level >= gameModeInfo.requiredLevel;
+		return (int)Global.Instance.level >= gameModeInfo.unlockStageLevel;
 	}
 
 	private void SetGadeModeInfoString(GameModeInfo info)
 	{
-		var globalString = GameData.Instance.strings;
+		var globalString = GameData.Instance.texts;
 
 		const string ValueDivideStr = " : ";
 
 
 		// 킬 골드
-		killRewardText.text = info.killGold.ToString("#,##0");
+		killRewardText.text = info.clearGold.ToString("#,##0");
 
 		
 		// The gold text must be set before repositioning, since the position depends on the text

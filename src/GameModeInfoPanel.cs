@@ -32,7 +32,7 @@ public class GameModeInfoPanel : MonoBehaviour
 		while (true)
 		{
 			Global.Instance.ResetStageTotalClear(stageId);
-			stageId = GameData.Instance.gameModeInfoList[stageId].nextModeInfoKey;
+			stageId = GameData.Instance.m_dicGameMode[stageId].nextStageID;
 			if (string.IsNullOrEmpty(stageId))
 				break;
 		}
@@ -41,7 +41,7 @@ public class GameModeInfoPanel : MonoBehaviour
 		// if a later save step fails.
 		gameModePanel.RefreshOpenState();
 
-		int resourcesDecreaseNum = GameData.Instance.resourcesUsedOptions.goldToResetGameModeStage;
+		int resourcesDecreaseNum = GameData.Instance.m_etcInfo.goldToResetGameModeStage;
 		Global.Instance.DecreaseTotalGold(resourcesDecreaseNum);
 		Global.Instance.SaveResources();
 
@@ -67,8 +67,8 @@ public class GameModeInfoPanel : MonoBehaviour
 		this.gameModeId	 = gameModeId;
 		this.gameModeInfo = info;
 		gameModePanel = GetComponentInParent<GameModePanel>();
-		levelLimitText.text = textHeadString + this.gameModeInfo.useMinLevel;
-		stageNameText.text  = GameData.Instance.ingameStringTable[info.stageId];
+		levelLimitText.text = textHeadString + this.gameModeInfo.unlockStageLevel;
+		stageNameText.text  = GameData.Instance.texts[info.stageNameDescription];
 		stageTitleBarImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/StageTitleBars", this.gameModeId);
 
 		// The colour is set once here; Refresh does not recheck it, so a level change after Init
@@ -79,7 +79,7 @@ public class GameModeInfoPanel : MonoBehaviour
 
 	public void Refresh()
 	{
-		lockObject.SetActive(!Global.Instance.CanEnterStage(gameModeInfo.openUnlockKey));
+		lockObject.SetActive(!Global.Instance.CanEnterStage(gameModeInfo.unlockStageId));
 
 		clearedMark.SetActive( Global.Instance.GetStageTotalClearCount(gameModeId) > 0);
 
@@ -101,7 +101,7 @@ public class GameModeInfoPanel : MonoBehaviour
 
 	bool CanLevel()
 	{
-		return (int)Global.Instance.level >= gameModeInfo.useMinLevel;
+		return (int)Global.Instance.level >= gameModeInfo.unlockStageLevel;
 	}
 
 	public void OnButtonClicked()
@@ -114,8 +114,8 @@ public class GameModeInfoPanel : MonoBehaviour
 		if (clearCount > 0)
 		{
 			//이전에 도전하여 강제로 던전을 리셋시켜야한다.
-			int resourcesViewPrice = GameData.Instance.resourcesUsedOptions.goldToResetGameModeStage;
-			string popupMessageString = string.Format(GameData.Instance.ingameStringTable["GameMode_ResetClear"], resourcesViewPrice.ToString("#,##0"));
+			int resourcesViewPrice = GameData.Instance.m_etcInfo.goldToResetGameModeStage;
+			string popupMessageString = string.Format(GameData.Instance.texts["GameMode_ResetClear"], resourcesViewPrice.ToString("#,##0"));
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(popupMessageString, false, ResetClearedGameModes);
 
 		}
@@ -127,7 +127,7 @@ public class GameModeInfoPanel : MonoBehaviour
 
 			if(clearCount > 0)
 			{
-				SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.ingameStringTable["GameMode_AlreadyClear"], true);
+				SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.texts["GameMode_AlreadyClear"], true);
 			}
 			else
 			{

@@ -60,8 +60,8 @@ public class GameModePanel : MonoBehaviour
 	{
 		if(gameModeInfoPanelArray == null)
 		{
-			var enumerator = GameData.Instance.gameModeInfoList.GetEnumerator();
-			gameModeInfoPanelArray = new GameModeInfoPanel[GameData.Instance.gameModeInfoList.Count];
+			var enumerator = GameData.Instance.m_dicGameMode.GetEnumerator();
+			gameModeInfoPanelArray = new GameModeInfoPanel[GameData.Instance.m_dicGameMode.Count];
 
 			int index=0;
 			while(enumerator.MoveNext())
@@ -88,16 +88,16 @@ public class GameModePanel : MonoBehaviour
 				// The clear popup shows only when returning from a won game mode stage that now
 				// has a clear recorded.
 				if(Global.Instance.isLastStageVictory
-				   && GameData.Instance.gameModeInfoList.ContainsKey(Global.Instance.stageId)
+				   && GameData.Instance.m_dicGameMode.ContainsKey(Global.Instance.stageId)
 				   && Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) > 0)
 				{
-					if(GameData.Instance.gameModeInfoList[Global.Instance.stageId].isLastStage)
+					if(string.IsNullOrEmpty(GameData.Instance.m_dicGameMode[Global.Instance.stageId].nextStageID))
 					{
-						SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.ingameStringTable["GameMode_LastStageClear"], 3.5f);
+						SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["GameMode_LastStageClear"], 3.5f);
 					}
 					else
 					{
-						SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.ingameStringTable["GameMode_StageClear"], 3.5f);
+						SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["GameMode_StageClear"], 3.5f);
 					}
 				}
 			}

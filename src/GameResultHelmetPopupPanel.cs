@@ -14,10 +14,10 @@ public class GameResultHelmetPopupPanel : BasePopup {
         
         // values[0] is the helmet id and must be a key in GameData.helmets.
         string helmetId = values[0];
-        var info = GameData.Instance.helmets[helmetId];
+        var info = GameData.Instance.m_dicHelmet[helmetId];
 
         // The name comes from the skills text table, keyed by the helmet's skillId.
-        helmatNameText.text = GameData.Instance.skills[info.skillId];
+        helmatNameText.text = GameData.Instance.texts[info.textId];
         helmatDescriptionText.text = Utils.GetHelmetEffectString(info);
 
         helmetImage.sprite = GameResultLoadManager.Instance.GetSprite("Ui/HelmetIcons",helmetId);

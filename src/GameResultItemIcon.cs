@@ -10,7 +10,7 @@ public class GameResultItemIcon : MonoBehaviour {
 
     public void SetData(string itemId, int count) {
         // All schematics share one icon sprite; other items use a sprite named by their own id.
-        if (GameData.Instance.items[itemId].category == "Schematic") {
+        if (GameData.Instance.items[itemId].itemType == "Schematic") {
             iconImage.sprite =  GameResultLoadManager.Instance.GetSprite("Items/ItemIcons", "Schematic");
         } else {
             iconImage.sprite =  GameResultLoadManager.Instance.GetSprite("Items/ItemIcons", itemId);

@@ -20,23 +20,23 @@ public class GameResultLevelUpPopupPanel : BasePopup {
 
         // The last index of the levels table counts as the maximum, shown with the "MainUI_Max"
         // text.
-        int maximumLevel = GameData.Instance.levels.Count - 1;
+        int maximumLevel = GameData.Instance.m_dicLevel.Count - 1;
 
         string displayLevelString;
 
         if (maximumLevel <= level) {
-            displayLevelString = GameData.Instance.skills["MainUI_Max"];
+            displayLevelString = GameData.Instance.texts["MainUI_Max"];
         } else {
             displayLevelString = level.ToString();
         }
 
-        var levelInfo = GameData.Instance.levels[level];
+        var levelInfo = GameData.Instance.m_dicLevel[level];
         // The fuel-up text is used only when gage speed differs from the previous level's; level
         // must be at least 1 for this lookup.
-        if (levelInfo.gageSpeed == GameData.Instance.levels[level - 1].gageSpeed) {
-            levelUpText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.skills["GameResult_LevelUp"], displayLevelString));
+        if (levelInfo.maxFuel == GameData.Instance.m_dicLevel[level - 1].maxFuel) {
+            levelUpText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["GameResult_LevelUp"], displayLevelString));
         } else {
-            levelUpText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.skills["GameResult_LevelUp_FuelUp"], displayLevelString, levelInfo.gageSpeed));
+            levelUpText.text = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["GameResult_LevelUp_FuelUp"], displayLevelString, levelInfo.maxFuel));
         }
 
         // The reward group is hidden when both rewards are zero; each sub-group shows only for a

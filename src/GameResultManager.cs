@@ -125,13 +125,13 @@ public class GameResultManager : SceneSingleton<GameResultManager>
     {
         // The best marker shows only when the current level is above the previous high level.
         bossRushBest.SetActive(BossRushManager.Instance.prevHighLevel >= BossRushManager.Instance.currentLevel ? false : true);
-        bossRushTitleText.text = string.Format(GameData.Instance.localization["BossRush_ResultTitle"], BossRushManager.Instance.currentLevel);
+        bossRushTitleText.text = string.Format(GameData.Instance.texts["BossRush_ResultTitle"], BossRushManager.Instance.currentLevel);
         bossRushBombsUsedText.text = BossRushManager.Instance.bombsUsed.ToString();
         bossRushClearTimeText.text = Utils.TimeToStringMMSS(Mathf.FloorToInt(BossRushManager.Instance.clearTime));
         bossRushMoveDistanceText.text = Utils.GetDistanceString(BossRushManager.Instance.moveDistance);
 
         // In boss rush the retry is paid in gold, matching the gold icon set in Init.
-        _replayCost = GameData.Instance.bossRushStageList[BossRushManager.Instance.bossRushId].gold;
+        _replayCost = GameData.Instance.m_dicBossRush[BossRushManager.Instance.bossRushId].price;
         bossRushReplayCostText.text = "-" + _replayCost.ToString();
         SetFuelText();
     }
@@ -141,7 +141,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         // 기본 보상 저장하기
         StageScoreManager ssm = StageScoreManager.Instance;
         string stageId = Global.Instance.stageId;
-        StageInfo stageInfo = GameData.Instance.stages[stageId];
+        StageInfo stageInfo = GameData.Instance.m_dicStage[stageId];
 
         // This must run before the clear-time text and the new mark, which both depend on
         // isNewClear.
@@ -152,19 +152,19 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         gainSachikaCoupon = Global.Instance.SetSachikaCouponCount(stageInfo.sachikaCoupon);
 
         if (isNewClear)
-            NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.ClearTime, stageId, needNewGreenLight: true);
+            NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.ClearTime, stageId, true);
 
         // The total clear count has already been raised by AddStageClearScore, so a value of 1
         // means this run is the first clear.
-        int firstKillGold = (Global.Instance.GetStageTotalClearCount(stageId) == 1) ? stageInfo.firstKillGold : 0;
-        int deadBodyGold = stageInfo.deadBodyGold;
+        int firstKillGold = (Global.Instance.GetStageTotalClearCount(stageId) == 1) ? stageInfo.clearGold : 0;
+        int deadBodyGold = stageInfo.coin;
 
         //헬멧 efe
         firstKillGold = HelmetEffectManager.Instance.GetIncreasedGold(firstKillGold);
         deadBodyGold = HelmetEffectManager.Instance.GetIncreasedGold(deadBodyGold);
 
         // STAGE
-        textStageLevel.text = Utils.GetFloorString(stageInfo.floor);
+        textStageLevel.text = Utils.GetFloorString(stageInfo.stageLevel);
         // 일반 처치
         clearTimeText.text = Utils.TimeToStringMMSS(ssm.GetPlayTimeToFloor());
         clearTimeNewMarObject.SetActive(isNewClear);
@@ -174,7 +174,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         bool isFirstClear = false;
         // Stages in enablePlatinumGetStageList never count as a first clear, even on their first
         // run. They also have retry disabled further down.
-        if (Global.Instance.GetStageTotalClearCount(stageId) == 1 && !GameData.Instance.enablePlatinumGetStageList.ContainsKey(stageId))
+        if (Global.Instance.GetStageTotalClearCount(stageId) == 1 && !GameData.Instance.m_dicGameMode.ContainsKey(stageId))
             isFirstClear = true;
 
         // 보스 처치
@@ -245,14 +245,14 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         }
 
         // 해당 스테이지 미션 배열
-        string[] missionArray = stageInfo.missions;
-        gainHelmetId = stageInfo.helmetReward;
+        string[] missionArray = stageInfo.missionId;
+        gainHelmetId = stageInfo.openHelmetId;
 
         bool enableRewardHelmetClear = (missionArray.Length > 0 && !string.IsNullOrEmpty(gainHelmetId));
 
         if (enableRewardHelmetClear)
         {
-            helmetImage.sprite = SceneSingleton<GameResultLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.helmetReward);
+            helmetImage.sprite = SceneSingleton<GameResultLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.openHelmetId);
             helmetImage.GetComponent<AtlasPivotToPositionOnce>().Init();
         }
         else
@@ -271,10 +271,10 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         for (int i=0; i<len; ++i)
         {
             string missionCode = missionArray[i];
-            MissionInfo missionInfo = GameData.Instance.missions[missionCode];
+            MissionInfo missionInfo = GameData.Instance.m_dicMission[missionCode];
 
             MissionManager.MissionClearType clearType = MissionManager.Instance.IsCompleteMission(missionInfo, missionCode, stageId);
-            if (clearType != MissionManager.MissionClearType.NotClear)
+            if (clearType != MissionManager.MissionClearType.NoClear)
             {
                 missionInfoBoxArray[i].SetInfo(true, Utils.GetMissionDescription(missionInfo, true));
             }
@@ -285,7 +285,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
             
             if (clearType == MissionManager.MissionClearType.NewClear)
             {
-                missionBonusGold += GameData.Instance.gameConfig.missionGoldBonus;
+                missionBonusGold += GameData.Instance.m_etcInfo.missionGoldBonus;
                 // A new clear is recorded immediately, so the save calls further down persist it.
                 Global.Instance.AddStageMissionClear(stageId, missionCode);
 
@@ -295,9 +295,9 @@ public class GameResultManager : SceneSingleton<GameResultManager>
             {
                 ++alreadyMissionClearCount;
             }
-            // Once any mission is NotClear this stays false, so the helmet is granted only when
+            // Once any mission is NoClear this stays false, so the helmet is granted only when
             // every listed mission is cleared, old or new.
-            enableRewardHelmetClear = (clearType != MissionManager.MissionClearType.NotClear) ? enableRewardHelmetClear : false;
+            enableRewardHelmetClear = (clearType != MissionManager.MissionClearType.NoClear) ? enableRewardHelmetClear : false;
 
             // 결과 메달 추가
             GameObject medal = Instantiate(medalPrefab);
@@ -347,8 +347,8 @@ public class GameResultManager : SceneSingleton<GameResultManager>
             gainHelmetId = string.Empty;
         }
 
-        helmetCheckImage.SetActive(Global.Instance.ContainsHelmet(stageInfo.helmetReward));
-        replayButton.interactable = GameData.Instance.enablePlatinumGetStageList.ContainsKey(Global.Instance.stageId) ? false : true;
+        helmetCheckImage.SetActive(Global.Instance.ContainsHelmet(stageInfo.openHelmetId));
+        replayButton.interactable = GameData.Instance.m_dicGameMode.ContainsKey(Global.Instance.stageId) ? false : true;
 
         if (isFirstClear)
         {
@@ -385,7 +385,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
 
         // _prevFuel is seeded here so Update refreshes the fuel text only on a later fuel change.
         _prevFuel = (int)Global.Instance.GetFuel();
-        _replayCost = stageInfo.fuelCost;
+        _replayCost = stageInfo.energyCost;
 
         // With unlimited fuel the cost shown is -0, but _replayCost keeps the stage fuel cost.
         replayCostText.text = Global.Instance.IsUnlimitedFuel() ? "-0" : "-" + _replayCost.ToString();
@@ -424,7 +424,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
         Animator animator = medalGroupTransform.GetChild(childIndex).GetComponent<Animator>();
         animator.enabled = true;
 
-        animator.SetTrigger(MetaData.animatorTrigName_MedalObtain);
+        animator.SetTrigger(MetaData.Obtain);
         SoundManager.Instance.PlayEffect(medalClip);
     }
 
@@ -481,7 +481,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
             return;
         }
 
-        int replayCost = GameData.Instance.stages[Global.Instance.stageId].fuelCost;
+        int replayCost = GameData.Instance.m_dicStage[Global.Instance.stageId].energyCost;
         // When fuel is short, the charge popup's confirm path re-enters this method after
         // charging, so the cost check runs again.
         if (replayCost > (int)Global.Instance.GetFuel())
@@ -500,7 +500,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
     {
         // If there are not enough platinum coins, the cash shop opens instead and no retry
         // follows.
-        if ((int)Global.Instance.platinumCoin < GameData.Instance.gameConfig.priceForPurchaseFuel)
+        if ((int)Global.Instance.platinumCoin < GameData.Instance.m_etcInfo.fuelChargePerCoin)
         {
             GlobalUi.Instance.globalPopup.ShowCashShopPopupPanel(null, null);
             return;
@@ -518,9 +518,9 @@ public class GameResultManager : SceneSingleton<GameResultManager>
     private void CheckGold()
     {
         // This check happens at confirm time; the gold itself is not deducted in this class.
-        if (GameData.Instance.bossRushStageList[BossRushManager.Instance.bossRushId].gold > (int)Global.Instance.totalGold)
+        if (GameData.Instance.m_dicBossRush[BossRushManager.Instance.bossRushId].price > (int)Global.Instance.totalGold)
         {
-            SceneSingleton<GameResultPopupManager>.Instance.ShowNormalPopup(GameData.Instance.localization["Popup_InsufficientGold"], true, null, null);
+            SceneSingleton<GameResultPopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["Popup_InsufficientGold"], true, null, null);
             return;
         }
 
@@ -564,7 +564,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
                 // The boss-rush scene loads only when MakeBossRushList succeeds; otherwise nothing
                 // is loaded after the panel hides.
                 if (BossRushManager.Instance.MakeBossRushList(BossRushManager.Instance.bossRushId, true))
-                    GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.Door, BossRushManager.Instance.GetNextBoss(isLoose: true), true);
+                    GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.Door, BossRushManager.Instance.GetNextBoss(true), true);
             }
             else
             {

@@ -32,13 +32,13 @@ public class GigController : MonoBehaviour
 
 		isState_Fire = true;
 		SoundManager.Instance.PlayEffect(angero.gigFireClip);
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_FIRE);
+        m_anim.SetTrigger(MetaData.Fire);
         gigLightController.GigFired();
     }
 
     public void Reset()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_RESET);
+        m_anim.SetTrigger(MetaData.resetTrigger);
         isState_Fire = false;
     }
 
@@ -65,26 +65,26 @@ public class GigController : MonoBehaviour
 
     public void StartFireSuccess()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_FIRE_SUCCESS);
+        m_anim.SetTrigger(MetaData.FireSuccess);
     }
 
     public void StartTwitch()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_TWITCH);
+        m_anim.SetTrigger(MetaData.Twitch);
     }
 
     public void StartEscape()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_ESCAPE);
+        m_anim.SetTrigger(MetaData.Escape);
     }
 
     public void StartTwitchSuccess()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GIG_TWITCH_SUCCESS);
+        m_anim.SetTrigger(MetaData.TwitchSuccess);
     }
 
     public void StartEscapeSuccess()
     {
-        m_anim.SetTrigger(MetaData.PROC_HASH_GEG_ESCAPE_SUCCESS);
+        m_anim.SetTrigger(MetaData.EscapeSuccess);
     }
 }

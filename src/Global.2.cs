@@ -47,49 +47,49 @@ public partial class Global
     private void LoadAll()
 	{
         var data = LoadPrefsAndSetCloudData("Resources");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAiz, data);
+        DeserializeObject(ref _resource, data);
 
         data = LoadPrefsAndSetCloudData("Difficulties");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjn, data);
+        DeserializeObject(ref _difficulties, data);
 
         data = LoadPrefsAndSetCloudData("Options");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAjk, data);
+        DeserializeObject(ref _option, data);
 
         data = LoadPrefsAndSetCloudData("Logs");
         DeserializeObject(ref AAAAAAAAAAAAAAAjr, data);
 
         data = LoadPrefsAndSetCloudData("Helmets");
-        DeserializeObject(ref AAAAAAAAAAAAAAjr, data);
+        DeserializeObject(ref _helmets, data);
 
         data = LoadPrefsAndSetCloudData("Items");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAja, data);
+        DeserializeObject(ref _items, data);
 
         data = LoadPrefsAndSetCloudData("Weapons");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAki, data);
+        DeserializeObject(ref _weapons, data);
 
         data = LoadPrefsAndSetCloudData("Stages");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjo, data);
+        DeserializeObject(ref _stages, data);
 
         data = LoadPrefsAndSetCloudData("BonusStages");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjp, data);
+        DeserializeObject(ref _bonusStage, data);
 
         data = LoadPrefsAndSetCloudData("Chapters");
-        DeserializeObject(ref AAAAAAAAAAAAAAjs, data);
+        DeserializeObject(ref _chapters, data);
 
         data = LoadPrefsAndSetCloudData("Achievements");
-        DeserializeObject(ref AAAAAAAAAAAAAAAjs, data);
+        DeserializeObject(ref _achievements, data);
 
         data = LoadPrefsAndSetCloudData("MenuDialogues");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAkj, data);
+        DeserializeObject(ref _menuDialogues, data);
 
         data = LoadPrefsAndSetCloudData("ShopSchematics");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAjb, data);
+        DeserializeObject(ref _shopSchematic, data);
 
         data = LoadPrefsAndSetCloudData("MandatoryRadioDialogues");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjq, data);
+        DeserializeObject(ref showedMandatoryRadioDialogues, data);
 
         data = LoadPrefsAndSetCloudData("ReceiptTransactionList");
-        DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjr, data);
+        DeserializeObject(ref containsReceiptTransactionList, data);
 
 
         ValidateData();
@@ -100,15 +100,15 @@ public partial class Global
 	{
 		if (cloudData.ContainsKey("Resources"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAiz, cloudData["Resources"]);
+            DeserializeObject(ref _resource, cloudData["Resources"]);
         }
 		if (cloudData.ContainsKey("Difficulties"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjn, cloudData["Difficulties"]);
+            DeserializeObject(ref _difficulties, cloudData["Difficulties"]);
         }
 		if (cloudData.ContainsKey("Options"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAjk, cloudData["Options"]);
+            DeserializeObject(ref _option, cloudData["Options"]);
         }
 		if (cloudData.ContainsKey("Logs"))
 		{
@@ -116,47 +116,47 @@ public partial class Global
         }
 		if (cloudData.ContainsKey("Helmets"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAjr, cloudData["Helmets"]);
+            DeserializeObject(ref _helmets, cloudData["Helmets"]);
         }
 		if (cloudData.ContainsKey("Items"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAja, cloudData["Items"]);
+            DeserializeObject(ref _items, cloudData["Items"]);
         }
 		if (cloudData.ContainsKey("Weapons"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAki, cloudData["Weapons"]);
+            DeserializeObject(ref _weapons, cloudData["Weapons"]);
         }
 		if (cloudData.ContainsKey("Stages"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjo, cloudData["Stages"]);
+            DeserializeObject(ref _stages, cloudData["Stages"]);
         }
 		if (cloudData.ContainsKey("BonusStages"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjp, cloudData["BonusStages"]);
+            DeserializeObject(ref _bonusStage, cloudData["BonusStages"]);
         }
 		if (cloudData.ContainsKey("Chapters"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAjs, cloudData["Chapters"]);
+            DeserializeObject(ref _chapters, cloudData["Chapters"]);
         }
 		if (cloudData.ContainsKey("Achievements"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAjs, cloudData["Achievements"]);
+            DeserializeObject(ref _achievements, cloudData["Achievements"]);
         }
 		if (cloudData.ContainsKey("MenuDialogues"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAkj, cloudData["MenuDialogues"]);
+            DeserializeObject(ref _menuDialogues, cloudData["MenuDialogues"]);
         }
 		if (cloudData.ContainsKey("ShopSchematics"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAjb, cloudData["ShopSchematics"]);
+            DeserializeObject(ref _shopSchematic, cloudData["ShopSchematics"]);
         }
 		if (cloudData.ContainsKey("MandatoryRadioDialogues"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjq, cloudData["MandatoryRadioDialogues"]);
+            DeserializeObject(ref showedMandatoryRadioDialogues, cloudData["MandatoryRadioDialogues"]);
         }
 		if (cloudData.ContainsKey("ReceiptTransactionList"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAAAAAAjr, cloudData["ReceiptTransactionList"]);
+            DeserializeObject(ref containsReceiptTransactionList, cloudData["ReceiptTransactionList"]);
         }
 
 		ValidateData();
@@ -165,7 +165,7 @@ public partial class Global
 
 	private void ValidateData()
 	{
-		int realLevel = GetLevelFromExp(AAAAAAAAAAAAAAAAAiz.exp);
+		int realLevel = GetLevelFromExp(_resource.exp);
 
         if (realLevel != level) 
 		{
@@ -173,10 +173,10 @@ public partial class Global
 			UnityAnalytics.Instance.CustomEvent("Hacker_LevelExp");
 
 			//ログだけはく
-			Debug.LogWarning("Player level(" + level +") and exp(" + AAAAAAAAAAAAAAAAAiz.exp + ") are not mached.");
+			Debug.LogWarning("Player level(" + level +") and exp(" + _resource.exp + ") are not mached.");
 
 			//レベルを弄ったとして真の経験値にあったレベルに設定
-            AAAAAAAAAAAAAAAAAiz.level = (ObscuredInt)realLevel;
+            _resource.level = (ObscuredInt)realLevel;
 		}
 	}
 	private void ApplyData()
@@ -191,14 +191,14 @@ public partial class Global
 	{
 		ObscuredInt needExp = 0;
 
-		foreach (KeyValuePair<int, LevelInfo> pair in GameData.Instance.levelInfoDic)
+		foreach (KeyValuePair<int, LevelInfo> pair in GameData.Instance.m_dicLevel)
 		{
 			if (pair.Key == 0)
 			{
 				continue;
 			}
 
-			if (pair.Value.expNeeded > exp)
+			if (pair.Value.nextExp > exp)
 			{
 			    needExp= (ObscuredInt)(pair.Key);
 				break;
@@ -235,11 +235,11 @@ public partial class Global
 
 	public void SetCloudData(string key, string data)
 	{
-		if (AAAAAAAAAAAAAAAAjj.ContainsKey (key)) {
-			AAAAAAAAAAAAAAAAjj [key] = data;
+		if (_dicLoadedCloudData.ContainsKey (key)) {
+			_dicLoadedCloudData [key] = data;
 		} 
 		else {
-			AAAAAAAAAAAAAAAAjj.Add (key, data);
+			_dicLoadedCloudData.Add (key, data);
 		}	
 	}
 
@@ -248,7 +248,7 @@ public partial class Global
 		IncreaseTotalPlayTime();
 
        
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAiz);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_resource);
 
 		SavePrefsAndSetCloudData("Resources", data);
 
@@ -256,7 +256,7 @@ public partial class Global
 	}
 	public void SaveDifficulties()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAAjn);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_difficulties);
 
         SavePrefsAndSetCloudData("Difficulties", data);
 
@@ -265,7 +265,7 @@ public partial class Global
 
     public void SaveOptions()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAjk);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_option);
 
         SavePrefsAndSetCloudData("Options", data);
 	}
@@ -278,82 +278,89 @@ public partial class Global
 
 	public void SaveHelmets()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAjr);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_helmets);
 
         SavePrefsAndSetCloudData("Helmets", data);
     }
 
 	public void SaveItems()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAja);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_items);
 
         SavePrefsAndSetCloudData("Items", data);
     }
 
 	public void SaveWeapons()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAki);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_weapons);
 
         SavePrefsAndSetCloudData("Weapons", data);
     }
 
 	public void SaveStages()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAAjo);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_stages);
 
         SavePrefsAndSetCloudData("Stages", data);
     }
 
 	public void SaveBonusStages()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAAjp);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_bonusStage);
 
         SavePrefsAndSetCloudData("BonusStages", data);
     }
 
 	public void SaveChapters()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAjs);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_chapters);
 
         SavePrefsAndSetCloudData("Chapters", data);
     }
 	
 	public void SaveAchievements()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAjs);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_achievements);
 
         SavePrefsAndSetCloudData("Achievements", data);
     }
 
 	private void SaveMenuDialogues()
     {
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAkj);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_menuDialogues);
 
         SavePrefsAndSetCloudData("MenuDialogues", data);
     }
 
 	public void SaveShopSchematics()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAjb);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_shopSchematic);
 
         SavePrefsAndSetCloudData("ShopSchematics", data);
     }
 	
+	public void SaveMandatoryRadioDialogueList()
+	{
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(showedMandatoryRadioDialogues);
+
+        SavePrefsAndSetCloudData("MandatoryRadioDialogues", data);
+    }
+
 	public void SaveReceiptTransactionList()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAAjr);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(containsReceiptTransactionList);
 
         SavePrefsAndSetCloudData("ReceiptTransactionList", data);
     }
 
 	public int GetSachikaCoupon()
 	{
-	    return AAAAAAAAAAAAAAAAAAAAjn[difficultyId].sachikaCoupon;
+	    return _difficulties[difficultyId].sachikaCoupon;
 	}
 
     public string SaveCloudData(string key)
     {
-        var str = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAjj);
+        var str = Newtonsoft.Json.JsonConvert.SerializeObject(_dicLoadedCloudData);
         return ObscuredString.EncryptDecrypt(str, key);
     }
 
@@ -365,13 +372,13 @@ public partial class Global
 
     public void IncreaseTotalGold(ObscuredInt amount)
 	{
-        if ((long)(int)AAAAAAAAAAAAAAAAAiz.totalGold + (int)amount > int.MaxValue)
+        if ((long)(int)_resource.totalGold + (int)amount > int.MaxValue)
         {
-            AAAAAAAAAAAAAAAAAiz.totalGold = int.MaxValue;
+            _resource.totalGold = int.MaxValue;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.totalGold += amount;
+            _resource.totalGold += amount;
         }
 
         IncreaseLog("GainGold", amount);
@@ -379,13 +386,13 @@ public partial class Global
 	public void DecreaseTotalGold(ObscuredInt amount)
 	{
 		
-        if (AAAAAAAAAAAAAAAAAiz.totalGold - amount >= 0)
+        if (_resource.totalGold - amount >= 0)
         {
-            AAAAAAAAAAAAAAAAAiz.totalGold -= amount;
+            _resource.totalGold -= amount;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.totalGold = 0;
+            _resource.totalGold = 0;
         }
 
         IncreaseLog("UseGold", amount);
@@ -393,13 +400,13 @@ public partial class Global
 
     public void IncreasePlatinumCoin(ObscuredInt amount)
 	{
-        if ((long)(int)AAAAAAAAAAAAAAAAAiz.platinumCoin + (int)amount > int.MaxValue)
+        if ((long)(int)_resource.platinumCoin + (int)amount > int.MaxValue)
         {
-            AAAAAAAAAAAAAAAAAiz.platinumCoin = int.MaxValue;
+            _resource.platinumCoin = int.MaxValue;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.platinumCoin += amount;
+            _resource.platinumCoin += amount;
         }
     }
 
@@ -408,13 +415,13 @@ public partial class Global
         var cashCoin = DecreaseCashCoin(amount);
 
 		
-        if (AAAAAAAAAAAAAAAAAiz.platinumCoin - amount >= 0)
+        if (_resource.platinumCoin - amount >= 0)
         {
-            AAAAAAAAAAAAAAAAAiz.platinumCoin -= amount;
+            _resource.platinumCoin -= amount;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.platinumCoin = 0;
+            _resource.platinumCoin = 0;
         }
 
 
@@ -423,7 +430,7 @@ public partial class Global
 
     public void IncreaseCashCoin(ObscuredInt amount)
 	{
-		AAAAAAAAAAAAAAAAAiz.cashCoin += amount;
+		_resource.cashCoin += amount;
 
         IncreasePlatinumCoin(amount);
 	}
@@ -431,15 +438,15 @@ public partial class Global
 	{
 		ObscuredInt result = 0;
 
-        if (AAAAAAAAAAAAAAAAAiz.cashCoin - amount >= 0)
+        if (_resource.cashCoin - amount >= 0)
 		{
 			result = amount;
-            AAAAAAAAAAAAAAAAAiz.cashCoin -= amount;
+            _resource.cashCoin -= amount;
 		}
 		else
 		{
-			result = AAAAAAAAAAAAAAAAAiz.cashCoin;
-            AAAAAAAAAAAAAAAAAiz.cashCoin = 0;
+			result = _resource.cashCoin;
+            _resource.cashCoin = 0;
 		}
 
 
@@ -447,14 +454,14 @@ public partial class Global
 	}
 	private bool IncreaseLevel()
 	{
-		ObscuredInt maxLevel = GameData.Instance.levelInfoDic.Count - 1;
-		if (AAAAAAAAAAAAAAAAAiz.level >= maxLevel)
+		ObscuredInt maxLevel = GameData.Instance.m_dicLevel.Count - 1;
+		if (_resource.level >= maxLevel)
 		{
-            AAAAAAAAAAAAAAAAAiz.level = maxLevel;
+            _resource.level = maxLevel;
 			return false;
 		}
 
-        AAAAAAAAAAAAAAAAAiz.level++;
+        _resource.level++;
 
 		RewardLevelUp();
 
@@ -465,7 +472,7 @@ public partial class Global
 
     private double GetElapsedPlayTime()
     {
-        var elapsed = UnbiasedTime.Instance.UtcNow().Subtract(AAAAAAAAAAAAAAAAAAAAAju);
+        var elapsed = UnbiasedTime.Instance.UtcNow().Subtract(_playStartTime);
         if (elapsed.TotalMilliseconds < 0)
         {
             return 0;
@@ -478,20 +485,20 @@ public partial class Global
 
     public ObscuredBool userAgreements
     {
-        get { return AAAAAAAAAAAAAAAAAiz.userAgreements; }
-        set { AAAAAAAAAAAAAAAAAiz.userAgreements = value; }
+        get { return _resource.userAgreements; }
+        set { _resource.userAgreements = value; }
     }
 
     public ObscuredInt userAgreementsUpdateVersion
     {
-        get { return AAAAAAAAAAAAAAAAAiz.userAgreementsUpdateVersion; }
-        set { AAAAAAAAAAAAAAAAAiz.userAgreementsUpdateVersion = value; }
+        get { return _resource.userAgreementsUpdateVersion; }
+        set { _resource.userAgreementsUpdateVersion = value; }
     }
 
     public ObscuredBool checkUnderAge
     {
-        get { return AAAAAAAAAAAAAAAAAiz.checkUnderAge; }
-        set { AAAAAAAAAAAAAAAAAiz.checkUnderAge = value; }
+        get { return _resource.checkUnderAge; }
+        set { _resource.checkUnderAge = value; }
     }
     #endregion
 
@@ -507,32 +514,32 @@ public partial class Global
         }
 
         //一応チェック
-        if (AAAAAAAAAAAAAAAAAAAAjr.Contains(transactionId))
+        if (containsReceiptTransactionList.Contains(transactionId))
         {
             Debug.LogWarning("[IAP] transactionId already exist. transactionId :" + transactionId);
         }
 
-        AAAAAAAAAAAAAAAAAAAAjr.Add(transactionId);
+        containsReceiptTransactionList.Add(transactionId);
     }
 
     #endregion
 
     #region Survival系
 
-    public ObscuredInt bossRushHighStage1 { get { return AAAAAAAAAAAAAAAAAiz.bossRushHighStage1; } set { AAAAAAAAAAAAAAAAAiz.bossRushHighStage1 = value; } }
+    public ObscuredInt bossRushHighStage1 { get { return _resource.bossRushHighStage1; } set { _resource.bossRushHighStage1 = value; } }
 
-    public ObscuredInt bossRushHighStage2 { get { return AAAAAAAAAAAAAAAAAiz.bossRushHighStage2; } set { AAAAAAAAAAAAAAAAAiz.bossRushHighStage2 = value; } }
+    public ObscuredInt bossRushHighStage2 { get { return _resource.bossRushHighStage2; } set { _resource.bossRushHighStage2 = value; } }
 
-    public ObscuredBool isOpenBossRushMenu { get { return AAAAAAAAAAAAAAAAAiz.isOpenBossRushMenu; } set { AAAAAAAAAAAAAAAAAiz.isOpenBossRushMenu = value; } }
+    public ObscuredBool isOpenBossRushMenu { get { return _resource.isOpenBossRushMenu; } set { _resource.isOpenBossRushMenu = value; } }
 
-    public string lastClearedStageId { get { return AAAAAAAAAAAAAAAAAiz.lastClearedStageId; } set { AAAAAAAAAAAAAAAAAiz.lastClearedStageId = value; } }
+    public string lastClearedStageId { get { return _resource.lastClearedStageId; } set { _resource.lastClearedStageId = value; } }
 
 
     #endregion
 
     public void SaveWeapon()
     {
-        var str = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAki);
+        var str = Newtonsoft.Json.JsonConvert.SerializeObject(_weapons);
         SavePrefsAndSetCloudData("Weapons", str);
     }
 
@@ -544,7 +551,7 @@ public partial class Global
     /// <returns><c>true</c>, if unlimited fuel was ised, <c>false</c> otherwise.</returns>
     public ObscuredBool IsUnlimitedFuel()
     {
-        return AAAAAAAAAAAAAAAAAiz.isUnlimitedFuel;
+        return _resource.isUnlimitedFuel;
     }
 
     /// <summary>
@@ -552,42 +559,42 @@ public partial class Global
     /// </summary>
     public void SetUnlimitedFuel()
     {
-        AAAAAAAAAAAAAAAAAiz.isUnlimitedFuel = true;
+        _resource.isUnlimitedFuel = true;
     }
 
     //燃料取得
     public ObscuredInt GetFuel()
     {
-        var maxAmount = GameData.Instance.levelInfoDic[level].maxFuel;
+        var maxAmount = GameData.Instance.m_dicLevel[level].maxFuel;
 
         if(IsUnlimitedFuel())
         {
             return maxAmount;
         }
 
-        if (AAAAAAAAAAAAAAAAAiz.fuel >= maxAmount)
+        if (_resource.fuel >= maxAmount)
         {
-            AAAAAAAAAAAAAAAAAiz.fuel = maxAmount;
+            _resource.fuel = maxAmount;
             SaveResources();
-            return AAAAAAAAAAAAAAAAAiz.fuel;
+            return _resource.fuel;
         }
-        TimeSpan elapsed = Utils.GetElapsedTime(AAAAAAAAAAAAAAAAAiz.fuelChargeTime);
-        AAAAAAAAAAAAAAAAAiz.fuel = (int)(elapsed.TotalSeconds / GameData.Instance.gameRuleInfo.fuelChargeTime);
+        TimeSpan elapsed = Utils.GetElapsedTime(_resource.fuelChargeTime);
+        _resource.fuel = (int)(elapsed.TotalSeconds / GameData.Instance.m_etcInfo.fuelChargeTime);
 
-        if (AAAAAAAAAAAAAAAAAiz.fuel >= maxAmount)
+        if (_resource.fuel >= maxAmount)
         {
-            AAAAAAAAAAAAAAAAAiz.fuel = maxAmount;
-            AAAAAAAAAAAAAAAAAiz.fuelChargeTime = UnbiasedTime.Instance.UtcNow();
+            _resource.fuel = maxAmount;
+            _resource.fuelChargeTime = UnbiasedTime.Instance.UtcNow();
             SaveResources();
         }
-        else if(AAAAAAAAAAAAAAAAAiz.fuel < 0)
+        else if(_resource.fuel < 0)
         {
-            AAAAAAAAAAAAAAAAAiz.fuel = 0;
-            AAAAAAAAAAAAAAAAAiz.fuelChargeTime = UnbiasedTime.Instance.UtcNow();
+            _resource.fuel = 0;
+            _resource.fuelChargeTime = UnbiasedTime.Instance.UtcNow();
             SaveResources();
         }
 
-        return AAAAAAAAAAAAAAAAAiz.fuel;
+        return _resource.fuel;
     }
 
     public void IncreaseFuel(ObscuredInt amount)
@@ -597,17 +604,17 @@ public partial class Global
             return;
         }
 
-        var maxAmount = GameData.Instance.levelInfoDic[level].maxFuel;
+        var maxAmount = GameData.Instance.m_dicLevel[level].maxFuel;
 
-        AAAAAAAAAAAAAAAAAiz.fuel += amount;
+        _resource.fuel += amount;
 
-        if (AAAAAAAAAAAAAAAAAiz.fuel >= maxAmount)
+        if (_resource.fuel >= maxAmount)
         {
-            AAAAAAAAAAAAAAAAAiz.fuel = maxAmount;
+            _resource.fuel = maxAmount;
         }
 
         //0であろうが回復させる
-        AAAAAAAAAAAAAAAAAiz.fuelChargeTime = CalculateFuelChargeTime();
+        _resource.fuelChargeTime = CalculateFuelChargeTime();
     }
 
     public void DecreaseFuel(ObscuredInt amount)
@@ -621,34 +628,34 @@ public partial class Global
             return;
         }
 
-        if(AAAAAAAAAAAAAAAAAiz.fuel - amount >=0)
+        if(_resource.fuel - amount >=0)
         {
-            AAAAAAAAAAAAAAAAAiz.fuel -= amount;
+            _resource.fuel -= amount;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.fuel = 0;
+            _resource.fuel = 0;
         }
 
         if (amount > 0)
         {
-            AAAAAAAAAAAAAAAAAiz.fuelChargeTime = CalculateFuelChargeTime();
+            _resource.fuelChargeTime = CalculateFuelChargeTime();
             IncreaseLog("UseFuel", amount);
         }
     }
 
     private DateTime CalculateFuelChargeTime()
     {
-        return UnbiasedTime.Instance.UtcNow().AddSeconds(-(int)AAAAAAAAAAAAAAAAAiz.fuel * GameData.Instance.gameRuleInfo.fuelChargeTime);
+        return UnbiasedTime.Instance.UtcNow().AddSeconds(-(int)_resource.fuel * GameData.Instance.m_etcInfo.fuelChargeTime);
     }
 
     public void ChargeFuelByPlatinumCoin()
     {
-        var platinumCoin = (int)DecreasePlatinumCoin(GameData.Instance.gameRuleInfo.useFuelForPlatinumCoin);
+        var platinumCoin = (int)DecreasePlatinumCoin(GameData.Instance.m_etcInfo.fuelChargePerCoin);
 
-        AAAAAAAAAAAAAAAAAiz.fuel = GameData.Instance.levelInfoDic[level].maxFuel;
+        _resource.fuel = GameData.Instance.m_dicLevel[level].maxFuel;
 
-        GlobalUi.Instance.spectrum.EconomySinkEvent_FreeAndPaidCoin("hub", "refuel", "", GameData.Instance.gameRuleInfo.useFuelForPlatinumCoin, platinumCoin);
+        GlobalUi.Instance.spectrum.EconomySinkEvent_FreeAndPaidCoin("hub", "refuel", "", GameData.Instance.m_etcInfo.fuelChargePerCoin, platinumCoin);
     }
 
     #endregion
@@ -658,49 +665,49 @@ public partial class Global
     {
         ObscuredInt maxAmount = 1;
 
-        TimeSpan elapsed = Utils.GetElapsedTime(AAAAAAAAAAAAAAAAAiz.dailyBoxChargeTime);
-        AAAAAAAAAAAAAAAAAiz.dailyBoxCount = (int)(elapsed.TotalSeconds / GameData.Instance.gameRuleInfo.dailyBoxChargeTime);
+        TimeSpan elapsed = Utils.GetElapsedTime(_resource.dailyBoxChargeTime);
+        _resource.dailyBoxCount = (int)(elapsed.TotalSeconds / GameData.Instance.m_etcInfo.dailyBoxChargeTime);
 
-        if (AAAAAAAAAAAAAAAAAiz.dailyBoxCount >= maxAmount)
+        if (_resource.dailyBoxCount >= maxAmount)
         {
-            AAAAAAAAAAAAAAAAAiz.dailyBoxCount = maxAmount;
+            _resource.dailyBoxCount = maxAmount;
         }
 
-        return AAAAAAAAAAAAAAAAAiz.dailyBoxCount;
+        return _resource.dailyBoxCount;
     }
     public void ResetDailyBoxChargeTime(int amount = 0)
     {
-        AAAAAAAAAAAAAAAAAiz.dailyBoxChargeTime = CalculateDailyBoxChargeTime(amount);
+        _resource.dailyBoxChargeTime = CalculateDailyBoxChargeTime(amount);
     }
 
     public void DecreaseDailyBox(ObscuredInt amount)
     {
         if (amount > 0)
         {
-            if (AAAAAAAAAAAAAAAAAiz.dailyBoxCount >= 1)
+            if (_resource.dailyBoxCount >= 1)
             {
-                AAAAAAAAAAAAAAAAAiz.dailyBoxChargeTime = CalculateDailyBoxChargeTime(0);
+                _resource.dailyBoxChargeTime = CalculateDailyBoxChargeTime(0);
             }
             else
             {
-                AAAAAAAAAAAAAAAAAiz.dailyBoxChargeTime = AAAAAAAAAAAAAAAAAiz.dailyBoxChargeTime.AddSeconds(amount * GameData.Instance.gameRuleInfo.dailyBoxChargeTime);
+                _resource.dailyBoxChargeTime = _resource.dailyBoxChargeTime.AddSeconds(amount * GameData.Instance.m_etcInfo.dailyBoxChargeTime);
             }
         }
 
-        if (AAAAAAAAAAAAAAAAAiz.dailyBoxCount - amount >= 0)
+        if (_resource.dailyBoxCount - amount >= 0)
         {
-            AAAAAAAAAAAAAAAAAiz.dailyBoxCount -= amount;
-            AAAAAAAAAAAAAAAAAiz.totalDailyBoxCount += amount;
+            _resource.dailyBoxCount -= amount;
+            _resource.totalDailyBoxCount += amount;
         }
         else
         {
-            AAAAAAAAAAAAAAAAAiz.dailyBoxCount = 0;
+            _resource.dailyBoxCount = 0;
         }
     }
 
     private DateTime CalculateDailyBoxChargeTime(int amount)
     {
-        return UnbiasedTime.Instance.UtcNow().AddSeconds(-amount * GameData.Instance.gameRuleInfo.dailyBoxChargeTime);
+        return UnbiasedTime.Instance.UtcNow().AddSeconds(-amount * GameData.Instance.m_etcInfo.dailyBoxChargeTime);
     }
 
     #endregion

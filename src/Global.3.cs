@@ -3,18 +3,18 @@ using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public partial class Global : MonoBehaviour {
+public partial class Global {
 
 	public ObscuredInt IncreaseExp(ObscuredInt amount) {
 		ObscuredInt increaseLevel = 0;
 		// The cap is the last level's levelUpExp; exp is held one below it, so the loop below can
 		// never index past the last entry of levelInfos.
-		ObscuredInt maxExpInfo = GameData.Instance.levelInfos[(int)GameData.Instance.levelInfos.Count-1].levelUpExp;
+		ObscuredInt maxExpInfo = GameData.Instance.m_dicLevel[(int)GameData.Instance.m_dicLevel.Count-1].nextExp;
 
 		if (maxExpInfo <= exp + amount) {
 			// Example: cap 1000, exp 950, amount 80 gives amount 49, leaving exp at 999 after the
 			// add.
-			amount = maxExpInfo - AAAAAAAAAAAAAAAAAiz.exp - 1;
+			amount = maxExpInfo - _resource.exp - 1;
 		}
 
 		// inc keeps the experience actually granted after capping, for the analytics event; amount
@@ -22,15 +22,15 @@ public partial class Global : MonoBehaviour {
 		int inc = amount;
 		// Each pass sets exp to the current level's threshold, takes the difference out of amount,
 		// then levels up; several levels can be gained from one call.
-		while (GameData.Instance.levelInfos[(int)level].levelUpExp <= exp + amount) {
+		while (GameData.Instance.m_dicLevel[(int)level].nextExp <= exp + amount) {
 			// next level
-			amount -= (GameData.Instance.levelInfos[(int)level].levelUpExp - exp);
-			AAAAAAAAAAAAAAAAAiz.exp = GameData.Instance.levelInfos[(int)level].levelUpExp;
+			amount -= (GameData.Instance.m_dicLevel[(int)level].nextExp - exp);
+			_resource.exp = GameData.Instance.m_dicLevel[(int)level].nextExp;
 			if (IncreaseLevel() == true) {
 				increaseLevel++;
 			}
 		}
-		AAAAAAAAAAAAAAAAAiz.exp += amount;
+		_resource.exp += amount;
 
 		// The event is sent only when experience or a level was actually gained.
 		if (inc > 0 || increaseLevel > 0) {
@@ -43,32 +43,32 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public void ResetPlayTimer() {
-		AAAAAAAAAAAAAAAAAAAAAju = UnbiasedTime.Instance.UtcNow();
+		_playStartTime = UnbiasedTime.Instance.UtcNow();
 	}
 
 	void RewardLevelUp() {
 		// fuel is set to the new level's value, not added to the current amount.
-		AAAAAAAAAAAAAAAAAiz.fuel = GameData.Instance.levelInfos [level].fuel;
+		_resource.fuel = GameData.Instance.m_dicLevel [level].maxFuel;
 
 		// Spectrum economy event
-		if (GameData.Instance.levelInfos [level].reward_SpGold > 0) {
-			IncreaseTotalGold (GameData.Instance.levelInfos [level].reward_SpGold);
+		if (GameData.Instance.m_dicLevel [level].goldReward > 0) {
+			IncreaseTotalGold (GameData.Instance.m_dicLevel [level].goldReward);
 
 			GlobalUi.Instance.spectrum.EconomySourceEvent ("hub", "account_level_up", string.Empty,
-				"gold", GameData.Instance.levelInfos [level].reward_SpGold, totalGold);
+				"gold", GameData.Instance.m_dicLevel [level].goldReward, totalGold);
 		}
 
-		if (GameData.Instance.levelInfos [level].reward_CashCoin > 0) {
-			IncreasePlatinumCoin (GameData.Instance.levelInfos [level].reward_CashCoin);
+		if (GameData.Instance.m_dicLevel [level].coinReward > 0) {
+			IncreasePlatinumCoin (GameData.Instance.m_dicLevel [level].coinReward);
 
 			GlobalUi.Instance.spectrum.EconomySourceEvent ("hub", "account_level_up", string.Empty,
-				"blue_coin_free", GameData.Instance.levelInfos [level].reward_CashCoin, platinumCoin - cashCoin);
+				"blue_coin_free", GameData.Instance.m_dicLevel [level].coinReward, platinumCoin - cashCoin);
 		}
 	}
 
 	public void IncreaseTotalPlayTime() {
 		// Increase total play time.
-		AAAAAAAAAAAAAAAAAiz.totalPlayTime += GetElapsedPlayTime ();
+		_resource.totalPlayTime += (long)GetElapsedPlayTime ();
 
 		// Reset Play timer
 		ResetPlayTimer ();
@@ -123,16 +123,16 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public bool ContainDifficulty(string difficultyId) {
-		return AAAAAAAAAAAAAAAAAAAAjn.ContainsKey(difficultyId);
+		return _difficulties.ContainsKey(difficultyId);
 	}
 
 	public int GetDifficultyCount() {
-		return AAAAAAAAAAAAAAAAAAAAjn.Count;
+		return _difficulties.Count;
 	}
 
 	public Dictionary<string, DifficultySaveData> GetDifficulties() {
 		// Returns the live dictionary, so callers' changes alter the saved state.
-		return AAAAAAAAAAAAAAAAAAAAjn;
+		return _difficulties;
 	}
 
 	bool AddDifficulty(string difficultyId) {
@@ -147,18 +147,18 @@ public partial class Global : MonoBehaviour {
 
 		// The first chapter and the one after it are both added.
 		AddChapter (chapterId, true);
-		AddChapter (GameData.Instance.chapterInfos [chapterId].nextChapterId);
+		AddChapter (GameData.Instance.m_dicChapter [chapterId].nextChapterId);
 
 		AddNewMenuDialogue ("EnterChapter" + chapterId);
 
 		difficultySaveData.helmetId = "Basic";
-		difficultySaveData.primaryWeaponId = GameData.Instance.difficultyInfos[difficultyId].primaryWeaponId;
-		difficultySaveData.secondaryWeaponId = GameData.Instance.difficultyInfos[difficultyId].secondaryWeaponId;
+		difficultySaveData.primaryWeaponId = GameData.Instance.m_dicDifficulty[difficultyId].primaryWeaponId;
+		difficultySaveData.secondaryWeaponId = GameData.Instance.m_dicDifficulty[difficultyId].secondaryWeaponId;
 		difficultySaveData.chapterId = chapterId;
 		difficultySaveData.stageId = GameData.Instance.GetFirstStageId (chapterId);
 
 		// Dictionary.Add throws if the difficulty is already present.
-		AAAAAAAAAAAAAAAAAAAAjn.Add (difficultyId, difficultySaveData);
+		_difficulties.Add (difficultyId, difficultySaveData);
 
 		return true;
 	}
@@ -214,21 +214,21 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public bool ContainsHelmet(string helmetId) {
-		return AAAAAAAAAAAAAAjr.ContainsKey (helmetId);
+		return _helmets.ContainsKey (helmetId);
 	}
 
 	public HelmetSaveData GetHelmet(string helmetId) {
-		if (AAAAAAAAAAAAAAjr.ContainsKey (helmetId) == false) {
+		if (_helmets.ContainsKey (helmetId) == false) {
 			Debug.LogWarning (helmetId + " is not exist.");
 			// Callers must handle null for a helmet not owned.
 			return null;
 		}
 
-		return AAAAAAAAAAAAAAjr [helmetId];
+		return _helmets [helmetId];
 	}
 
 	public Dictionary<string, HelmetSaveData> GetHelmets() {
-		return AAAAAAAAAAAAAAjr;
+		return _helmets;
 	}
 
 	/// <summary>
@@ -247,12 +247,12 @@ public partial class Global : MonoBehaviour {
 	}
 
 	bool AddHelmet(string helmetId, HelmetSaveData helmetSaveData, bool IsBasicHelmet = false) {
-		if (AAAAAAAAAAAAAAjr.ContainsKey (helmetId)) {
+		if (_helmets.ContainsKey (helmetId)) {
 			// A helmet already owned is neither replaced nor counted again.
 			return false;
 		}
 
-		AAAAAAAAAAAAAAjr.Add (helmetId, helmetSaveData);
+		_helmets.Add (helmetId, helmetSaveData);
 
 		if (IsBasicHelmet == false) {
 			NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.Helmet, helmetId);
@@ -275,14 +275,14 @@ public partial class Global : MonoBehaviour {
 
 		// Counts of 7 or more are stored as 7, and reaching them opens the Sachika stage.
 		if (newCount >= 7) {
-			AAAAAAAAAAAAAAAAAAAAjn [difficultyId].sachikaCoupon = 7;
+			_difficulties [difficultyId].sachikaCoupon = 7;
 
 			// Old Menu Dialogue
 			AddNewMenuDialogue ("SachikaStageOpen");
 			IncreaseLog ("LastSachikaCoupon", 1);
 		}
 		else {
-			AAAAAAAAAAAAAAAAAAAAjn [difficultyId].sachikaCoupon = newCount;
+			_difficulties [difficultyId].sachikaCoupon = newCount;
 		}
 
 		return true;
@@ -291,40 +291,40 @@ public partial class Global : MonoBehaviour {
 	public int GetSachikaCouponCount() {
 		// Reads the coupon count of the current difficulty; the difficulty must already be in the
 		// dictionary.
-		return AAAAAAAAAAAAAAAAAAAAjn [difficultyId].sachikaCoupon;
+		return _difficulties [difficultyId].sachikaCoupon;
 	}
 
 
 	// Item
 	public bool ContainsItem(string itemId) {
-		return AAAAAAAAAAAAAAAAAja.ContainsKey (itemId);
+		return _items.ContainsKey (itemId);
 	}
 
 	public ObscuredInt GetItemCount(string itemId) {
-		if (AAAAAAAAAAAAAAAAAja.ContainsKey (itemId) == false) {
+		if (_items.ContainsKey (itemId) == false) {
 			return 0;
 		}
 
-		return AAAAAAAAAAAAAAAAAja [itemId].itemCount;
+		return _items [itemId].itemCount;
 	}
 
 	bool IsCollectCompleteSchematic(string weaponId, int upgradeCount) {
-		WeaponInfo weaponInfo = GameData.Instance.weaponInfos [weaponId];
+		WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon [weaponId];
 		// upgradeCount indexes upgradeStatusInfos, so it must be less than that array's Length.
-		return (weaponInfo.upgradeStatusInfos [upgradeCount].itemCount <= GetItemCount (weaponId));
+		return (weaponInfo.upgradeList [upgradeCount].schematicCount <= GetItemCount (weaponId));
 	}
 
 	public bool HasSchematic(string weaponType) {
 		// Schematic items share their id with a weapon, which is why the key is also looked up in
 		// weaponInfos.
-		foreach (var databasePair in AAAAAAAAAAAAAAAAAja) {
+		foreach (var databasePair in _items) {
 			ItemInfo itemInfo = GameData.Instance.items [databasePair.Key];
 
 			if (itemInfo.itemType != "Schematic") {
 				continue;
 			}
 
-			WeaponInfo weaponInfo = GameData.Instance.weaponInfos [databasePair.Key];
+			WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon [databasePair.Key];
 
 			if (weaponInfo.weaponType != weaponType) {
 				continue;
@@ -342,7 +342,7 @@ public partial class Global : MonoBehaviour {
 	public List<string> GetSchematicItems() {
 		List<string> schematicsItems = new List<string> ();
 
-		foreach (var databasePair in AAAAAAAAAAAAAAAAAja) {
+		foreach (var databasePair in _items) {
 			ItemInfo itemInfo = GameData.Instance.items [databasePair.Key];
 
 			if (itemInfo.itemType != "Schematic") {
@@ -360,14 +360,14 @@ public partial class Global : MonoBehaviour {
 	public List<string> GetSchematicItems(string weaponType) {
 		List<string> schematicsItems = new List<string> ();
 
-		foreach (var databasePair in AAAAAAAAAAAAAAAAAja) {
+		foreach (var databasePair in _items) {
 			ItemInfo itemInfo = GameData.Instance.items [databasePair.Key];
 
 			if (itemInfo.itemType != "Schematic") {
 				continue;
 			}
 
-			WeaponInfo weaponInfo = GameData.Instance.weaponInfos [databasePair.Key];
+			WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon [databasePair.Key];
 
 			if (weaponInfo.weaponType != weaponType) {
 				continue;
@@ -382,13 +382,13 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public Dictionary<string, ItemSaveData> GetItems() {
-		return AAAAAAAAAAAAAAAAAja;
+		return _items;
 	}
 
 	public Dictionary<string, ObscuredInt> GetItems(string itemType) {
 		Dictionary<string, ObscuredInt> filteringItemSaveData = new Dictionary<string, ObscuredInt> ();
 
-		foreach (var itemPair in AAAAAAAAAAAAAAAAAja) {
+		foreach (var itemPair in _items) {
 			if (GameData.Instance.items [itemPair.Key].itemType != itemType) {
 				continue;
 			}
@@ -400,18 +400,18 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public void AddItem(ItemInfo itemInfo, string itemId, ObscuredInt count) {
-		if (AAAAAAAAAAAAAAAAAja.ContainsKey (itemId) == true) {
+		if (_items.ContainsKey (itemId) == true) {
 			// Calculate Overflow.
-			if (((long)(int)(AAAAAAAAAAAAAAAAAja [itemId].itemCount) + (int)count) > int.MaxValue) {
-				AAAAAAAAAAAAAAAAAja [itemId].itemCount = int.MaxValue;
+			if (((long)(int)(_items [itemId].itemCount) + (int)count) > int.MaxValue) {
+				_items [itemId].itemCount = int.MaxValue;
 			} else {
-				AAAAAAAAAAAAAAAAAja [itemId].itemCount += count;
+				_items [itemId].itemCount += count;
 			}
 		} else {
 			// First-get marks, dialogues and the bonus stage only happen when the item is new to
 			// the inventory.
 			ItemSaveData itemSaveData = new ItemSaveData (count);
-			AAAAAAAAAAAAAAAAAja.Add (itemId, itemSaveData);
+			_items.Add (itemId, itemSaveData);
 
 			if (itemInfo.itemType == "Cartridge") {
 				NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.Catridge, itemId);
@@ -434,7 +434,7 @@ public partial class Global : MonoBehaviour {
 				// Old Menu Dialogue
 				AddNewMenuDialogue ("FirstGetSchematic");
 
-				if (GameData.Instance.weaponInfos [itemId].weaponType == "Primary") {
+				if (GameData.Instance.m_dicWeapon [itemId].weaponType == "Primary") {
 					NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.PrimaryWeapon, itemId);
 				} else {
 					NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.SecondaryWeapon, itemId);
@@ -458,19 +458,19 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public bool RemoveItem(string itemId, ObscuredInt count) {
-		if (AAAAAAAAAAAAAAAAAja.ContainsKey (itemId)) {
+		if (_items.ContainsKey (itemId)) {
 			// A removal larger than the stack fails and leaves the count unchanged.
-			if (AAAAAAAAAAAAAAAAAja [itemId].itemCount < count) {
-				Debug.LogError(itemId + " current: " + AAAAAAAAAAAAAAAAAja [itemId] + ", remove: " + count);
+			if (_items [itemId].itemCount < count) {
+				Debug.LogError(itemId + " current: " + _items [itemId] + ", remove: " + count);
 				return false;
 			}
 
-			AAAAAAAAAAAAAAAAAja [itemId].itemCount -= count;
+			_items [itemId].itemCount -= count;
 
 			// An entry that drops to zero is removed, so ContainsItem reflects only items with a
 			// count.
-			if (AAAAAAAAAAAAAAAAAja [itemId].itemCount <= 0) {
-				AAAAAAAAAAAAAAAAAja.Remove (itemId);
+			if (_items [itemId].itemCount <= 0) {
+				_items.Remove (itemId);
 			}
 
 			// Every successful removal counts as a sale, whatever the reason for removing.
@@ -485,26 +485,26 @@ public partial class Global : MonoBehaviour {
 
 	// Weapon
 	public bool ContainsWeapon(string weaponId) {
-		return AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId);
+		return _weapons.ContainsKey (weaponId);
 	}
 
 	public WeaponSaveData GetWeapon(string weaponId) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId) == false) {
+		if (_weapons.ContainsKey (weaponId) == false) {
 			return null;
 		}
 
-		return AAAAAAAAAAAAAAAAAAAki [weaponId];
+		return _weapons [weaponId];
 	}
 
 	public Dictionary<string, WeaponSaveData> GetWeapons() {
-		return AAAAAAAAAAAAAAAAAAAki;
+		return _weapons;
 	}
 
 	public Dictionary<string, WeaponSaveData> GetWeapons(string weaponType) {
 		Dictionary<string, WeaponSaveData> filteringWeapons = new Dictionary<string, WeaponSaveData> ();
 
-		foreach (var weaponPair in AAAAAAAAAAAAAAAAAAAki) {
-			if (GameData.Instance.weaponInfos [weaponPair.Key].weaponType != weaponType) {
+		foreach (var weaponPair in _weapons) {
+			if (GameData.Instance.m_dicWeapon [weaponPair.Key].weaponType != weaponType) {
 				continue;
 			}
 
@@ -515,12 +515,12 @@ public partial class Global : MonoBehaviour {
 	}
 
 	public void AddWeapon(string weaponId, bool isBasicItem = false) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId) == true) {
+		if (_weapons.ContainsKey (weaponId) == true) {
 			return;
 		}
 
 		if (isBasicItem == false) {
-			if (GameData.Instance.weaponInfos [weaponId].weaponType == "Primary") {
+			if (GameData.Instance.m_dicWeapon [weaponId].weaponType == "Primary") {
 				NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.PrimaryWeapon, weaponId);
 			} else {
 				NewMarkManager.Instance.AddNew (NewMarkManager.NewIconMarkType.SecondaryWeapon, weaponId);
@@ -531,7 +531,7 @@ public partial class Global : MonoBehaviour {
 		weaponSaveData.state = WeaponState.Open;
 		// A new weapon starts at upgrade 1; index 0 appears to be the develop-from-schematic step.
 		weaponSaveData.nextUpgradeCount = 1;
-		AAAAAAAAAAAAAAAAAAAki.Add (weaponId, weaponSaveData);
+		_weapons.Add (weaponId, weaponSaveData);
 
 		UpdateWeaponUpgradeMark(weaponId, true);
 
@@ -539,11 +539,11 @@ public partial class Global : MonoBehaviour {
 	}
 
 	void AddDevelopingWeapon(string weaponId, WeaponSaveData weaponSaveData) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId) == true) {
+		if (_weapons.ContainsKey (weaponId) == true) {
 			return;
 		}
 
-		AAAAAAAAAAAAAAAAAAAki.Add (weaponId, weaponSaveData);
+		_weapons.Add (weaponId, weaponSaveData);
 	}
 
 	public void DevelopingWeapon(string weaponId, int pieceCount, WeaponSaveData weaponSaveData) {
@@ -555,83 +555,83 @@ public partial class Global : MonoBehaviour {
 
 		// Checked before the state changes, so only an upgrade of an already opened weapon is
 		// counted.
-		if (AAAAAAAAAAAAAAAAAAAki [weaponId].state == WeaponState.Open) {
+		if (_weapons [weaponId].state == WeaponState.Open) {
 			// Old Menu Dialogue
 			SetOldMenuDialogue ("FirstUpgradeWeapon");
 			IncreaseLog ("UpgradeWeapon", 1);
 		}
 
-		AAAAAAAAAAAAAAAAAAAki [weaponId].state = WeaponState.Developing;
-		AAAAAAAAAAAAAAAAAAAki [weaponId].developStartTime = UnbiasedTime.Instance.UtcNow();
+		_weapons [weaponId].state = WeaponState.Developing;
+		_weapons [weaponId].developStartTime = UnbiasedTime.Instance.UtcNow();
 	}
 
 	public bool SkipDevelopingWeapon(string weaponId, ObscuredInt timeSeconds) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId) == false
-			|| AAAAAAAAAAAAAAAAAAAki [weaponId].state != WeaponState.Developing) {
+		if (_weapons.ContainsKey(weaponId) == false
+			|| _weapons [weaponId].state != WeaponState.Developing) {
 			Debug.LogWarning (weaponId + " is not exist or state is wrong.");
 			return false;
 		}
 
 		// Skipping moves the start time back instead of shortening the duration. Example: 60
 		// seconds moves the start one minute earlier.
-		AAAAAAAAAAAAAAAAAAAki [weaponId].developStartTime = AAAAAAAAAAAAAAAAAAAki [weaponId].developStartTime.AddSeconds (-(int)timeSeconds);
+		_weapons [weaponId].developStartTime = _weapons [weaponId].developStartTime.AddSeconds (-(int)timeSeconds);
 
 		return true;
 	}
 
 	public void OpenWeapon(string weaponId) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId) == false
-			|| AAAAAAAAAAAAAAAAAAAki [weaponId].state != WeaponState.Developing) {
+		if (_weapons.ContainsKey(weaponId) == false
+			|| _weapons [weaponId].state != WeaponState.Developing) {
 			Debug.LogWarning (weaponId + " is not exist or state is wrong.");
 			return;
 		}
 
 		// Finishing development moves to the next upgrade.
-		AAAAAAAAAAAAAAAAAAAki [weaponId].nextUpgradeCount++;
-		AAAAAAAAAAAAAAAAAAAki [weaponId].state = WeaponState.Open;
+		_weapons [weaponId].nextUpgradeCount++;
+		_weapons [weaponId].state = WeaponState.Open;
 
 		UpdateWeaponUpgradeMark (weaponId, true);
 
 		// Equals 1 only when the weapon was developed from nothing, counting as a newly owned
 		// weapon; reaching the array's Length means fully upgraded.
-		if (AAAAAAAAAAAAAAAAAAAki [weaponId].nextUpgradeCount == 1) {
+		if (_weapons [weaponId].nextUpgradeCount == 1) {
 			IncreaseLog ("HaveWeapon", 1);
-		} else if (AAAAAAAAAAAAAAAAAAAki [weaponId].nextUpgradeCount == GameData.Instance.weaponInfos [weaponId].upgradeStatusInfos.Length) {
+		} else if (_weapons [weaponId].nextUpgradeCount == GameData.Instance.m_dicWeapon [weaponId].upgradeList.Length) {
 			IncreaseLog ("MaxUpgradeWeapon", 1);
 		}
 	}
 
 	public ObscuredInt GetWeaponNextUpgradeCount(string weaponId) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId) == false) {
+		if (_weapons.ContainsKey (weaponId) == false) {
 			Debug.LogWarning (weaponId + " is not exist.");
 			// Returns -1 for a weapon not owned.
 			return -1;
 		}
 
-		return AAAAAAAAAAAAAAAAAAAki [weaponId].nextUpgradeCount;
+		return _weapons [weaponId].nextUpgradeCount;
 	}
 
 	public void RemoveWeapon(string weaponId) {
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey (weaponId)) {
-			AAAAAAAAAAAAAAAAAAAki.Remove (weaponId);
+		if (_weapons.ContainsKey (weaponId)) {
+			_weapons.Remove (weaponId);
 		} else {
 			Debug.LogWarning (weaponId + " is not exist in Weapons");
 		}
 	}
 		
 	public bool CanDevelopWeapon(WeaponInfo weaponInfo, string weaponId, int upgradeCount) {
-		if (upgradeCount >= weaponInfo.upgradeStatusInfos.Length) {
+		if (upgradeCount >= weaponInfo.upgradeList.Length) {
 			return false;
 		}
 
 		// The level requirement applies only to the first development.
 		if (upgradeCount == 0) {
-			if (weaponInfo.openLevel > level) {
+			if (weaponInfo.requiredLevel > level) {
 				return false;
 			}
 		}
 
-		if (weaponInfo.upgradeStatusInfos[upgradeCount].itemGold > totalGold) {
+		if (weaponInfo.upgradeList[upgradeCount].cost > totalGold) {
 			return false;
 		}
 
@@ -645,7 +645,7 @@ public partial class Global : MonoBehaviour {
 	public List<string> GetAvailableShopSchematicList() { // Buy Schematic
 		List<string> available = new List<string> ();
 
-		foreach (var shopWeaponPair in GameData.Instance.shopWeaponInfos) {
+		foreach (var shopWeaponPair in GameData.Instance.m_dicShopWeapon) {
 			string weaponId = shopWeaponPair.Value.weaponId;
 
 			if (ContainsWeapon (weaponId) == false) {
@@ -653,7 +653,7 @@ public partial class Global : MonoBehaviour {
 			}
 
 			ObscuredInt nextUpgradeCount = GetWeapon (weaponId).nextUpgradeCount;
-			int lastUpgradeCount = GameData.Instance.weaponInfos [weaponId].upgradeStatusInfos.Length;
+			int lastUpgradeCount = GameData.Instance.m_dicWeapon [weaponId].upgradeList.Length;
 
 			if (nextUpgradeCount >= lastUpgradeCount) {
 				continue;
@@ -683,7 +683,7 @@ public partial class Global : MonoBehaviour {
 			}
 
 			ObscuredInt nextUpgradeCount = GetWeapon (cashShopWeaponId).nextUpgradeCount;
-			int lastUpgradeCount = GameData.Instance.weaponInfos [cashShopWeaponId].upgradeStatusInfos.Length;
+			int lastUpgradeCount = GameData.Instance.m_dicWeapon [cashShopWeaponId].upgradeList.Length;
 
 			if (nextUpgradeCount >= lastUpgradeCount) {
 				continue;
@@ -702,7 +702,7 @@ public partial class Global : MonoBehaviour {
 	public List<string> GetAvailableNormalSchematicList() { // Collect Schematic
 		List<string> available = new List<string> ();
 
-		foreach (var ownWeaponPair in AAAAAAAAAAAAAAAAAAAki) {
+		foreach (var ownWeaponPair in _weapons) {
 			string weaponId = ownWeaponPair.Key;
 			WeaponSaveData weaponSaveData = ownWeaponPair.Value;
 
@@ -710,7 +710,7 @@ public partial class Global : MonoBehaviour {
 				continue;
 			}
 
-			if (GameData.Instance.weaponInfos [weaponId].isPerishable == true) {
+			if (GameData.Instance.m_dicWeapon [weaponId].isPerishable == true) {
 				continue;
 			}
 
@@ -719,7 +719,7 @@ public partial class Global : MonoBehaviour {
 			}
 				
 			ObscuredInt nextUpgradeCount = GetWeapon (weaponId).nextUpgradeCount;
-			int lastUpgradeCount = GameData.Instance.weaponInfos [weaponId].upgradeStatusInfos.Length;
+			int lastUpgradeCount = GameData.Instance.m_dicWeapon [weaponId].upgradeList.Length;
 
 			if (nextUpgradeCount >= lastUpgradeCount) {
 				continue;
@@ -753,17 +753,17 @@ public partial class Global : MonoBehaviour {
 
 	public bool isRookiePackStarted {
 		get {
-			return AAAAAAAAAAAAAAAAAiz.isRookiePackStarted;
+			return _resource.isRookiePackStarted;
 		}
 		set {
-			AAAAAAAAAAAAAAAAAiz.isRookiePackStarted = value;
+			_resource.isRookiePackStarted = value;
 		}
 	}
 
 	public bool RemoveWeaponUpgradeMark(string weaponId, bool isSave = true) {
 		bool isRemove = false;
 
-		WeaponInfo weaponInfo = GameData.Instance.weaponInfos [weaponId];
+		WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon [weaponId];
 		WeaponSaveData weaponSaveData = GetWeapon (weaponId);
 		// The mark is removed only when the weapon can no longer be developed; it is kept while
 		// the upgrade is still possible.
@@ -781,7 +781,7 @@ public partial class Global : MonoBehaviour {
 	public void RemoveWeaponUpgradeMarks() {
 		int removedCount = 0;
 
-		foreach (var weaponPair in AAAAAAAAAAAAAAAAAAAki) {
+		foreach (var weaponPair in _weapons) {
 			// Weapons in development are skipped, so their marks stay.
 			if (weaponPair.Value.state == WeaponState.Developing) {
 				continue;

@@ -11,12 +11,11 @@ using BGTools.PopupSystem;
 using FyberDefine;
 using GameEnum;
 
-
 public partial class Global
 {
     public void UpdateWeaponUpgradeMark(string weaponId, bool isSave = true)
     {
-        var weaponInfo = GameData.Instance.weaponInfoTable[weaponId];
+        var weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
         var weapon = GetWeapon(weaponId);
         
         // The "FirstUpgradeWeapon" dialogue is queued on every upgradable call. AddNewMenuDialogue
@@ -47,7 +46,7 @@ public partial class Global
     // 모든 무기의 업그레이드 마크를 리셋한다.
     public void ResetAllWeaponUpgradeMarks()
     {
-        foreach (var pair in weapons)
+        foreach (var pair in _weapons)
         {
             // Weapons still in development are skipped, so their marks are left untouched.
             if (pair.Value.state == WeaponState.Developing)
@@ -63,35 +62,35 @@ public partial class Global
     // achievement
     public bool ContainsAchievement(string achievementId)
     {
-        return achievements.ContainsKey(achievementId);
+        return _achievements.ContainsKey(achievementId);
     }
     
     public void CompleteAchievement(string achievementId)
     {
         // Completion is recorded once. A repeat call never resets a Confirmed entry back to
         // Completed.
-        if (achievements.ContainsKey(achievementId))
+        if (_achievements.ContainsKey(achievementId))
             return;
         
-        achievements.Add(achievementId, new AchievementSaveData(AchievementManager.State.Completed));
+        _achievements.Add(achievementId, new AchievementSaveData(AchievementManager.State.Completed));
     }
     public void ConfirmAchievement(string achievementId)
     {
-        if (!achievements.ContainsKey(achievementId))
+        if (!_achievements.ContainsKey(achievementId))
             return;
         
-        achievements[achievementId].achievementState = AchievementManager.State.Confirmed;
+        _achievements[achievementId].achievementState = AchievementManager.State.Confirmed;
     }
     public AchievementManager.State GetAchievementState(string achievementId)
     {
         // Throws KeyNotFoundException for an id that was never completed. Check
         // ContainsAchievement first.
-        return achievements[achievementId].achievementState;
+        return _achievements[achievementId].achievementState;
     }
 
     public bool isInitialized
     {
-        get { return _isInitialized; }
+        get { return _isInited; }
     }
 
     /// <summary>
@@ -100,12 +99,12 @@ public partial class Global
     /// </summary>
     public int GetCompletedAndConfirmedAchievementCount()
     {
-        return achievements.Count;
+        return _achievements.Count;
     }
     public int GetConfirmedAchievementCount()
     {
         var count = 0;
-        foreach (var data in achievements)
+        foreach (var data in _achievements)
         {
             if (data.Value.achievementState == AchievementManager.State.Confirmed)
                 ++count;
@@ -119,12 +118,12 @@ public partial class Global
         if (ContainMenuDialogue(startPoint))
             return false;
         
-        if (!GameData.Instance.enumMenuDialogue.ContainsKey(startPoint))
+        if (!GameData.Instance.m_dicMenuDialogue.ContainsKey(startPoint))
             return false;
         
         // A startPoint is stored only if GameData defines it, so unknown keys never reach the
         // save. The save happens immediately, unlike most other mutators in this class.
-        menuDialogues.Add(startPoint, new MenuDialogueSaveData(NewState.New));
+        _menuDialogues.Add(startPoint, new MenuDialogueSaveData(NewState.New));
         SaveMenuDialogues();
         return true;
     }
@@ -132,7 +131,7 @@ public partial class Global
     public int GetNewMenuDialogueCount()
     {
         var count = 0;
-        foreach (var pair in menuDialogues)
+        foreach (var pair in _menuDialogues)
         {
             if (pair.Value.newState == NewState.New)
                 ++count;
@@ -142,7 +141,7 @@ public partial class Global
     }
     public string GetNewFirstStartPointMenuDialogue(int index)
     {
-        foreach (var pair in menuDialogues)
+        foreach (var pair in _menuDialogues)
         {
             if(pair.Value.newState == NewState.New)
             {
@@ -159,13 +158,13 @@ public partial class Global
     }
     public bool ContainMenuDialogue(string startPoint)
     {
-        return menuDialogues.ContainsKey(startPoint);
+        return _menuDialogues.ContainsKey(startPoint);
     }
     public bool ContainOldMenuDialogue(string startPoint) {
         if (!ContainMenuDialogue(startPoint))
             return false;
 
-        if (menuDialogues[startPoint].newState == NewState.Old)
+        if (_menuDialogues[startPoint].newState == NewState.Old)
             return true;
 
         return false;
@@ -174,10 +173,10 @@ public partial class Global
         if (!ContainMenuDialogue(startPoint))
             return;
 
-        if (menuDialogues[startPoint].newState == NewState.Old)
+        if (_menuDialogues[startPoint].newState == NewState.Old)
             return;
 
-        menuDialogues[startPoint].newState = NewState.Old;
+        _menuDialogues[startPoint].newState = NewState.Old;
         SaveMenuDialogues();
     }
     public void SetOldMenuDialogueForce(string startPoint)
@@ -193,7 +192,7 @@ public partial class Global
     // stage
     public bool ContainStage(string stageId)
     {
-        return stages.ContainsKey(stageId);
+        return _stages.ContainsKey(stageId);
     }
     public bool IsPlayedPrologue()
     {
@@ -201,15 +200,15 @@ public partial class Global
     }
     /// <summary>
     /// Reading through this method inserts an empty record for an unknown id. The getters below
-    /// therefore grow `stages` as a side effect.
+    /// therefore grow `_stages` as a side effect.
     /// </summary>
     public StageSaveData GetStageOrNew(string stageId)
     {
-        if (!stages.ContainsKey(stageId))
+        if (!_stages.ContainsKey(stageId))
         {
-            stages[stageId] = new StageSaveData();
+            _stages[stageId] = new StageSaveData();
         }
-        return stages[stageId];
+        return _stages[stageId];
     }
 
     /// <summary>
@@ -224,7 +223,7 @@ public partial class Global
         if (!ContainStage(prevStageId))
             return false;
         
-        return stages[prevStageId].totalClear > 0;
+        return _stages[prevStageId].totalClear > 0;
     }
 
     // 스테이지 클리어시 점수 기록
@@ -297,9 +296,19 @@ public partial class Global
         var stage = GetStageOrNew(stageId);
         return stage.clearMissionIdList.Contains(missionId);
     }
+
+    /// <summary>
+    /// The mission list is appended without a duplicate check, so GetStageMissionClearCount counts
+    /// repeated calls.
+    /// </summary>
+    public void AddStageMissionClear(string stageId, string missionId)
+    {
+        var stage = GetStageOrNew(stageId);
+        stage.clearMissionIdList.Add(missionId);
+    }
     public ObscuredInt GetSchematicCoinCost(string weaponId)
     {
-        if (!shopSchematics.ContainsKey(weaponId))
+        if (!_shopSchematic.ContainsKey(weaponId))
         {
             Debug.LogWarning(weaponId + " is not exist in ShopSchematics.");
             return 1;
@@ -307,7 +316,7 @@ public partial class Global
         // Cost grows with purchases of this offer and is rounded up. With schematicDiscount at 2,
         // buyCount 0 gives ceil(2 / 2) = 1 and buyCount 3 gives ceil(5 / 2) = 3. A weapon not on
         // offer costs 1.
-        return Mathf.CeilToInt((shopSchematics[weaponId].buyCount + 2) / (float)GameData.Instance.gameConstants.schematicDiscount);
+        return Mathf.CeilToInt((_shopSchematic[weaponId].buyCount + 2) / (float)GameData.Instance.m_etcInfo.schematicDiscount);
     }
     public int GetStageMissionClearCount(string stageId)
     {
@@ -325,8 +334,8 @@ public partial class Global
         // Keys are copied first because GetStageTotalClearCount goes through GetStageOrNew. The
         // loop walks from the last key to the first and returns the first cleared stage whose
         // rewards contain itemId.
-        string[] stageIds = new string[stages.Keys.Count];
-        stages.Keys.CopyTo(stageIds, 0);
+        string[] stageIds = new string[_stages.Keys.Count];
+        _stages.Keys.CopyTo(stageIds, 0);
 
         for (int i = stageIds.Length - 1; i >= 0; --i)
         {
@@ -335,9 +344,9 @@ public partial class Global
             if (GetStageTotalClearCount(stageId) <= 0)
                 continue;
 
-            foreach (string productId in GameData.Instance.stageInfoTable[stageId].rewardProductIds)
+            foreach (string productId in GameData.Instance.m_dicStage[stageId].dropItem)
             {
-                if (itemId == GameData.Instance.enumProductInfo[productId].productId)
+                if (itemId == GameData.Instance.m_dicItemDrop[productId].item)
                     return stageId;
             }
         }
@@ -348,7 +357,7 @@ public partial class Global
     public int GetClearStageCount()
     {
         var count = 0;
-        foreach (var pair in stages)
+        foreach (var pair in _stages)
         {
             if (GetStageTotalClearCount(pair.Key) > 0)
                 ++count;
@@ -366,14 +375,14 @@ public partial class Global
     // bonus stage
     public bool ContainBonusStage(string bonusStageId)
     {
-        if (bonusStages.ContainsKey(bonusStageId))
+        if (_bonusStage.ContainsKey(bonusStageId))
             return true;
         return false;
     }
     public void AddBonusStage(string bonusStageId)
     {
-        if (!bonusStages.ContainsKey(bonusStageId))
-            bonusStages[bonusStageId] = new BonusStageSaveData();
+        if (!_bonusStage.ContainsKey(bonusStageId))
+            _bonusStage[bonusStageId] = new BonusStageSaveData();
     }
     public bool AddBonusStageHighScore(string bonusStageId, int newScore)
     {
@@ -393,14 +402,16 @@ public partial class Global
     }
     private BonusStageSaveData GetBonusStageOrNew(string bonusStageId)
     {
-        if (!bonusStages.ContainsKey(bonusStageId))
-            bonusStages[bonusStageId] = new BonusStageSaveData();
-        return bonusStages[bonusStageId];
+        if (!_bonusStage.ContainsKey(bonusStageId))
+            _bonusStage[bonusStageId] = new BonusStageSaveData();
+        return _bonusStage[bonusStageId];
     }
     public Dictionary<string, BonusStageSaveData> GetBonusStages()
     {
-        return bonusStages;
+        return _bonusStage;
     }
+    string _selectedBonusStageId;
+
     public string selectedBonusStageId
     {
         get { return _selectedBonusStageId; }
@@ -410,16 +421,16 @@ public partial class Global
     // chapter
     public bool ContainChapter(string chapterId)
     {
-        return chapters.ContainsKey(chapterId);
+        return _chapters.ContainsKey(chapterId);
     }
 
     public Dictionary<string, ChapterSaveData> GetChapters()
     {
-        return chapters;
+        return _chapters;
     }
     public void AddChapter(string chapterId, bool isDirectOpen = false)
     {
-        if (chapters.ContainsKey(chapterId))
+        if (_chapters.ContainsKey(chapterId))
             return;
 
         ChapterSaveData chapter = new ChapterSaveData();
@@ -434,97 +445,97 @@ public partial class Global
         chapter.isCutScenePlayed = false;
         chapter.isDisplayedChapterBlockPopup = false;
         
-        chapters.Add(chapterId, chapter);
+        _chapters.Add(chapterId, chapter);
     }
 
     public void OpenChapter(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             Debug.LogWarning(chapterId + " is not exist.");
             return;
         }
         
-        chapters[chapterId].state = OpenState.Open;
+        _chapters[chapterId].state = OpenState.Open;
     }
     
     public void SetPlayedCutScene(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             Debug.LogWarning(chapterId + " is not exist.");
             return;
         }
         NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.CutScene, chapterId);
         
-        chapters[chapterId].isCutScenePlayed = true;
+        _chapters[chapterId].isCutScenePlayed = true;
     }
 
     public bool IsPlayedCutScene(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             return false;
         }
 
-        return chapters[chapterId].isCutScenePlayed;
+        return _chapters[chapterId].isCutScenePlayed;
     }
     
     public OpenState GetChapterState(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             return OpenState.Closed;
         }
 
-        return chapters[chapterId].state;
+        return _chapters[chapterId].state;
     }
 
     public void SetDisplayedChapterBlockedPopup(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             Debug.LogWarning(chapterId + " is not exist.");
             return;
         }
         
-        chapters[chapterId].isDisplayedChapterBlockPopup = true;
+        _chapters[chapterId].isDisplayedChapterBlockPopup = true;
     }
     public bool IsDisplayedChapterBlockedPopup(string chapterId)
     {
-        if (!chapters.ContainsKey(chapterId))
+        if (!_chapters.ContainsKey(chapterId))
         {
             return false;
         }
 
-        return chapters[chapterId].isDisplayedChapterBlockPopup;
+        return _chapters[chapterId].isDisplayedChapterBlockPopup;
     }
 
     public bool ContainShopSchematic(string weaponId)
     {
-        return shopSchematics.ContainsKey(weaponId);
+        return _shopSchematic.ContainsKey(weaponId);
     }
     
     public Dictionary<string, ShopSchematicSaveData> GetShopSchematics()
     {
-        return shopSchematics;
+        return _shopSchematic;
     }
     
     public ObscuredInt GetCoinCostBuySchematic(string weaponId)
     {
-        if (!shopSchematics.ContainsKey(weaponId))
+        if (!_shopSchematic.ContainsKey(weaponId))
         {
             Debug.LogWarning(weaponId + " is not exist in ShopSchematics.");
             return 1;
         }
         // Same formula as GetSchematicCoinCost, so a change to one price rule must be made in both
         // places.
-        return Mathf.CeilToInt((shopSchematics[weaponId].buyCount + 2) / (float)GameData.Instance.gameConstants.schematicDiscount);
+        return Mathf.CeilToInt((_shopSchematic[weaponId].buyCount + 2) / (float)GameData.Instance.m_etcInfo.schematicDiscount);
     }
 
     public void IncreaseBuySchematic(string weaponId)
     {
-        if (!shopSchematics.ContainsKey(weaponId))
+        if (!_shopSchematic.ContainsKey(weaponId))
         {
             return;
         }
@@ -532,13 +543,13 @@ public partial class Global
         // The sum is done in long so the check itself cannot overflow. buyCount then stays capped
         // at int.MaxValue instead of wrapping negative, which would make the price formula go
         // negative.
-        if (shopSchematics[weaponId].buyCount + 1L > int.MaxValue)
+        if (_shopSchematic[weaponId].buyCount + 1L > int.MaxValue)
         {
-            shopSchematics[weaponId].buyCount = int.MaxValue;
+            _shopSchematic[weaponId].buyCount = int.MaxValue;
         }
         else
         {
-            shopSchematics[weaponId].buyCount = ++shopSchematics[weaponId].buyCount;
+            _shopSchematic[weaponId].buyCount = ++_shopSchematic[weaponId].buyCount;
         }
     }
 
@@ -548,7 +559,7 @@ public partial class Global
     /// </summary>
     public bool IsFullAllSchematic()
     {
-        foreach (var pair in weapons)
+        foreach (var pair in _weapons)
         {
             var weaponId = pair.Key;
 
@@ -572,7 +583,7 @@ public partial class Global
         List<string> items = new List<string>();
         string key;
         
-        foreach (var pair in weapons)
+        foreach (var pair in _weapons)
         {
             key = pair.Key;
             if (CanAddSchematic(key, 1))
@@ -612,11 +623,11 @@ public partial class Global
 
         // Old offers and their buyCount are dropped here, so prices restart at buyCount 0 after
         // every refresh.
-        shopSchematics.Clear();
+        _shopSchematic.Clear();
 
         for (int i = 0; i < itemCount; ++i)
         {
-            shopSchematics.Add(items[i], new ShopSchematicSaveData(0));
+            _shopSchematic.Add(items[i], new ShopSchematicSaveData(0));
         }
     }
     
@@ -624,12 +635,12 @@ public partial class Global
     {
         // Uses UnbiasedTime so that changing the device clock does not shift the refresh timer. A
         // positive addSeconds moves the start forward and delays the next refresh.
-        resources.shopSchematicStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        _resource.shopSchematicStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
 
     public bool IsAboveTimeShopSchematic()
     {
-        int seconds = GameData.Instance.gameConstants.shopSchematicRefreshSeconds;
+        int seconds = GameData.Instance.m_etcInfo.shopSchematicRefreshSeconds;
         // Elapsed seconds are truncated to int before comparing with shopSchematicRefreshSeconds.
         int elapsedSeconds = (int)(Utils.GetElapsedTime(shopSchematicStartTime).TotalSeconds);
         if (elapsedSeconds >= seconds)
@@ -641,7 +652,7 @@ public partial class Global
 
     public void StartUltimatePack()
     {
-        resources.isUltimatePackStarted = true;
+        _resource.isUltimatePackStarted = true;
 
         SaveResources();
     }
@@ -652,7 +663,7 @@ public partial class Global
     /// </summary>
     public bool CanShowUltimatePack()
     {
-        if (resources.isUltimatePackStarted == false)
+        if (_resource.isUltimatePackStarted == false)
             return false;
 
         if (ContainsHelmet("PaperBag"))
@@ -663,14 +674,14 @@ public partial class Global
 
     public void StartKillerPack()
     {
-        resources.isKillerPackStarted = true;
+        _resource.isKillerPackStarted = true;
 
         SaveResources();
     }
 
     public bool CanShowKillerPack()
     {
-        if (resources.isKillerPackStarted == false)
+        if (_resource.isKillerPackStarted == false)
             return false;
         
         if (ContainsHelmet("KillerMask"))
@@ -698,18 +709,18 @@ public partial class Global
     // rookie
     private void ResetRookiePackStartTime(int addSeconds = 0)
     {
-        resources.rookiePackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        _resource.rookiePackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
     public void StartRookiePack()
     {
-        resources.isRookiePackStarted = true;
+        _resource.isRookiePackStarted = true;
         ResetRookiePackStartTime(0);
         SaveResources();
     }
     private bool CanShowRookiePackTime()
     {
         // 구매가능한 시간
-        double limitTime = GameData.Instance.gameConstants.rookiePackPeriod;
+        double limitTime = GameData.Instance.m_etcInfo.rookiePackPeriod;
 		
         // 기준시간으로부터 흐른 시간을 계산한다.
         double elapsedTime = Utils.GetElapsedTime(rookiePackStartTime).TotalSeconds;
@@ -728,7 +739,7 @@ public partial class Global
     /// </summary>
     public bool CanShowRookiePack()
     {
-        if (resources.isRookiePackStarted == false)
+        if (_resource.isRookiePackStarted == false)
             return false;
 
         if (ContainsHelmet("Rookie"))
@@ -744,18 +755,18 @@ public partial class Global
     // diego
     private void ResetDiegoPackStartTime(int addSeconds = 0)
     {
-        resources.diegoPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        _resource.diegoPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
     public void StartDiegoPack()
     {
-        resources.isDiegoPackStarted = true;
+        _resource.isDiegoPackStarted = true;
         ResetDiegoPackStartTime(0);
         SaveResources();
     }
     private bool CanShowDiegoPackTime()
     {
         // 구매가능한 시간
-        double limitTime = GameData.Instance.gameConstants.diegoPackPeriod;
+        double limitTime = GameData.Instance.m_etcInfo.diegoPackPeriod;
 		
         // 기준시간으로부터 흐른 시간을 계산한다.
         double elapsedTime = Utils.GetElapsedTime(diegoPackStartTime).TotalSeconds;
@@ -770,7 +781,7 @@ public partial class Global
     }
     public bool CanShowDiegoPack()
     {
-        if (resources.isDiegoPackStarted == false)
+        if (_resource.isDiegoPackStarted == false)
             return false;
 
         if (ContainsHelmet("Asuka"))
@@ -785,18 +796,18 @@ public partial class Global
     // cobra
     private void ResetCobraPackStartTime(int addSeconds = 0)
     {
-        resources.cobraPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        _resource.cobraPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
     public void StartCobraPack()
     {
-        resources.isCobraPackStarted = true;
+        _resource.isCobraPackStarted = true;
         ResetCobraPackStartTime(0);
         SaveResources();
     }
     private bool CanShowCobraPackTime()
     {
         // 구매가능한 시간
-        double limitTime = GameData.Instance.gameConstants.cobraPackPeriod;
+        double limitTime = GameData.Instance.m_etcInfo.cobraPackPeriod;
 		
         // 기준시간으로부터 흐른 시간을 계산한다.
         double elapsedTime = Utils.GetElapsedTime(cobraPackStartTime).TotalSeconds;
@@ -811,7 +822,7 @@ public partial class Global
     }
     public bool CanShowCobraPack()
     {
-        if (resources.isCobraPackStarted == false)
+        if (_resource.isCobraPackStarted == false)
             return false;
 
         if (ContainsHelmet("WhiteTiger"))
@@ -853,7 +864,7 @@ public partial class Global
         
         // The popup's callback quits the game, so play cannot continue after a detection.
         GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(
-            GameData.Instance.systemData["Popup_DataError"]
+            GameData.Instance.texts["Popup_DataError"]
             , true, GotoTitleByHackDetector);
     }
     
@@ -862,7 +873,7 @@ public partial class Global
         UnityAnalytics.Instance.CustomEvent("Hacker_LocalSave");
         
         GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(
-            GameData.Instance.systemData["Popup_DataError"]
+            GameData.Instance.texts["Popup_DataError"]
             , true, GotoTitleByHackDetector);
     }
     
@@ -875,7 +886,7 @@ public partial class Global
         UnityAnalytics.Instance.CustomEvent("Hacker_CopySave");
         
         GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(
-            GameData.Instance.systemData["Popup_DataError"]
+            GameData.Instance.texts["Popup_DataError"]
             , true, ForeignSavesDetectedPopupLoop);
     }
     
@@ -883,7 +894,7 @@ public partial class Global
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_Speed");
         GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(
-            GameData.Instance.systemData["Popup_DataError"]
+            GameData.Instance.texts["Popup_DataError"]
             , true, GotoTitleByHackDetector);
     }
     
@@ -891,7 +902,7 @@ public partial class Global
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_Billing");
         GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(
-            GameData.Instance.systemData["Popup_PurchasingFail"]
+            GameData.Instance.texts["Popup_PurchasingFail"]
             , true, GotoTitleByHackDetector);
     }
     
@@ -944,52 +955,10 @@ public partial class Global
 
     public bool isInitializeCompleted
     {
-        get { return _isInitialized; }
+        get { return _isInited; }
     }
 
-    public ObscuredInt totalGold
-    {
-        get { return resources.totalGold; }
-    }
-
-    public ObscuredInt platinumCoin
-    {
-        get { return resources.platinumCoin; }
-    }
-
-    public ObscuredInt cashCoin
-    {
-        get { return resources.cashCoin; }
-    }
-
-    public string userId
-    {
-        get { return resources.userId; }
-        set { resources.userId = value; }
-    }
-
-    public long totalPlayTime
-    {
-        get { return resources.totalPlayTime; }
-        set { resources.totalPlayTime = value; }
-    }
-
-    public string cloudSaveDescription
-    {
-        get { return resources.cloudSaveDescription; }
-        set { resources.cloudSaveDescription = value; }
-    }
-
-    public long cloudSaveTimestamp
-    {
-        get { return resources.cloudSaveTimestamp; }
-        set { resources.cloudSaveTimestamp = value; }
-    }
-
-    public ObscuredInt exp
-    {
-        get { return resources.exp; }
-    }
+    bool _isLocked;
 
     public bool isLocked
     {

@@ -23,7 +23,7 @@ public partial class Global
 			// Only ids known to GameData.stages, or any id in boss rush, are held in mStageId. Any
 			// other id is stored on the current difficulty, and mStageId is cleared so the getter
 			// falls back to that slot.
-			if (this.isBossRushMode || GameData.Instance.stages.ContainsKey(value))
+			if (this.isBossRushMode || GameData.Instance.m_dicStage.ContainsKey(value))
 			{
 				this.mStageId = value;
 				return;
@@ -492,7 +492,7 @@ public partial class Global
 		{
 			// Reads from the static difficulty table, not the save. An id missing from that table
 			// throws.
-			return GameData.Instance.difficulty[this.difficultyId].playerId;
+			return GameData.Instance.m_dicDifficulty[this.difficultyId].playerId;
 		}
 	}
 
@@ -561,7 +561,7 @@ public partial class Global
 		ObscuredString.SetNewCryptoKey("chchcdh");
 		ObscuredInt.SetNewCryptoKey(-1018);
 		ObscuredFloat.SetNewCryptoKey(912);
-		ObscuredPrefs.readForeignSaves = GameData.Instance.common.useProductionReceiptChecker;
+		ObscuredPrefs.readForeignSaves = GameData.Instance.m_etcInfo.useProductionReceiptChecker;
 		// Device locking is initialised before the lock level is set, and both are set before the
 		// prefs key on the last line.
 		ObscuredPrefs.ForceLockToDeviceInit();
@@ -590,11 +590,11 @@ public partial class Global
 		this.resourceSaveData.level = 1;
 		// levelExps is indexed by level - 1 here but by level for fuel below. With level 1, exp
 		// comes from entry 0 and maxFuel from entry 1, so the table needs at least two entries.
-		this.resourceSaveData.exp = GameData.Instance.levelExps[this.resourceSaveData.level - 1].exp;
-		this.resourceSaveData.totalGold = GameData.Instance.common.startGold;
-		this.resourceSaveData.platinumCoin = GameData.Instance.common.startPlatinumCoin;
+		this.resourceSaveData.exp = GameData.Instance.m_dicLevel[this.resourceSaveData.level - 1].exp;
+		this.resourceSaveData.totalGold = GameData.Instance.m_etcInfo.startGold;
+		this.resourceSaveData.platinumCoin = GameData.Instance.m_etcInfo.startPlatinumCoin;
 		this.resourceSaveData.cashCoin = 0;
-		this.resourceSaveData.fuel = GameData.Instance.levelExps[this.resourceSaveData.level].maxFuel;
+		this.resourceSaveData.fuel = GameData.Instance.m_dicLevel[this.resourceSaveData.level].maxFuel;
 		this.resourceSaveData.fuelChargeTime = this.CalculateFuelChargeTime();
 		this.resourceSaveData.totalPlayTime = 0L;
 		this.resourceSaveData.dailyBoxCount = 0;
@@ -602,9 +602,9 @@ public partial class Global
 		this.ResetDailyBoxChargeTime(1);
 		this.resourceSaveData.isOpenDailyBoxMenu = false;
 		this.ResetShopSchematicStartTime(0);
-		this.ResetRookiePackStartTime(GameData.Instance.common.maxRookiePackRemainHour);
+		this.ResetRookiePackStartTime(GameData.Instance.m_etcInfo.maxRookiePackRemainHour);
 		this.resourceSaveData.isRookiePackStarted = false;
-		this.ResetDiegoPackStartTime(GameData.Instance.common.maxDiegoPackRemainHour);
+		this.ResetDiegoPackStartTime(GameData.Instance.m_etcInfo.maxDiegoPackRemainHour);
 		this.resourceSaveData.isDiegoPackStarted = false;
 		this.resourceSaveData.isUltimatePackStarted = false;
 		this.resourceSaveData.isKillerPackStarted = false;
@@ -632,7 +632,7 @@ public partial class Global
 		// Must come before stageId is set. If the intro id is not in GameData.stages, the setter
 		// writes into difficulties[difficultyId], and that entry must exist by then.
 		this.StartNewDifficulty(GameData.Instance.GetFirstDifficulty());
-		this.stageId = GameData.Instance.common.introStageId;
+		this.stageId = GameData.Instance.m_etcInfo.introStageId;
 		// Logs the starting level of 1 as the first Level entry.
 		this.IncreaseLog("Level", 1, string.Empty);
 	}

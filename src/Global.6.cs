@@ -99,7 +99,7 @@ public partial class Global {
     private ObscuredInt GetLevelFromExp(ObscuredInt exp) {
         int result = 0;
         LevelInfo levelInfo;
-        using (var enumerator = GameData.Instance.levelInfos.GetEnumerator()) {
+        using (var enumerator = GameData.Instance.m_dicLevel.GetEnumerator()) {
             // Walks level entries in the dictionary's enumeration order, skipping key 0; the
             // result is the first level whose requiredExp exceeds exp. If exp reaches every entry,
             // result ends as the count of non-zero keys. Example: levels 1..3 needing 0, 100, 300
@@ -300,7 +300,7 @@ public partial class Global {
     }
 
     private bool LevelUp() {
-        int maxLevel = GameData.Instance.levelInfos.Count - 1;
+        int maxLevel = GameData.Instance.m_dicLevel.Count - 1;
         // Level can't exceed the highest table index; an already higher stored level is pulled
         // back down.
         if (resourceSaveData.level >= maxLevel) {
@@ -316,16 +316,16 @@ public partial class Global {
     private void RewardLevelUp() {
         // Reads the table at the new level, so the refill uses that level's maxFuel; this must run
         // after the level increment in LevelUp.
-        resourceSaveData.fuel = GameData.Instance.levelInfos[(int)level].maxFuel;
-        if (GameData.Instance.levelInfos[(int)level].rewardGold > 0) {
-            IncreaseTotalGold(GameData.Instance.levelInfos[(int)level].rewardGold);
-            GlobalUi.Instance.spectrum.EconomySourceEvent("hub", "account_level_up", string.Empty, "gold", GameData.Instance.levelInfos[(int)level].rewardGold, (int)totalGold);
+        resourceSaveData.fuel = GameData.Instance.m_dicLevel[(int)level].maxFuel;
+        if (GameData.Instance.m_dicLevel[(int)level].rewardGold > 0) {
+            IncreaseTotalGold(GameData.Instance.m_dicLevel[(int)level].rewardGold);
+            GlobalUi.Instance.spectrum.EconomySourceEvent("hub", "account_level_up", string.Empty, "gold", GameData.Instance.m_dicLevel[(int)level].rewardGold, (int)totalGold);
         }
-        if (GameData.Instance.levelInfos[(int)level].rewardPlatinumCoin > 0) {
-            IncreasePlatinumCoin(GameData.Instance.levelInfos[(int)level].rewardPlatinumCoin);
+        if (GameData.Instance.m_dicLevel[(int)level].rewardPlatinumCoin > 0) {
+            IncreasePlatinumCoin(GameData.Instance.m_dicLevel[(int)level].rewardPlatinumCoin);
             // The free-coin balance reported is platinum minus cash, since cashCoin is also
             // counted inside platinumCoin.
-            GlobalUi.Instance.spectrum.EconomySourceEvent("hub", "account_level_up", string.Empty, "blue_coin_free", GameData.Instance.levelInfos[(int)level].rewardPlatinumCoin, (int)platinumCoin - (int)cashCoin);
+            GlobalUi.Instance.spectrum.EconomySourceEvent("hub", "account_level_up", string.Empty, "blue_coin_free", GameData.Instance.m_dicLevel[(int)level].rewardPlatinumCoin, (int)platinumCoin - (int)cashCoin);
         }
     }
 
@@ -374,7 +374,7 @@ public partial class Global {
 
     public ObscuredInt GetFuel() {
         // Uses the current level's entry, so the index must exist in levelInfos.
-        int maxFuel = GameData.Instance.levelInfos[(int)level].maxFuel;
+        int maxFuel = GameData.Instance.m_dicLevel[(int)level].maxFuel;
         if (IsUnlimitedFuel()) {
             return maxFuel;
         }
@@ -387,7 +387,7 @@ public partial class Global {
         // fuelChargeTime divided by the per-unit charge time. Example: charge time 300s and 1000s
         // elapsed give 3.
         TimeSpan time = Utils.GetElapsedTime(resourceSaveData.fuelChargeTime);
-        resourceSaveData.fuel = (int)(time.TotalSeconds / GameData.Instance.configInfo.fuelChargeTime);
+        resourceSaveData.fuel = (int)(time.TotalSeconds / GameData.Instance.m_etcInfo.fuelChargeTime);
         if (resourceSaveData.fuel >= maxFuel) {
             resourceSaveData.fuel = maxFuel;
             // Resets the reference time when capped or negative so the next derived value starts
@@ -406,7 +406,7 @@ public partial class Global {
         if (IsUnlimitedFuel()) {
             return;
         }
-        int maxFuel = GameData.Instance.levelInfos[(int)level].maxFuel;
+        int maxFuel = GameData.Instance.m_dicLevel[(int)level].maxFuel;
         resourceSaveData.fuel += amount;
         if (resourceSaveData.fuel >= maxFuel) {
             resourceSaveData.fuel = maxFuel;
@@ -438,21 +438,21 @@ public partial class Global {
     private DateTime CalculateFuelChargeTime() {
         // Back-dates the charge time by fuel * charge time, so the elapsed-time formula in GetFuel
         // yields the current fuel again. Example: fuel 2, charge time 300s gives now minus 600s.
-        return UnbiasedTime.Instance.UtcNow().AddSeconds(-(int)resourceSaveData.fuel * GameData.Instance.configInfo.fuelChargeTime);
+        return UnbiasedTime.Instance.UtcNow().AddSeconds(-(int)resourceSaveData.fuel * GameData.Instance.m_etcInfo.fuelChargeTime);
     }
 
     public void RefuelWithPlatinumCoin() {
-        int spentPlatinum = DecreasePlatinumCoin(GameData.Instance.configInfo.refuelPrice);
-        resourceSaveData.fuel = GameData.Instance.levelInfos[(int)level].maxFuel;
+        int spentPlatinum = DecreasePlatinumCoin(GameData.Instance.m_etcInfo.refuelPrice);
+        resourceSaveData.fuel = GameData.Instance.m_dicLevel[(int)level].maxFuel;
         // Logs the full price alongside the paid share actually taken from cashCoin.
-        GlobalUi.Instance.spectrum.EconomySinkEvent_FreeAndPaidCoin("hub", "refuel", string.Empty, GameData.Instance.configInfo.refuelPrice, spentPlatinum);
+        GlobalUi.Instance.spectrum.EconomySinkEvent_FreeAndPaidCoin("hub", "refuel", string.Empty, GameData.Instance.m_etcInfo.refuelPrice, spentPlatinum);
     }
 
     public ObscuredInt GetDailyBoxCount() {
         int maxDailyBoxCount = 1;
         TimeSpan time = Utils.GetElapsedTime(resourceSaveData.dailyBoxChargeTime);
         // Like fuel, the box count is derived from elapsed time and capped at one box.
-        resourceSaveData.dailyBoxCount = (int)(time.TotalSeconds / GameData.Instance.configInfo.dailyBoxChargeTime);
+        resourceSaveData.dailyBoxCount = (int)(time.TotalSeconds / GameData.Instance.m_etcInfo.dailyBoxChargeTime);
         if (resourceSaveData.dailyBoxCount >= maxDailyBoxCount) {
             resourceSaveData.dailyBoxCount = maxDailyBoxCount;
         }
@@ -476,7 +476,7 @@ public partial class Global {
             } else {
                 // With no box ready, the timer moves forward by the amount spent, pushing the next
                 // box further out.
-                resourceSaveData.dailyBoxChargeTime = resourceSaveData.dailyBoxChargeTime.AddSeconds((int)amount * GameData.Instance.configInfo.dailyBoxChargeTime);
+                resourceSaveData.dailyBoxChargeTime = resourceSaveData.dailyBoxChargeTime.AddSeconds((int)amount * GameData.Instance.m_etcInfo.dailyBoxChargeTime);
             }
         }
         if (resourceSaveData.dailyBoxCount - amount >= 0) {

@@ -12,7 +12,7 @@ public partial class Global
 	/// </summary>
 	private DateTime GetDayChargeTime(int amount)
 	{
-		var dayTimeSeconds = GameData.Instance.options.dailyBoxChargeTime;
+		var dayTimeSeconds = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
 		return UnbiasedTime.Instance.UtcNow().AddSeconds(-amount * dayTimeSeconds);
 	}
 
@@ -23,8 +23,8 @@ public partial class Global
 	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt AddExp(CodeStage.AntiCheat.ObscuredTypes.ObscuredInt amount)
 	{
 		var count = 0;
-		var maximumLevel = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.levels.Count - 1;
-		var maximumExp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.levels[maximumLevel].needExp;
+		var maximumLevel = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel.Count - 1;
+		var maximumExp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel[maximumLevel].needExp;
 
 		// With exp 90 and a top needExp of 500, an amount of 450 becomes 500 - 90 - 1 = 409.
 		if (maximumExp <= AAAAAAAAAAAAAAAAAiz.exp + amount)
@@ -38,10 +38,10 @@ public partial class Global
 
 		// Each pass fills the current level to its needExp and carries the rest over. With exp 80,
 		// needExp 100 and amount 50, amount becomes 30 and exp 100 before the level-up.
-		while (GameData.Instance.levels[level].needExp <= AAAAAAAAAAAAAAAAAiz.exp + amount)
+		while (GameData.Instance.m_dicLevel[level].needExp <= AAAAAAAAAAAAAAAAAiz.exp + amount)
 		{
-			amount -= GameData.Instance.levels[level].needExp - AAAAAAAAAAAAAAAAAiz.exp;
-			AAAAAAAAAAAAAAAAAiz.exp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.levels[level].needExp;
+			amount -= GameData.Instance.m_dicLevel[level].needExp - AAAAAAAAAAAAAAAAAiz.exp;
+			AAAAAAAAAAAAAAAAAiz.exp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel[level].needExp;
 			if (IncreaseLevel())
 			{
 				count++;
@@ -161,12 +161,12 @@ public partial class Global
 		var difficultySaveData = new DifficultySaveData();
 		
 		AddChapter(firstChapterId, true);
-		AddChapter(GameData.Instance.chapters[firstChapterId].nextChapterId, false);
+		AddChapter(GameData.Instance.m_dicChapter[firstChapterId].nextChapterId, false);
 		AddNewMenuDialogue("EnterChapter" + firstChapterId);
 
 		difficultySaveData.helmetId = "Basic";
-		difficultySaveData.primaryWeaponId = GameData.Instance.difficulties[difficultyId].primaryWeaponId;
-		difficultySaveData.secondaryWeaponId = GameData.Instance.difficulties[difficultyId].secondaryWeaponId;
+		difficultySaveData.primaryWeaponId = GameData.Instance.m_dicDifficulty[difficultyId].primaryWeaponId;
+		difficultySaveData.secondaryWeaponId = GameData.Instance.m_dicDifficulty[difficultyId].secondaryWeaponId;
 		difficultySaveData.chapterId = firstChapterId;
 		difficultySaveData.stageId = GameData.Instance.GetFirstStageId(firstChapterId);
 		// Dictionary.Add throws if this difficulty already has an entry.
@@ -351,7 +351,7 @@ public partial class Global
 	/// </summary>
 	private bool IsCollectCompleteSchematic(string weaponId, int upgradeCount)
 	{
-		WeaponInfo weaponInfo = GameData.Instance.weapons[weaponId];
+		WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
 		return weaponInfo.upgrades[upgradeCount].pieceCount <= GetItemCount(weaponId);
 	}
 
@@ -369,7 +369,7 @@ public partial class Global
                 continue;
             }
 
-            WeaponInfo weaponInfo = GameData.Instance.weapons[itemId];
+            WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon[itemId];
             if (weaponInfo.weaponType == weaponType && !ContainsWeapon(itemId))
             {
                 return true;
@@ -414,7 +414,7 @@ public partial class Global
 				continue;
 			}
 
-            WeaponInfo weaponInfo = GameData.Instance.weapons[itemId];
+            WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon[itemId];
             if(weaponInfo.weaponType == weaponType && !ContainsWeapon(itemId))
 			{
 				weaponList.Add(itemId);
@@ -485,7 +485,7 @@ public partial class Global
 			else if (itemInfo.itemType == "Schematic")
 			{
 				AddNewMenuDialogue("FirstGetSchematic");
-				if (GameData.Instance.weapons[itemId].weaponType == "Primary")
+				if (GameData.Instance.m_dicWeapon[itemId].weaponType == "Primary")
 				{
 					NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.PrimaryWeapon, itemId, true);
 				}
@@ -573,7 +573,7 @@ public partial class Global
 		Dictionary<string, WeaponSaveData> weaponDict = new Dictionary<string, WeaponSaveData> ();
 		foreach (var entry in AAAAAAAAAAAAAAAAAAAki)
 		{
-			if (GameData.Instance.weapons[entry.Key].weaponType == weaponType)
+			if (GameData.Instance.m_dicWeapon[entry.Key].weaponType == weaponType)
 			{
                 weaponDict.Add(entry.Key, entry.Value);
 			}
@@ -595,7 +595,7 @@ public partial class Global
 
 		if (isBasicItem == false)
 		{
-			if (GameData.Instance.weapons[weaponId].weaponType == "Primary")
+			if (GameData.Instance.m_dicWeapon[weaponId].weaponType == "Primary")
 			{
 				NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.PrimaryWeapon, weaponId, true);
 			}
@@ -681,7 +681,7 @@ public partial class Global
         {
             IncreaseLog("HaveWeapon", 1);
         }
-        else if(AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount == GameData.Instance.weapons[weaponId].upgrades.Length)
+        else if(AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount == GameData.Instance.m_dicWeapon[weaponId].upgrades.Length)
         {
             IncreaseLog("MaxUpgradeWeapon", 1);
         }
@@ -747,13 +747,13 @@ public partial class Global
 		var weaponList = new List<string>();
 
 		// Lists owned, not fully upgraded shop weapons that can still take one more schematic.
-		foreach (var weaponIdElem in GameData.Instance.shopWeapons)
+		foreach (var weaponIdElem in GameData.Instance.m_dicShopWeapon)
 		{
 			var weaponId = weaponIdElem.Value.weaponId;
 			if (ContainsWeapon(weaponId))
 			{
 				var upgradeCount = GetWeapon(weaponId).nextUpgradeCount;
-				var maxUpgradeCount = GameData.Instance.weapons[weaponId].upgrades.Length;
+				var maxUpgradeCount = GameData.Instance.m_dicWeapon[weaponId].upgrades.Length;
 
 				if (upgradeCount < maxUpgradeCount)
 				{
@@ -781,7 +781,7 @@ public partial class Global
 			if (ContainsWeapon(weaponId))
 			{
 				var upgradeCount = GetWeapon(weaponId).nextUpgradeCount;
-				var maxUpgradeCount = GameData.Instance.weapons[weaponId].upgrades.Length;
+				var maxUpgradeCount = GameData.Instance.m_dicWeapon[weaponId].upgrades.Length;
 
 				if (upgradeCount < maxUpgradeCount)
 				{
@@ -807,10 +807,10 @@ public partial class Global
 		{
 			var weaponId = weaponElem.Key;
 			var weaponSaveData = weaponElem.Value;
-			if (weaponSaveData.state == Global.WeaponState.Open && !GameData.Instance.weapons[weaponId].isHidden && !IsCashShopWeapon(weaponId))
+			if (weaponSaveData.state == Global.WeaponState.Open && !GameData.Instance.m_dicWeapon[weaponId].isHidden && !IsCashShopWeapon(weaponId))
 			{
 				var upgradeCount = GetWeapon(weaponId).nextUpgradeCount;
-				var maxUpgradeCount = GameData.Instance.weapons[weaponId].upgrades.Length;
+				var maxUpgradeCount = GameData.Instance.m_dicWeapon[weaponId].upgrades.Length;
 
 				if (upgradeCount < maxUpgradeCount && !IsCollectCompleteSchematic(weaponId, upgradeCount))
 				{
@@ -843,17 +843,17 @@ public partial class Global
 	/// </summary>
 	public bool CanAddSchematic(string weaponId, int count)
 	{
-		var weaponInfo = GameData.Instance.weapons;
+		var weaponInfo = GameData.Instance.m_dicWeapon;
 		if (!weaponInfo.ContainsKey(weaponId))
 		{
 			return false;
 		}
-		var upgradeMaxCount = GameData.Instance.weapons[weaponId].upgrades.Length;
+		var upgradeMaxCount = GameData.Instance.m_dicWeapon[weaponId].upgrades.Length;
 		var upradeSchematicsMaxCount = 0;
 		
 		for (int i = 0; i < upgradeMaxCount; i++)
 		{
-			upradeSchematicsMaxCount += GameData.Instance.weapons[weaponId].upgrades[i].pieceCount;
+			upradeSchematicsMaxCount += GameData.Instance.m_dicWeapon[weaponId].upgrades[i].pieceCount;
 		}
 		
 		WeaponSaveData weaponData = GetWeapon(weaponId);
@@ -877,7 +877,7 @@ public partial class Global
 
 				for (int i = 0; i < upgradeIndex; i++)
 				{
-					usedSchematicsTotalCount += GameData.Instance.weapons[weaponId].upgrades[i].pieceCount;
+					usedSchematicsTotalCount += GameData.Instance.m_dicWeapon[weaponId].upgrades[i].pieceCount;
 				}
 				
 				int needschematicsTotalCount = usedSchematicsTotalCount + GetItemCount(weaponId) + count;
@@ -899,7 +899,7 @@ public partial class Global
 	{
 		bool isChanged = false;
 
-		var weaponInfo = GameData.Instance.weapons[weaponId];
+		var weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
 		var weaponData = GetWeapon(weaponId);
 
 		if (!CanDevelopWeapon(weaponInfo, weaponId, weaponData.nextUpgradeCount))

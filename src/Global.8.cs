@@ -81,7 +81,7 @@ public partial class Global
     /// </summary>
     public void UpdateWeaponUpgradeMark(string weaponId, [Optional] bool isSave)
     {
-        WeaponInfo weaponInfo = GameData.Instance.AAAAAAAAAAAAAAAAAhv[weaponId];
+        WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
         WeaponSaveData weaponSaveData = GetWeapon(weaponId);
         if (CanDevelopWeapon(weaponInfo, weaponId, (int)weaponSaveData.nextUpgradeCount))
         {
@@ -191,7 +191,7 @@ public partial class Global
         {
             return false;
         }
-        if (!GameData.Instance.AAAAAAAAAAAAAAAin.ContainsKey(startPoint))
+        if (!GameData.Instance.m_dicMenuDialogue.ContainsKey(startPoint))
         {
             return false;
         }
@@ -416,9 +416,9 @@ public partial class Global
             string candidateStageId = stageIds[index];
             if (GetStageTotalClearCount(candidateStageId) > 0)
             {
-                foreach (string rewardId in GameData.Instance.AAAAAAAAAAAAAAAAAAhx[candidateStageId].AAAAAAAAAAAAAAAAAAig)
+                foreach (string rewardId in GameData.Instance.m_dicStage[candidateStageId].AAAAAAAAAAAAAAAAAAig)
                 {
-                    if (itemId == GameData.Instance.AAAAAAAAAAAAAAAAAAhy[rewardId].AAAAAAAAAAAAAAAAAAAAjd)
+                    if (itemId == GameData.Instance.m_dicItemDrop[rewardId].item)
                     {
                         return candidateStageId;
                     }
@@ -722,7 +722,7 @@ public partial class Global
 
     public bool IsShopSchematicTimeOver()
     {
-        int refreshSeconds = GameData.Instance.AAAAAAAAAAAAAAix.AAAAAAAAAAAAAAAAAiw;
+        int refreshSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAiw;
         // Elapsed seconds are truncated to int before being compared with the configured refresh
         // interval.
         int elapsedSeconds = (int)Utils.GetElapsedTime(shopSchematicStartTime).TotalSeconds;
@@ -786,7 +786,7 @@ public partial class Global
 
     private bool CanShowRookiePackTime()
     {
-        double durationSeconds = GameData.Instance.AAAAAAAAAAAAAAix.AAAAAAAAAAAAAAAAAAAAjg;
+        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAAAAjg;
         double elapsedSeconds = Utils.GetElapsedTime(rookiePackStartTime).TotalSeconds;
         // A negative elapsed time means the start time lies in the future, as can happen after
         // ResetRookiePackStartTime with a positive offset or a clock change. Up to 414 seconds
@@ -844,7 +844,7 @@ public partial class Global
 
     private bool CanShowDiegoPackTime()
     {
-        double durationSeconds = GameData.Instance.AAAAAAAAAAAAAAix.AAAAAAAAAAAAAAAje;
+        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAje;
         double elapsedSeconds = Utils.GetElapsedTime(diegoPackStartTime).TotalSeconds;
         // Same window as the rookie pack, but a start time up to 1060 seconds in the future is
         // tolerated before the pack is hidden.
@@ -886,7 +886,7 @@ public partial class Global
 
     private bool CanShowCobraPackTime()
     {
-        double durationSeconds = GameData.Instance.AAAAAAAAAAAAAAix.AAAAAAAAAAAAAAAAAis;
+        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAis;
         double elapsedSeconds = Utils.GetElapsedTime(cobraPackStartTime).TotalSeconds;
         // Same window as the rookie pack, but a start time up to 613 seconds in the future is
         // tolerated before the pack is hidden.
@@ -956,13 +956,13 @@ public partial class Global
     private void OnMemoryHackDetected()
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_Memory");
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_DataError"], true, GotoTitleByHackDetector, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_DataError"], true, GotoTitleByHackDetector, null);
     }
 
     private void OnLocalSaveHackDetected()
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_LocalSave");
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_DataError"], true, GotoTitleByHackDetector, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_DataError"], true, GotoTitleByHackDetector, null);
     }
 
     private void OnForeignSavesDetected()
@@ -973,19 +973,19 @@ public partial class Global
             return;
         }
         UnityAnalytics.Instance.CustomEvent("Hacker_CopySave");
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_DataError"], true, ForeignSavesDetectedPopupLoop, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_DataError"], true, ForeignSavesDetectedPopupLoop, null);
     }
 
     public void OnSpeedHackDetected()
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_Speed");
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_DataError"], true, GotoTitleByHackDetector, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_DataError"], true, GotoTitleByHackDetector, null);
     }
 
     public void OnBillingHackDetected()
     {
         UnityAnalytics.Instance.CustomEvent("Hacker_Billing");
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_PurchasingFail"], true, GotoTitleByHackDetector, null);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingFail"], true, GotoTitleByHackDetector, null);
     }
 
     private void GotoTitleByHackDetector()

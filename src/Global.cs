@@ -7,6 +7,50 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class Global
 {
+    public enum Difficulty
+    {
+        Normal,
+        Hard
+    }
+
+    public enum FunnelStep
+    {
+        None,
+        FtueStart,
+        CutScene,
+        TutorialStart,
+        TutorialEnd,
+        MainMenu,
+        FtueEnd
+    }
+
+    public enum NewState
+    {
+        New,
+        Old
+    }
+
+    public enum OpenState
+    {
+        Closed,
+        Open
+    }
+
+    public enum RateUs
+    {
+        None,
+        Rated,
+        Remind,
+        Declined
+    }
+
+    public enum WeaponState
+    {
+        Closed,
+        Developing,
+        Open
+    }
+
     #region Initialization
 
     static Global _instance;
@@ -38,6 +82,7 @@ public partial class Global
     OptionSaveData _option;
     Dictionary<string, int> _mapIdOrders;
     Dictionary<string, DifficultySaveData> _difficulties;
+    Dictionary<string, int> AAAAAAAAAAAAAAAjr;
     Dictionary<string, HelmetSaveData> _helmets;
     Dictionary<string, ItemSaveData> _items;
     Dictionary<string, WeaponSaveData> _weapons;
@@ -47,6 +92,8 @@ public partial class Global
     Dictionary<string, AchievementSaveData> _achievements;
     Dictionary<string, MenuDialogueSaveData> _menuDialogues;
     Dictionary<string, ShopSchematicSaveData> _shopSchematic;
+    List<string> showedMandatoryRadioDialogues;
+    List<string> containsReceiptTransactionList;
     List<string> _watchAdGoldRewardsDateHistory;
     List<string> _watchAdExpRewardsDateHistory;
 
@@ -59,6 +106,21 @@ public partial class Global
     public int stateValue1;
     public int stateValue2;
     public int stateValue3;
+
+    // Kept for this run only, not saved.
+    public int age;
+    public int birthYear;
+    public int birthMonth;
+
+    public bool isViewCutSceneByMainMenu;
+    public bool isGameMode;
+    public bool isOpenBossRush;
+    public string resultBossrushId = string.Empty;
+    public bool isRateUsCondition;
+    public bool isOpenMenuDialogue;
+    public bool isDifficultyOpen;
+    public bool isLastStageVictory;
+    public string bonusStageGainGoldPopupData = string.Empty;
 
     string _stageId;
 
@@ -84,6 +146,7 @@ public partial class Global
         _option = new OptionSaveData();
         _mapIdOrders = new Dictionary<string, int>();
         _difficulties = new Dictionary<string, DifficultySaveData>();
+        AAAAAAAAAAAAAAAjr = new Dictionary<string, int>();
         _helmets = new Dictionary<string, HelmetSaveData>();
         _items = new Dictionary<string, ItemSaveData>();
         _weapons = new Dictionary<string, WeaponSaveData>();
@@ -93,6 +156,8 @@ public partial class Global
         _achievements = new Dictionary<string, AchievementSaveData>();
         _menuDialogues = new Dictionary<string, MenuDialogueSaveData>();
         _shopSchematic = new Dictionary<string, ShopSchematicSaveData>();
+        showedMandatoryRadioDialogues = new List<string>();
+        containsReceiptTransactionList = new List<string>();
         _watchAdGoldRewardsDateHistory = new List<string>();
         _watchAdExpRewardsDateHistory = new List<string>();
 
@@ -114,7 +179,7 @@ public partial class Global
         ObscuredInt.SetNewCryptoKey(8053);
         ObscuredFloat.SetNewCryptoKey(3435);
 
-        ObscuredPrefs.readForeignSaves = GameData.Instance.GetGameMetaData().readForeignSaves;
+        ObscuredPrefs.readForeignSaves = GameData.Instance.m_etcInfo.readForeignSaves;
         // Device-lock setup runs before the lock level is set to Soft.
         ObscuredPrefs.ForceLockToDeviceInit();
         ObscuredPrefs.lockToDevice = ObscuredPrefs.DeviceLockLevel.Soft;
@@ -128,6 +193,7 @@ public partial class Global
     void InitSave()
     {
         _difficulties.Clear();
+        AAAAAAAAAAAAAAAjr.Clear();
         _mapIdOrders.Clear();
         _helmets.Clear();
         _items.Clear();
@@ -138,20 +204,22 @@ public partial class Global
         _achievements.Clear();
         _menuDialogues.Clear();
         _shopSchematic.Clear();
+        showedMandatoryRadioDialogues.Clear();
+        containsReceiptTransactionList.Clear();
         _watchAdGoldRewardsDateHistory.Clear();
         _watchAdExpRewardsDateHistory.Clear();
 
         _resource.userId = SystemInfo.deviceUniqueIdentifier;
         _resource.level = 1;
         // Level data is indexed from zero, so level 1 reads entry 0 for its starting exp.
-        _resource.exp = GameData.Instance.GetLevelGameData()[_resource.level - 1].minExp;
+        _resource.exp = GameData.Instance.m_dicLevel[_resource.level - 1].currExp;
 
-        _resource.totalGold = GameData.Instance.GetGameMetaData().initTotalGold;
-        _resource.platinumCoin = GameData.Instance.GetGameMetaData().initPlatinumCoin;
+        _resource.totalGold = GameData.Instance.m_etcInfo.initTotalGold;
+        _resource.platinumCoin = GameData.Instance.m_etcInfo.initPlatinumCoin;
         _resource.cashCoin = 0;
         // Fuel reads entry [level], the next entry after the one used for exp; level 1 takes entry
         // 1.
-        _resource.fuel = GameData.Instance.GetLevelGameData()[_resource.level].maxFuel;
+        _resource.fuel = GameData.Instance.m_dicLevel[_resource.level].maxFuel;
         // Set after fuel, since the charge time is computed from the fuel level.
         _resource.fuelChargeTime = CalculateFuelChargeTime();
 
@@ -164,9 +232,9 @@ public partial class Global
 
         ResetShopSchematicStartTime(0);
 
-        ResetRookiePackStartTime((int)GameData.Instance.GetGameMetaData().rookiePackDelayTime);
+        ResetRookiePackStartTime((int)GameData.Instance.m_etcInfo.rookiePackDelayTime);
         _resource.isRookiePackStarted = false;
-        ResetDiegoPackStartTime((int)GameData.Instance.GetGameMetaData().diegoPackDelayTime);
+        ResetDiegoPackStartTime((int)GameData.Instance.m_etcInfo.diegoPackDelayTime);
         _resource.isDiegoPackStarted = false;
         _resource.isUltimatePackStarted = false;
         _resource.isKillerPackStarted = false;
@@ -198,7 +266,7 @@ public partial class Global
         // Creates the first difficulty's entry; stageId below writes into
         // _difficulties[difficultyId], so this call must come first.
         StartNewDifficulty(GameData.Instance.GetFirstDifficulty());
-        stageId = GameData.Instance.GetGameMetaData().initialStageId;
+        stageId = GameData.Instance.m_etcInfo.tutorialStageId;
 
         IncreaseLog("Level", 1, string.Empty);
     }
@@ -458,7 +526,7 @@ public partial class Global
         }
         set
         {
-            if (isBossRushMode || GameData.Instance.GetScenes().ContainsKey(value))
+            if (isBossRushMode || GameData.Instance.m_dicGameMode.ContainsKey(value))
             {
                 _stageId = value; //@For InGameResult.OnClick_Replay
             }
@@ -529,6 +597,19 @@ public partial class Global
         {
             return ConvertHelmetIdForResourceLoad(helmetId);
         }
+    }
+
+    /// <summary>
+    /// Only "Basic" is made player-specific. For example, "Basic" with playerId "A" becomes
+    /// "BasicA", and every other id is returned unchanged.
+    /// </summary>
+    public string ConvertHelmetIdForResourceLoad(string helmetId)
+    {
+        if (helmetId == "Basic")
+        {
+            helmetId += playerId;
+        }
+        return helmetId;
     }
     #endregion
 
@@ -670,16 +751,16 @@ public partial class Global
     public bool CanAddSchematic(string weaponId, int count)
     {
         // Unknown weapons never accept schematics.
-        if (!GameData.Instance.GetWeaponUpgradeGameData().ContainsKey(weaponId))
+        if (!GameData.Instance.m_dicWeapon.ContainsKey(weaponId))
             return false;
 
-        int itemCount = GameData.Instance.GetWeaponUpgradeGameData()[weaponId].storage.Length;
+        int itemCount = GameData.Instance.m_dicWeapon[weaponId].upgradeList.Length;
 
         // weaponId에 필요한 총 설계도 수
         int max = 0;
         for (int i = 0; i < itemCount; i++)
         {
-            max = max + GameData.Instance.GetWeaponUpgradeGameData()[weaponId].storage[i].count;
+            max = max + GameData.Instance.m_dicWeapon[weaponId].upgradeList[i].schematicCount;
         }
 
         WeaponSaveData weaponSaveData = GetWeapon(weaponId);
@@ -707,7 +788,7 @@ public partial class Global
                 // in the total checked.
                 for (int i = 0; i < nextUpgradeCount; i++)
                 {
-                    maxUpgrade = maxUpgrade + GameData.Instance.GetWeaponUpgradeGameData()[weaponId].storage[i].count;
+                    maxUpgrade = maxUpgrade + GameData.Instance.m_dicWeapon[weaponId].upgradeList[i].schematicCount;
                 }
 
                 int make = maxUpgrade + (int)GetItemCount(weaponId) + count;
@@ -970,7 +1051,7 @@ public partial class Global
     {
         get
         {
-            return GameData.Instance.GetDifficultyGameData()[difficultyId].playerId;
+            return GameData.Instance.m_dicDifficulty[difficultyId].playerId;
         }
     }
     #endregion

@@ -7,6 +7,7 @@ public class Hans : EnemyObject
     [Header("Hans")]
     public HansSoundPlayer soundPlayer;
     public GameObject eventFloor;       // 이벤트 바닥
+    public Transform _altitude;
     public enum AttackPattern
     {
         Attack1 = 0,
@@ -613,7 +614,7 @@ public class Hans : EnemyObject
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.AnimParam.iEnd);
+            m_Animator.SetTrigger(MetaData.End);
             SoundManager.Instance.PlayEffect(damagedClip);
             ChangeDamagedImage(false);
         }

@@ -190,15 +190,15 @@ public class Hans2 : EnemyObject
 		if(m_DamageState == DamageState.Damaged)
 		{
 			hp = damagedMaxHp;
-			curHP = hp;
-			StageManager.Instance.SetHpBar(gameObject, curHP);
+			HealthValue = hp;
+			StageManager.Instance.SetHpBar(gameObject, HealthValue);
 			StageManager.Instance.hpBar.SetFillMax();
 		}
 		else
 		{
 			hp = normalMaxHp;
-			curHP = hp;
-			StageManager.Instance.SetHpBar(gameObject, curHP);
+			HealthValue = hp;
+			StageManager.Instance.SetHpBar(gameObject, HealthValue);
 		}
 	}
 
@@ -310,7 +310,7 @@ public class Hans2 : EnemyObject
 
 				// The id and clip arrays are read at the same index, so both must have matching
 				// length.
-				string dialogue = GameData.Instance.stringByIdDic[m_InFightDialogueIdArray[m_CurrentInFightDialogueIndex]];
+				string dialogue = GameData.Instance.texts[m_InFightDialogueIdArray[m_CurrentInFightDialogueIndex]];
 				m_InFightTextBalloon.Init(inFightTextBalloonPosition, dialogue, inFightDialogueLifeTime);
 
 				AudioClip audioClip = Resources.Load<AudioClip>("Sounds/Voices/" + m_InFightDialogueClipArray[m_CurrentInFightDialogueIndex]);
@@ -329,7 +329,7 @@ public class Hans2 : EnemyObject
 				// point so it does not always show at the same spot.
 				Vector2 position = inFightTextBalloon2Position + Random.insideUnitCircle * inFightDialogue2PositionRange;
 
-				string dialogue = GameData.Instance.stringByIdDic[inFightDialogue2IdArray[Random.Range(0, inFightDialogue2IdArray.Length)]];
+				string dialogue = GameData.Instance.texts[inFightDialogue2IdArray[Random.Range(0, inFightDialogue2IdArray.Length)]];
 				m_InFightTextBalloon2.Init(position, dialogue, inFightDialogue2LifeTime);
 			}
 		}
@@ -377,7 +377,7 @@ public class Hans2 : EnemyObject
 		// The first defeat does not kill: the boss goes invincible and StartDie takes the Normal
 		// branch to run the form change.
 		if(m_DamageState == DamageState.Normal &&
-			curHP <= 0)
+			HealthValue <= 0)
 		{
 			if(m_DamagedPointExplosion != null)
 			{
@@ -401,7 +401,7 @@ public class Hans2 : EnemyObject
 		// both that arrival and the die animation.
 		if(m_DamageState == DamageState.Normal)
 		{
-			m_Animator.SetTrigger(MetaData.dieId);
+			m_Animator.SetTrigger(MetaData.DieState);
 
 			invincible							= true;
 
@@ -524,7 +524,7 @@ public class Hans2 : EnemyObject
 		m_DamageState				= DamageState.Damaged;
 
 		StageManager.Instance.ShowHBarAndBulletTimeBar();
-		m_Animator.SetTrigger(MetaData.provokeId);
+		m_Animator.SetTrigger(MetaData.Provoke);
 		SoundManager.Instance.PlayEffect(provokeClip);
 	}
 

@@ -19,7 +19,7 @@ public class HansDNAProjectile : Projectile {
     public override void PostInit()
     {
         base.PostInit();
-        animator.SetTrigger(MetaData.idle);
+        animator.SetTrigger(MetaData.Idle);
     }
 
     /// <summary>
@@ -27,21 +27,21 @@ public class HansDNAProjectile : Projectile {
     /// removing the object at once.
     /// </summary>
     protected override void Update() {
-		if (m_isMove == false) {
+		if (isEnableMove == false) {
 			return;
 		}
 
-		if (m_moveSpeed != 0) {
-			transform.Translate(m_moveDirection * m_moveSpeed * Time.deltaTime);
+		if (speed != 0) {
+			transform.Translate(forward * speed * Time.deltaTime);
 		}
 
-		if (bodyTransform != null && m_rotateSpeed != 0) {
-			bodyTransform.Rotate(Vector3.forward, m_rotateSpeed * Time.deltaTime);
+		if (bodyTransform != null && rotationSpeed != 0) {
+			bodyTransform.Rotate(Vector3.forward, rotationSpeed * Time.deltaTime);
 		}
 
-		if(m_isNeedLifeDistanceDie) {
-			m_moveLifeDistance -= m_moveSpeed * Time.deltaTime;
-			if(m_moveLifeDistance <= 0) {
+		if(isCheckLifeDistance) {
+			lifeDistance -= speed * Time.deltaTime;
+			if(lifeDistance <= 0) {
 				// 생존 거리 초과로 사망
 
 				if(OnLifeDistanceDie != null) {
@@ -49,8 +49,8 @@ public class HansDNAProjectile : Projectile {
 				}
 
 				// Cleared so the expiry callback and destroy trigger fire only once.
-				m_isNeedLifeDistanceDie = false;
-				animator.SetTrigger(MetaData.destroy);
+				isCheckLifeDistance = false;
+				animator.SetTrigger(MetaData.Destroy);
 			}
 		}
 	}

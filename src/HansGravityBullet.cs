@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils = Common.Utils;
 
 /// <summary>
 /// HansGravity 전용 Projectile

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils = Common.Utils;
 
 /// <summary>
 /// 로켓 발사체
@@ -79,7 +78,7 @@ public class HansRocketBullet : MonoBehaviour {
 		// units along AngleToDirection(0).
 		m_positionToGo = startPosition + (Vector3)m_direction * m_moveDistance;
 
-		animator.SetTrigger(MetaData.idle);
+		animator.SetTrigger(MetaData.Idle);
 
 		// Reset so a pooled rocket does not inherit velocity from its last flight.
 		m_velocity = Vector3.zero;
@@ -102,7 +101,7 @@ public class HansRocketBullet : MonoBehaviour {
 
         if (Utils.IsArrived(transform.position, m_positionToGo, arrivedThresHold)) {
 			m_hansRocketProjectiles.ArrivedtoGoal(this);
-			animator.SetTrigger(MetaData.destroy);
+			animator.SetTrigger(MetaData.Destroy);
 			// Cleared after reporting so ArrivedtoGoal is called once per flight.
 			m_spawned = false;
 		}

@@ -21,8 +21,8 @@ public class HansTurret : MovingObject
     public override void OnFinishAfterAttack()
     {
         base.OnFinishAfterAttack();
-        // The HP is recorded when an attack ends, and StopTurret later uses it.
-        beforeHp = hp;
+        // HP is refilled when an attack ends, and StopTurret later deals it as damage.
+        HealthValue = hp;
         SetState(State.Idle);
     }
 
@@ -55,9 +55,9 @@ public class HansTurret : MovingObject
     public void StopTurret()
     {
         m_IsLive = false;
-        // Deals the HP recorded after the last attack as damage, which may be intended to finish
+        // Deals the remaining HP as damage, which may be intended to finish
         // off the turret.
-        OnHit(new HitInfo((int)beforeHp));
+        OnHit(new HitInfo((int)HealthValue));
     }
 
     public override bool IsHit(HitInfo info)

@@ -126,7 +126,7 @@ public class Helga : EnemyObject
             // Phase change fires when the tracked HP reaches 0 or 1, not only at exactly 0. The
             // boss becomes invincible before entering Die, so no further hit lands during the
             // transition.
-            if ((int)m_DebuggingHP >= 0 && (int)m_DebuggingHP <= 1) {
+            if ((int)HealthValue >= 0 && (int)HealthValue <= 1) {
                 if (m_DamagedPointExplosion != null) {
                     m_DamagedPointExplosion.StartExplosion();
                 }
@@ -154,7 +154,7 @@ public class Helga : EnemyObject
 
         if (m_DamageState == DamageState.Normal) {
             hp = normalMaxHp;
-            m_DebuggingHP = hp;
+            HealthValue = hp;
 
             foreach(Collider2D each in normalHitColliderArray) {
                 each.enabled = true;
@@ -163,19 +163,19 @@ public class Helga : EnemyObject
                 each.enabled = false;
             }
 
-            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, m_DebuggingHP);
+            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, HealthValue);
 
             m_Animator = normalAnimator;
             m_Speed = speed;
             m_AttackPattern = this.attackPattern;
 
             if (damagedAnimator.isInitialized) {
-                damagedAnimator.SetTrigger(MetaData.AnimatorState.IDLE);
+                damagedAnimator.SetTrigger(MetaData.Idle);
             }
 
         } else {
             hp = damagedMaxHp;
-            m_DebuggingHP = hp;
+            HealthValue = hp;
 
             foreach(Collider2D each in normalHitColliderArray) {
                 each.enabled = false;
@@ -186,7 +186,7 @@ public class Helga : EnemyObject
 
             // In the damaged phase the bar is set without the default third argument and then
             // filled to max, so the new HP pool starts full.
-            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, m_DebuggingHP, false);
+            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, HealthValue, false);
             SceneSingleton<StageManager>.Instance.hpBar.SetFillMax();
 
             m_Animator = damagedAnimator;
@@ -194,7 +194,7 @@ public class Helga : EnemyObject
             m_AttackPattern = this.attackPattern_Damaged;
 
             if (normalAnimator.isInitialized) {
-                normalAnimator.SetTrigger(MetaData.AnimatorState.IDLE);
+                normalAnimator.SetTrigger(MetaData.Idle);
             }
         }
 
@@ -341,7 +341,7 @@ public class Helga : EnemyObject
         if (m_DidProvoke) {
             m_Animator.SetTrigger(MetaData.AnimatorState.ADD_IDLE);
         } else {
-            m_Animator.SetTrigger(MetaData.AnimatorState.IDLE);
+            m_Animator.SetTrigger(MetaData.Idle);
         }
     }
 
@@ -361,7 +361,7 @@ public class Helga : EnemyObject
 
             m_DamageState = DamageState.Damaged;
             m_State = State.Provoke;
-            m_Animator.SetTrigger(MetaData.AnimatorState.PROVOKE);
+            m_Animator.SetTrigger(MetaData.Provoke);
             invincible = true;
 
             SceneSingleton<CameraManager>.Instance.ChangeTarget(transform);
@@ -556,7 +556,7 @@ public class Helga : EnemyObject
 
     void StartEvade() {
         m_IsInEvade = true;
-        m_Animator.SetTrigger(MetaData.AnimatorState.EVADE);
+        m_Animator.SetTrigger(MetaData.Evade);
 
         m_EvadePosition = transform.position;
         m_EvadePosition.y += evadeMoveDistance;

@@ -34,7 +34,7 @@ public class HelgaSpiderWeb : AnimationCurveProjectile
 		base.Update();
 		// The lifetime countdown only runs while the web sits empty; a trapped player holds it in
 		// place until they escape.
-		if (isFlying == false)
+		if (m_Move == false)
 		{
 			if (meltAway)
 			{
@@ -73,7 +73,7 @@ public class HelgaSpiderWeb : AnimationCurveProjectile
 		if(other.isActiveAndEnabled && other.CompareTag("Player"))
 		{			
 			// Any player contact stops the web's flight, even when the player cannot be caught.
-			isFlying = false;
+			m_Move = false;
 			target = other.GetComponentInParent<Player>();
 			// A player already in another web or invincible is not trapped; target is cleared so
 			// the web can time out.
@@ -106,7 +106,7 @@ public class HelgaSpiderWeb : AnimationCurveProjectile
 		PostInit();
 		transform.localScale = scale;
 		transform.localRotation = Quaternion.identity;
-		isFlying = false;
+		m_Move = false;
 	}
 
 	private void FinishTouchMode()

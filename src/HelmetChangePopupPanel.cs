@@ -20,7 +20,7 @@ public class HelmetChangePopupPanel : BasePopup
 
 		playerGroupObject.SetActive(true);
 
-        HelmetInfo helmetInfo = GameData.Instance.helmetInfos[selectHelmetId];
+        HelmetInfo helmetInfo = GameData.Instance.m_dicHelmet[selectHelmetId];
 
         SceneSingleton<MainMenuLoadManager>.Instance.LoadPlayerHelmet(selectHelmetId, true);
 		
@@ -28,17 +28,17 @@ public class HelmetChangePopupPanel : BasePopup
         // only its name in the title and hides confirm.
         if (Global.Instance.ContainsHelmet(selectHelmetId))
 		{
-			nameText.text = GameData.Instance.strings[helmetInfo.helmetNameKey];
+			nameText.text = GameData.Instance.texts[helmetInfo.textId];
 			descriptionText.text = Utils.GetHelmetEffectString(helmetInfo);
-			selectTitleText.text = GameData.Instance.strings["Popup_Title_SelectHelmet"];
+			selectTitleText.text = GameData.Instance.texts["Popup_Title_SelectHelmet"];
 
 			confirmButton.gameObject.SetActive(true);
 		}
 		else
 		{
 			nameText.text = string.Empty;
-			descriptionText.text = GameData.Instance.strings["Popup_NoHaveHelmetEffect"];
-			selectTitleText.text = GameData.Instance.strings[helmetInfo.helmetNameKey];
+			descriptionText.text = GameData.Instance.texts["Popup_NoHaveHelmetEffect"];
+			selectTitleText.text = GameData.Instance.texts[helmetInfo.textId];
 			confirmButton.gameObject.SetActive(false);
 
 		}

@@ -119,7 +119,7 @@ public class HelmetEffectManager
 		// Cleared so repeated Init calls do not stack special weapon bonuses.
 		mSpeicalWeaponDamageUpList.Clear();
 		// Throws if the helmet id is missing from HelmetInfos.
-		HelmetInfo helmetInfo = GameData.Instance.HelmetInfos[Global.Instance.helmetId];
+		HelmetInfo helmetInfo = GameData.Instance.m_dicHelmet[Global.Instance.helmetId];
 		MakeHelmetEffect(helmetInfo.Effect1, helmetInfo.Param1);
 		MakeHelmetEffect(helmetInfo.Effect2, helmetInfo.Param2);
 		MakeHelmetEffect(helmetInfo.Effect3, helmetInfo.Param3);

@@ -27,8 +27,8 @@ public class HelmetInfoPanel : MonoBehaviour
 	{
 		this.id = helmetId;
 
-		HelmetInfo info = GameData.Instance.helmetInfoList[id];
-		nameText.text = GameData.Instance.ingameStringTable[info.nameKey];
+		HelmetInfo info = GameData.Instance.m_dicHelmet[id];
+		nameText.text = GameData.Instance.texts[info.textId];
 		helmetIconImage.sprite = iconSprite;
 		helmetIconImage.GetComponent<AtlasPivotToPositionOnce>().Init();
 		button.onClick.AddListener(	delegate

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 /// key.
 /// </summary>
 [Serializable]
-public class HelmetSaveData
+public class HelmetSaveData : ISerializable
 {
 	public DateTime dateTime;
 

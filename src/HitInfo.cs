@@ -17,6 +17,13 @@ public class HitInfo
 	public bool IsPrimary = true;
 	public string WeaponId = string.Empty;
 	public bool IsPoison;
+	public bool isOnlyCheck;
+	public bool notChangeHitState;
+	public bool isTimeOut;
+	public bool isClear;
+	public bool isPullBack;
+	public bool isFromWarning;
+	public bool isShield;
 
 	public HitInfo(int damage)
 	{
@@ -56,9 +63,9 @@ public class HitInfo
 		// count as primary only for JetSkiGun.
 		if (hitId != -1)
 		{
-			if (GameData.Instance.AAAAAAAAAAAAAAAAAhv.ContainsKey(weaponId))
+			if (GameData.Instance.m_dicWeapon.ContainsKey(weaponId))
 			{
-				IsPrimary = (GameData.Instance.AAAAAAAAAAAAAAAAAhv[weaponId].AAAAAAAAAAAAAAAAiw == "Primary");
+				IsPrimary = (GameData.Instance.m_dicWeapon[weaponId].weaponType == "Primary");
 			}
 			else if (weaponId == "JetSkiGun")
 			{

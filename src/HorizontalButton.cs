@@ -44,7 +44,7 @@ public class HorizontalButton : MonoBehaviour
             {
                 // Asks for the time again so a later click can succeed.
                 UnbiasedTime.Instance.GetTimeAndVersion();      //다시 요청
-                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.MessageTable["Popup_NetworkError"], true, null, null);
+                GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true, null, null);
                 return false;
             }
         }

@@ -37,7 +37,7 @@ public class IcecreamShopGuest : MonoBehaviour
 
     public void Exit()
     {
-        guestAnimator.SetTrigger(MetaData.TRIGGER_HIT);
+        guestAnimator.SetTrigger(MetaData.Hit);
     }
 
     /// <summary>

@@ -7,6 +7,11 @@ using UnityEngine;
 /// </summary>
 public class Item : DropObject
 {
+	public enum Type
+	{
+		None
+	}
+
 	public AudioClip itemGetClip;
 
 	protected bool isObtaining;
@@ -26,6 +31,12 @@ public class Item : DropObject
 	protected const float ArriveDistance = 0.1f;
 
 	private bool isAutoObtain;
+
+	private float AAAAAAAAAAAAAAAAhe;
+
+	private float AAAAAAAAAAAAAAAAAAAAAgg;
+
+	private int AAAAAAAAAAAAAAAAAAAia;
 
 	public void ResetObtain()
 	{
@@ -100,7 +111,7 @@ public class Item : DropObject
 					SceneSingleton<StageManager>.Instance.AddItemNotice(base.gameObject.name);
 					// Schematics also refresh the stage's schematic counter from the score manager
 					// after being counted.
-					if (GameData.Instance.items[base.gameObject.name].AAAAAAAAAAAAAAAAAAAka == "Schematic")
+					if (GameData.Instance.items[base.gameObject.name].itemType == "Schematic")
 					{
 						SceneSingleton<StageManager>.Instance.SetGainSchematicCount(Singleton<StageScoreManager>.Instance.GetGainSchematicCount());
 					}

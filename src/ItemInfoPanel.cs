@@ -54,12 +54,12 @@ public class ItemInfoPanel : MonoBehaviour
 		itemIcon.SetNativeSize();
 
 		// Any rare value below 1 gets the normal frame; 1 or more gets the rare frame.
-		iconBoxImage.sprite = (itemInfo.rare < 1) ? normalIconBoxSprite : rareIconBoxSprite;
+		iconBoxImage.sprite = (itemInfo.rank < 1) ? normalIconBoxSprite : rareIconBoxSprite;
 		
-		nameText.text = GameData.Instance.defaultLocalization[itemInfo.visibleNameId]; 
+		nameText.text = GameData.Instance.texts[itemInfo.name]; 
 		// The cast to long keeps price times count from overflowing int, e.g. 50,000 x 50,000 =
 		// 2,500,000,000.
-		priceText.text = ((long)itemInfo.sellPrice * itemCount).ToString("#,##0");
+		priceText.text = ((long)itemInfo.price * itemCount).ToString("#,##0");
 		
 		// The count group sits 30 units right of the name's rendered width, so a longer name
 		// pushes it further right.

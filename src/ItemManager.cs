@@ -41,7 +41,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         // The die queue is never shuffled, so required items that SetMandatoryItem placed first
         // are the first ones to drop.
-        StartItem(dieItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(dieItemListToDrop[0].item, position, motionInfo, true);
         dieItemListToDrop.RemoveAt(0);
     }
 
@@ -51,7 +51,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         if (normalItemListToDrop.Count == 0)
             return;
-        StartItem(normalItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(normalItemListToDrop[0].item, position, motionInfo, true);
         normalItemListToDrop.RemoveAt(0);
     }
 
@@ -75,7 +75,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         if (normalItemListToDrop.Count == 0)
             return;
-        StartItem(normalItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(normalItemListToDrop[0].item, position, motionInfo, true);
         normalItemListToDrop.RemoveAt(0);
     }
 
@@ -86,7 +86,7 @@ public class ItemManager : SceneSingleton<ItemManager>
     /// </summary>
     private int GetDropCountWithRandomRange(int dropCont)
     {
-        int rangeCount = Mathf.RoundToInt(dropCont * GameData.Instance.BalanceDesignData.ItemFallRandomPercent);
+        int rangeCount = Mathf.RoundToInt(dropCont * GameData.Instance.m_etcInfo.ItemFallRandomPercent);
         dropCont = UnityEngine.Random.Range(dropCont - rangeCount, dropCont + rangeCount + 1);
 
         return HelmetEffectManager.Instance.GetIncreasedItemCount(dropCont);
@@ -101,7 +101,7 @@ public class ItemManager : SceneSingleton<ItemManager>
     {
         Reset();
 
-        StageInfo stageInfo = GameData.Instance.StageTable[Global.Instance.stageId];
+        StageInfo stageInfo = GameData.Instance.m_dicStage[Global.Instance.stageId];
         normalItemListToDrop = new List<ItemDropInfo>();
         damagedItemListToDrop = new List<ItemDropInfo>();
         dieItemListToDrop = new List<ItemDropInfo>();
@@ -124,22 +124,22 @@ public class ItemManager : SceneSingleton<ItemManager>
         damagedItemProbTotalWeight = 0;
         dieItemProbTotalWeight = 0;
 
-        ItemDropInfo[] itemPool = new ItemDropInfo[stageInfo.item.Length];
+        ItemDropInfo[] itemPool = new ItemDropInfo[stageInfo.dropItem.Length];
 
         // Every non-schematic prefab gets enough pooled instances for the largest single queue.
         // Each schematic entry gets only one, since each schematic drops at most once.
         int maxDropCont = Mathf.Max(normalCount, damagedCount, dieCount);
-        for (int i = 0; i < stageInfo.item.Length; i++)
+        for (int i = 0; i < stageInfo.dropItem.Length; i++)
         {
-            ItemDropInfo info = GameData.Instance.ItemDropInfoTable[stageInfo.item[i]];
+            ItemDropInfo info = GameData.Instance.m_dicItemDrop[stageInfo.dropItem[i]];
 
-            if (GameData.Instance.items[info.Id].type == "Schematic")
+            if (GameData.Instance.items[info.item].itemType == "Schematic")
             {
                 objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/Schematic"), 1);
             }
             else
             {
-                objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/" + info.Id), maxDropCont);
+                objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/" + info.item), maxDropCont);
             }
 
             // Items the player already owns are left out of the random pool. Required ones among
@@ -150,7 +150,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             // The stage has never been cleared. Required items are then kept out of random picks
             // as well.
             bool isExistRewardedAdsButton = (Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) == 0);
-            if (info.IsMandatory && isExistRewardedAdsButton)
+            if (info.isFixed && isExistRewardedAdsButton)
                 continue;
 
             // Excluded entries stay null at their index, and the weighted loops below skip them.
@@ -289,7 +289,7 @@ public class ItemManager : SceneSingleton<ItemManager>
         var unUsedItems = Singleton<StageScoreManager>.Instance.GetItems();
         foreach (var unUsedItem in unUsedItems)
         {
-            if (GameData.Instance.items[unUsedItem.Key].type == "Schematic")
+            if (GameData.Instance.items[unUsedItem.Key].itemType == "Schematic")
             {
                 objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/Schematic"), unUsedItem.Value);
                 schematicCount++;
@@ -325,7 +325,7 @@ public class ItemManager : SceneSingleton<ItemManager>
     public void LaunchItem(string itemId, Vector3 position, ItemDropMotionInfo motionInfo, bool autoOptainIfShootingStage)
     {
         GameObject targetObject;
-        if (GameData.Instance.items[itemId].type == "Schematic")
+        if (GameData.Instance.items[itemId].itemType == "Schematic")
         {
             // All schematics share one prefab. The instance is renamed to the item id so that
             // schematic counts can look up its type by object name.
@@ -386,7 +386,7 @@ public class ItemManager : SceneSingleton<ItemManager>
     public void StartItem(string itemId, Vector3 position, ItemDropMotionInfo motionInfo, bool autoOptainIfShootingStage)
     {
         GameObject targetObject;
-        if (GameData.Instance.items[itemId].type == "Schematic")
+        if (GameData.Instance.items[itemId].itemType == "Schematic")
         {
             targetObject = objectPool.GetObjectForType("Schematic");
             targetObject.name = itemId;
@@ -408,7 +408,7 @@ public class ItemManager : SceneSingleton<ItemManager>
     {
         Reset();
 
-        StageInfo stageInfo = GameData.Instance.StageTable[Global.Instance.stageId];
+        StageInfo stageInfo = GameData.Instance.m_dicStage[Global.Instance.stageId];
         normalItemListToDrop = new List<ItemDropInfo>();
         damagedItemListToDrop = new List<ItemDropInfo>();
         dieItemListToDrop = new List<ItemDropInfo>();
@@ -427,27 +427,27 @@ public class ItemManager : SceneSingleton<ItemManager>
         damagedItemProbTotalWeight = 0;
         dieItemProbTotalWeight = 0;
 
-        ItemDropInfo[] itemPool = new ItemDropInfo[stageInfo.item.Length];
+        ItemDropInfo[] itemPool = new ItemDropInfo[stageInfo.dropItem.Length];
 
         int maxDropCont = Mathf.Max(normalCount, damagedCount, dieCount);
-        for (int i = 0; i < stageInfo.item.Length; i++)
+        for (int i = 0; i < stageInfo.dropItem.Length; i++)
         {
-            ItemDropInfo info = GameData.Instance.ItemDropInfoTable[stageInfo.item[i]];
+            ItemDropInfo info = GameData.Instance.m_dicItemDrop[stageInfo.dropItem[i]];
 
-            if (GameData.Instance.items[info.Id].type == "Schematic")
+            if (GameData.Instance.items[info.item].itemType == "Schematic")
             {
                 objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/Schematic"), 1);
             }
             else
             {
-                objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/" + info.Id), maxDropCont);
+                objectPool.AddEntry(Resources.Load<GameObject>("Items/Prefabs/" + info.item), maxDropCont);
             }
 
             if (info.AlreadyObtainedByPlayer)
                 continue;
 
             bool isExistRewardedAdsButton = (Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) == 0);
-            if (info.IsMandatory && isExistRewardedAdsButton)
+            if (info.isFixed && isExistRewardedAdsButton)
                 continue;
 
             itemPool[i] = info;
@@ -540,7 +540,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         if (damagedItemListToDrop.Count == 0)
             return;
-        StartItem(damagedItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(damagedItemListToDrop[0].item, position, motionInfo, true);
         damagedItemListToDrop.RemoveAt(0);
     }
 
@@ -552,12 +552,12 @@ public class ItemManager : SceneSingleton<ItemManager>
     private void SetMandatoryItem(StageInfo stageInfo, ref int normalCount, ref int damagedCount, ref int dieCount)
     {
         bool isExistRewardedAdsButton = (Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) == 0);
-        for (int i = 0; i < stageInfo.item.Length; i++)
+        for (int i = 0; i < stageInfo.dropItem.Length; i++)
         {
-            ItemDropInfo info = GameData.Instance.ItemDropInfoTable[stageInfo.item[i]];
+            ItemDropInfo info = GameData.Instance.m_dicItemDrop[stageInfo.dropItem[i]];
             if (info.AlreadyObtainedByPlayer)
             {
-                if (info.IsMandatory && !isExistRewardedAdsButton)
+                if (info.isFixed && !isExistRewardedAdsButton)
                     continue;
 
                 if (info.NormalHitProb > 0)
@@ -587,7 +587,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         if (damagedItemListToDrop.Count == 0)
             return;
-        StartItem(damagedItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(damagedItemListToDrop[0].item, position, motionInfo, true);
         damagedItemListToDrop.RemoveAt(0);
     }
 
@@ -597,7 +597,7 @@ public class ItemManager : SceneSingleton<ItemManager>
             return;
         if (dieItemListToDrop.Count == 0)
             return;
-        StartItem(dieItemListToDrop[0].Id, position, motionInfo, true);
+        StartItem(dieItemListToDrop[0].item, position, motionInfo, true);
         dieItemListToDrop.RemoveAt(0);
     }
 
@@ -610,7 +610,7 @@ public class ItemManager : SceneSingleton<ItemManager>
         var schematicCount = 0;
         foreach (Transform eachObject in objectPool.transform)
         {
-            if (eachObject.gameObject.activeSelf && GameData.Instance.items[eachObject.name].type == "Schematic")
+            if (eachObject.gameObject.activeSelf && GameData.Instance.items[eachObject.name].itemType == "Schematic")
                 schematicCount++;
         }
         return schematicCount;
@@ -632,7 +632,7 @@ public class ItemManager : SceneSingleton<ItemManager>
         var schematicCount = 0;
         foreach (Transform eachObject in objectPool.transform)
         {
-            if (eachObject.gameObject.activeSelf && GameData.Instance.items[eachObject.name].type == "Schematic")
+            if (eachObject.gameObject.activeSelf && GameData.Instance.items[eachObject.name].itemType == "Schematic")
                 schematicCount++;
         }
         return schematicCount;

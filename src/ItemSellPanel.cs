@@ -100,17 +100,17 @@ public class ItemSellPanel : MonoBehaviour
 		{
 			// Summed in int, unlike the row's long price, so a large inventory can wrap this
 			// total.
-			totalPrice += (itemPanel.itemInfo.sellPrice * itemPanel.itemCount);
+			totalPrice += (itemPanel.itemInfo.price * itemPanel.itemCount);
 		}
 
 		// A zero total means there is nothing to sell, so the confirmation is skipped.
 		if (totalPrice == 0)
 		{
-			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.defaultLocalization["Popup_NoHaveItem"]);
+			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["Popup_NoHaveItem"]);
 		}
 		else
 		{
-			string text = string.Format(GameData.Instance.defaultLocalization["Popup_DoYouSellAllItem"], totalPrice.ToString("#,##0"));
+			string text = string.Format(GameData.Instance.texts["Popup_DoYouSellAllItem"], totalPrice.ToString("#,##0"));
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(text, false, SellAllItem);
 		}
 	}
@@ -123,17 +123,17 @@ public class ItemSellPanel : MonoBehaviour
 		{
 			if (itemPanel.itemInfo.itemType == "Material")
 			{
-				totalPrice += (itemPanel.itemInfo.sellPrice * itemPanel.itemCount);
+				totalPrice += (itemPanel.itemInfo.price * itemPanel.itemCount);
 			}
 		}
 
 		if (totalPrice == 0)
 		{
-			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.defaultLocalization["Popup_NoHaveMaterialItem"]);
+			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["Popup_NoHaveMaterialItem"]);
 		}
 		else
 		{
-			string text = string.Format(GameData.Instance.defaultLocalization["Popup_DoYouSellAllMaterialItem"], totalPrice.ToString("#,##0"));
+			string text = string.Format(GameData.Instance.texts["Popup_DoYouSellAllMaterialItem"], totalPrice.ToString("#,##0"));
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(text, false, SellAllMaterialItem);
 		}
 	}
@@ -185,7 +185,7 @@ public class ItemSellPanel : MonoBehaviour
 		{
 			if (onlyMaterial == false || itemPanel.itemInfo.itemType == "Material")
 			{
-				sellTotal += (itemPanel.itemInfo.sellPrice * itemPanel.itemCount);
+				sellTotal += (itemPanel.itemInfo.price * itemPanel.itemCount);
 
 				Global.Instance.RemoveItem(itemPanel.itemId, itemPanel.itemCount);
 
@@ -212,7 +212,7 @@ public class ItemSellPanel : MonoBehaviour
 		GlobalUi.Instance.spectrum.EconomySourceEvent("shop", "sell_scrap", string.Empty, "gold", sellTotal, (int)Global.Instance.totalGold);
 
 		SceneSingleton<MainMenuManager>.Instance.RefreshShopTabMark();
-		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(string.Format(GameData.Instance.defaultLocalization["Popup_GainGold"], sellTotal.ToString("#,##0")), 1f, null);
+		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(string.Format(GameData.Instance.texts["Popup_GainGold"], sellTotal.ToString("#,##0")), 1f, null);
 	}
 
 	private void SellAllMaterialItem()

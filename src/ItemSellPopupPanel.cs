@@ -34,9 +34,9 @@ public class ItemSellPopupPanel : BasePopup
 
 		totalSellCount = count;
 
-		nameText.text = GameData.Instance.strings[targetItem.itemNameKey];
+		nameText.text = GameData.Instance.texts[targetItem.name];
 		priceText.text = targetItem.price.ToString();
-		descriptionText.text = GameData.Instance.strings[targetItem.itemDescriptionKey];
+		descriptionText.text = GameData.Instance.texts[targetItem.description];
 
 		this.SetCountText();
 	}
@@ -79,10 +79,10 @@ public class ItemSellPopupPanel : BasePopup
 		base.OnConfirmEvent();
 
 		// Items with pb of 1 or more ask for confirmation before selling; others sell right away.
-		if (targetItem.pb >= 1)
+		if (targetItem.rank >= 1)
 		{
-			var popupString = string.Format(GameData.Instance.strings["Popup_DoYouSellItem"],
-				GameData.Instance.strings[targetItem.itemNameKey],
+			var popupString = string.Format(GameData.Instance.texts["Popup_DoYouSellItem"],
+				GameData.Instance.texts[targetItem.name],
 				count, (this.targetItem.price * count).ToString("#,##0"));
 
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(popupString, false, this.OnItemSellClick, null);
@@ -125,7 +125,7 @@ public class ItemSellPopupPanel : BasePopup
 
 		itemPanel.RefreshItem(this.itemId, this.count);
 
-		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(string.Format(GameData.Instance.strings["Popup_GainGold"], totalGold.ToString("#,##0")), 1f, null);
+		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(string.Format(GameData.Instance.texts["Popup_GainGold"], totalGold.ToString("#,##0")), 1f, null);
 
 		SoundManager.Instance.PlayEffect(this.sellClip);
 	}

@@ -85,7 +85,7 @@ public class JetSkiMultiLauncherController : CountSecondaryWeaponController
 		m_IsCharging = false;
 		m_WeaponMoveSpeed = weaponMoveSpeed;
 
-		m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+		m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
 
 		SetButtonInteractable();
 		SetGageBar(m_RemainedFireCount, WeaponManager.Instance.secondaryWeaponUseCountSlot);

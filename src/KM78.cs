@@ -116,7 +116,7 @@ public class KM78 : EnemyObject
 		base.InitAttack ();
 
 		// Values are picked here per damage state, so they only change when InitAttack runs again.
-		if (m_DamageState == DamageState.Safe)
+		if (m_DamageState == DamageState.Normal)
 		{
 			m_Speed = speed;
 
@@ -232,7 +232,7 @@ public class KM78 : EnemyObject
 				pointMove.GoNextTargetPos ();
 
 				// 포인트 이동시 등 방향 회전
-				m_Animator.SetFloat (MetaData.param_y, this.transform.position.x < pointMove.targetPos.x ? 1 : -1);
+				m_Animator.SetFloat (MetaData.Y, this.transform.position.x < pointMove.targetPos.x ? 1 : -1);
 			}
 			else
 			{
@@ -379,7 +379,7 @@ public class KM78 : EnemyObject
 	{
 		base.StartMove ();
 
-		m_Animator.SetFloat (MetaData.param_y, this.transform.position.x < pointMove.targetPos.x ? 1 : -1);
+		m_Animator.SetFloat (MetaData.Y, this.transform.position.x < pointMove.targetPos.x ? 1 : -1);
 	}
 
 	public override void OnFinishMove ()
@@ -519,7 +519,7 @@ public class KM78 : EnemyObject
 		linearProjectile.StopFire();
 		OnStopProjectile ();
 
-		if (m_DamageState == DamageState.Safe)
+		if (m_DamageState == DamageState.Normal)
 		{
 			m_Animator.SetTrigger (MetaData.param_attack1);
 
@@ -528,7 +528,7 @@ public class KM78 : EnemyObject
 		}
 		else
 		{
-			m_Animator.SetTrigger (MetaData.param_attack2);	// 화났을때만 경고음
+			m_Animator.SetTrigger (MetaData.Attack2);	// 화났을때만 경고음
 			SoundManager.Instance.PlayEffect (damagedClip);	// 화났을때만 발악
 			ChangeDamagedImage (false);
 		}

@@ -8,12 +8,12 @@ public class KillerPackPanel : PurchaseCoinPanel
     }
 
     /// <summary>
-    /// Runs the base confirm step first, then opens the pack popup with cancel wired back to the
-    /// cash shop.
+    /// Confirms (closes) the parent cash shop popup first, then opens the pack popup with cancel
+    /// wired back to the cash shop.
     /// </summary>
     protected override void OnPurchaseEvent()
     {
-        base.OnConfirmEvent();
+        m_CashShopPopupPanel.OnConfirmEvent();
         GlobalUi.Instance.globalPopup.ShowKillerPackPopupPanel(false, null, OnCancelEvent);
     }
 }

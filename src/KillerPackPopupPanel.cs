@@ -2,9 +2,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
 
-using UnityInAppPurchasing.Core;
-using UnityInAppPurchasing.Receipts;
-
 /// <summary>
 /// Offer popup for the IAP3Killer bundle, with a per-day "do not show" option stored under the key
 /// KillerPackPopup.
@@ -58,7 +55,7 @@ public class KillerPackPopupPanel : BasePopup
 
         product = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAP3Killer");
         // Price comes from the store's localized string, so it matches the player's currency.
-        priceText.text = product.localizedPriceString;
+        priceText.text = product.priceText;
         SelectSprite();
     }
 

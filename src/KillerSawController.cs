@@ -115,7 +115,7 @@ public class KillerSawController : FuelSecondaryWeaponController
 		m_FireTimer = 0;
 
 		m_WeaponMoveSpeed = weaponMoveSpeed;
-		m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+		m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
 
 		headerObject.SetActive (false);
 

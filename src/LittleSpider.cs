@@ -37,7 +37,7 @@ public class LittleSpider : MovingObject
 	protected override void StartMove()
 	{
 		base.StartMove();
-		m_Animator.SetTrigger(MetaData.PID_ANI_Move);
+		m_Animator.SetTrigger(MetaData.Move);
 		followMove.isFollow = true;
 	}
 

@@ -56,11 +56,11 @@ public class LittleToadie : EnemyObject {
 
         m_ItemDropHeight = k_DieDropItemInterval;
 
-        AAAAAAAAAAAAAAAAAAAAAhw = hp;
-        AAAAAAAAAAAAAAAAAgv = new HitInfo(0);
-        AAAAAAAAAAAAAAAAAAAAhi = new HitInfo(0);
-        AAAAAAAAAAAAAAAAAAAAhj = new HitInfo(0);
-        AAAAAAAAAAAAAAAAAAAAAhy = 0;
+        HealthValue = hp;
+        LastHit = new HitInfo(0);
+        PrimaryHit = new HitInfo(0);
+        SecondaryHit = new HitInfo(0);
+        HitCount = 0;
 
         // Pooled objects are reused, so pending invokes and the MoveDelay coroutine from a
         // previous life must be stopped before restarting.
@@ -155,8 +155,8 @@ public class LittleToadie : EnemyObject {
         // Raised above explosions so the death animation stays visible over the hit effect.
         m_SpriteRenderer.sortingLayerName = "AboveExplosion";
         SceneSingleton<ExplosionManager>.Instance.StartHitExplosion(transform.position);
-        m_LittleToadieSpawner.StartParticles(transform.position, AAAAAAAAAAAAAAAAAAAAAhx, AAAAAAAAAAAAAAAhi);
-        m_LittleToadieSpawner.DecreaseLittleToadieCount(AAAAAAAAAAAAAAAAAgv);
+        m_LittleToadieSpawner.StartParticles(transform.position, LastHitDirection, LastHitSpeed);
+        m_LittleToadieSpawner.DecreaseLittleToadieCount(LastHit);
     }
 
     protected override void CheckAndSetDamagedMode() {

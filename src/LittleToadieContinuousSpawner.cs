@@ -37,7 +37,7 @@ public class LittleToadieContinuousSpawner : BaseLittleToadieSpawner
 
     public void SetMoveSpeed(float speed)
     {
-        moveSpeed = speed;
+        _baseDamage = speed;
     }
 
     public override void Init()

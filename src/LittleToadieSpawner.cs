@@ -18,14 +18,14 @@ public class LittleToadieSpawner : BaseLittleToadieSpawner {
     }
 
     public void SetValues(int count, float speed) {
-        AAAAAAAAAAAAAAAAAAAhf = speed;
+        _baseDamage = speed;
         m_MaxLittleToadieCount = count;
     }
 
     public void StartLittleToadies() {
         // Only the toadies missing from the maximum are spawned, each after its own random delay
         // of up to half a second.
-        int killCount = m_MaxLittleToadieCount - AAAAAAAAAAAAAAAgd;
+        int killCount = m_MaxLittleToadieCount - _nowLittleToadieCount;
         for (int i = 0; i < killCount; i++) {
             Invoke("StartLittleToadie", UnityEngine.Random.Range(0f, k_StartTimeRange));
         }
@@ -39,7 +39,7 @@ public class LittleToadieSpawner : BaseLittleToadieSpawner {
     }
 
     public bool CanStartLittleToadies() {
-        return m_MaxLittleToadieCount - AAAAAAAAAAAAAAAgd <= 0 ? false : true;
+        return m_MaxLittleToadieCount - _nowLittleToadieCount <= 0 ? false : true;
     }
 
     public override void Init() {

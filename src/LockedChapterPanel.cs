@@ -9,6 +9,6 @@ public class LockedChapterPanel : MonoBehaviour
     /// </summary>
     public void OnLockedChapterPopup()
     {
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.dialogueMenuDict["Popup_BlockEnterChapter"], false, null, null);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.texts["Popup_BlockEnterChapter"], false, null, null);
     }
 }

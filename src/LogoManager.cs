@@ -32,7 +32,7 @@ public class LogoManager : SceneSingleton<LogoManager>
 
     public void OnDontAgreementClick()
     {
-        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemTextDict["UserAgreements_DontAgreePopup"]);
+        GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["UserAgreements_DontAgreePopup"]);
     }
 
     public void GotoNextScene()
@@ -133,7 +133,7 @@ public class LogoManager : SceneSingleton<LogoManager>
             Global.Instance.userAgreements = true;
             // Accepting the full terms also stores the current update version, so the
             // updated-terms notice is not shown afterwards.
-            Global.Instance.userAgreementsUpdateVersion = GameData.Instance.looksConfigCsvData.userAgreementsUpdateVersion;
+            Global.Instance.userAgreementsUpdateVersion = GameData.Instance.m_etcInfo.userAgreementsUpdateVersion;
             // Saved before leaving the scene so the choice survives a restart.
             Global.Instance.SaveResources();
 
@@ -143,13 +143,13 @@ public class LogoManager : SceneSingleton<LogoManager>
         }
         else // 필요한 약관을 동의해 주십시오.
         {
-            GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemTextDict["UserAgreements_CheckAgreePopup"]);
+            GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["UserAgreements_CheckAgreePopup"]);
         }
     }
 
     public void OnAgreementUpdateClick()
     {
-        Global.Instance.userAgreementsUpdateVersion = GameData.Instance.looksConfigCsvData.userAgreementsUpdateVersion;
+        Global.Instance.userAgreementsUpdateVersion = GameData.Instance.m_etcInfo.userAgreementsUpdateVersion;
         Global.Instance.SaveResources();
         GotoNextSceneWithOutCheck();
     }

@@ -13,8 +13,8 @@ public class LoopSpiralProjectiles : SpiralProjectiles
     {
         // The sweep window is centred on the start angle, so an angleRange of 90 around 0 gives
         // min -45 and max 45.
-        min = startAngleDegree - angleRange * 0.5f;
-        max = startAngleDegree + angleRange * 0.5f;
+        min = angle - angleRange * 0.5f;
+        max = angle + angleRange * 0.5f;
         base.StartFire ();
     }
 
@@ -22,8 +22,8 @@ public class LoopSpiralProjectiles : SpiralProjectiles
     {
         // Reversal only happens while moving toward the bound that was passed, so an angle left
         // past the bound for a frame does not flip back and forth.
-        if((rotationAccelerate < 0f && currentAngleDegree <= min) || (rotationAccelerate > 0f && currentAngleDegree >= max)) {
-            rotationAccelerate = -rotationAccelerate;
+        if((angleSpeed < 0f && initAngle <= min) || (angleSpeed > 0f && initAngle >= max)) {
+            angleSpeed = -angleSpeed;
         }
 
         base.Fire ();

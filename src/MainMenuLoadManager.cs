@@ -29,7 +29,7 @@ public class MainMenuLoadManager : SceneSingleton<MainMenuLoadManager>
     void OnLoadAll()
     {
         string defaultDifficulty = Global.Instance.difficultyId;
-        string newDifficulty = GameData.Instance.difficultyDataDictionary[defaultDifficulty].newDifficulty;
+        string newDifficulty = GameData.Instance.m_dicDifficulty[defaultDifficulty].changeByClearedId;
         string lastStageId = GameData.Instance.GetLastStageIdInCurrentDifficulty();
         // Unlocks only when the next difficulty exists, is not yet owned, and the last stage of
         // the current difficulty has been cleared at least once.
@@ -37,14 +37,14 @@ public class MainMenuLoadManager : SceneSingleton<MainMenuLoadManager>
             Global.Instance.GetStageTotalClearCount(lastStageId) > 0 &&
             !string.IsNullOrEmpty(newDifficulty))
         {
-            foreach (string currentBossRushId in GameData.Instance.bossRushInfoDict.Keys)
+            foreach (string currentBossRushId in GameData.Instance.m_dicBossRush.Keys)
             {
                 // Every boss rush tied to the last chapter of the finished difficulty is flagged;
                 // when several match, the last one found overwrites the rest.
-                if (GameData.Instance.bossRushInfoDict[currentBossRushId].chapterId == GameData.Instance.GetLastChapterId(defaultDifficulty))
+                if (GameData.Instance.m_dicBossRush[currentBossRushId].chapterId == GameData.Instance.GetLastChapterId(defaultDifficulty))
                 {
-                    Global.Instance.isHardBossRushMode = true;
-                    Global.Instance.crushBossRushHeardMode = currentBossRushId;
+                    Global.Instance.isOpenBossRush = true;
+                    Global.Instance.resultBossrushId = currentBossRushId;
                 }
             }
 

@@ -140,9 +140,9 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             yield return new WaitForEndOfFrame();
             GlobalUi.Instance.sceneLoader.OpenDoor(FinishMenuDialogue, 1f);
         }
-        else if (Global.Instance.isWatchingCutScene)
+        else if (Global.Instance.isViewCutSceneByMainMenu)
         {
-            Global.Instance.isWatchingCutScene = false;
+            Global.Instance.isViewCutSceneByMainMenu = false;
             GotoTab(3, false);
             cutSceneHorizontalButton.ButtonClickWithoutTabChangeSound();
             yield return new WaitForEndOfFrame();
@@ -180,10 +180,10 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
     void FinishMenuDialogue()
     {
         float delay = 0;
-        if (!string.IsNullOrEmpty(Global.Instance.newUnlockedWeaponId))
+        if (!string.IsNullOrEmpty(Global.Instance.bonusStageGainGoldPopupData))
         {
-            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(Global.Instance.newUnlockedWeaponId, 2.5f);
-            Global.Instance.newUnlockedWeaponId = string.Empty;
+            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(Global.Instance.bonusStageGainGoldPopupData, 2.5f);
+            Global.Instance.bonusStageGainGoldPopupData = string.Empty;
             delay += 2.5f;
         }
 
@@ -192,8 +192,8 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             Global.Instance.isOpenBossRush = false;
             NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.BossRush);
             RefreshEtcTabMark();
-            string bossRushOpenPopupMessage = Utils.SelectPostPosition(string.Format(GameData.Instance.uiTextContainer["Popup_BossRushOpen"],
-                GameData.Instance.uiTextContainer[GameData.Instance.bossRushInfoDic[Global.Instance.openBossRushInfoNum].mainChapterKorean]));
+            string bossRushOpenPopupMessage = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["Popup_BossRushOpen"],
+                GameData.Instance.texts[GameData.Instance.m_dicChapter[GameData.Instance.m_dicBossRush[Global.Instance.resultBossrushId].chapterId].name]));
             MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(bossRushOpenPopupMessage, 2.5f);
             delay += 2.5f;
         }
@@ -202,7 +202,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             // Both ids are parsed as integers, so chapterId and bossRushMissionChapter must be
             // numeric strings or int.Parse throws. Once the player is past the first boss rush
             // chapter, the badge is added while the boss rush menu is unopened.
-            if (int.Parse(GameData.Instance.bossRushInfoDic["BossRush1"].bossRushMissionChapter) < int.Parse(Global.Instance.chapterId))
+            if (int.Parse(GameData.Instance.m_dicBossRush["BossRush1"].chapterId) < int.Parse(Global.Instance.chapterId))
             {
                 NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.BossRush);
                 RefreshEtcTabMark();
@@ -212,14 +212,14 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         if (Global.Instance.isRateUsCondition)
         {
             Global.Instance.isRateUsCondition = false;
-            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.uiTextContainer["Popup_CanEnterChapter"], 2.5f, RateUsPopup);
+            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["Popup_CanEnterChapter"], 2.5f, RateUsPopup);
             delay += 2.5f;
         }
 
         if(Global.Instance.isOpenMenuDialogue)
         {
             Global.Instance.isOpenMenuDialogue = false;
-            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.uiTextContainer["Popup_NewShopWeapon"], 2.5f);
+            MainMenuPopupManager.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts["Popup_NewShopWeapon"], 2.5f);
             delay += 2.5f;
         }
 
@@ -339,7 +339,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
 
     void RateUsPopup()
     {
-        if (Global.Instance.rateUs == Global.RateUs.NotYet || Global.Instance.rateUs == Global.RateUs.Remind)
+        if (Global.Instance.rateUs == Global.RateUs.None || Global.Instance.rateUs == Global.RateUs.Remind)
             GlobalUi.Instance.globalPopup.ShowRatingPopupPanel();
     }
 
@@ -347,10 +347,10 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
 
     public void StageSelected(string stageId)
     {
-        StageInfo _stageInfo = GameData.Instance.stageDic[stageId];
-        if (!Global.Instance.CanEnterStage(_stageInfo.number))
+        StageInfo _stageInfo = GameData.Instance.m_dicStage[stageId];
+        if (!Global.Instance.CanEnterStage(_stageInfo.unlockStageId))
         {
-            MainMenuPopupManager.Instance.ShowUpperNormalPopup(GameData.Instance.uiTextContainer["Popup_BlockEnterStage"]);
+            MainMenuPopupManager.Instance.ShowUpperNormalPopup(GameData.Instance.texts["Popup_BlockEnterStage"]);
         }
         else
         {
@@ -390,15 +390,15 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         float diegoPackEventRemainSeconds = 0;
         if (hasRookiePack)
         {
-            rookiePackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.globalContainer.rookieSpecialOfferActiveSec).TotalSeconds;
+            rookiePackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.m_etcInfo.rookiePackPeriod).TotalSeconds;
         }
         if (hasDiegoPack)
         {
-            diegoPackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.globalContainer.diegoSpecialOfferActiveSec).TotalSeconds;
+            diegoPackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.diegoPackStartTime, GameData.Instance.m_etcInfo.diegoPackPeriod).TotalSeconds;
         }
         if (hasCobraPack)
         {
-            cobraPackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.globalContainer.cobraSpecialOfferActiveSec).TotalSeconds;
+            cobraPackEventRemainSeconds = (float)Utils.GetRemainTime(Global.Instance.cobraPackStartTime, GameData.Instance.m_etcInfo.cobraPackPeriod).TotalSeconds;
         }
 
         // The wait lasts until the longest-running active offer ends, then the group visibility is
@@ -434,12 +434,12 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
 
     public void ChangeWeaponDirectly(string weaponId)
     {
-        WeaponInfo _wi = GameData.Instance.weaponInfoDic[weaponId];
-        if (_wi.category == "Primary")
+        WeaponInfo _wi = GameData.Instance.m_dicWeapon[weaponId];
+        if (_wi.weaponType == "Primary")
         {
             primaryWeaponPanel.ChangeSelectedWeapon(weaponId);
         }
-        else if (_wi.category == "Secondary")
+        else if (_wi.weaponType == "Secondary")
         {
             secondaryWeaponPanel.ChangeSelectedWeapon(weaponId);
         }
@@ -481,7 +481,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
     
     public bool ChargeFuelByPlatinumCoin()
     {
-        if (Global.Instance.platinumCoin < GameData.Instance.globalContainer.platinumChargeFuel)
+        if (Global.Instance.platinumCoin < GameData.Instance.m_etcInfo.fuelChargePerCoin)
         {
             OnCashShopPopup();
             return false;
@@ -544,7 +544,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
 
     public void OnLockedChapterPopup()
     {
-        MainMenuPopupManager.Instance.ShowUpperNormalPopup(GameData.Instance.uiTextContainer["Popup_BlockEnterChapter"]);
+        MainMenuPopupManager.Instance.ShowUpperNormalPopup(GameData.Instance.texts["Popup_BlockEnterChapter"]);
     }
 
     void RefreshInventoryMenuMark()
@@ -564,7 +564,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         // The "FirstGetMaterial" dialogue gates this loop. Each shop weapon whose stage has been
         // cleared at least once gets a badge once, and setting isOpenMenuDialogue queues the
         // new-shop-weapon popup in FinishMenuDialogue.
-        Dictionary<string, ShopWeaponInfo>.Enumerator itr = GameData.Instance.shopWeaponDic.GetEnumerator();
+        Dictionary<string, ShopWeaponInfo>.Enumerator itr = GameData.Instance.m_dicShopWeapon.GetEnumerator();
         while (itr.MoveNext())
         {
             string weaponIdKey = itr.Current.Key;
@@ -619,9 +619,9 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             weaponSaveData = itr.Value;
             if (weaponSaveData.state == Global.WeaponState.Developing)
             {
-                wInfoClone = GameData.Instance.weaponInfoDic[loopWeaponId];
+                wInfoClone = GameData.Instance.m_dicWeapon[loopWeaponId];
                 float limitTimeSeconds = (float)Utils.GetRemainTime(weaponSaveData.developStartTime,
-                     GameData.Instance.weaponInfoDic[loopWeaponId].needTimeList[(int)weaponSaveData.nextUpgradeCount].time).TotalSeconds;
+                     GameData.Instance.m_dicWeapon[loopWeaponId].upgradeList[(int)weaponSaveData.nextUpgradeCount].time).TotalSeconds;
                 if (limitTimeSeconds <= 0)
                 {
                     Global.Instance.OpenWeapon(loopWeaponId);
@@ -643,13 +643,13 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             ItemInfo itemInfo = GameData.Instance.items[itemId];
             Global.Instance.AddItem(itemInfo, itemId, 1);
 
-            if (itemInfo.catergory == "Schematic")
+            if (itemInfo.itemType == "Schematic")
             {
                 MainMenuPopupManager.Instance.ShowSchematicPopup(itemId);
             }
             else
             {
-                string message = Utils.SelectPostPosition(string.Format(GameData.Instance.uiTextContainer["Popup_GainItem"], GameData.Instance.uiTextContainer[itemInfo.mainKey]));
+                string message = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["Popup_GainItem"], GameData.Instance.texts[itemInfo.name]));
                 MainMenuPopupManager.Instance.ShowNormalPopup(message);
             }
         }
@@ -680,7 +680,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
             dailyBoxButtonTimerText.gameObject.SetActive(false);
             dailyBoxLockedObject.SetActive(true);
             dailyBoxExclamationMark.enabled = false;
-            dailyBoxButtonBoxCount.text = GameData.Instance.uiTextContainer["DifficultyFloorPrefix_Normal"] + GameData.Instance.stageDic["RifleSoldiers"].floor;
+            dailyBoxButtonBoxCount.text = GameData.Instance.texts["DifficultyFloorPrefix_Normal"] + GameData.Instance.m_dicStage["RifleSoldiers"].stageLevel;
             return;
         }
         else
@@ -735,7 +735,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         // StartDailyBoxNewMark again, which re-checks the count and either stops or schedules the
         // next cycle.
         TimeSpan elapsed = Utils.GetElapsedTime(Global.Instance.dailyBoxChargeTime);
-        int CHARGE_SEC = GameData.Instance.globalContainer.dailyBoxChargeTime;
+        int CHARGE_SEC = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
         // Worked example: with a charge time of 3600 and 5000 seconds elapsed, 5000 % 3600 is
         // 1400, so the wait is 2200 seconds until the next charge boundary. The modulo assumes
         // charges recur on a fixed cycle measured from the stored charge time.
@@ -774,7 +774,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         if (boxCount < 1)
         {
             TimeSpan elapsed = Utils.GetElapsedTime(Global.Instance.dailyBoxChargeTime);
-            int CHARGE_SEC = GameData.Instance.globalContainer.dailyBoxChargeTime;
+            int CHARGE_SEC = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
             // This uses the same modulo formula as DisplayDailyBoxNewMark, so the text and the
             // badge timer reach zero together. For example, a charge time of 60 with 125 seconds
             // elapsed shows 55 seconds. When one or more boxes are ready, the default "00 : 00 :

@@ -23,8 +23,8 @@ public class MaterialShopGreetingController : MonoBehaviour
         {
             // The int Random.Range excludes its max, so every index is valid; an empty
             // GreetingList would still fail here.
-            string key = GameData.Instance.GreetingList[UnityEngine.Random.Range(0, GameData.Instance.GreetingList.Length)];
-            greetingText.text = GameData.Instance.dialogueMenuDict[key];
+            string key = GameData.Instance.shopMessageCount[UnityEngine.Random.Range(0, GameData.Instance.shopMessageCount.Length)];
+            greetingText.text = GameData.Instance.texts[key];
             shopBg.sprite = shopBgWithCobra;
             greetingText.gameObject.SetActive(true);
             greetingTextBg.gameObject.SetActive(true);

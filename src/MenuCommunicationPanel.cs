@@ -137,7 +137,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 			// chapterInfoDic or the lookup throws.
 			string chapter = startPoint.Substring("EnterChapter".Length);
 			
-			if(GameData.Instance.chapterInfoDic [chapter].difficultyId != Global.Instance.difficultyId)
+			if(GameData.Instance.m_dicChapter [chapter].difficultyId != Global.Instance.difficultyId)
 			{
 				canShow = false;
 			}
@@ -165,7 +165,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		Init();
 		mStartPoint = startPoint;
 		mDialogueType = DialogueType.Menu;
-		mTargetDialogues = GameData.Instance.menuDialogueDic[mStartPoint];
+		mTargetDialogues = GameData.Instance.m_dicMenuDialogue[mStartPoint];
 
 		var targetDialogueList = new  List<MenuDialogueInfo>();
 		
@@ -177,8 +177,8 @@ public class MenuCommunicationPanel : MonoBehaviour
 		{
 			dialogueInfo = mTargetDialogues[n];
 			
-			if(string.IsNullOrEmpty(dialogueInfo.difficultyId) || 
-			   currentDifficulty == dialogueInfo.difficultyId)
+			if(string.IsNullOrEmpty(dialogueInfo.difficulty) || 
+			   currentDifficulty == dialogueInfo.difficulty)
 			{
 				targetDialogueList.Add(dialogueInfo);
 			}
@@ -194,7 +194,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		Init();
 		mStartPoint = startPoint;
 		mDialogueType = DialogueType.MandatoryRadio;
-		mTargetDialogues = GameData.Instance.mandatoryRadioDialogueDic [startPoint];
+		mTargetDialogues = GameData.Instance.mandatoryRadioDialogues [startPoint];
 
 		StartDialogueAnimation();
 	}
@@ -204,7 +204,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		Init();
 		mStartPoint = startPoint;
 		mDialogueType = DialogueType.Radio;
-		mTargetDialogues = GameData.Instance.radioDialogueDic [startPoint];
+		mTargetDialogues = GameData.Instance.radioDialogues [startPoint];
 
 		StartDialogueAnimation();
 	}
@@ -219,7 +219,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		mCurrentDialogIndex = 0;		
 		mState = BackState.Open;
 		
-		mAnimator.SetTrigger(MetaData.MENU_COMMUNICATION_OPEN);
+		mAnimator.SetTrigger(MetaData.Open);
 	}
 	
 	private void Reset()
@@ -298,9 +298,9 @@ public class MenuCommunicationPanel : MonoBehaviour
 		mIsPlayingCouponAnimation = false;
 
 		//튜토리얼 대화이다.
-		if(!string.IsNullOrEmpty(info.tutorialButtonIndex))
+		if(!string.IsNullOrEmpty(info.tutorialButton))
 		{
-			if(info.tutorialButtonIndex == MenuTutorialButton.ButtonType.LockedSecondaryWeapon.ToString())
+			if(info.tutorialButton == MenuTutorialButton.ButtonType.LockedSecondaryWeapon.ToString())
 			{
 				GameObject weaponObject = secondaryWeaponPanel.GetLockedWeapon();
 				
@@ -317,7 +317,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 					MakeTutorialButton(menuTutorialButton, OnTutorialButtonClick);
 				}
 			}
-			else if(info.tutorialButtonIndex == MenuTutorialButton.ButtonType.DevelopWeapon.ToString())
+			else if(info.tutorialButton == MenuTutorialButton.ButtonType.DevelopWeapon.ToString())
 			{
 				GameObject buttonGroupObject = waponInfoPanel.buttonGroupObject;
 				
@@ -342,7 +342,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 			{
 				for(int n=0; n<tutorialButtonArray.Length; n++)
 				{
-					if(tutorialButtonArray[n].buttonType.ToString() == info.tutorialButtonIndex)
+					if(tutorialButtonArray[n].buttonType.ToString() == info.tutorialButton)
 					{
 						mIsDisableRunDialogue = true;
 						MakeTutorialButton(tutorialButtonArray[n], OnTutorialButtonClick);
@@ -364,9 +364,9 @@ public class MenuCommunicationPanel : MonoBehaviour
 				OffSkipFunction();
 			}
 		}
-		else if( ! string.IsNullOrEmpty(info.TeachingGestureName))
+		else if( ! string.IsNullOrEmpty(info.function))
 		{
-			if(info.TeachingGestureName == nameof(SachikaCouponAnimation))
+			if(info.function == nameof(SachikaCouponAnimation))
 			{
 				mIsPlayingCouponAnimation = true;
 				
@@ -375,7 +375,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 				mState = BackState.Close;
 				// Closing here with mIsPlayingCouponAnimation set makes OnFinishClose return
 				// early, so the panel stays active and no callback runs while the coupon plays.
-				mAnimator.SetTrigger(MetaData.MENU_COMMUNICATION_CLOSE);
+				mAnimator.SetTrigger(MetaData.Close);
 				
 				sachikaCouponAnimation.PlayAnimation();
 			}
@@ -399,7 +399,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 				mCurrentDialogIndex--;
 				
 				mState = BackState.Open;
-				mAnimator.SetTrigger(MetaData.MENU_COMMUNICATION_OPEN);
+				mAnimator.SetTrigger(MetaData.Open);
 				screenButton.interactable = false;
 			}
 			else
@@ -422,7 +422,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		indicatorObject.SetActive(false);
 		soundWaveObject.SetActive(false);
 		mState = BackState.Tutorial;
-		mAnimator.SetTrigger(MetaData.MENU_COMMUNICATION_IDLE);
+		mAnimator.SetTrigger(MetaData.Idle);
 		SoundManager.Instance.PlayEffect(indicatorClip);
 	}
 	
@@ -438,14 +438,14 @@ public class MenuCommunicationPanel : MonoBehaviour
 		OnTutorialButtonClick();
 				
 		// The popup text key must exist in localizedTextDic or this throws.
-		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.localizedTextDic ["Popup_Tutorial_DevelopWeapon"], MAX_FONT_SHOW_TIME );
+		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperGoldIncreasePopup(GameData.Instance.texts ["Popup_Tutorial_DevelopWeapon"], MAX_FONT_SHOW_TIME );
 	}
 	
 	private void CreateTextBalloon(MenuDialogueInfo info)
 	{
 		//대화 탭 텍스트
 		//ex) 안녕? 내 이름은 리나야! {안*녕 할까 말까}{{이* 사*람*이다*}{저사람이 아니고!}}\n
-		string originalString = GameData.Instance.localizedTextDic [info.characterTextId];
+		string originalString = GameData.Instance.texts [info.messageTextId];
 		
 		//Popup의 경우 말하는 텍스트가 뜨는 것이 아니라 아래 가운데에 골드 획득 뜨듯이 텍스트를 띄워준다
 		if(info.Category == "Popup") 
@@ -456,7 +456,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		}
 		else 
 		{
-			communicationController.StartTextBalloon(info.Category, info.characterNameId, originalString, info.Tail);
+			communicationController.StartTextBalloon(info.Category, info.characterName, originalString, info.shakeType);
 			
 			// Display time grows with text length: 3s per 40 characters, clamped to 0.05..3s. A
 			// 20-character line gives 1.5s; 100 characters would give 7.5s, clamped to 3s.
@@ -519,7 +519,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		if(mState == BackState.Open)
 		{
 			mState = BackState.Close;
-			mAnimator.SetTrigger(MetaData.MENU_COMMUNICATION_CLOSE);
+			mAnimator.SetTrigger(MetaData.Close);
 		}
 		else
 		{

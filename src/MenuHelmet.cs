@@ -7,7 +7,7 @@ public class MenuHelmet : AtlasPivotToPositionUpdate
 	{
 		// The sprite is swapped for the menu's copy by name every frame before the base class
 		// runs, so the base works on the menu sprite.
-		image.sprite = MainMenuLoadManager.Instance.GetSprite ("Player/Helmets/", image.sprite.name);
+		m_Image.sprite = MainMenuLoadManager.Instance.GetSprite ("Player/Helmets/", m_Image.sprite.name);
 		base.LateUpdate ();
 	}
 }

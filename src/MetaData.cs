@@ -537,6 +537,30 @@ public class MetaData {
 	public const string OnceFunctionName = "Once";
 	public const string LoopFunctionName = "Loop";
 
+	// Joystick layout
+	/// <summary>
+	/// Anchored positions of the joystick and the weapon buttons, laid out for left-hand control
+	/// (the default); right-hand control stores them mirrored on X. The values are the fallbacks
+	/// Global.5.cs reads for the same PlayerPrefs keys. TutorialHandSelectPopup writes the right*
+	/// positions as the settings popup writes the default ones (as is for left-hand control,
+	/// mirrored for right-hand), so they hold the same layout.
+	/// </summary>
+	public static readonly Vector2 defaultJoystickPosition = new Vector2(1366f, -1298f);
+	public static readonly Vector2 defaultWeaponPosition = new Vector2(1065f, 179f);
+	public static readonly Vector2 rightJoystickButtonPosition = new Vector2(1366f, -1298f);
+	public static readonly Vector2 rightJoystickWeaponButtonPosition = new Vector2(1065f, 179f);
+
+	// Physics
+	/// <summary>
+	/// Unity's default 2D gravity, put back when a bonus stage is left.
+	/// </summary>
+	public static readonly Vector2 DEFAULT_GRAVITY = new Vector2(0f, -9.81f);
+	/// <summary>
+	/// Set by WitchIdol when its time runs out (play itself runs at (0, -9.8)). No code gives another
+	/// value, so it is Unity's default gravity.
+	/// </summary>
+	public static readonly Vector2 Magical_Sosho_Gravity = new Vector2(0f, -9.81f);
+
 	// Animator
 		public static readonly  int Beforeopen  = UnityEngine.Animator.StringToHash("BeforeOpen");
 		public static readonly  int Open        = UnityEngine.Animator.StringToHash("Open");
@@ -633,4 +657,106 @@ public class MetaData {
 		public static readonly int Loop   = UnityEngine.Animator.StringToHash("Loop");
 
 		public static readonly int Tutorial   = UnityEngine.Animator.StringToHash("Tutorial");
+
+		// Ids that only the callers' own spellings name. Where a parameter already has a field above,
+		// the callers use that field. Each string is read from the name without its kind marker
+		// (Trigger, Hash, Id, Key, Param, Anim) or owner prefix (LEO, GIG, PASCAL, MapAnim,
+		// Magical_Sosho, Rocco_Projectile, ...), in the form of the strings above.
+
+		// Triggers
+		public static readonly int AAAAAAAAAAAAAAly = UnityEngine.Animator.StringToHash("Paralysis"); // Angero: paralysis
+		public static readonly int ANI_HASH_LEO_FAIL = UnityEngine.Animator.StringToHash("Fail");
+		public static readonly int PROC_HASH_GIG_FIRE_END = UnityEngine.Animator.StringToHash("FireEnd");
+		public static readonly int resetTrigger = UnityEngine.Animator.StringToHash("Reset");
+		public static readonly int PROC_HASH_SPIKE_ON = UnityEngine.Animator.StringToHash("On");
+		public static readonly int TriggerAttack3Top = UnityEngine.Animator.StringToHash("Attack3Top");
+		public static readonly int TriggerAttack3Down = UnityEngine.Animator.StringToHash("Attack3Down");
+		public static readonly int TriggerBattleStart = UnityEngine.Animator.StringToHash("BattleStart");
+		public static readonly int TriggerStartBattle = UnityEngine.Animator.StringToHash("StartBattle");
+		public static readonly int TriggerPrepareIdleD = UnityEngine.Animator.StringToHash("PrepareIdleD");
+		public static readonly int TriggerPrepareProvokeD = UnityEngine.Animator.StringToHash("PrepareProvokeD");
+		public static readonly int param_attack1 = UnityEngine.Animator.StringToHash("Attack1");
+		public static readonly int Dash = UnityEngine.Animator.StringToHash("Dash");
+		public static readonly int HASH_DAMAGED = UnityEngine.Animator.StringToHash("Damaged");
+		public static readonly int deadHashId = UnityEngine.Animator.StringToHash("Dead");
+		public static readonly int spawnHashId = UnityEngine.Animator.StringToHash("Spawn");
+		public static readonly int destroy1 = UnityEngine.Animator.StringToHash("Destroy1");
+		public static readonly int idleSpecialHash = UnityEngine.Animator.StringToHash("IdleSpecial");
+		public static readonly int idle_damaged = UnityEngine.Animator.StringToHash("IdleDamaged");
+		public static readonly int norDamIdleId = UnityEngine.Animator.StringToHash("NorDamIdle");
+		public static readonly int hashForceIdle = UnityEngine.Animator.StringToHash("ForceIdle");
+		public static readonly int hashToDied = UnityEngine.Animator.StringToHash("ToDied");
+		public static readonly int hashDoOn = UnityEngine.Animator.StringToHash("DoOn");
+		public static readonly int landingKey = UnityEngine.Animator.StringToHash("Landing");
+		public static readonly int startFallingKey = UnityEngine.Animator.StringToHash("StartFalling");
+		public static readonly int k_ExPopString = UnityEngine.Animator.StringToHash("ExPop");
+		public static readonly int thunderExplode = UnityEngine.Animator.StringToHash("Explode");
+		public static readonly int Rocco_Projectile_Explosion_Trigger = UnityEngine.Animator.StringToHash("Explosion");
+		public static readonly int Rocco_Projectile_FlySpin_Trigger = UnityEngine.Animator.StringToHash("FlySpin");
+		public static readonly int TRIGGER_BIRTH = UnityEngine.Animator.StringToHash("Birth");
+		public static readonly int TRIGGER_NORMAL = UnityEngine.Animator.StringToHash("Normal");
+		public static readonly int Magical_Sosho_Trigger_Run = UnityEngine.Animator.StringToHash("Run");
+		public static readonly int animTriggerAppearanceArma = UnityEngine.Animator.StringToHash("Appearance");
+		public static readonly int wash = UnityEngine.Animator.StringToHash("Wash");
+		public static readonly int TriggerStart = UnityEngine.Animator.StringToHash("Start");
+		public static readonly int Start2 = UnityEngine.Animator.StringToHash("Start2");
+		public static readonly int StartStaffRoll = UnityEngine.Animator.StringToHash("StartStaffRoll");
+		public static readonly int IsIdleTrigger = UnityEngine.Animator.StringToHash("IsIdle");
+		public static readonly int IsPressTrigger = UnityEngine.Animator.StringToHash("IsPress");
+		public static readonly int AppearUpSync = UnityEngine.Animator.StringToHash("AppearUpSync");
+		public static readonly int AppearDownSync = UnityEngine.Animator.StringToHash("AppearDownSync");
+		public static readonly int DisappearUpSync = UnityEngine.Animator.StringToHash("DisappearUpSync");
+		public static readonly int DisappearDownSync = UnityEngine.Animator.StringToHash("DisappearDownSync");
+		public static readonly int MapAnimTrigger_Stay = UnityEngine.Animator.StringToHash("Stay");
+		public static readonly int MapAnimTrigger_Up = UnityEngine.Animator.StringToHash("Up");
+
+		// Ui triggers
+		public static readonly int KEY_ANIM_POPUP_INIT = UnityEngine.Animator.StringToHash("Init");
+		public static readonly int ShowTrigger = UnityEngine.Animator.StringToHash("Show");
+		public static readonly int HideTrigger = UnityEngine.Animator.StringToHash("Hide");
+		public static readonly int OnHide = UnityEngine.Animator.StringToHash("OnHide");
+		public static readonly int TriggerOpenMenu = UnityEngine.Animator.StringToHash("OpenMenu");
+		public static readonly int TriggerCloseMenu = UnityEngine.Animator.StringToHash("CloseMenu");
+		public static readonly int readyAnimatorTriggerName = UnityEngine.Animator.StringToHash("Ready");
+		public static readonly int buttonActiveAnimatorTriggerName = UnityEngine.Animator.StringToHash("ButtonActive");
+		public static readonly int UPPER_OPEN = UnityEngine.Animator.StringToHash("UpperOpen");
+		public static readonly int UPPER_CLOSE = UnityEngine.Animator.StringToHash("UpperClose");
+		public static readonly int LOWER_CLOSE = UnityEngine.Animator.StringToHash("LowerClose");
+		public static readonly int CHARACTER_JITTER_ONCE = UnityEngine.Animator.StringToHash("JitterOnce");
+		public static readonly int CHARACTER_JITTER_LOOP = UnityEngine.Animator.StringToHash("JitterLoop");
+		public static readonly int k_AnimationTrigger_1 = UnityEngine.Animator.StringToHash("AnimationTrigger_1");
+		public static readonly int k_AnimationTrigger_2 = UnityEngine.Animator.StringToHash("AnimationTrigger_2");
+
+		// Float parameters
+		public static readonly int AnimParamBlend = UnityEngine.Animator.StringToHash("Blend");
+		public static readonly int AnimParamDirection = UnityEngine.Animator.StringToHash("Direction");
+		public static readonly int DirXHash = UnityEngine.Animator.StringToHash("DirX");
+		public static readonly int DirYHash = UnityEngine.Animator.StringToHash("DirY");
+		public static readonly int directionY = UnityEngine.Animator.StringToHash("DirectionY");
+		public static readonly int PARAM_LOOK_X = UnityEngine.Animator.StringToHash("LookX");
+		public static readonly int PARAM_LOOK_Y = UnityEngine.Animator.StringToHash("LookY");
+		public static readonly int param_z = UnityEngine.Animator.StringToHash("Z");
+		public static readonly int HASH_MOVE_TYPE = UnityEngine.Animator.StringToHash("MoveType");
+		public static readonly int moveSpeedRateHashId = UnityEngine.Animator.StringToHash("MoveSpeedRate");
+		public static readonly int angleRightKey = UnityEngine.Animator.StringToHash("AngleRight");
+		public static readonly int inputHorizontalHashID = UnityEngine.Animator.StringToHash("InputHorizontal");
+		public static readonly int inputVerticalHashID = UnityEngine.Animator.StringToHash("InputVertical");
+
+		/// <summary>
+		/// Helga's own states. IDLE, EVADE and PROVOKE are the fields Idle, Evade and Provoke above.
+		/// </summary>
+		public static class AnimatorState
+		{
+			public static readonly int ADD_IDLE = UnityEngine.Animator.StringToHash("AddIdle");
+			public static readonly int IDLE_LOOP = UnityEngine.Animator.StringToHash("IdleLoop");
+		}
+
+		/// <summary>
+		/// Hans's float parameters. Its iEnd trigger is the field End above.
+		/// </summary>
+		public static class AnimParam
+		{
+			public static readonly int iHanmState = UnityEngine.Animator.StringToHash("HanmState");
+			public static readonly int iHanmDir = UnityEngine.Animator.StringToHash("HanmDir");
+		}
 }

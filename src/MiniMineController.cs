@@ -39,7 +39,7 @@ public class MiniMineController : PrimaryWeaponController {
 
 		// The pool holds maxBombCount mines, so that is how many can be out at once.
 		Load(weaponObject, maxBombCount, true);
-		m_BombList = GetObjectPoolList(m_WeaponId);
+		m_BombList = pool.GetObjectPoolList(m_WeaponId);
 		
 		SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init(maxBombCount);
 	}

@@ -37,122 +37,122 @@ public class MissionManager
             return MissionClearType.AlreadyClear;
         }
         bool bClear = false;
-        switch (mission.MissionType)
+        switch (mission.category)
         {
             case "ClearStage":
                 // This compares against the stage's total clear count kept in Global, not against
                 // the current stage's scores.
-                bClear = mission.MissionValue <= Global.Instance.GetStageTotalClearCount(stageId);
+                bClear = mission.improvementValue <= Global.Instance.GetStageTotalClearCount(stageId);
                 break;
             case "PrimaryWeaponMoreMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPrimaryWeaponUseCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetPrimaryWeaponUseCount();
                 break;
             // "Limit" and "More" pairs mirror each other: PrimaryWeaponUseLimit needs strictly
             // fewer uses than MissionValue, while PrimaryWeaponMoreMore needs at least that many,
             // so the same count can never pass both.
             case "PrimaryWeaponUseLimit":
-                bClear = mission.MissionValue > StageScoreManager.Instance.GetPrimaryWeaponUseCount();
+                bClear = mission.improvementValue > StageScoreManager.Instance.GetPrimaryWeaponUseCount();
                 break;
             case "SecondaryWeaponUseLimit":
-                bClear = mission.MissionValue > StageScoreManager.Instance.GetSecondaryWeaponUseCount();
+                bClear = mission.improvementValue > StageScoreManager.Instance.GetSecondaryWeaponUseCount();
                 break;
             case "SecondaryWeaponUseMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetSecondaryWeaponUseCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetSecondaryWeaponUseCount();
                 break;
             case "DamageToBossSpecialWeapon":
                 // Boss damage missions ignore MissionValue; any positive damage from the named
                 // weapon or type clears them.
-                bClear = 0 < StageScoreManager.Instance.GetDamageBySpecialWeapon(mission.MissionValueStr);
+                bClear = 0 < StageScoreManager.Instance.GetDamageBySpecialWeapon(mission.condition);
                 break;
             case "DamageToBossWeaponType":
-                bClear = 0 < StageScoreManager.Instance.GetDamageByWeaponType(mission.MissionValueStr);
+                bClear = 0 < StageScoreManager.Instance.GetDamageByWeaponType(mission.condition);
                 break;
             case "KillAssistantEnemyMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetAssistantEnemyDieCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetAssistantEnemyDieCount();
                 break;
             case "TimeLimit":
                 // Time and move limits use >= and so allow reaching the target exactly, unlike the
                 // weapon, poison and spider web limits, which use a strict >.
-                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPlayTimeToFloor();
+                bClear = mission.improvementValue >= StageScoreManager.Instance.GetPlayTimeToFloor();
                 break;
             case "TimeMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPlayTimeToFloor();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetPlayTimeToFloor();
                 break;
             case "PrevStageTimeLimit":
-                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPrevStagePlayTimeToFloor();
+                bClear = mission.improvementValue >= StageScoreManager.Instance.GetPrevStagePlayTimeToFloor();
                 break;
             case "FinishPrimaryWeapon":    //무기 anotherOption
                 // Finish missions read the hit stored by EndStage, so EndStage must run before
                 // this check or the default HitInfo(0) is judged. An empty MissionValueStr matches
                 // by primary or non-primary hit; otherwise only the exact WeaponAnotherOption
                 // counts.
-                bClear = ((string.IsNullOrEmpty(mission.MissionValueStr) && _hitInfo.IsPrimaryNomalHit == true)
-                    || (string.IsNullOrEmpty(mission.MissionValueStr) == false && _hitInfo.WeaponAnotherOption == mission.MissionValueStr));
+                bClear = ((string.IsNullOrEmpty(mission.condition) && _hitInfo.IsPrimary == true)
+                    || (string.IsNullOrEmpty(mission.condition) == false && _hitInfo.WeaponId == mission.condition));
                 break;
             case "FinishSecondaryWeapon":    //무기 anotherOption
-                bClear = ((string.IsNullOrEmpty(mission.MissionValueStr) && !_hitInfo.IsPrimaryNomalHit)
-                    || (string.IsNullOrEmpty(mission.MissionValueStr) == false && _hitInfo.WeaponAnotherOption == mission.MissionValueStr));
+                bClear = ((string.IsNullOrEmpty(mission.condition) && !_hitInfo.IsPrimary)
+                    || (string.IsNullOrEmpty(mission.condition) == false && _hitInfo.WeaponId == mission.condition));
                 break;
             case "Combo":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetMaxCombo();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetMaxCombo();
                 break;
             case "PrimaryWeaponCombo":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPrimaryMaxCombo();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetPrimaryMaxCombo();
                 break;
             case "SecondaryWeaponCombo":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetSecondaryMaxCombo();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetSecondaryMaxCombo();
                 break;
             case "PrimaryWeaponEvadeLimit":
                 // Evade counts shots that produced no hit id: uses minus hit ids. With 10 uses, 7
                 // hit ids and MissionValue 4, 3 misses is fewer than 4, so it clears.
-                bClear = mission.MissionValue > (StageScoreManager.Instance.GetPrimaryWeaponUseCount() - StageScoreManager.Instance.GetPrimaryWeaponHitIdCount());
+                bClear = mission.improvementValue > (StageScoreManager.Instance.GetPrimaryWeaponUseCount() - StageScoreManager.Instance.GetPrimaryWeaponHitIdCount());
                 break;
             case "SecondaryWeaponEvadeLimit":
-                bClear = mission.MissionValue > (StageScoreManager.Instance.GetSecondaryWeaponUseCount() - StageScoreManager.Instance.GetSecondaryWeaponHitIdCount());
+                bClear = mission.improvementValue > (StageScoreManager.Instance.GetSecondaryWeaponUseCount() - StageScoreManager.Instance.GetSecondaryWeaponHitIdCount());
                 break;
             case "PullBackLimit":
-                bClear = mission.MissionValue >= StageScoreManager.Instance.GetPullBackCount();
+                bClear = mission.improvementValue >= StageScoreManager.Instance.GetPullBackCount();
                 break;
             case "PullBackMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetPullBackCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetPullBackCount();
                 break;
             case "MoveLimit":
-                bClear = mission.MissionValue >= StageScoreManager.Instance.GetMoveDistance();
+                bClear = mission.improvementValue >= StageScoreManager.Instance.GetMoveDistance();
                 break;
             case "MoveMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetMoveDistance();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetMoveDistance();
                 break;
             case "GetItemMore":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetItemTotalCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetItemTotalCount();
                 break;
             case "GetSchematic":
                 bClear = StageScoreManager.Instance.HasSchematic();
                 break;
             case "GetSpecialItem":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetItemCount(mission.MissionValueStr);
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetItemCount(mission.condition);
                 break;
             case "ReviveLimit":
-                bClear = mission.MissionValue >= StageScoreManager.Instance.GetReviveCount();
+                bClear = mission.improvementValue >= StageScoreManager.Instance.GetReviveCount();
                 break;
             case "UseSpecialHelmet":
-                bClear = mission.MissionValueStr == Global.Instance.helmetId;
+                bClear = mission.condition == Global.Instance.helmetId;
                 break;
             case "PoisonLimit":
-                bClear = mission.MissionValue > StageScoreManager.Instance.GetPoisonCount();
+                bClear = mission.improvementValue > StageScoreManager.Instance.GetPoisonCount();
                 break;
             case "SpiderWebLimit":
-                bClear = mission.MissionValue > StageScoreManager.Instance.GetSpiderWebCount();
+                bClear = mission.improvementValue > StageScoreManager.Instance.GetSpiderWebCount();
                 break;
             case "KillDashJetSkiSoldier":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetDashJetSkiSoldierKillCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetDashJetSkiSoldierKillCount();
                 break;
             case "StopShootingPascalLaser":
-                bClear = mission.MissionValue <= StageScoreManager.Instance.GetStopShootingPascalLaserCount();
+                bClear = mission.improvementValue <= StageScoreManager.Instance.GetStopShootingPascalLaserCount();
                 break;
             // An unknown type is logged and left with bClear false, so it reports NoClear rather
             // than throwing.
             default:
-                Debug.LogError($"Mission Type is Not Exist : {mission.MissionType}");
+                Debug.LogError($"Mission Type is Not Exist : {mission.category}");
                 break;
         }
         //임무 성공시 클리어 처리

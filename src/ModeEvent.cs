@@ -18,15 +18,15 @@ public class ModeEvent : UiTextConverter
 	{
 		if (Utils.IsGameModeDay ()) {
 			iconImage.sprite = eventSprite;
-			iconImageAnimator.SetTrigger (MetaData.POPUP_CLOSE);
+			iconImageAnimator.SetTrigger (MetaData.Close);
 			if (GameData.Instance.isInitialized) {
-				modeText.text = GameData.Instance.bundleData [eventStringId];
+				modeText.text = GameData.Instance.texts [eventStringId];
 			}
 		} else {
 			iconImage.sprite = normalSprite;
-			iconImageAnimator.SetTrigger (MetaData.ICON_SHOW);
+			iconImageAnimator.SetTrigger (MetaData.ShowTrigger);
 			if (GameData.Instance.isInitialized) {
-				modeText.text = GameData.Instance.bundleData [stringId];
+				modeText.text = GameData.Instance.texts [stringId];
 			}
 		}
 		// Sprites may differ in size, so the image is resized after each swap.

@@ -92,7 +92,7 @@ public class MolotovController : PrimaryWeaponController {
 		// Small flare pool fits every bomb going off at once, e.g. 4 bombs × 10 flares = 40.
 		SceneSingleton<ExplosionManager>.Instance.Load(flareSmallExplosionObject, maxBombCount * explosionCount, true);
 
-		m_BombList = GetObjectPoolList(m_WeaponId);
+		m_BombList = pool.GetObjectPoolList(m_WeaponId);
 		
 		SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init(maxBombCount);
 	}

@@ -370,86 +370,86 @@ public class MovingObject : BaseObject
 
     protected virtual void StartHit()
     {
-        m_Animator.SetTrigger(MetaData.TriggerHit);
+        m_Animator.SetTrigger(MetaData.Hit);
     }
 
     protected override void StartDie()
     {
         base.StartDie();
 
-        m_Animator.SetTrigger(MetaData.TriggerDie);
+        m_Animator.SetTrigger(MetaData.DieState);
     }
 
     protected virtual void StartSolid()
     {
-        m_Animator.SetTrigger(MetaData.TriggerSolid);
+        m_Animator.SetTrigger(MetaData.Solid);
     }
 
     protected virtual void StartAttack()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAttack);
+        m_Animator.SetTrigger(MetaData.Attack);
     }
 
     protected virtual void StartAttack2()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAttack2);
+        m_Animator.SetTrigger(MetaData.Attack2);
     }
 
     protected virtual void StartAttack3()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAttack3);
+        m_Animator.SetTrigger(MetaData.Attack3);
     }
 
     protected virtual void StartAttack4()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAttack4);
+        m_Animator.SetTrigger(MetaData.Attack4);
     }
 
     protected virtual void StartIdle()
     {
-        m_Animator.SetTrigger(MetaData.TriggerIdle);
+        m_Animator.SetTrigger(MetaData.Idle);
     }
 
     public virtual void StartProvoke()
     {
-        m_Animator.SetTrigger(MetaData.TriggerProvoke);
+        m_Animator.SetTrigger(MetaData.Provoke);
     }
 
     protected virtual void StartMove()
     {
-        m_Animator.SetTrigger(MetaData.TriggerMove);
+        m_Animator.SetTrigger(MetaData.Move);
     }
 
     protected virtual void StartBeforeIdle()
     {
-        m_Animator.SetTrigger(MetaData.TriggerBeforeIdle);
+        m_Animator.SetTrigger(MetaData.Beforeidle);
     }
 
     protected virtual void StartAfterAttack()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAfterAttack);
+        m_Animator.SetTrigger(MetaData.Afterattack);
     }
 
     protected virtual void StartAfterAttack2()
     {
-        m_Animator.SetTrigger(MetaData.TriggerAfterAttack2);
+        m_Animator.SetTrigger(MetaData.Afterattack2);
     }
 
     protected virtual void StartBeforeAttack()
     {
-        m_Animator.SetTrigger(MetaData.TriggerBeforeAttack);
+        m_Animator.SetTrigger(MetaData.Beforeattack);
     }
 
     protected virtual void StartBeforeAttack2()
     {
-        m_Animator.SetTrigger(MetaData.TriggerBeforeAttack2);
+        m_Animator.SetTrigger(MetaData.Beforeattack2);
     }
 
     public virtual bool IsDead()
     {
         // A reserved Die also counts as dead, so IsDead is true in the frame between the hit and
         // the state change.
-        if (m_State == State.Die || m_State == State.Solid || hp <= 0 || m_ReservedState == State.Die)
+        if (m_State == State.Die || m_State == State.Solid || HealthValue <= 0 || m_ReservedState == State.Die)
         {
             return true;
         }
@@ -491,24 +491,25 @@ public class MovingObject : BaseObject
             return false;
         }
 
-        SetHitColor(info.isContinousHit, info.isPoison);
+        SetHitColor(info.IsContinuous, info.IsPoison);
 
-        hp -= info.damage;
+        HealthValue -= info.Damage;
 
-        // Health is clamped so overkill damage leaves hp at 0, never negative.
-        if (hp < 0)
+        // Health is clamped so overkill damage leaves HealthValue at 0, never negative.
+        if (HealthValue < 0)
         {
-            hp = 0;
+            HealthValue = 0;
         }
 
-        lastHitPosition = info.position;
-        continousHitCount++;
+        LastHitDirection = info.Direction;
+        LastHitSpeed = info.speed;
+        HitCount++;
 
         m_Speed = speed;
 
         // Death is reported through SetDieStateByHpZero, whose return value becomes the result of
         // OnHit.
-        if (hp <= 0)
+        if (HealthValue <= 0)
         {
             return SetDieStateByHpZero();
         }

@@ -779,7 +779,7 @@ public class NewMarkManager
 	/// Ids already present are ignored, and the set is not saved again in that case. With isSave
 	/// false, the caller must save the category afterwards or the addition is lost on restart.
 	/// </summary>
-	public void AddNew(NewIconMarkType markType, string id, bool isSave = true)
+	public void AddNew(NewIconMarkType markType, string id = "", bool isSave = true)
 	{
 		switch (markType)
 		{

@@ -28,7 +28,7 @@ public class NoneAnimationDoorConroller : BaseDoorController
 	/// </summary>
 	public override void Close (OnCallbackEvent closeCallbackFunciton = null)
 	{
-		m_CloseCallback	= closeCallbackFunciton;
+		closeCallback	= closeCallbackFunciton;
 
 		OnFinishClose();
 	}

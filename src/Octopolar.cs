@@ -231,7 +231,7 @@ public class Octopolar : EnemyObject
     protected override void PostSetState()
     {
         base.PostSetState();
-        if (m_DamageState == DamageState.Healthy)
+        if (m_DamageState == DamageState.Normal)
             return;
 
 

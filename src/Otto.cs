@@ -177,7 +177,7 @@ public class Otto : EnemyObject
         invincible = true;
         linearProjectiles.StopFire();
         spiralProjectiles.StopFire();
-        m_Animator.SetTrigger(MetaData.TRIGGER_PROVOKE);
+        m_Animator.SetTrigger(MetaData.Provoke);
         if (m_DamageState == DamageState.Damaged)
         {
             ChangeDamagedImage(false);

@@ -106,7 +106,7 @@ public class Otto2 : Otto
     {
         if (base.OnHit(info))
         {
-            otto2Controller.DecreaseHp(info.damage);
+            otto2Controller.DecreaseHp(info.Damage);
             return true;
         }
         return false;
@@ -238,7 +238,7 @@ public class Otto2 : Otto
             SetState(State.Idle, false);
             return;
         }
-        m_Animator.SetTrigger(MetaData.TRIGGER_MOVE);
+        m_Animator.SetTrigger(MetaData.Move);
     }
 
     public override void OnFinishIdle()

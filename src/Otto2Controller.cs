@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Owns the twin Ottos and the merged SuperOtto; the twins share one health pool, kept here in
-/// m_Hp, which they draw down through DecreaseHp.
+/// HealthValue, which they draw down through DecreaseHp.
 /// </summary>
 public class Otto2Controller : EnemyController
 {
@@ -80,7 +80,7 @@ public class Otto2Controller : EnemyController
 			superOtto.SetIdleAnimationAndDeActive();
 
 			hp = ottoHp;
-			m_Hp = ottoHp;
+			HealthValue = ottoHp;
 		}
 		else
 		{
@@ -91,10 +91,10 @@ public class Otto2Controller : EnemyController
 			superOtto.gameObject.SetActive( true );
 
 			hp = superOttoHp;
-			m_Hp = superOttoHp;
+			HealthValue = superOttoHp;
 		}
 
-		SceneSingleton<StageManager>.Instance.SetHpBar( this.gameObject, m_Hp, true );
+		SceneSingleton<StageManager>.Instance.SetHpBar( this.gameObject, HealthValue, true );
 		SceneSingleton<StageManager>.Instance.hpBar.SetFillMax();
 
 		SceneSingleton<StageManager>.Instance.hpBar.VisibleEnemyName(true);
@@ -102,13 +102,13 @@ public class Otto2Controller : EnemyController
 
 	/// <summary>
 	/// Once the pool reaches zero or below, the controller goes invincible and both twins start
-	/// changing; further calls keep lowering m_Hp and repeat the change calls.
+	/// changing; further calls keep lowering HealthValue and repeat the change calls.
 	/// </summary>
 	public void DecreaseHp(int damage)
 	{
-		m_Hp -= damage;
+		HealthValue -= damage;
 
-		if(m_Hp <= 0)
+		if(HealthValue <= 0)
 		{
 			invincible = true;
 

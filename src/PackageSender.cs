@@ -3,6 +3,6 @@ public class PackageSender {
     /// Reliable mode retransmits until delivered, trading latency for no lost packets.
     /// </summary>
     public static void send(BasePackage pack) {
-        ISN_Singleton<GameCenter_RTM>.instance.SendDataToAll(pack.getBytes(), GK_MatchSendDataMode.RELIABLE);
+        ISN_Singleton<GameCenter_RTM>.instance.SendDataToAll(pack.getBytes(), GK_MatchSendDataMode.Reliable);
     }
 }

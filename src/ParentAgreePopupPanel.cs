@@ -22,41 +22,41 @@ public class ParentAgreePopupPanel : BasePopup
         switch (productId)
         {
             case "IAP10Ultimate":
-                coinText = GameData.Instance.LocalizationTable["Popup_UltimatePackTitleInShop"];
+                coinText = GameData.Instance.texts["Popup_UltimatePackTitleInShop"];
                 break;
 
             case "IAP5Starter":
-                coinText = GameData.Instance.LocalizationTable["Popup_RookiePackTitleInShop"];
+                coinText = GameData.Instance.texts["Popup_RookiePackTitleInShop"];
                 break;
 
             case "IAP2Cobra":
-                coinText = GameData.Instance.LocalizationTable["Popup_CobraPackTitleInShop"];
+                coinText = GameData.Instance.texts["Popup_CobraPackTitleInShop"];
                 break;
 
             case "IAP3Killer":
-                coinText = GameData.Instance.LocalizationTable["Popup_KillerPackTitleInShop"];
+                coinText = GameData.Instance.texts["Popup_KillerPackTitleInShop"];
                 break;
 
             case "IAP5Diego":
-                coinText = GameData.Instance.LocalizationTable["Popup_DiegoPackTitleInShop"];
+                coinText = GameData.Instance.texts["Popup_DiegoPackTitleInShop"];
                 break;
 
             case "IAPUnlimitedFuel":
-                coinText = GameData.Instance.LocalizationTable["Popup_UnlimitedFuel"];
+                coinText = GameData.Instance.texts["Popup_UnlimitedFuel"];
                 break;
 
             default:
                 // Coin products show their count, for example "100 Coin", or "100 Coin + 20
                 // BonusCoins" when a bonus exists. A bonus of zero or less is left out.
-                coinText = productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.LocalizationTable["Coin"];
+                coinText = productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.texts["Coin"];
 
                 if (productInfo.bonusPlatinumCoinCount > 0)
-                    coinText += " + " + productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.LocalizationTable["BonusCoins"];
+                    coinText += " + " + productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.texts["BonusCoins"];
                 break;
         }
 
         // coinText is passed five times so the localized template can place it at any of {0} to
         // {4}.
-        descriptionText.text = string.Format(GameData.Instance.LocalizationTable["Popup_ParentAgree_Description"], coinText, coinText, coinText, coinText, coinText);
+        descriptionText.text = string.Format(GameData.Instance.texts["Popup_ParentAgree_Description"], coinText, coinText, coinText, coinText, coinText);
     }
 }

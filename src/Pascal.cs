@@ -155,13 +155,13 @@ public class Pascal : EnemyObject
         // The intro plays only on the first attempt; on retries the saved provoke trigger is kept.
         if (SceneSingleton<StageManager>.Instance.retryCount == 0) {
             CancelReservedState(); // Pascal provoke trigger save...
-            m_Animator.SetTrigger(MetaData.TRIGGER_PASCAL_INTRO);
+            m_Animator.SetTrigger(MetaData.Intro);
         }
     }
 
 	public override void OnArrivedPlayerStartPosition()
 	{
-		m_Animator.SetTrigger(MetaData.TRIGGER_PASCAL_LANDING);
+		m_Animator.SetTrigger(MetaData.landingKey);
 		SoundManager.Instance.PlayEffect(landingClip);
 	}
 
@@ -235,7 +235,7 @@ public class Pascal : EnemyObject
     IEnumerator StartEnemyDieDialogue() {
         // 8 s pass before the switch to fly idle, then 3 more before the dialogue.
         yield return new WaitForSeconds(8.0f);
-        m_Animator.SetTrigger(MetaData.TRIGGER_PASCAL_FLY_IDLE);
+        m_Animator.SetTrigger(MetaData.Idlefly);
         yield return new WaitForSeconds(3.0f);
         SceneSingleton<StageManager>.Instance.StartEnemyDieDialogue(FinishEnemyDieDialogue);
     }
@@ -286,7 +286,7 @@ public class Pascal : EnemyObject
 	protected override void StartIdle ()
 	{
         if (m_IsFlyMode) {
-            m_Animator.SetTrigger(MetaData.TRIGGER_PASCAL_FLY_IDLE);
+            m_Animator.SetTrigger(MetaData.Idlefly);
         } else {
             base.StartIdle ();
         }

@@ -152,7 +152,7 @@ public class Pascal2 : EnemyObject
         m_DidWakeUp = false;
         m_AnimationLoopUtil.enabled = true;
         CancelReservedState();
-        m_Animator.SetTrigger(PARAM_IDLE);
+        m_Animator.SetTrigger(MetaData.Idle);
         m_State = State.Provoke;
         // The fire order holds each pinpanel index 0..5 once. It is built only once and then
         // reshuffled in place for every volley.
@@ -225,7 +225,7 @@ public class Pascal2 : EnemyObject
         m_IsMoveForAttack4 = false;
         continuousLinearProjectiles.StopFire();
         StopPinpanel();
-        m_Animator.SetTrigger(PARAM_AWAKE);
+        m_Animator.SetTrigger(MetaData.Provoke);
         SoundManager.Instance.PlayEffect(damagedClip);
         ChangeDamagedImage(false);
     }

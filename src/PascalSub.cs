@@ -93,7 +93,7 @@ public class PascalSub : EnemyObject
             return;
         }
 
-        StageManager.Instance.WinGame(isEnemyDieFadeInOut, info);
+        StageManager.Instance.WinGame(isEnemyDieFadeInOut, info, transform);
         StartStageClearDialogue();
     }
 

@@ -39,7 +39,7 @@ public class PausePopupPanel : MonoBehaviour
 
     public void OnMainMenuButtonClick()
     {
-        SceneSingleton<StagePopupManager>.Instance.ShowNormalPopup(GameData.Instance.messageStrings["PausePopup_MainMenuMention"], false, GotoMainMenu, null);
+        SceneSingleton<StagePopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["PausePopup_MainMenuMention"], false, GotoMainMenu, null);
     }
     void GotoMainMenu()
     {
@@ -61,7 +61,7 @@ public class PausePopupPanel : MonoBehaviour
             return;
 
         resumeTypeForEvent = true;
-        SceneSingleton<StagePopupManager>.Instance.ShowNormalPopup(GameData.Instance.messageStrings["PausePopup_ReplayMention"], false, SceneSingleton<StageManager>.Instance.OnRetry, null);
+        SceneSingleton<StagePopupManager>.Instance.ShowNormalPopup(GameData.Instance.texts["PausePopup_ReplayMention"], false, SceneSingleton<StageManager>.Instance.OnRetry, null);
     }
 
     public void OnResumeButtonClick()
@@ -73,7 +73,7 @@ public class PausePopupPanel : MonoBehaviour
     public void OnExitGame()
     {
         resumeTypeForEvent = false;
-        NativeManager.Instance.ShowDialogPopup(GameData.Instance.messageStrings["Popup_Title_ExitGame"], GameData.Instance.messageStrings["Popup_ExitGameMessage"], QuitGame, null);
+        NativeManager.Instance.ShowDialogPopup(GameData.Instance.texts["Popup_Title_ExitGame"], GameData.Instance.texts["Popup_ExitGameMessage"], QuitGame, null);
     }
 
     void QuitGame()

@@ -60,8 +60,8 @@ public class PitchingMachineBomb : SecondaryWeaponObject
         PlayExplosionSound();
 
         Vector2 centerPos = transform.position;
-        // The explosion receives the current m_Height, which is its value at landing.
-        SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(centerPos, m_BombDamage, bombId, m_Height);
+        // The explosion carries this bomb's weapon id, as every explosion's hit does.
+        SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(centerPos, m_BombDamage, bombId, m_WeaponId);
 
         // 랜덤 위치에 폭탄 추가 설치 
         Vector2 explosionDestPos = Vector2.zero;
@@ -74,7 +74,7 @@ public class PitchingMachineBomb : SecondaryWeaponObject
             float randomDist = Random.value * explosionRadius; // 반지름 범위 
             explosionDestPos.x = Mathf.Cos(randomAngle) * randomDist;
             explosionDestPos.y = Mathf.Sin(randomAngle) * randomDist;
-            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(explosionDestPos + centerPos, m_BombDamage, bombId, m_Height);
+            SceneSingleton<ExplosionManager>.Instance.StartCircleExplosion(explosionDestPos + centerPos, m_BombDamage, bombId, m_WeaponId);
             yield return new WaitForSeconds(explosionInterval);
         }
 

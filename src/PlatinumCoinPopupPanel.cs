@@ -20,7 +20,7 @@ public class PlatinumCoinPopupPanel : BasePopup
 
 		// Set Image.
 		ProductInfo productInfo = GlobalUi.Instance.unityInAppPurchasing.GetProduct(productId);
-		productImage.sprite = productInfo.coinIconSprite;
+		productImage.sprite = productInfo.productSprite;
 
 		// Set Text.
 		string purchaseText = string.Empty;
@@ -28,7 +28,7 @@ public class PlatinumCoinPopupPanel : BasePopup
 		// are appended.
 		if(productId == "IAPUnlimitedFuel")
 		{
-			purchaseText = string.Format(GameData.Instance.localizedTexts ["Popup_PurchaseUnlimitedFuel"], 5);
+			purchaseText = string.Format(GameData.Instance.texts ["Popup_PurchaseUnlimitedFuel"], 5);
 		}
 		else
 		{
@@ -36,23 +36,23 @@ public class PlatinumCoinPopupPanel : BasePopup
 			// only the coin line.
 			if(productId == "IAP10Ultimate")
 			{
-				purchaseText += GameData.Instance.localizedTexts["Popup_PurchaseUltimatePack"] + "\n";
+				purchaseText += GameData.Instance.texts["Popup_PurchaseUltimatePack"] + "\n";
 			}
 			else if(productId == "IAP5Starter")
 			{
-				purchaseText += GameData.Instance.localizedTexts["Popup_PurchaseRookiePack"] + "\n";
+				purchaseText += GameData.Instance.texts["Popup_PurchaseRookiePack"] + "\n";
 			}
 			else if(productId == "IAP2Cobra")
 			{
-				purchaseText += GameData.Instance.localizedTexts["Popup_PurchaseCobraPack"] + "\n";
+				purchaseText += GameData.Instance.texts["Popup_PurchaseCobraPack"] + "\n";
 			}
 			else if(productId == "IAP3Killer")
 			{
-				purchaseText += GameData.Instance.localizedTexts["Popup_PurchaseKillerPack"] + "\n";
+				purchaseText += GameData.Instance.texts["Popup_PurchaseKillerPack"] + "\n";
 			}
 			else if(productId == "IAP5Diego")
 			{
-				purchaseText += GameData.Instance.localizedTexts["Popup_PurchaseDiegoPack"] + "\n";
+				purchaseText += GameData.Instance.texts["Popup_PurchaseDiegoPack"] + "\n";
 			}
 
 			// For example 100 coins with a bonus of 20 gives "100 + 20"; a zero bonus gives just
@@ -62,33 +62,33 @@ public class PlatinumCoinPopupPanel : BasePopup
 			{
 				resourceString += " + " + productInfo.bonusPlatinumCoinCount.ToString();
 			}
-			purchaseText += string.Format(GameData.Instance.localizedTexts["Popup_PurchasePlatinumCoin"], resourceString);
+			purchaseText += string.Format(GameData.Instance.texts["Popup_PurchasePlatinumCoin"], resourceString);
 			
 			// Extra items are appended after the coin line, so each pack's rewards read as one
 			// "+"-joined list.
 			if(productId == "IAP10Ultimate")
 			{
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.helmets["PaperBag"].name] + " " + GameData.Instance.localizedTexts["Helmet"];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicHelmet["PaperBag"].textId] + " " + GameData.Instance.texts["Helmet"];
 				// Formats as "10,000" under the current culture's group separator.
-				purchaseText += " + " + 10000.ToString("#,##0") + GameData.Instance.localizedTexts["Gold"];
+				purchaseText += " + " + 10000.ToString("#,##0") + GameData.Instance.texts["Gold"];
 			}
 			else if(productId == "IAP5Starter")
 			{
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.helmets["Rookie"].name] + " " + GameData.Instance.localizedTexts["Helmet"];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicHelmet["Rookie"].textId] + " " + GameData.Instance.texts["Helmet"];
 			}
 			else if(productId == "IAP2Cobra")
 			{
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.helmets["WhiteTiger"].name] + " " + GameData.Instance.localizedTexts["Helmet"];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicHelmet["WhiteTiger"].textId] + " " + GameData.Instance.texts["Helmet"];
 			}
 			else if(productId == "IAP3Killer")
 			{
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.helmets["KillerMask"].name] + " " + GameData.Instance.localizedTexts["Helmet"];
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.weapons["KillerSaw"].levels[0].name];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicHelmet["KillerMask"].textId] + " " + GameData.Instance.texts["Helmet"];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicWeapon["KillerSaw"].upgradeList[0].nameTextId];
 			}
 			else if(productId == "IAP5Diego")
 			{
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.helmets["Asuka"].name] + " " + GameData.Instance.localizedTexts["Helmet"];
-				purchaseText += " + " + GameData.Instance.localizedTexts[GameData.Instance.weapons["BounceCannon"].levels[0].name];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicHelmet["Asuka"].textId] + " " + GameData.Instance.texts["Helmet"];
+				purchaseText += " + " + GameData.Instance.texts[GameData.Instance.m_dicWeapon["BounceCannon"].upgradeList[0].nameTextId];
 			}
 		}
 

@@ -45,6 +45,7 @@ public class Player : MovingObject
     protected int m_SecondaryWeaponSortingOrderOffset;
     private float m_PoisonSpeedRate = 1.0f;
     private uint m_ScreenDragCountAtCurrentAttack;
+    private Item.Type m_ReservedItem;
 
     public bool canEvade = true;
 
@@ -101,7 +102,7 @@ public class Player : MovingObject
     {
         get
         {
-            return AAAAAAAAAAAAAAAAAAAAAhw <= 0;
+            return HealthValue <= 0;
         }
     }
 
@@ -195,7 +196,7 @@ public class Player : MovingObject
         {
             SaveHitId( info );
             ShowHelmetEffect();
-            StageManager.Instance.AddNotice(GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["HelmetEffRun_Evade"]);
+            StageManager.Instance.AddNotice(GameData.Instance.texts["HelmetEffRun_Evade"]);
             return false;
         }
         
@@ -227,7 +228,7 @@ public class Player : MovingObject
     {
         Revive();
         ShowHelmetEffect();
-        StageManager.Instance.AddNotice( GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["HelmetEffRun_Revive"] );
+        StageManager.Instance.AddNotice( GameData.Instance.texts["HelmetEffRun_Revive"] );
     }
 
     public virtual void Revive()
@@ -238,7 +239,7 @@ public class Player : MovingObject
 
         StartImmortal();
 
-        m_Animator.SetTrigger( MetaData.AAAAAAAAAAAAAAAAAAAAAlu );
+        m_Animator.SetTrigger( MetaData.ReviveState );
 
         StartReviveZoomAndInteractable();
         // Input stays off and the camera stays zoomed for 1 s after a revive.
@@ -462,7 +463,7 @@ public class Player : MovingObject
 
     protected  virtual void StartDieEffect()
     {
-        playerEffectController.StartOilExplosion(transform.position, AAAAAAAAAAAAAAAAAAAAAhx, AAAAAAAAAAAAAAAhi  );
+        playerEffectController.StartOilExplosion(transform.position, LastHitDirection, LastHitSpeed  );
     }
 
     public void SetAttack2RotationState()
@@ -476,7 +477,7 @@ public class Player : MovingObject
 
         m_State = MovingObject.State.Attack2;
         m_Attack2State = Attack2State.Rotation;
-        m_Animator.SetTrigger( MetaData.AAAAAAAAAAAAAAAAAAAAAlv );
+        m_Animator.SetTrigger( MetaData.Rotation );
     }
 
     protected override void SetNormalColor()
@@ -625,8 +626,8 @@ public class Player : MovingObject
         // The pose is sampled after 0.4 s. The vertical part is kept at 0.3 or more, so Atan2
         // never gets a zero or near-zero divisor axis and the shock sprite tilts at most about 73
         // degrees from upright.
-        float verticalMoveDelta = Mathf.Abs(m_Animator.GetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlq));
-        float horizontalMoveDelta = m_Animator.GetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlp);
+        float verticalMoveDelta = Mathf.Abs(m_Animator.GetFloat(MetaData.Y));
+        float horizontalMoveDelta = m_Animator.GetFloat(MetaData.X);
         verticalMoveDelta = Mathf.Max(0.3f, verticalMoveDelta);
         float angle = Mathf.Atan2(-horizontalMoveDelta, verticalMoveDelta) * Mathf.Rad2Deg;
         electricShockSprite.transform.rotation = Quaternion.Euler(0,0, angle);
@@ -737,7 +738,7 @@ public class Player : MovingObject
 
         m_State = MovingObject.State.Attack2;
         m_Attack2State = Attack2State.Move;
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAll);
+        m_Animator.SetTrigger(MetaData.Attack2move);
 
         if (!m_IsPlayerFreeze)
         {
@@ -811,7 +812,7 @@ public class Player : MovingObject
 
         m_State = MovingObject.State.Attack2;
         m_Attack2State = Attack2State.Idle;
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAAlk);
+        m_Animator.SetTrigger(MetaData.Attack2idle);
     }
 
     protected void SetReviveColor()

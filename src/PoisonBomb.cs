@@ -33,7 +33,7 @@ public class PoisonBomb : PrimaryWeaponObject {
 	/// </summary>
 	public void OnActiveTrigger()
 	{
-		animator.SetTrigger(MetaData.OPEN);
+		animator.SetTrigger(MetaData.Open);
 		m_MakePoisonSmokeCallBack(transform.position);
 		SoundManager.Instance.PlayEffect(openClip);
 	}
@@ -53,7 +53,7 @@ public class PoisonBomb : PrimaryWeaponObject {
 	{
 		m_Damage = newDamge;
 		m_FuseTimer = fuseTime;
-		animator.SetTrigger(MetaData.IDLE);
+		animator.SetTrigger(MetaData.Idle);
 		m_IsLive = true;
 		m_MakePoisonSmokeCallBack = makePoisonSmoke;
 		

@@ -96,7 +96,7 @@ public class PoisonBombController : PrimaryWeaponController {
 		poisonDamage = HelmetEffectManager.Instance.GetIncreasedPrimaryWeaponDamage(poisonDamage, m_WeaponId);
 
 		Load(weaponObject, maxBombCount, true);
-		m_BombList = GetObjectPoolList(m_WeaponId);
+		m_BombList = pool.GetObjectPoolList(m_WeaponId);
 		
 		SceneSingleton<WeaponManager>.Instance.bombCounterPanel.Init(maxBombCount);
 

@@ -48,7 +48,7 @@ public class PoisonEgg : MonoBehaviour {
     }
 
     private void StartDie() {
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAkw);
+        m_Animator.SetTrigger(MetaData.DieState);
     }
 
     public  void OnFinishDie() {

@@ -113,12 +113,12 @@ public class PopupController : MonoBehaviour
 			PopupInfo popupInfo = popupQueue.Dequeue();
 			popupInfo.popup.gameObject.SetActive(true);
 			popupInfo.popup.Init(popupInfo.onConfirm, popupInfo.onCancel, popupInfo.parameters);
-			animator.SetTrigger(MetaData.popupOpenTrigger);
+			animator.SetTrigger(MetaData.Open);
 		}
 		else
 		{
 			// Empty queue closes the panel and lets the next AddPopup open straight away.
-			animator.SetTrigger(MetaData.popupCloseTrigger);
+			animator.SetTrigger(MetaData.Close);
 			isIdle = true;
 		}
 	}

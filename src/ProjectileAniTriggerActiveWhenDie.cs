@@ -8,7 +8,7 @@ public class ProjectileAniTriggerActiveWhenDie : Projectile
 
     public override void PostInit()
     {
-        this.animator.SetTrigger(MetaData.AniTriggerActive);
+        this.animator.SetTrigger(MetaData.Active);
     }
 
     /// <summary>
@@ -17,7 +17,7 @@ public class ProjectileAniTriggerActiveWhenDie : Projectile
     protected override void StartDie()
     {
         this.isEnableMove = false;
-        this.animator.SetTrigger(MetaData.AniTriggerDie);
+        this.animator.SetTrigger(MetaData.DieState);
         if(this.defaultRotationWhenDie) {
             base.transform.localRotation = Quaternion.identity;
         }

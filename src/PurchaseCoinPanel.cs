@@ -53,11 +53,11 @@ public class PurchaseCoinPanel : MonoBehaviour
         if(string.IsNullOrEmpty(UnityProductId) == false)
         {
             m_productInfo = GlobalUi.Instance.unityInAppPurchasing.GetProduct(UnityProductId);
-            productImage.sprite = m_productInfo.m_spriteCoin;
-            coinText.text = m_productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.m_LangList["Coin"];
+            productImage.sprite = m_productInfo.productSprite;
+            coinText.text = m_productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.texts["Coin"];
             // The bonus line is blank for a bonus of zero or less.
-            bonusCoinText.text = m_productInfo.bonusPlatinumCoinCount <= 0 ? string.Empty : "+ " + m_productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.m_LangList["BonusCoins"];
-            cashPriceText.text = m_productInfo.m_realPrice;
+            bonusCoinText.text = m_productInfo.bonusPlatinumCoinCount <= 0 ? string.Empty : "+ " + m_productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.texts["BonusCoins"];
+            cashPriceText.text = m_productInfo.priceText;
         }
     }
 

@@ -16,43 +16,43 @@ public class PurchaseProductPopupPanel : BasePopup
 		string productId = values[0];
 
 		ProductInfo productInfo = GlobalUi.Instance.unityInAppPurchasing.GetProduct(productId);
-		productImage.sprite = productInfo.coinIconSprite;
+		productImage.sprite = productInfo.productSprite;
 
 		string purchaseText = string.Empty;
 		// Packs and unlimited fuel show a fixed localized title; any other id is treated as a
 		// plain coin product.
 		if(productId == "IAP10Ultimate")
 		{
-			purchaseText = GameData.Instance.localizedTexts ["Popup_UltimatePackTitleInShop"];
+			purchaseText = GameData.Instance.texts ["Popup_UltimatePackTitleInShop"];
 		}
 		else if(productId == "IAP5Starter")
 		{
-			purchaseText =  GameData.Instance.localizedTexts["Popup_RookiePackTitleInShop"];
+			purchaseText =  GameData.Instance.texts["Popup_RookiePackTitleInShop"];
 		}
 		else if(productId == "IAP2Cobra")
 		{
-			purchaseText = GameData.Instance.localizedTexts["Popup_CobraPackTitleInShop"];
+			purchaseText = GameData.Instance.texts["Popup_CobraPackTitleInShop"];
 		}
 		else if(productId == "IAP3Killer")
 		{
-			purchaseText = GameData.Instance.localizedTexts["Popup_KillerPackTitleInShop"];
+			purchaseText = GameData.Instance.texts["Popup_KillerPackTitleInShop"];
 		}
 		else if(productId == "IAP5Diego")
 		{
-			purchaseText = GameData.Instance.localizedTexts["Popup_DiegoPackTitleInShop"];
+			purchaseText = GameData.Instance.texts["Popup_DiegoPackTitleInShop"];
 		}
 		else if(productId == "IAPUnlimitedFuel")
 		{
-			purchaseText = GameData.Instance.localizedTexts["Popup_UnlimitedFuel"];
+			purchaseText = GameData.Instance.texts["Popup_UnlimitedFuel"];
 		}
 		else
 		{
 			// For example 500 coins with a 50 bonus reads "500 Coin + 50 BonusCoins" using the
 			// localized words.
-			purchaseText = productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.localizedTexts["Coin"];
+			purchaseText = productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.texts["Coin"];
 			if(productInfo.bonusPlatinumCoinCount > 0)
 			{
-				purchaseText += " + " + productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.localizedTexts["BonusCoins"];
+				purchaseText += " + " + productInfo.bonusPlatinumCoinCount.ToString() + " " + GameData.Instance.texts["BonusCoins"];
 			}
 		}
 
@@ -64,11 +64,11 @@ public class PurchaseProductPopupPanel : BasePopup
 		// Every platform other than Android opens the iOS URL, including the editor.
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			Application.OpenURL(GameData.Instance.storeInfo.androidCommercialLawUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlAndroid);
 		}
 		else
 		{
-			Application.OpenURL(GameData.Instance.storeInfo.iosCommercialLawUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlIos);
 		}
     }
 }

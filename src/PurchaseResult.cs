@@ -48,19 +48,19 @@ public class PurchaseResult
 	}
 
     /// <summary>
-    /// Success means exactly WP8ConsumeCodes.OKAY. Every other code makes this and both success
+    /// Success means exactly WP8ConsumeCodes.SUCCEED. Every other code makes this and both success
     /// properties false.
     /// </summary>
     public bool CheckSucceeded()
 	{
-		return _code == WP8ConsumeCodes.OKAY;
+		return _code == WP8ConsumeCodes.SUCCEED;
 	}
 
 	public bool IsSucceeded
 	{
 		get
 		{
-			return _code == WP8ConsumeCodes.OKAY;
+			return _code == WP8ConsumeCodes.SUCCEED;
 		}
 	}
 
@@ -81,7 +81,7 @@ public class PurchaseResult
 
 	public bool CheckIsSucceeded()
 	{
-		return _code == WP8ConsumeCodes.OKAY;
+		return _code == WP8ConsumeCodes.SUCCEED;
 	}
 
 	public void WriteTransactionIdentifier(string value)

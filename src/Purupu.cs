@@ -122,8 +122,8 @@ public class Purupu : EnemyObject
         if (m_DamageState == DamageState.Damaged)
         {
             hp = damagedMaxHp;
-            mainHp = hp;
-            StageManager.Instance.SetHpBar(gameObject, mainHp, true);
+            HealthValue = hp;
+            StageManager.Instance.SetHpBar(gameObject, HealthValue, true);
             StageManager.Instance.hpBar.SetFillMax();
 
             normalAnimator.gameObject.SetActive(false);
@@ -140,8 +140,8 @@ public class Purupu : EnemyObject
         else
         {
             hp = normalMaxHp;
-            mainHp = hp;
-            StageManager.Instance.SetHpBar(gameObject, mainHp, true);
+            HealthValue = hp;
+            StageManager.Instance.SetHpBar(gameObject, HealthValue, true);
 
             damagedAnimator.gameObject.SetActive(false);
             normalAnimator.gameObject.SetActive(true);
@@ -173,7 +173,7 @@ public class Purupu : EnemyObject
     {
         // Reaching 0 or 1 hp in the Normal phase plays the death animation instead of dying;
         // OnFinishDie then switches to the Damaged phase.
-        if(m_DamageState == DamageState.Normal && mainHp >= 0 && mainHp <= 1)
+        if(m_DamageState == DamageState.Normal && HealthValue >= 0 && HealthValue <= 1)
         {
             if(m_DamagedPointExplosion != null)
             {
@@ -349,7 +349,7 @@ public class Purupu : EnemyObject
         if (m_DamageState == DamageState.Normal)
         {
             fireballProjectiles.StopFire();
-            m_Animator.SetTrigger(MetaData.animDie);
+            m_Animator.SetTrigger(MetaData.DieState);
             // Invincible so the dying Normal phase takes no more hits before OnFinishDie.
             invincible = true;
 
@@ -449,11 +449,11 @@ public class Purupu : EnemyObject
         // The animator's move value is 1 going up and -1 going down or level.
         if (pos.y > transform.position.y)
         { // 위쪽으로 이동 시작
-            m_Animator.SetFloat(MetaData.animMove, 1);
+            m_Animator.SetFloat(MetaData.Move, 1);
         }
         else
         { // 아래쪽으로 이동 시작
-            m_Animator.SetFloat(MetaData.animMove, -1);
+            m_Animator.SetFloat(MetaData.Move, -1);
         }
 
         base.StartMove();

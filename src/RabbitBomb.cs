@@ -74,8 +74,8 @@ public class RabbitBomb : PrimaryWeaponObject
         if (m_Animator != null)
         {
             // Sets the animation to face the direction of travel.
-            m_Animator.SetFloat(MetaData.moveXAniHashKey, direction.x);
-            m_Animator.SetFloat(MetaData.moveYAniHashKey, direction.y);
+            m_Animator.SetFloat(MetaData.X, direction.x);
+            m_Animator.SetFloat(MetaData.Y, direction.y);
         }
         SoundManager.Instance.PlayEffectLoop(moveClip);
         Init(weaponId);

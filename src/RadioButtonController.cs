@@ -16,12 +16,12 @@ public class RadioButtonController : MonoBehaviour
         }
         else
         {
-            var difficutyInfo = GameData.Instance.DifficultyInfoMap[Global.Instance.difficultyId];
+            var difficutyInfo = GameData.Instance.m_dicDifficulty[Global.Instance.difficultyId];
             var fromIndex = difficutyInfo.difficultyIndex;
-            var toIndex = GameData.Instance.RadioDialogueDataDic.Keys.Count;
+            var toIndex = GameData.Instance.radioDialogues.Keys.Count;
             if(!string.IsNullOrEmpty(difficutyInfo.accessPreviousDifficulty))
             {
-                toIndex = GameData.Instance.DifficultyInfoMap[difficutyInfo.accessPreviousDifficulty].difficultyIndex - 1;
+                toIndex = GameData.Instance.m_dicDifficulty[difficutyInfo.accessPreviousDifficulty].difficultyIndex - 1;
             }
             var getRandomRadioIndex = UnityEngine.Random.Range(fromIndex, toIndex + 1);
 
@@ -30,11 +30,11 @@ public class RadioButtonController : MonoBehaviour
             var myDifficult = Global.Instance.difficultyId;
             for(var ix = fromIndex; ix <= toIndex; ix++)
             {
-                radioDialogueInfo = GameData.Instance.RadioDialogueDataDic[getRandomRadioIndex.ToString()][0];
-                accessStageName = radioDialogueInfo.accessStageName;
+                radioDialogueInfo = GameData.Instance.radioDialogues[getRandomRadioIndex.ToString()][0];
+                accessStageName = radioDialogueInfo.stageId;
                 if(string.IsNullOrEmpty(accessStageName) || Global.Instance.GetStageTotalClearCount(accessStageName) > 0)
                 {
-                    if(string.IsNullOrEmpty(radioDialogueInfo.difficultyId) == true || radioDialogueInfo.difficultyId == myDifficult)
+                    if(string.IsNullOrEmpty(radioDialogueInfo.difficulty) == true || radioDialogueInfo.difficulty == myDifficult)
                     {
                         SceneSingleton<MainMenuManager>.Instance.communicationPanel.StartRadioDialogue(getRandomRadioIndex.ToString());
                         Global.Instance.IncreaseLog("Radio", 1, string.Empty);

@@ -26,23 +26,23 @@ public class RadioButtonNewMark : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        var enumerator = GameData.Instance.MandatoryRadioDialogueDataDic.GetEnumerator();
+        var enumerator = GameData.Instance.mandatoryRadioDialogues.GetEnumerator();
         var myDifficult = Global.Instance.difficultyId;
         while(enumerator.MoveNext())
         {
             if(Global.Instance.IsShowedMandatoryRadioDialogue(enumerator.Current.Key) == false)
             {
                 // 난이도 조건 확인
-                if(!string.IsNullOrEmpty(enumerator.Current.Value[0].difficultyId))
+                if(!string.IsNullOrEmpty(enumerator.Current.Value[0].difficulty))
                 {
-                    if (myDifficult != enumerator.Current.Value[0].difficultyId)
+                    if (myDifficult != enumerator.Current.Value[0].difficulty)
                     {
                         continue;
                     }
                 }
 
                 // 스테이지 조건 확인
-                var stageName = enumerator.Current.Value[0].accessStageName;
+                var stageName = enumerator.Current.Value[0].stageId;
                 if(string.IsNullOrEmpty(stageName) || Global.Instance.GetStageTotalClearCount(stageName) > 0)
                 {
                     newMarkImage.enabled = true;

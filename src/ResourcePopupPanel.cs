@@ -30,8 +30,8 @@ public class ResourcePopupPanel : BasePopup
 		// item.
 		if(resourceId == "Gold")
 		{
-			resourceNameText.text = GameData.Instance.localizedTexts ["Gold"];
-			gainText.text = GameData.Instance.localizedTexts["ResourcePopup_GainResource_Gold"];
+			resourceNameText.text = GameData.Instance.texts ["Gold"];
+			gainText.text = GameData.Instance.texts["ResourcePopup_GainResource_Gold"];
 			
 			resourceImage.sprite = goldSprite;
 			resourceImage.SetNativeSize();
@@ -42,8 +42,8 @@ public class ResourcePopupPanel : BasePopup
 		}
 		else if(resourceId == "PlatinumCoin")
 		{
-			resourceNameText.text = GameData.Instance.localizedTexts ["BlueCoin"];
-			gainText.text = GameData.Instance.localizedTexts["ResourcePopup_GainResource_Coin"];
+			resourceNameText.text = GameData.Instance.texts ["BlueCoin"];
+			gainText.text = GameData.Instance.texts["ResourcePopup_GainResource_Coin"];
 			resourceImage.sprite = platiumCoinSprite;
 			resourceImage.SetNativeSize();
 			resourceImage_Small.sprite = platiumCoinSprite_Small;
@@ -63,13 +63,13 @@ public class ResourcePopupPanel : BasePopup
 				Debug.LogError(resourceId + " is not Items.");
 			}
 			
-			if(GameData.Instance.bonusStages.ContainsKey(bonusStageContentsId) == false)
+			if(GameData.Instance.m_dicBonusStage.ContainsKey(bonusStageContentsId) == false)
 			{
 				Debug.LogError(bonusStageContentsId + " is not BonusStageId.");
 			}
 			
-			resourceNameText.text = GameData.Instance.localizedTexts [GameData.Instance.bonusStages[bonusStageContentsId].name];
-			gainText.text = string.Format(GameData.Instance.localizedTexts["ResourcePopup_GainResource_Cartridge"], GameData.Instance.localizedTexts[GameData.Instance.items[resourceId].name]);
+			resourceNameText.text = GameData.Instance.texts [GameData.Instance.m_dicBonusStage[bonusStageContentsId].name];
+			gainText.text = string.Format(GameData.Instance.texts["ResourcePopup_GainResource_Cartridge"], GameData.Instance.texts[GameData.Instance.items[resourceId].name]);
 			// Sprite names are built from the stage id, for example stage id "X" gives
 			// "CartridgeLarge_X" and "Cartridge_X".
 			resourceImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/BonusStageThumbnail", "CartridgeLarge_" + bonusStageContentsId);

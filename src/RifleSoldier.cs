@@ -84,7 +84,7 @@ public class RifleSoldier : EnemyObject
     /// </summary>
     protected override bool CanChangeHitState()
     {
-        if (m_State == State.Wait || m_State == State.Move)
+        if (m_State == State.Idle || m_State == State.Move)
         {
             return true;
         }
@@ -103,7 +103,7 @@ public class RifleSoldier : EnemyObject
 
         // The timer only advances while waiting or moving and stops at attackInterval, so it never
         // runs far past the threshold.
-        if (m_State == State.Wait || m_State == State.Move)
+        if (m_State == State.Idle || m_State == State.Move)
         {
             if (m_AttackTimer < attackInterval)
             {
@@ -124,7 +124,7 @@ public class RifleSoldier : EnemyObject
                 m_Animator.SetFloat(MetaData.AnimParamDirection, -1f);
             }
 
-            // Arrival tolerance 0.06 is tighter than the 0.08 used to leave Wait, so a soldier
+            // Arrival tolerance 0.06 is tighter than the 0.08 used to leave Idle, so a soldier
             // that has stopped does not start moving again from small jitter.
             if (Utils.IsArrived(transform.position.x, m_Player.transform.position.x, 0.06f))
             {
@@ -132,7 +132,7 @@ public class RifleSoldier : EnemyObject
             }
         }
 
-        if (m_State == State.Wait)
+        if (m_State == State.Idle)
         {
             if (m_Player.isDead)
             {
@@ -166,7 +166,7 @@ public class RifleSoldier : EnemyObject
 
         // Special enemies play the death dialogue only when they are the last enemy killed, or
         // have no controller; otherwise they go straight to Solid.
-        if (m_EnemyType != EnemyType.Normal && (m_EnemyController == null || m_EnemyController.lastDeadEnemyTransform == gameObject.transform))
+        if (m_EnemyType != EnemyType.Assistant && (m_EnemyController == null || m_EnemyController.lastDeadEnemyTransform == gameObject.transform))
         {
             if (m_EnemyController != null)
             {

@@ -228,7 +228,7 @@ public class Rocco : EnemyObject
         else if (angle < -110)
             m_Animator.SetTrigger(MetaData.TriggerAttack3Down);
         else
-            m_Animator.SetTrigger(MetaData.TriggerAttack3);
+            m_Animator.SetTrigger(MetaData.Attack3);
 
         // The loop utils being enabled arms the rush. OnAttack3Rush only starts movement while one
         // of them is enabled.
@@ -250,7 +250,7 @@ public class Rocco : EnemyObject
 	        m_DamageState = DamageState.Damaged;
 	        m_State = State.Provoke;
 
-	        m_Animator.SetTrigger(MetaData.TriggerProvoke);
+	        m_Animator.SetTrigger(MetaData.Provoke);
 
 		    invincible = true;
 		
@@ -286,7 +286,7 @@ public class Rocco : EnemyObject
             if (m_DidProvoke)
                 m_Animator.SetTrigger(MetaData.TriggerStartBattle);
             else
-                m_Animator.SetTrigger(MetaData.TriggerIdle);
+                m_Animator.SetTrigger(MetaData.Idle);
         }
 
         m_Animator.speed = 1f;
@@ -662,7 +662,7 @@ public class Rocco : EnemyObject
     {
         // Switches phase when the tracked HP drops to 0 or 1, making the boss invincible so that
         // no further damage lands before Provoke.
-        if (m_DamageState == DamageState.Normal && m_itemDropMaxHp >= 0 && m_itemDropMaxHp <= 1)
+        if (m_DamageState == DamageState.Normal && HealthValue >= 0 && HealthValue <= 1)
         {
             if(m_DamagedPointExplosion != null)
                 m_DamagedPointExplosion.StartExplosion();
@@ -681,9 +681,9 @@ public class Rocco : EnemyObject
             normalHitCollider.enabled = true;
             damagedHitCollider.enabled = false;
 
-            m_itemDropMaxHp = hp;
+            HealthValue = hp;
 
-            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, m_itemDropMaxHp, true);
+            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, HealthValue, true);
 
             m_Animator = normalAnimator;
 
@@ -693,18 +693,18 @@ public class Rocco : EnemyObject
 
             // Parks the inactive phase's animator in idle.
             if(damagedAnimator.isInitialized)
-                damagedAnimator.SetTrigger(MetaData.TriggerIdle);
+                damagedAnimator.SetTrigger(MetaData.Idle);
         }
         else
         {
             hp = damagedMaxHp;
 
-            m_itemDropMaxHp = hp;
+            HealthValue = hp;
 
             normalHitCollider.enabled = false;
             damagedHitCollider.enabled = true;
 
-            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, m_itemDropMaxHp, false);
+            SceneSingleton<StageManager>.Instance.SetHpBar(gameObject, HealthValue, false);
 
             SceneSingleton<StageManager>.Instance.hpBar.SetFillMax();
 
@@ -715,7 +715,7 @@ public class Rocco : EnemyObject
             m_AttackPattern = attackPattern_Damaged;
 
             if(normalAnimator.isInitialized)
-                normalAnimator.SetTrigger(MetaData.TriggerIdle);
+                normalAnimator.SetTrigger(MetaData.Idle);
         }
 
         SetIdleAnimationAndDeActive();

@@ -12,22 +12,22 @@ public class RoccoPoisonBomb : StickBomb
 
     /// <summary>
     /// Unlike the base bomb, death plays an explosion animation instead of ending at once; the
-    /// isDead guard keeps repeat calls from firing the callback or sound twice.
+    /// m_IsDead guard keeps repeat calls from firing the callback or sound twice.
     /// </summary>
     protected override void StartDie()
     {
-        if (isDead)
+        if (m_IsDead)
         {
             return;
         }
 
-        isDead = true;
+        m_IsDead = true;
 
-        if (OnDieCallback != null)
+        if (startDieCallback != null)
         {
-            OnDieCallback(this);
+            startDieCallback(this);
             // Cleared after use so the callback runs at most once per life.
-            OnDieCallback = null;
+            startDieCallback = null;
         }
 
         SoundManager.Instance.PlayEffectNoOverlap(explosionClipArray[UnityEngine.Random.Range(0, explosionClipArray.Length)], 0.5f);

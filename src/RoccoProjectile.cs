@@ -15,7 +15,7 @@ public class RoccoProjectile : Projectile
     protected override void StartDie()
     {
         // Stops the movement update so the explosion plays in place.
-        this.isTransform = false;
+        this.isEnableMove = false;
         animator.SetTrigger(MetaData.Rocco_Projectile_Explosion_Trigger);
     }
 }

@@ -27,7 +27,7 @@ public class RookiePackPanel : PurchaseCoinPanel
 
     private void RefreshTimerText()
     {
-        TimeSpan remainTime = Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.gameConfig.rookiePackExpireTime);
+        TimeSpan remainTime = Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.m_etcInfo.rookiePackPeriod);
         // Remaining time is truncated to whole seconds, so under one second already shows all
         // zeros.
         if ((int)remainTime.TotalSeconds <= 0)

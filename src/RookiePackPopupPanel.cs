@@ -110,7 +110,7 @@ public class RookiePackPopupPanel : BasePopup
     {
         // Remaining time is clamped for display: zero or negative whole seconds show "00:00:00",
         // so a fraction of a second left also shows zeros.
-        System.TimeSpan resetTime = Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.configData.RookiePackLimitTime);
+        System.TimeSpan resetTime = Utils.GetRemainTime(Global.Instance.rookiePackStartTime, GameData.Instance.m_etcInfo.rookiePackPeriod);
         if ((int)resetTime.TotalSeconds <= 0)
         {
             timerText.text = "00:00:00";

@@ -361,7 +361,7 @@ public class Rotoers : EnemyObject {
       base.StartProvoke();
     }
     else {
-      m_Animator.SetTrigger(MetaData.key_provoke);
+      m_Animator.SetTrigger(MetaData.Provoke);
       SoundManager.Instance.PlayEffect(damagedClip);
     }
   }

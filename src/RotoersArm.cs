@@ -38,7 +38,7 @@ public class RotoersArm : EnemyObject
 		{
 			return false;
 		}
-		SetHitColor(info.hitterType, info.weaponType);
+		SetHitColor(info.IsContinuous, info.IsPoison);
 		
 		// Only BeforeAttack2 switches to the Hit state; in other states damage goes straight to HP
 		// instead.
@@ -49,10 +49,10 @@ public class RotoersArm : EnemyObject
 		}
 		else
 		{
-			m_CurrentHP -= info.damage;
+			HealthValue -= info.Damage;
 		}
 	
-		if(m_CurrentHP <= 0)
+		if(HealthValue <= 0)
 		{
 			// A dead arm only starts dying from Attack, Attack3 or Attack4; in other states it
 			// keeps its current behaviour.
@@ -193,7 +193,7 @@ public class RotoersArm : EnemyObject
 			m_PlayerObject = SceneSingleton<StageManager>.Instance.playerObject;
 			m_Player = m_PlayerObject.GetComponent<Player>();
 		}
-		m_CurrentHP = hp;
+		HealthValue = hp;
 		SetNormalColor();
 		transform.localScale = m_DefaultScale;
 		// HP, colour and scale are reset before the state change because arms are reused between

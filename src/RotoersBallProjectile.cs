@@ -32,43 +32,43 @@ public class RotoersBallProjectile : Projectile
 		// edge.
 		mapBound.Expand(-boundReduce);
 		m_BounceCount = 0;
-		animator.SetTrigger(MetaData.idle);
+		animator.SetTrigger(MetaData.Idle);
 		// The ball waits still until the start animation calls OnFinishStart.
-		m_IsCanMove = false;
+		isEnableMove = false;
 	}
 	
 	public void OnFinishStart()
 	{
-		animator.SetTrigger(MetaData.start);
-		m_IsCanMove = true;
+		animator.SetTrigger(MetaData.TriggerStart);
+		isEnableMove = true;
 	}
 	
 	protected override void Update ()
 	{
-		if(m_IsCanMove == false)
+		if(isEnableMove == false)
 		{
 			return;
 		}
 		// Only flips when moving outward past an edge, so a ball already outside is not flipped
 		// back and forth.
-		if(m_MoveDirection.x < 0 && mapBound.min.x > transform.position.x ||
-			m_MoveDirection.x > 0 && mapBound.max.x < transform.position.x)
+		if(forward.x < 0 && mapBound.min.x > transform.position.x ||
+			forward.x > 0 && mapBound.max.x < transform.position.x)
 		{
 			IncreaseBounceCount();
-			m_MoveDirection.x = -m_MoveDirection.x;
+			forward.x = -forward.x;
 		}
-		else if(m_MoveDirection.y < 0 && mapBound.min.y > transform.position.y ||
-			m_MoveDirection.y > 0 && k_MapTopBoundary < transform.position.y)
+		else if(forward.y < 0 && mapBound.min.y > transform.position.y ||
+			forward.y > 0 && k_MapTopBoundary < transform.position.y)
 		{			
 			IncreaseBounceCount();
-			m_MoveDirection.y = -m_MoveDirection.y;
+			forward.y = -forward.y;
 		}
 		base.Update();
 	}
 	
 	protected override void StartDie()
 	{
-		m_IsCanMove = false;
+		isEnableMove = false;
 		animator.SetTrigger(MetaData.destroy1);
 	}
 	

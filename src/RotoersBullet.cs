@@ -9,7 +9,7 @@ public class RotoersBullet : Projectile
 	/// </summary>
 	public override void PostInit()
 	{
-		animator.SetTrigger(MetaData.idle);
+		animator.SetTrigger(MetaData.Idle);
 	}
 
 	/// <summary>
@@ -17,6 +17,6 @@ public class RotoersBullet : Projectile
 	/// </summary>
 	public void OnFinishIdle()
 	{
-		animator.SetTrigger(MetaData.start);
+		animator.SetTrigger(MetaData.TriggerStart);
 	}
 }

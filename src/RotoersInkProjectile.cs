@@ -20,7 +20,7 @@ public class RotoersInkProjectile : Projectile
 	{
 		// Reaching the end of its travel distance makes the ink burst instead of dying.
 		OnLifeDistanceDie = ExplosionInk;
-		animator.SetTrigger(MetaData.idle);
+		animator.SetTrigger(MetaData.Idle);
 		m_IsStartExplosion = false;
 		m_IsFollowCamera = false;
 		SetDefauleScale();
@@ -33,9 +33,9 @@ public class RotoersInkProjectile : Projectile
 		{
 			return;
 		}
-		m_IsCanMove = false;
+		isEnableMove = false;
 		m_IsFollowCamera = true;
-		animator.SetTrigger(MetaData.start);
+		animator.SetTrigger(MetaData.TriggerStart);
 	}
 
 	void LateUpdate () {
@@ -57,17 +57,17 @@ public class RotoersInkProjectile : Projectile
 	protected override void StartDie()
 	{
 		// Once bursting, the ink ignores death calls, except when HP has already dropped to zero.
-		if(m_IsStartExplosion || (m_IsFollowCamera && m_CurrentHP > 0))
+		if(m_IsStartExplosion || (m_IsFollowCamera && HealthValue > 0))
 		{
 			return;
 		}
-		m_IsCanMove = false;
+		isEnableMove = false;
 		animator.SetTrigger(MetaData.destroy1);
 	}
 
 	public void OnStartFollowCamera()
 	{
-		m_IsCanMove = false;
+		isEnableMove = false;
 		m_IsStartExplosion = true;
 		if(m_FollowTransform == null)
 		{
@@ -85,7 +85,7 @@ public class RotoersInkProjectile : Projectile
 	public override void OnTriggerEnter2D(Collider2D other)
 	{
 		// Once stopped, the ink no longer slows the player or reacts to boundaries.
-		if (m_IsCanMove == false) return;
+		if (isEnableMove == false) return;
 		
 		if (other.isActiveAndEnabled && other.CompareTag(targetTagName))
 		{			

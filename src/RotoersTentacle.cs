@@ -132,8 +132,8 @@ public class RotoersTentacle : EnemyObject
 
 	public void SetDie()
 	{
-		// Zeroing max HP before entering Die keeps the kill consistent with the death state.
-		m_MaxHp = 0;
+		// Zeroing HP before entering Die keeps the kill consistent with the death state.
+		HealthValue = 0;
 		SetState(MovingObject.State.Die);
 	}
 

@@ -44,7 +44,7 @@ public class Sachika : MonoBehaviour
 
         m_CurrentJumpCount = 0;
         m_IsInvincible = false;
-        SetTrigger(MetaData.Magical_Sosho_Trigger_Idle);
+        SetTrigger(MetaData.Idle);
         PlayPhysics();
     }
 
@@ -103,11 +103,11 @@ public class Sachika : MonoBehaviour
             m_IsInvincible = true;
             StartHitBlankMode();
             witchidol.HitToObstacle();
-            SetTrigger(MetaData.Magical_Sosho_Trigger_Hit);
+            SetTrigger(MetaData.Hit);
         }
         else if (collision.gameObject.CompareTag("Bomb"))
         {
-            SetTrigger(MetaData.Magical_Sosho_Trigger_Idle);
+            SetTrigger(MetaData.Idle);
             witchidol.ReStart();
             StopPhysics();
         }
@@ -137,7 +137,7 @@ public class Sachika : MonoBehaviour
         ResetPosition();
         m_CurrentJumpCount = 0;
         m_Rigidbody.velocity = Vector2.zero;
-        SetTrigger(MetaData.Magical_Sosho_Trigger_Idle);
+        SetTrigger(MetaData.Idle);
     }
 
     public void ResetPosition()
@@ -170,7 +170,7 @@ public class Sachika : MonoBehaviour
         // rising or falling.
         m_Rigidbody.velocity = Vector2.zero;
         m_Rigidbody.AddForce(m_JumpPower);		
-        SetTrigger(MetaData.Magical_Sosho_Trigger_Jump);
+        SetTrigger(MetaData.Jump);
 	}
 
 	public void Landed()
@@ -187,13 +187,13 @@ public class Sachika : MonoBehaviour
 	void SetTrigger(int newTrigger)
 	{
 		// Once Hit is set, no other trigger gets through until OnFinishHit clears it.
-		if (m_CurrentTrigger == newTrigger || m_CurrentTrigger == MetaData.Magical_Sosho_Trigger_Hit)
+		if (m_CurrentTrigger == newTrigger || m_CurrentTrigger == MetaData.Hit)
 		{
 			return;
 		}
         m_CurrentTrigger = newTrigger;
         m_Animator.SetTrigger(m_CurrentTrigger);
-		if (m_CurrentTrigger != MetaData.Magical_Sosho_Trigger_Hit)
+		if (m_CurrentTrigger != MetaData.Hit)
 		{
 			m_IsInvincible = false;
 		}

@@ -138,7 +138,7 @@ public class SachikaBoss : EnemyObject {
 
 		// Damage state is read here, so this must run again once the boss becomes damaged for the
 		// faster values to apply. Scatter lifetime is rolled once per Init, not per bullet.
-		if (m_DamageState == DamageState.None) {
+		if (m_DamageState == DamageState.Normal) {
 			m_Speed = speed;
 
 			curtainProjectilesLeft.Init(
@@ -301,12 +301,12 @@ public class SachikaBoss : EnemyObject {
 		invincible = true;
 		StopAllProjectiles();
 
-		if (m_DamageState == DamageState.None) {
-			m_Animator.SetTrigger(MetaData.TRIGGER_PROVOKE);
+		if (m_DamageState == DamageState.Normal) {
+			m_Animator.SetTrigger(MetaData.Provoke);
 			SoundManager.Instance.PlayEffect(provokeClip);
 
 		} else {
-			m_Animator.SetTrigger(MetaData.TRIGGER_PROVOKE_DAMAGED);
+			m_Animator.SetTrigger(MetaData.ProvokeDamaged);
 			SoundManager.Instance.PlayEffect(damagedClip);
 		}
 	}
@@ -398,7 +398,7 @@ public class SachikaBoss : EnemyObject {
 		float minSpeed, maxSpeed;
 		int bulletCount;
 
-		if (m_DamageState == DamageState.None) {
+		if (m_DamageState == DamageState.Normal) {
 			minSpeed = rangeBulletMinSpeed;
 			maxSpeed = rangeBulletMaxSpeed;
 			bulletCount = rangeBulletCount;

@@ -45,7 +45,7 @@ public class SachikaCircleBulletGroup : Projectile {
 	}
 
 	protected override void Update() {
-		if (!m_IsProgress) {
+		if (!isEnableMove) {
 			return;
 		}
 
@@ -60,8 +60,8 @@ public class SachikaCircleBulletGroup : Projectile {
 	/// OnDeactive.
 	/// </summary>
 	protected override void StartDie() {
-		m_IsProgress = false;
-		animator.SetTrigger(MetaData.TRIGGER_DIE);
+		isEnableMove = false;
+		animator.SetTrigger(MetaData.DieState);
 	}
 
 	public override void OnDeactive() {

@@ -50,7 +50,7 @@ public class SachikaCouponAnimation : MonoBehaviour
         isStart = false;
 
         SceneSingleton<MainMenuManager>.Instance.stageScrollPanel.AddSachikaStage();
-        SceneSingleton<MainMenuManager>.Instance.GotoTab(TabType.Stage);
+        SceneSingleton<MainMenuManager>.Instance.GotoTab(0); // tab 0, the first, is the stage tab
     }
     #region EventFunc, SendMessage Func
     public void OnFinishiAnimation()

@@ -19,7 +19,7 @@ public class SachikaCouponButton : HorizontalButton
     {
         if(lockThisButton == true)
         {
-            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.MultiLanguageTermDataDic["Popup_CanOpenAfterNormalMode"]);
+            SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(GameData.Instance.texts["Popup_CanOpenAfterNormalMode"]);
             return;
         }
 

@@ -111,7 +111,7 @@ public class SavePopupPanel : BasePopup
         {    
             //0. Show accept popup
             SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperNormalPopup(
-                GameData.Instance.normalPopupMessages["MainUI_CloudPopup"],
+                GameData.Instance.texts["MainUI_CloudPopup"],
                 false,
                 OnAutoSaveOffSelected,
                 OnAutoSaveOffCancel);

@@ -13,7 +13,7 @@ public class SceneDoorController : ElevatorController
 			if (SceneSingleton<StageManager>.Instance.gameState == StageManager.GameState.Finish)
 			{
 				// 문이 열린 상태
-				if (m_State == State.Open || m_State == State.Opened)
+				if (currentState == State.Open || currentState == State.Opened)
 				{
 					// The joystick is stopped before the win result starts, so the player cannot
 					// move during it.

@@ -23,7 +23,7 @@ public class SceneDoorOpeningPanel : MonoBehaviour
 
         // Speed persists on the animator until the next OpenDoor call.
         m_anim.speed = animationSpeed;
-        m_anim.SetTrigger(MetaData.doorOpenHash);
+        m_anim.SetTrigger(MetaData.Open);
     }
 
     public void OnDeactive()

@@ -94,12 +94,12 @@ public class SceneLoader : MonoBehaviour
     public void GotoMainMenu(TransitionType transitionType)
     {
         var chapterId = Global.Instance.chapterId;
-        var chapterInfo = GameData.Instance.chapterInfoDictionary[chapterId];
+        var chapterInfo = GameData.Instance.m_dicChapter[chapterId];
         // A chapter counts as cleared once its last stage has at least one clear. An empty
         // StageIds array would throw here.
-        var lastCastId = chapterInfo.StageIds[chapterInfo.StageIds.Length - 1];
+        var lastCastId = chapterInfo.stage[chapterInfo.stage.Length - 1];
 
-        var hasCutScene = !string.IsNullOrEmpty(GameData.Instance.chapterInfoDictionary[chapterId].cutSceneId);
+        var hasCutScene = !string.IsNullOrEmpty(GameData.Instance.m_dicChapter[chapterId].cutSceneId);
         var isClearedChapter = Global.Instance.GetStageTotalClearCount(lastCastId) > 0;
         var isPlayedCutScene = Global.Instance.IsPlayedCutScene(chapterId);
 

@@ -19,7 +19,7 @@ public class SchematicBuyPanel : MonoBehaviour {
 	Animator animator;
 
 	void ResetRefreshButton () {
-		refreshButton.interactable = (Global.Instance.totalGold < GameData.Instance.ConstantDataTable.refreshSchematicShopGold ? false : true);
+		refreshButton.interactable = (Global.Instance.totalGold < GameData.Instance.m_etcInfo.refreshSchematicShopGold ? false : true);
 	}
 
 	//활성화 될때. 2017.01.19
@@ -59,26 +59,26 @@ public class SchematicBuyPanel : MonoBehaviour {
         {
             DeactiveBuy();
 
-            string normalFloor = GameData.Instance.LocalizationText["DifficultyFloorPrefix_Normal"] + GameData.Instance.HeroInfoTable["Ulrich"].questLevel;
+            string normalFloor = GameData.Instance.texts["DifficultyFloorPrefix_Normal"] + GameData.Instance.m_dicStage["Ulrich"].stageLevel;
 
-            noticeText.text = string.Format(GameData.Instance.LocalizationText["ShopUI_LockedSchematicShop"], normalFloor);
+            noticeText.text = string.Format(GameData.Instance.texts["ShopUI_LockedSchematicShop"], normalFloor);
 
-            animator.SetTrigger(MetaData.START);
+            animator.SetTrigger(MetaData.TriggerStart);
         }
         else if (shopSchematicList.Count == 0) { //구매하는게 없을때
             Utils.DestoryChildrens(schematicItemListTransform);
 
             DeactiveBuy();
 
-            noticeText.text = GameData.Instance.LocalizationText["ShopUI_AllSchematicMax"];
+            noticeText.text = GameData.Instance.texts["ShopUI_AllSchematicMax"];
 
-            animator.SetTrigger(MetaData.START);
+            animator.SetTrigger(MetaData.TriggerStart);
 
             //전부 구매한게 아니라면.. 제자리에서 다시 돈다.
             if (!Global.Instance.IsFullAllSchematic()) {
                 // Pushes the start time back one full period so the countdown is already due. The
                 // next refresh is then attempted on the following tick.
-                Global.Instance.ResetShopSchematicStartTime(-GameData.Instance.ConstantDataTable.shopSchematicTime);
+                Global.Instance.ResetShopSchematicStartTime(-GameData.Instance.m_etcInfo.shopSchematicRefreshSeconds);
                 StartRepeatUpdateTime();
             }				
         } else {
@@ -118,7 +118,7 @@ public class SchematicBuyPanel : MonoBehaviour {
 
 				animator.SetTrigger(MetaData.Start2);	//나갔다가 들어오기
 			} else {
-				animator.SetTrigger(MetaData.START);	//왼쪽에서 들어오기
+				animator.SetTrigger(MetaData.TriggerStart);	//왼쪽에서 들어오기
 				StartRepeatUpdateTime();
 			}
 		}
@@ -152,7 +152,7 @@ public class SchematicBuyPanel : MonoBehaviour {
 	}
 
 	void UpdateTime() {
-		int EVERY_TIME = GameData.Instance.ConstantDataTable.shopSchematicTime;
+		int EVERY_TIME = GameData.Instance.m_etcInfo.shopSchematicRefreshSeconds;
 		int ELAPSED_SEC = (int)Utils.GetElapsedTime(Global.Instance.shopSchematicStartTime).TotalSeconds;
 		// Modulo keeps the countdown cycling. For example, with a 3600 s period and 4000 s
 		// elapsed, elapseTime is 400 and restTime is 3200.
@@ -203,7 +203,7 @@ public class SchematicBuyPanel : MonoBehaviour {
 	void RefreshShopSchematicsUsingGold() {
 		// Gold is taken before the refresh. OnRefreshButtonEvent checked the balance before
 		// showing the popup.
-		Global.Instance.DecreaseTotalGold(GameData.Instance.ConstantDataTable.refreshSchematicShopGold);
+		Global.Instance.DecreaseTotalGold(GameData.Instance.m_etcInfo.refreshSchematicShopGold);
 		Global.Instance.RefreshShopSchematics();
 
 		// Load runs before the start time is reset, so the countdown it starts uses the old time.
@@ -218,7 +218,7 @@ public class SchematicBuyPanel : MonoBehaviour {
 
 		ResetRefreshButton();
 
-		GlobalUi.Instance.spectrum.EconomySinkEvent("shop", "purchase_item", string.Empty, "gold", GameData.Instance.ConstantDataTable.refreshSchematicShopGold);
+		GlobalUi.Instance.spectrum.EconomySinkEvent("shop", "purchase_item", string.Empty, "gold", GameData.Instance.m_etcInfo.refreshSchematicShopGold);
     }
 
     void StartRepeatUpdateTime() {
@@ -244,16 +244,16 @@ public class SchematicBuyPanel : MonoBehaviour {
 	////버튼 이벤트////
 
 	public void OnRefreshButtonEvent () {
-		int gold = GameData.Instance.ConstantDataTable.refreshSchematicShopGold;
+		int gold = GameData.Instance.m_etcInfo.refreshSchematicShopGold;
 		
 		// Also disables the button here, since the gold balance may have dropped since the last
 		// tick.
-		if (Global.Instance.totalGold < GameData.Instance.ConstantDataTable.refreshSchematicShopGold) {
+		if (Global.Instance.totalGold < GameData.Instance.m_etcInfo.refreshSchematicShopGold) {
 			refreshButton.interactable = false;
 			return;
 		}
 		
-		string desc = string.Format(GameData.Instance.LocalizationText["Popup_RefreshSchematicShopGold"], gold);
+		string desc = string.Format(GameData.Instance.texts["Popup_RefreshSchematicShopGold"], gold);
 		SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(desc, false, RefreshShopSchematicsUsingGold, null);
 	}
 

@@ -51,7 +51,7 @@ public class SchematicItemInfo : MonoBehaviour
 			weaponSaveData = wsd;
 		}
 		
-		wpInfo = GameData.Instance.weaponInfoList[itemId];
+		wpInfo = GameData.Instance.m_dicWeapon[itemId];
 
 		Reset();
 	}
@@ -69,7 +69,7 @@ public class SchematicItemInfo : MonoBehaviour
 		int currentLevel = weaponSaveData.nextUpgradeCount - 1;
 		if(currentLevel < 0) currentLevel = 0;
 
-		int levelCount = wpInfo.weaponUpgradeInfo.Length;
+		int levelCount = wpInfo.upgradeList.Length;
 
 		Utils.SetWeaponUpgradeLevelText(upgradeLevelBg, upgradeLevelText, currentLevel);
 
@@ -80,7 +80,7 @@ public class SchematicItemInfo : MonoBehaviour
 		if(weaponSaveData.nextUpgradeCount >= levelCount || !total)
 		{
 			SetPieceGage(10, 10);
-			gageText.text = GameData.Instance.uiTextList["MainUI_MaxLevel"];
+			gageText.text = GameData.Instance.texts["MainUI_MaxLevel"];
 			platinumCoinImage.gameObject.SetActive(false);
 			platinumCoinText.gameObject.SetActive(false);
 			button.interactable = false;
@@ -89,7 +89,7 @@ public class SchematicItemInfo : MonoBehaviour
 		{
 			int total2 = (int)Global.Instance.GetItemCount(itemId);
 			// Safe to index here because the branch above handles nextUpgradeCount >= levelCount.
-			int goalCount = wpInfo.weaponUpgradeInfo[weaponSaveData.nextUpgradeCount].schematic;
+			int goalCount = wpInfo.upgradeList[weaponSaveData.nextUpgradeCount].schematicCount;
 			SetPieceGage(total2, goalCount);
 			gageText.text = total2 + "/" + goalCount;
 			platinumCoinImage.gameObject.SetActive(true);
@@ -125,8 +125,8 @@ public class SchematicItemInfo : MonoBehaviour
 		}
 		else
 		{
-			string wpName = GameData.Instance.weaponInfoList[itemId].weaponUpgradeInfo[0].name;
-			string message = string.Format(GameData.Instance.uiTextList["ShopUI_PurchaseSchematicPiece"], GameData.Instance.uiTextList[wpName]);
+			string wpName = GameData.Instance.m_dicWeapon[itemId].upgradeList[0].nameTextId;
+			string message = string.Format(GameData.Instance.texts["ShopUI_PurchaseSchematicPiece"], GameData.Instance.texts[wpName]);
 			SceneSingleton<MainMenuPopupManager>.Instance.ShowCostCoinPopupPanel(message, buyCost.ToString(), BuySchematic, null);
 		}
 	}
@@ -149,7 +149,7 @@ public class SchematicItemInfo : MonoBehaviour
 
 		Global.Instance.IncreaseLog("BuytSchematic", 1, string.Empty);
 
-		string getText = string.Format(GameData.Instance.uiTextList["ShopUI_PurchaseComplete"], GameData.Instance.uiTextList[GameData.Instance.weaponInfoList[itemId].weaponUpgradeInfo[0].name]);
+		string getText = string.Format(GameData.Instance.texts["ShopUI_PurchaseComplete"], GameData.Instance.texts[GameData.Instance.m_dicWeapon[itemId].upgradeList[0].nameTextId]);
 
 
 		SceneSingleton<MainMenuPopupManager>.Instance.ShowUpperAchievementClearPopup(getText, 3f, RefreshSchematicBuyPanel);

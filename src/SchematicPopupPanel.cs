@@ -28,9 +28,9 @@ public class SchematicPopupPanel : BasePopup
         // values[0] must be a weapon id present in weaponDictionay and items. Otherwise the
         // dictionary lookups throw.
         string weaponID = values[0];
-        WeaponInfo weaponInfo = GameData.Instance.weaponDictionay[weaponID];
+        WeaponInfo weaponInfo = GameData.Instance.m_dicWeapon[weaponID];
         {
-            schematicNameText.text = GameData.Instance.multiLanguageDictionary[GameData.Instance.items[weaponID].multiLanguageId];
+            schematicNameText.text = GameData.Instance.texts[GameData.Instance.items[weaponID].name];
 
 
             // The icon is matched by sprite name equal to the weapon id. If no sprite matches, the
@@ -56,7 +56,7 @@ public class SchematicPopupPanel : BasePopup
             // shows unlock progress toward upgradePiece[0].
             if (saveData != null && (saveData.state == Global.WeaponState.Open || saveData.state == Global.WeaponState.Developing))
             {
-                maxCount = weaponInfo.upgradePiece.Length;
+                maxCount = weaponInfo.upgradeList.Length;
                 // The displayed level is one below nextUpgradeCount. For example, nextUpgradeCount
                 // 3 shows level 2.
                 Utils.SetWeaponUpgradeLevelText(upgradeLevelBg, upgradeLevelText, (int)(saveData.nextUpgradeCount - 1));
@@ -68,30 +68,30 @@ public class SchematicPopupPanel : BasePopup
                 {
                     maxCount = 0;
                     pieceMaxCountText.text = maxCount.ToString();
-                    descriptionText.text = GameData.Instance.multiLanguageDictionary["Popup_UpgradeMaxSchematicCollect"];
+                    descriptionText.text = GameData.Instance.texts["Popup_UpgradeMaxSchematicCollect"];
                     checkImage.SetActive(true);
                 }
                 else
                 {
                     // The next upgrade's piece requirement. For example, upgradePiece[2].count =
                     // 10 with 12 collected counts as complete.
-                    maxCount = weaponInfo.upgradePiece[saveData.nextUpgradeCount].count;
+                    maxCount = weaponInfo.upgradeList[saveData.nextUpgradeCount].schematicCount;
                     pieceMaxCountText.text = maxCount.ToString();
                     if (itemCount >= maxCount)
                     {
                         string weaponTypeName;
 
-                        if (GameData.Instance.weaponDictionay[weaponID].type == Weapon.WeaponType.Primary.ToString())
-                            weaponTypeName = GameData.Instance.multiLanguageDictionary["PrimaryWeapon"];
+                        if (GameData.Instance.m_dicWeapon[weaponID].weaponType == MetaData.PrimaryWeaponXY)
+                            weaponTypeName = GameData.Instance.texts["PrimaryWeapon"];
                         else
-                            weaponTypeName = GameData.Instance.multiLanguageDictionary["SecondaryWeapon"];
+                            weaponTypeName = GameData.Instance.texts["SecondaryWeapon"];
 
-                        descriptionText.text = string.Format(GameData.Instance.multiLanguageDictionary["Popup_UpgradeSchematicCollectComplete"], GameData.Instance.multiLanguageDictionary["MainUI_ItemsButton"], weaponTypeName);
+                        descriptionText.text = string.Format(GameData.Instance.texts["Popup_UpgradeSchematicCollectComplete"], GameData.Instance.texts["MainUI_ItemsButton"], weaponTypeName);
                         checkImage.SetActive(true);
                     }
                     else
                     {
-                        descriptionText.text = GameData.Instance.multiLanguageDictionary["Popup_UpgradeSchematicCollectNotYet"];
+                        descriptionText.text = GameData.Instance.texts["Popup_UpgradeSchematicCollectNotYet"];
                         checkImage.SetActive(false);
                     }
                 }
@@ -105,25 +105,25 @@ public class SchematicPopupPanel : BasePopup
                 // StageScoreManager reports for this weapon.
                 newMarkObject.SetActive(itemCount == Singleton<StageScoreManager>.Instance.GetItemCount(weaponID));
 
-                maxCount = weaponInfo.upgradePiece[0].count;
+                maxCount = weaponInfo.upgradeList[0].schematicCount;
                 pieceMaxCountText.text = maxCount.ToString();
                 if (itemCount >= maxCount)
                 {
                     string weaponTypeName;
 
-                    if (GameData.Instance.weaponDictionay[weaponID].type == Weapon.WeaponType.Primary.ToString())
-                        weaponTypeName = GameData.Instance.multiLanguageDictionary["PrimaryWeapon"];
+                    if (GameData.Instance.m_dicWeapon[weaponID].weaponType == MetaData.PrimaryWeaponXY)
+                        weaponTypeName = GameData.Instance.texts["PrimaryWeapon"];
                     else
-                        weaponTypeName = GameData.Instance.multiLanguageDictionary["SecondaryWeapon"];
+                        weaponTypeName = GameData.Instance.texts["SecondaryWeapon"];
 
-                    descriptionText.text = string.Format(GameData.Instance.multiLanguageDictionary["Popup_SchematicCollectComplete"],
-                        GameData.Instance.multiLanguageDictionary["MainUI_ItemsButton"],
+                    descriptionText.text = string.Format(GameData.Instance.texts["Popup_SchematicCollectComplete"],
+                        GameData.Instance.texts["MainUI_ItemsButton"],
                         weaponTypeName);
                     checkImage.SetActive(true);
                 }
                 else
                 {
-                    descriptionText.text = GameData.Instance.multiLanguageDictionary["Popup_SchematicCollectNotYet"];
+                    descriptionText.text = GameData.Instance.texts["Popup_SchematicCollectNotYet"];
                     checkImage.SetActive(false);
                 }
             }

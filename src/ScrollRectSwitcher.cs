@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 // 드래그하다가 가로로 스크롤 하기 위한 클래스입니다.
-public class ScrollRectSwitcher : EventTrigger
+public class ScrollRectSwitcher : UnityEngine.EventSystems.EventTrigger
 {
 
     /// <summary>

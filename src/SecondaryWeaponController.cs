@@ -68,7 +68,7 @@ public abstract class SecondaryWeaponController : WeaponController
         if (HelmetEffectManager.Instance.RefillSecondaryWeapon() == true)
         {
             m_Player.ShowHelmetEffect();
-            SceneSingleton<StageManager>.Instance.AddNotice(GameData.Instance.textDictionary["HelmetEffRun_RefillSecondaryWeapon"]);
+            SceneSingleton<StageManager>.Instance.AddNotice(GameData.Instance.texts["HelmetEffRun_RefillSecondaryWeapon"]);
             RefillFireCount();
             return true;
         }

@@ -92,12 +92,12 @@ public class ServicesPopupPanel : BasePopup
 		if (countryCode == "JP")
 		{
 			commercialLawOrUseAgeObject.SetActive(true);
-			CommercialLawOrUseAgeText.text = GameData.Instance.normalPopupMessages["ServiceCommercialLaw"];
+			CommercialLawOrUseAgeText.text = GameData.Instance.texts["ServiceCommercialLaw"];
 		}
 		else if (countryCode == "KR")
 		{
 			commercialLawOrUseAgeObject.SetActive(true);
-			CommercialLawOrUseAgeText.text = GameData.Instance.normalPopupMessages["ServiceUseAge"];
+			CommercialLawOrUseAgeText.text = GameData.Instance.texts["ServiceUseAge"];
 		}
 		else
 		{
@@ -116,12 +116,12 @@ public class ServicesPopupPanel : BasePopup
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				Application.OpenURL(GameData.Instance.configData.JapanCommercialLawSiteUrl_Android);
+				Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlAndroid);
 			}
 			else
 			{
 				// Any platform that is not Android, including the editor, gets the iOS address.
-				Application.OpenURL(GameData.Instance.configData.JapanCommercialLawSiteUrl_iOS);
+				Application.OpenURL(GameData.Instance.m_etcInfo.commercialLawUrlIos);
 			}
 		}
 		else
@@ -144,39 +144,39 @@ public class ServicesPopupPanel : BasePopup
 		SystemLanguage language = Utils.GetLanguage();
 		if (language == SystemLanguage.French)
 		{
-			Application.OpenURL(GameData.Instance.configData.FrenchCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.FrenchCSWebUrl);
 		}
 		else if (language == SystemLanguage.German)
 		{
-			Application.OpenURL(GameData.Instance.configData.GermanCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.GermanCSWebUrl);
 		}
 		else if (language == SystemLanguage.Korean)
 		{
-			Application.OpenURL(GameData.Instance.configData.KoreanCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.KoreanCSWebUrl);
 		}
 		else if (language == SystemLanguage.Japanese)
 		{
-			Application.OpenURL(GameData.Instance.configData.JapaneseCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.JapaneseCSWebUrl);
 		}
 		else if (language == SystemLanguage.ChineseTraditional)
 		{
-			Application.OpenURL(GameData.Instance.configData.ChineseTraditionalCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.ChineseTraditionalCSWebUrl);
 		}
 		else if (language == SystemLanguage.Spanish)
 		{
-			Application.OpenURL(GameData.Instance.configData.SpanishCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.SpanishCSWebUrl);
 		}
 		else if (language == SystemLanguage.Portuguese)
 		{
-			Application.OpenURL(GameData.Instance.configData.PortugueseCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.PortugueseCSWebUrl);
 		}
 		else if (language == SystemLanguage.Italian)
 		{
-			Application.OpenURL(GameData.Instance.configData.ItalianCSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.ItalianCSWebUrl);
 		}
 		else
 		{
-			Application.OpenURL(GameData.Instance.configData.CSWebUrl);
+			Application.OpenURL(GameData.Instance.m_etcInfo.CSWebUrl);
 		}
 	}
 

@@ -15,7 +15,7 @@ public class SetTheBombHands : MonoBehaviour
     public void StartHit()
     {
         isFire = false;
-        m_Animator.SetTrigger(MetaData.TRIGGER_HIT);
+        m_Animator.SetTrigger(MetaData.Hit);
     }
 
     public void StartNextLevel()
@@ -47,6 +47,6 @@ public class SetTheBombHands : MonoBehaviour
     public void Fire()
     {
         isFire = true;
-        m_Animator.SetTrigger(MetaData.TRIGGER_HIT);
+        m_Animator.SetTrigger(MetaData.Hit);
     }
 }

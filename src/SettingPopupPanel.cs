@@ -119,8 +119,8 @@ public class SettingPopupPanel : BasePopup {
 			// Options are filled only on first use so re-enabling the popup does not duplicate the
 			// language list.
 			if(languageDropdown.options.Count == 0) {
-				for (int i = 0; i < GameData.LANG_STRING.Length; i++) {
-					languageDropdown.options.Add(new Dropdown.OptionData(GameData.LANG_STRING[i]));
+				for (int i = 0; i < GameData.MENU_SUPPORTED_LANGUAGE_NAMES.Length; i++) {
+					languageDropdown.options.Add(new Dropdown.OptionData(GameData.MENU_SUPPORTED_LANGUAGE_NAMES[i]));
 				}
 			}
 

@@ -156,7 +156,7 @@ public class ShootingMapEnemyController : EnemyObject
 		// Zero hp lets this controller act as a main enemy without being damageable; OnHit also
 		// ignores every hit.
 		hp = 0;
-		startHp = 0;
+		HealthValue = 0;
 
 		//enemy transform group
 		{

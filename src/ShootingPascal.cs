@@ -46,6 +46,7 @@ public class ShootingPascal : EnemyObject
 	float m_FlyingIdleTimer;
 
 	Vector3 m_BasePosition;
+	bool isActive;
 
 	const float k_StayPositionY = 3.2f;
 	const float k_DisappearPositionY = 7;
@@ -273,7 +274,7 @@ public class ShootingPascal : EnemyObject
 
 		fireballProjectiles.StopFire();
 
-		SceneSingleton<StageManager>.Instance.WinGame(isEnemyDieFadeInOut, deathDelay, transform);
+		SceneSingleton<StageManager>.Instance.WinGame(isEnemyDieFadeInOut, lastHitInfo, transform);
 
 		StartCoroutine(DisplayStageClearDialogue());
 	}
@@ -388,7 +389,7 @@ public class ShootingPascal : EnemyObject
 	protected override void StartIdle ()
 	{
 		if(m_DamageState == DamageState.Normal)
-			m_Animator.SetTrigger(MetaData.idle);
+			m_Animator.SetTrigger(MetaData.Idle);
 		else
 			m_Animator.SetTrigger(MetaData.idle_damaged);
 	}

@@ -57,7 +57,7 @@ public sealed class ShootingPlayer : Player
 
         // The start stage plays no vehicle loop; the clip is cleared here, so later inits and
         // revives also pass null.
-        if (StageManager.Instance.stageType == StageType.Start)
+        if (StageManager.Instance.stageType == StageManager.StageType.Intermediate)
         {
             vehicleLoopClip = null;
         }

@@ -24,4 +24,19 @@ public class ShopWeaponInfo
     /// 新規レベル解放フラグ
     /// </summary>
     public int newLevelUnlocked;
+
+    /// <summary>
+    /// Gold price.
+    /// </summary>
+    public int purchasePrice;
+
+    /// <summary>
+    /// Days of a trial; 0 when the weapon is only sold.
+    /// </summary>
+    public int trialDays;
+
+    /// <summary>
+    /// Platinum coin price: the weapon's price in Weapons (set by the parser).
+    /// </summary>
+    public int platinumCoin;
 }

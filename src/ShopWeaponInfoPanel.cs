@@ -53,12 +53,12 @@ public class ShopWeaponInfoPanel : MonoBehaviour
         mParent = GetComponentInParent<WeaponBuyPanel>();
 
         mShopWeaponId   = shopWeaponId;
-        mShopWeaponInfo = GameData.Instance.shopDictionary[mShopWeaponId];
+        mShopWeaponInfo = GameData.Instance.m_dicShopWeapon[mShopWeaponId];
         mWeaponId       = mShopWeaponInfo.weaponId;
-        var weaponInfo  = GameData.Instance.weaponDictionary[mWeaponId];
+        var weaponInfo  = GameData.Instance.m_dicWeapon[mWeaponId];
 
-        nameText.text  = GameData.Instance.lanuageDictionary[weaponInfo.weaponLevelInfoList[0].nameKey];
-        levelText.text = GameData.Instance.lanuageDictionary["Level"] + " " + mShopWeaponInfo.level;
+        nameText.text  = GameData.Instance.texts[weaponInfo.upgradeList[0].nameTextId];
+        levelText.text = GameData.Instance.texts["Level"] + " " + mShopWeaponInfo.level;
 
         weaponIcon.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/WeaponIcons", mWeaponId);
         imageSizeLimiter.ResetSize();
@@ -66,15 +66,15 @@ public class ShopWeaponInfoPanel : MonoBehaviour
         // A positive count means the weapon is paid in platinum coins and count is the price;
         // otherwise gold is paid and price is used. For example, count 1500 shows "1,500" with the
         // platinum icon.
-        if (mShopWeaponInfo.count > 0)
+        if (mShopWeaponInfo.platinumCoin > 0)
         {
             priceIconImage.sprite = platinumCoinSprite;
-            priceText.text        = mShopWeaponInfo.count.ToString("#,##0");
+            priceText.text        = mShopWeaponInfo.platinumCoin.ToString("#,##0");
         }
         else
         {
             priceIconImage.sprite = goldSprite;
-            priceText.text        = mShopWeaponInfo.price.ToString("#,##0");
+            priceText.text        = mShopWeaponInfo.purchasePrice.ToString("#,##0");
         }
 
         // Each call adds another listener, so loading the same panel twice makes one click select
@@ -128,13 +128,13 @@ public class ShopWeaponInfoPanel : MonoBehaviour
 
         // Same currency rule as in Load: a positive count is checked against platinum coins,
         // otherwise price against total gold.
-        if (mShopWeaponInfo.count > 0)
+        if (mShopWeaponInfo.platinumCoin > 0)
         {
-            priceText.color = Global.Instance.platinumCoin >= mShopWeaponInfo.count ? mAvailableCounterPriceTextColor : mAvailableCounterLevelTextColor;
+            priceText.color = Global.Instance.platinumCoin >= mShopWeaponInfo.platinumCoin ? mAvailableCounterPriceTextColor : mAvailableCounterLevelTextColor;
         }
         else
         {
-            priceText.color = Global.Instance.totalGold >= mShopWeaponInfo.price ? mAvailableCounterPriceTextColor : mAvailableCounterLevelTextColor;
+            priceText.color = Global.Instance.totalGold >= mShopWeaponInfo.purchasePrice ? mAvailableCounterPriceTextColor : mAvailableCounterLevelTextColor;
         }
 
         StartCoroutine(DelayRefresh());

@@ -130,8 +130,8 @@ public class ShotgunSoldier : ElectricSoldier
 		{
 			m_MoveTime += Time.deltaTime;
 
-			m_Animator.SetFloat(MetaData.moveX, Mathf.Cos(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
-			m_Animator.SetFloat(MetaData.moveY, Mathf.Sin(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
+			m_Animator.SetFloat(MetaData.X, Mathf.Cos(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
+			m_Animator.SetFloat(MetaData.Y, Mathf.Sin(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
 		}
 	}
 

@@ -119,8 +119,8 @@ public class ShotgunSoldierNoSpawn : ElectricSoldier
 			m_MoveTime += Time.deltaTime;
 
 			// Sets the move blend from the chase angle; for example, 90 degrees gives x 0 and y 1.
-			m_Animator.SetFloat(MetaData.moveXHash, Mathf.Cos(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
-			m_Animator.SetFloat(MetaData.moveYHash, Mathf.Sin(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
+			m_Animator.SetFloat(MetaData.X, Mathf.Cos(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
+			m_Animator.SetFloat(MetaData.Y, Mathf.Sin(m_FollowMove.targetDirectionAngle * Mathf.Deg2Rad));
 		}
 	}
 }

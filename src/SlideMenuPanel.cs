@@ -45,11 +45,11 @@ public class SlideMenuPanel : MonoBehaviour
         mTweenFinished = false;
 
         // Clearing a pending close trigger keeps it from firing straight after the open animation.
-        mAnimator.ResetTrigger(MetaData.kAnimatorParamClose);
-        mAnimator.SetTrigger(MetaData.kAnimatorParamOpen);
+        mAnimator.ResetTrigger(MetaData.Close);
+        mAnimator.SetTrigger(MetaData.Open);
 
-        slideToggleIndicatorAnimator.ResetTrigger(MetaData.kAnimatorParamClose);
-        slideToggleIndicatorAnimator.SetTrigger(MetaData.kAnimatorParamOpen);
+        slideToggleIndicatorAnimator.ResetTrigger(MetaData.Close);
+        slideToggleIndicatorAnimator.SetTrigger(MetaData.Open);
 
         SoundManager.Instance.PlayEffect(openClip);
     }
@@ -61,9 +61,9 @@ public class SlideMenuPanel : MonoBehaviour
 
         mTweenFinished = false;
 
-        mAnimator.SetTrigger(MetaData.kAnimatorParamClose);
+        mAnimator.SetTrigger(MetaData.Close);
 
-        slideToggleIndicatorAnimator.SetTrigger(MetaData.kAnimatorParamClose);
+        slideToggleIndicatorAnimator.SetTrigger(MetaData.Close);
 
         SoundManager.Instance.PlayEffect(closeClip);
     }

@@ -40,29 +40,29 @@ public class SmileyBounceBullet : Projectile
 
     protected override void Update()
     {
-        if (!startMove)
+        if (!isEnableMove)
         {
             return;
         }
 
         // Checks the heading as well as position so a bullet already turning back is not reflected
         // twice.
-        if (linearDirection.x < 0 && mapBounds.min.x > transform.position.x
-        || linearDirection.x > 0 && mapBounds.max.x < transform.position.x)
+        if (forward.x < 0 && mapBounds.min.x > transform.position.x
+        || forward.x > 0 && mapBounds.max.x < transform.position.x)
         {
             IncreaseBounceCount();
             // 반사
-            linearDirection.x = -linearDirection.x;
+            forward.x = -forward.x;
             // Plus 90 degrees lines the sprite up with its new heading.
-            bodyTransform.rotation = Quaternion.AngleAxis(Utils.DirectionToAngle(linearDirection) + 90, Vector3.forward); // 총알 방향 조정
+            bodyTransform.rotation = Quaternion.AngleAxis(Utils.DirectionToAngle(forward) + 90, Vector3.forward); // 총알 방향 조정
         }
-        else if (linearDirection.y < 0 && mapBounds.min.y > transform.position.y
-        || linearDirection.y > 0 && mapBounds.max.y < transform.position.y)
+        else if (forward.y < 0 && mapBounds.min.y > transform.position.y
+        || forward.y > 0 && mapBounds.max.y < transform.position.y)
         {
             IncreaseBounceCount();
             // 반사
-            linearDirection.y = -linearDirection.y;
-            bodyTransform.rotation = Quaternion.AngleAxis(Utils.DirectionToAngle(linearDirection) + 90, Vector3.forward); // 총알 방향 조정
+            forward.y = -forward.y;
+            bodyTransform.rotation = Quaternion.AngleAxis(Utils.DirectionToAngle(forward) + 90, Vector3.forward); // 총알 방향 조정
         }
 
         base.Update();

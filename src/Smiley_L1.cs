@@ -261,7 +261,7 @@ public class Smiley_L1 : EnemyObject
         StopAllProjectiles();
         // Only the undamaged boss plays the normal provoke; once damaged it plays the damaged
         // animation and angry image instead.
-        if (m_DamageState == DamageState.Idle)
+        if (m_DamageState == DamageState.Normal)
         {
             base.StartProvoke();
         }
@@ -282,7 +282,7 @@ public class Smiley_L1 : EnemyObject
         m_AttackIndex = 0;
         // Damage state decides the pattern list and every attack value; InitAttack must run again
         // after a state change for the angry values to apply.
-        if (m_DamageState == DamageState.Idle)
+        if (m_DamageState == DamageState.Normal)
         {
             m_Speed = speed;
             m_AttackPattern = attackPattern;
@@ -310,7 +310,7 @@ public class Smiley_L1 : EnemyObject
             angryMark.SetActive(true);
         }
 
-        stickBombController.SetValues(1);
+        stickBombController.SetValues(1, 0f);
     }
 
     /// <summary>

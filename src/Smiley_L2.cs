@@ -114,7 +114,7 @@ public class Smiley_L2 : EnemyObject
         m_AttackIndex = 0;
         // Re-run whenever the damage state changes, so every damaged value is applied together and
         // the index starts at the head of the new list.
-        if (m_DamageState == InitState.Healthy)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             m_Speed = speed;
             m_AttackPattern = attackPattern;
@@ -299,13 +299,13 @@ public class Smiley_L2 : EnemyObject
         StopAllProjectiles();
         // A damaged boss provokes with the angry animation and the damaged image instead of the
         // base provoke.
-        if (m_DamageState == InitState.Healthy)
+        if (m_DamageState == EnemyObject.DamageState.Normal)
         {
             base.StartProvoke();
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAAAAAAAAlp);
+            m_Animator.SetTrigger(MetaData.ProvokeDamaged);
             SoundManager.Instance.PlayEffect(damagedClip);
             ChangeDamagedImage(false);
         }
@@ -352,13 +352,13 @@ public class Smiley_L2 : EnemyObject
             {
                 followMove.secondFixedTargetPosition = attack3StartPosition.position;
             }
-            m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlq, 1f);
+            m_Animator.SetFloat(MetaData.Y, 1f);
             followMove.targetTransform = null;
             followMove.ChangeSpeed(Vector3.Distance(transform.position, followMove.secondFixedTargetPosition) / k_Move2JumpDuration);
         }
         else
         {
-            m_Animator.SetFloat(MetaData.AAAAAAAAAAAAAAAAAAAAlq, -1f);
+            m_Animator.SetFloat(MetaData.Y, -1f);
             followMove.targetTransform = m_PlayerObject.transform;
             followMove.ChangeSpeed(m_Speed);
         }

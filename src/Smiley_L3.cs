@@ -130,7 +130,7 @@ public class Smiley_L3 : EnemyObject
             attack1LeftBullets.SetParallelFireValue(attack1ParallelCount, attack1ParallelDecreaseSpeedPer);
             attack1RightBullets.SetParallelFireValue(attack1ParallelCount, attack1ParallelDecreaseSpeedPer);
 
-            circleProjectiles.Init(attack2BulletStartPosition, 0f, circleBulletCount);
+            circleProjectiles.Init(attack2BulletStartPosition, 0f, circleBulletCount, 0f, 0f);
 
 
             moveBullets.SetDynamicScale(normalBulletScale);
@@ -158,7 +158,7 @@ public class Smiley_L3 : EnemyObject
             attack1LeftBullets.SetParallelFireValue(attack1ParallelCount, attack1ParallelDecreaseSpeedPer);
             attack1RightBullets.SetParallelFireValue(attack1ParallelCount, attack1ParallelDecreaseSpeedPer);
 
-            circleProjectiles.Init(attack2BulletStartPosition, 0f, circleBulletCount_Damaged);
+            circleProjectiles.Init(attack2BulletStartPosition, 0f, circleBulletCount_Damaged, 0f, 0f);
 
             moveBullets.SetDynamicScale(damagedBulletScale);
             attack1LeftBullets.SetDynamicScale(damagedBulletScale);
@@ -329,7 +329,7 @@ public class Smiley_L3 : EnemyObject
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.providokeHashId);
+            m_Animator.SetTrigger(MetaData.Provoke);
             SoundManager.Instance.PlayEffect(damagedClip);
             ChangeDamagedImage(false);
         }

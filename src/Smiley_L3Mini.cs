@@ -143,7 +143,7 @@ public class Smiley_L3Mini : EnemyObject
             {
                 // Contact costs the minion its current HP, which uses up one life, and hits the
                 // player with 1000.
-                OnHit(new HitInfo((int)m_Hp));
+                OnHit(new HitInfo((int)HealthValue));
 
                 player.OnHit(new HitInfo(1000, transform.position, Vector3.down, 2f));
             }
@@ -155,7 +155,7 @@ public class Smiley_L3Mini : EnemyObject
         // With no lives left, the next zero-HP hit kills the minion outright.
         m_RemainLifeCount = 0;
         invincible = false;
-        OnHit(new HitInfo((int)m_Hp));
+        OnHit(new HitInfo((int)HealthValue));
     }
 
     protected override void Update()
@@ -219,7 +219,7 @@ public class Smiley_L3Mini : EnemyObject
         }
         else
         {
-            m_Hp = hp;
+            HealthValue = hp;
             for (var i = 0; i < bodyArray.Length; i++)
             {
                 // SetDie returns true only for a live body, so exactly one body is removed per
@@ -249,6 +249,6 @@ public class Smiley_L3Mini : EnemyObject
     {
         m_RemainLifeCount = 0;
         invincible = false;
-        OnHit(new HitInfo((int)m_Hp));
+        OnHit(new HitInfo((int)HealthValue));
     }
 }

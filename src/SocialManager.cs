@@ -155,11 +155,11 @@ public class SocialManager : SceneSingleton<SocialManager> {
         // Each share writes over the same PNG file in persistent storage.
         File.WriteAllBytes(_screenShotPath, _combineTexture.EncodeToPNG());
 
-		string shareText = GameData.Instance.textSting["SocialShare_Text"] + "\n" +
-			GameData.Instance.textSting["GooglePlay"] + ": " + Global.Instance.androidStoreGameURL + "\n" + 
-			GameData.Instance.textSting["AppStore"] + ": " + Global.Instance.iOSStoreGameURL;
+		string shareText = GameData.Instance.texts["SocialShare_Text"] + "\n" +
+			GameData.Instance.texts["GooglePlay"] + ": " + GameData.Instance.m_etcInfo.storeUrlAndroid + "\n" + 
+			GameData.Instance.texts["AppStore"] + ": " + GameData.Instance.m_etcInfo.storeUrlIos;
 
-		new NativeShare().AddFile(_screenShotPath).SetTitle(GameData.Instance.textSting["SocialShare_Title"]).SetSubject(GameData.Instance.textSting["SocialShare_Subject"]).SetText(shareText).Share();
+		new NativeShare().AddFile(_screenShotPath).SetTitle(GameData.Instance.texts["SocialShare_Title"]).SetSubject(GameData.Instance.texts["SocialShare_Subject"]).SetText(shareText).Share();
     }
         
 	void ScreenShotEnemy(Transform lastDeadEnemy)

@@ -52,7 +52,7 @@ public class SocialSharePopupPanel : BasePopup {
 		base.OnCancelEvent();
 		SceneSingleton<StageManager>.Instance.finishTimerPanel.SetActive(true);
 
-		animator.SetTrigger(MetaData.CLOSE);
+		_animator.SetTrigger(MetaData.Close);
 	}
 
 	public void OnShareScreenShotClick() {

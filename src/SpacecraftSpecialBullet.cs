@@ -58,7 +58,7 @@ public class SpacecraftSpecialBullet : SecondaryWeaponObject
                 if (componentInParent != null)
                 {
                     // Passes a tenth of the upward speed, so a speed of 20 sends 2.
-                    bool flag = componentInParent.OnHit(new HitInfo(this.damage, base.transform.position, Vector3.up, this.moveDirection.y * 0.1f, this.bulletId, this.bulletType, true, false));
+                    bool flag = componentInParent.OnHit(new HitInfo(this.damage, base.transform.position, Vector3.up, this.moveDirection.y * 0.1f, this.bulletId, this.m_WeaponId, true, false));
                     if (flag)
                     {
                         PlayExplosionSound();

@@ -26,7 +26,7 @@ public class SpikeController : MonoBehaviour
 	{
 		if (!enable)
 			return;
-		m_anim.SetTrigger(MetaData.PROC_HASH_GIG_RESET);
+		m_anim.SetTrigger(MetaData.resetTrigger);
 		enable = false;
 	}
 

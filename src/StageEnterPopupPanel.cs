@@ -60,11 +60,11 @@ public class StageEnterPopupPanel : BasePopup
     /// </summary>
     public void OnShowHelmetInfo()
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
         if (string.IsNullOrEmpty(stageInfo.openHelmetId))
             return;
 
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId, null);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class StageEnterPopupPanel : BasePopup
     {
         // The stage cost must not exceed current fuel. If it does, the charge pop-up opens and
         // this pop-up stays open; its callbacks re-enter this method to retry.
-        int needFuel = GameData.Instance.stageInfoMap[stageId].fuel;
+        int needFuel = GameData.Instance.m_dicStage[stageId].energyCost;
         if (needFuel > (int)Global.Instance.GetFuel())
         {
             SceneSingleton<MainMenuPopupManager>.Instance.ShowChargeFuelPopup(true, ChargeFuelByPlatinumCoinPopup, null,
@@ -87,7 +87,7 @@ public class StageEnterPopupPanel : BasePopup
             // The scene loaded may not be this stage: FindStartStageId maps the shown stage to the
             // stage play begins from.
             string gotoStageId = GameData.Instance.FindStartStageId(stageId);
-            GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.Door, gotoStageId);
+            GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.Door, gotoStageId, false);
             // The base confirm runs only after the scene load has been requested, so the pop-up
             // closes only on a real entry.
             base.OnConfirmEvent();
@@ -96,13 +96,13 @@ public class StageEnterPopupPanel : BasePopup
 
     void SetStageInfoString(string stageId)
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
-        var baseTextDict = GameData.Instance.baseTextDict;
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
+        var baseTextDict = GameData.Instance.texts;
 
         string normalString = " : ";
 
         // Group separators with at least one digit, e.g. 12345 gives "12,345" and 0 gives "0".
-        firstKillGoldText.text = stageInfo.firstKillGold.ToString("#,##0");
+        firstKillGoldText.text = stageInfo.clearGold.ToString("#,##0");
         // Reposition after the text changes so the check mark beside the gold has room.
         fistKillGoldPosition.ResetPositionNow();
 
@@ -125,7 +125,7 @@ public class StageEnterPopupPanel : BasePopup
             {
                 sb.Append("<color=#FF0099>");
                 sb.Append("  ");
-                sb.Append(GameData.Instance.baseTextDict["NewMark"]);
+                sb.Append(GameData.Instance.texts["NewMark"]);
                 sb.Append("</color>");
 
                 // The "new" tag is shown only once. It is cleared here, so reopening the pop-up
@@ -162,11 +162,11 @@ public class StageEnterPopupPanel : BasePopup
 
     void SetMissionInfoStringLegacy(string stageId)
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
-        var baseTextDict = GameData.Instance.baseTextDict;
-        var missionInfoMap = GameData.Instance.missionInfoMap;
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
+        var baseTextDict = GameData.Instance.texts;
+        var missionInfoMap = GameData.Instance.m_dicMission;
 
-        var missionList = stageInfo.missionList;
+        var missionList = stageInfo.missionId;
         int clearMissionCount = 0;
         int i;
         // Only as many missions as there are boxes are shown. Extra missions stay hidden but still
@@ -178,12 +178,12 @@ public class StageEnterPopupPanel : BasePopup
             // reveals none, and hidden missions never add to the clear count.
             if ((stageEnterType == StageEnterType.NoClear && i > 0) || stageEnterType == StageEnterType.CantEnter)
             {
-                missionInfoBoxArray[i].SetInfo(false, GameData.Instance.baseTextDict["MainUI_Question"]);
+                missionInfoBoxArray[i].SetInfo(false, GameData.Instance.texts["MainUI_Question"]);
                 continue;
             }
 
             string missionId = missionList[i];
-            var missionInfo = GameData.Instance.missionInfoMap[missionId];
+            var missionInfo = GameData.Instance.m_dicMission[missionId];
             if (Global.Instance.ContainStageClearMissionList(stageId, missionId) == true)
             {
                 clearMissionCount++;
@@ -203,7 +203,7 @@ public class StageEnterPopupPanel : BasePopup
         }
 
 
-        missionTitleText.text = GameData.Instance.baseTextDict["MainUI_MissionPercent"];
+        missionTitleText.text = GameData.Instance.texts["MainUI_MissionPercent"];
         if (missionList.Length == 0)
         {
             missionValueText.text = "6";
@@ -223,19 +223,19 @@ public class StageEnterPopupPanel : BasePopup
         stageId = values[0];
         stageIdNoVersion = Utils.RemoveStageVersionString(stageId);
 
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
-        var baseTextDict = GameData.Instance.baseTextDict;
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
+        var baseTextDict = GameData.Instance.texts;
 
         // Whether the stage's "next" entry can be entered decides between locked and open. Among
         // open stages, at least one clear makes it Clear.
-        if (Global.Instance.CanEnterStage(stageInfo.next) == true)
+        if (Global.Instance.CanEnterStage(stageInfo.unlockStageId) == true)
         {
             if (Global.Instance.GetStageTotalClearCount(stageId) >= 1)
                 stageEnterType = StageEnterType.Clear;
             else
                 stageEnterType = StageEnterType.NoClear;
 
-            titleNameText.text = baseTextDict[stageInfo.stageName];
+            titleNameText.text = baseTextDict[stageInfo.stageNameDescription];
             helmetImage.color = Color.white;
             stageImage.color = Color.white;
             enterButton.interactable = true;
@@ -249,8 +249,8 @@ public class StageEnterPopupPanel : BasePopup
             stageImage.color = new Color(0.3f, 0.3f, 0.3f);
             enterButton.interactable = false;
         }
-        floorText.text = Utils.GetFloorString(stageInfo.floor);
-        subTitleNameText.text = baseTextDict[stageInfo.subStageName];
+        floorText.text = Utils.GetFloorString(stageInfo.stageLevel);
+        subTitleNameText.text = baseTextDict[stageInfo.description];
 
         // Title-bar sprites are keyed by the id with its version part removed, so all versions
         // share one image.
@@ -278,7 +278,7 @@ public class StageEnterPopupPanel : BasePopup
         SetStageInfoString(stageId);
         SetMissionInfoString(stageId);
 
-        fuelCostText.text = stageInfo.fuel.ToString();
+        fuelCostText.text = stageInfo.energyCost.ToString();
     }
     void ChargeFuelByPlatinumCoinAndConfirm()
     {
@@ -288,12 +288,12 @@ public class StageEnterPopupPanel : BasePopup
     }
     void SetStageInfoStringLegacy(string stageId)
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
-        var baseTextDict = GameData.Instance.baseTextDict;
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
+        var baseTextDict = GameData.Instance.texts;
 
         string normalString = " : ";
 
-        firstKillGoldText.text = stageInfo.firstKillGold.ToString("#,##4");
+        firstKillGoldText.text = stageInfo.clearGold.ToString("#,##4");
         fistKillGoldPosition.ResetPositionNow();
 
         if (stageEnterType == StageEnterType.Clear)
@@ -311,7 +311,7 @@ public class StageEnterPopupPanel : BasePopup
             {
                 sb.Append("<color=#FF4573>");
                 sb.Append("  ");
-                sb.Append(GameData.Instance.baseTextDict["NewMark"]);
+                sb.Append(GameData.Instance.texts["NewMark"]);
                 sb.Append("</color>");
 
                 NewMarkManager.Instance.RemoveClearTime(stageId);
@@ -340,11 +340,11 @@ public class StageEnterPopupPanel : BasePopup
     }
     void SetMissionInfoString(string stageId)
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
-        var baseTextDict = GameData.Instance.baseTextDict;
-        var missionInfoMap = GameData.Instance.missionInfoMap;
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
+        var baseTextDict = GameData.Instance.texts;
+        var missionInfoMap = GameData.Instance.m_dicMission;
 
-        var missionList = stageInfo.missionList;
+        var missionList = stageInfo.missionId;
         int clearMissionCount = 0;
         int i;
         int missionListCount = Mathf.Min(missionInfoBoxArray.Length, missionList.Length);
@@ -352,12 +352,12 @@ public class StageEnterPopupPanel : BasePopup
         {
             if ((stageEnterType == StageEnterType.NoClear && i > 0) || stageEnterType == StageEnterType.CantEnter)
             {
-                missionInfoBoxArray[i].SetInfo(false, GameData.Instance.baseTextDict["MainUI_Question"]);
+                missionInfoBoxArray[i].SetInfo(false, GameData.Instance.texts["MainUI_Question"]);
                 continue;
             }
 
             string missionId = missionList[i];
-            var missionInfo = GameData.Instance.missionInfoMap[missionId];
+            var missionInfo = GameData.Instance.m_dicMission[missionId];
             if (Global.Instance.ContainStageClearMissionList(stageId, missionId) == true)
             {
                 clearMissionCount++;
@@ -374,7 +374,7 @@ public class StageEnterPopupPanel : BasePopup
             missionInfoBoxArray[i].Deactive();
         }
 
-        missionTitleText.text = GameData.Instance.baseTextDict["MainUI_MissionPercent"];
+        missionTitleText.text = GameData.Instance.texts["MainUI_MissionPercent"];
         // An empty mission list shows "0" and skips the division by zero.
         if (missionList.Length == 0)
         {
@@ -393,10 +393,10 @@ public class StageEnterPopupPanel : BasePopup
     /// </summary>
     public void ShowOpenHelmetPopup()
     {
-        var stageInfo = GameData.Instance.stageInfoMap[stageId];
+        var stageInfo = GameData.Instance.m_dicStage[stageId];
         if (string.IsNullOrEmpty(stageInfo.openHelmetId))
             return;
 
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId, null);
     }
 }

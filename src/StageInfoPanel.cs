@@ -50,16 +50,16 @@ public class StageInfoPanel : MonoBehaviour
             mStageKey = Utils.RemoveStageVersionString(mStageId);
         }
 
-        StageInfo stageInfo = GameData.Instance.stageDictionary[mStageId];
+        StageInfo stageInfo = GameData.Instance.m_dicStage[mStageId];
 
-        floorText.text             = Utils.GetFloorString(stageInfo.stageFloor);
-        stageNameText.text         = GameData.Instance.lanuageDictionary[stageInfo.stageNameKey];
+        floorText.text             = Utils.GetFloorString(stageInfo.stageLevel);
+        stageNameText.text         = GameData.Instance.texts[stageInfo.stageNameDescription];
         stageTitleBarImage.sprite  = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/StageTitleBars", mStageKey);
 
         // Each Load call adds one more click listener.
         mButton.onClick.AddListener(OnButtonClicked);
 
-        if (Global.Instance.CanEnterStage(stageInfo.stageUnlockConditionId))
+        if (Global.Instance.CanEnterStage(stageInfo.unlockStageId))
         {
             stageNameText.color        = k_EnableTextColor;
             stageTitleBarImage.color   = Color.white;
@@ -76,7 +76,7 @@ public class StageInfoPanel : MonoBehaviour
 
             GameObject obj;
             int clearCount = Global.Instance.GetStageMissionClearCount(stageId);
-            for (int i = 0; i < GameData.Instance.stageDictionary[stageId].stageMissionInfoList.Length; i++)
+            for (int i = 0; i < GameData.Instance.m_dicStage[stageId].missionId.Length; i++)
             {
                 obj = Instantiate(stageInfoMedalPrefab);
                 obj.transform.SetParent(medalGroup.transform, false);

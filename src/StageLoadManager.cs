@@ -40,7 +40,7 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 			Destroy (SceneSingleton<WeaponManager>.Instance.secondaryWeaponControllerObject);
 		}
 		string weaponName = string.Empty;
-		string primaryWeaponId = GameData.Instance.gameDataDic [stageId].primaryWeaponId;
+		string primaryWeaponId = GameData.Instance.m_dicStage [stageId].primaryWeaponId;
 		// "Empty" means the stage gives no weapon in this slot. An empty or null id falls back to
 		// the weapon chosen in Global.
 		if (primaryWeaponId != "Empty") {
@@ -52,7 +52,7 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 			GameObject primaryWeaponControllerObject = Instantiate(Resources.Load<GameObject>("Weapons/PrimaryWeapons/" + weaponName + "Controller"));
 			SceneSingleton<WeaponManager>.Instance.primaryWeaponControllerObject = primaryWeaponControllerObject;
 		}
-		primaryWeaponId = GameData.Instance.gameDataDic [stageId].secondaryWeaponId;
+		primaryWeaponId = GameData.Instance.m_dicStage [stageId].secondaryWeaponId;
 		// The same variable is reused here for the secondary weapon id.
 		if (primaryWeaponId != "Empty") {
 			if (!string.IsNullOrEmpty (primaryWeaponId)) {
@@ -67,12 +67,12 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 
 	private IEnumerator OnStartLoad() {
 		// プレイヤー生成
-		string playerName = GameData.Instance.gameDataDic [stageId].gamePlayerPrefabName + "PlayerGroup";
+		string playerName = GameData.Instance.m_dicStage [stageId].gamePlayerPrefabName + "PlayerGroup";
 		GameObject playerObject = Instantiate (Resources.Load<GameObject> ("Player/" + playerName));
 		SceneSingleton<StageManager>.Instance.playerObject = playerObject.GetComponentInChildren<Player> ().gameObject;
 
 		// プレイヤーエフェクトの指定
-		string playerEffectName = GameData.Instance.gameDataDic [stageId].playerEffectName;
+		string playerEffectName = GameData.Instance.m_dicStage [stageId].playerEffectName;
 		if (!string.IsNullOrEmpty(playerEffectName)) {
 			string playerEffectPrefabName = "PlayerEffects/" + playerEffectName;
 			GameObject playerEffectPrefab = Resources.Load<GameObject>(playerEffectPrefabName);
@@ -98,7 +98,7 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 		}
 
 		// エレベータを登場させる
-		bool isStageDoorExit = string.IsNullOrEmpty(GameData.Instance.gameDataDic [stageId].stageDoorExitPopupMessageText) ? false : true;
+		bool isStageDoorExit = string.IsNullOrEmpty(GameData.Instance.m_dicStage [stageId].stageDoorExitPopupMessageText) ? false : true;
 		GameObject elevatorObject = Instantiate (Resources.Load<GameObject> (isStageDoorExit ? "Elevators/ElevatorStageDoor" : "Elevators/ElevatorNormal"));
 		ElevatorController elevatorController = elevatorObject.GetComponent<ElevatorController> ();
 		SceneSingleton<StageManager>.Instance.elevatorController = elevatorController;
@@ -268,7 +268,7 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 
 	private void OnDownloadMap() {
 		// マップのダウンロード開始
-		string cachedMapName = GameData.Instance.gameDataDic [stageId].stageModel.ToLower () + ".assetbundle";
+		string cachedMapName = GameData.Instance.m_dicStage [stageId].sceneList.ToLower () + ".assetbundle";
 		StartCoroutine (AssetBundleLoader.LoadFromCachedOrDownloadAssetBundle(cachedMapName, OnFinishDownloadMap));
 	}
 
@@ -280,7 +280,7 @@ public class StageLoadManager : SceneSingleton<StageLoadManager> {
 		// The map is instantiated before unloading, so the bundle is no longer needed.
 		AssetBundleLoader.UnloadLoadedAssetbundle();
 
-		string bgmName = GameData.Instance.gameDataDic [stageId].stageBGM;
+		string bgmName = GameData.Instance.m_dicStage [stageId].bgmAudioClip;
 		OnDownloadBgm(bgmName, StartLoad);
 	}
 

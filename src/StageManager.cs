@@ -235,11 +235,11 @@ public class StageManager : SceneSingleton<StageManager>
       this.m_Enemy = this.enemyObject.transform.GetComponent<EnemyObject>();
     // A stage with a linkedStageId is Intermediate: winning it loads the linked stage instead of
     // the result screen.
-    this.m_StageType = string.IsNullOrEmpty(GameData.Instance.stageInfos[Global.Instance.stageId].linkedStageId) ? StageManager.StageType.Normal : StageManager.StageType.Intermediate;
+    this.m_StageType = string.IsNullOrEmpty(GameData.Instance.m_dicStage[Global.Instance.stageId].nextStageID) ? StageManager.StageType.Normal : StageManager.StageType.Intermediate;
     // Easy mode is set whenever the stage has a scenarioKeyHardMode. Easy mode affects the
     // first-attempt fuel cost and how the entrance plays.
-    this.m_IsEasyMode = !string.IsNullOrEmpty(GameData.Instance.stageInfos[Global.Instance.stageId].scenarioKeyHardMode);
-    this.hpBar.SetEnemyName(this.m_StageType == StageManager.StageType.Intermediate ? string.Empty : GameData.Instance.texts[GameData.Instance.stageInfos[Global.Instance.stageId].nameKeyInHealthBar]);
+    this.m_IsEasyMode = !string.IsNullOrEmpty(GameData.Instance.m_dicStage[Global.Instance.stageId].scenarioKeyHardMode);
+    this.hpBar.SetEnemyName(this.m_StageType == StageManager.StageType.Intermediate ? string.Empty : GameData.Instance.texts[GameData.Instance.m_dicStage[Global.Instance.stageId].info]);
     this.isStageStartDialogueStarted = this.isStageStart2DialogueStarted = false;
     this.m_Player.Init();
     this.m_Enemy.Init();
@@ -267,7 +267,7 @@ public class StageManager : SceneSingleton<StageManager>
     this.playerDieFadeInImage.SetActive(false);
     this.finishTimerPanel.SetActive(false);
     SceneSingleton<CameraManager>.Instance.SetDieEffectDeactive();
-    StageInfo stageInfo = GameData.Instance.stageInfos[Global.Instance.stageId];
+    StageInfo stageInfo = GameData.Instance.m_dicStage[Global.Instance.stageId];
     this.timeLimitViewer.Init(stageInfo);
     ((Component) this.elevatorController).gameObject.SetActive(!stageInfo.isDirect);
     // Vector3.zero means "not set yet". A position genuinely at the origin would be replaced too.
@@ -277,7 +277,7 @@ public class StageManager : SceneSingleton<StageManager>
       this.playerPlayPosition = this.enemyObject.transform.position + StageManager.titleDisplayPosition;
     // The weapon change button only appears when the stage has neither a front-enemy scenario nor
     // a health-bar name.
-    if (string.IsNullOrEmpty(stageInfo.scenarioKeyFrontEnemy) && string.IsNullOrEmpty(stageInfo.nameKeyInHealthBar))
+    if (string.IsNullOrEmpty(stageInfo.scenarioKeyFrontEnemy) && string.IsNullOrEmpty(stageInfo.info))
       this.weaponChangeButtonObject.SetActive(true);
     else
       this.weaponChangeButtonObject.SetActive(false);
@@ -298,15 +298,15 @@ public class StageManager : SceneSingleton<StageManager>
     
   private void SetClearDialogue()
   {
-    StageInfo stageInfo = GameData.Instance.stageInfos[Global.Instance.stageId];
+    StageInfo stageInfo = GameData.Instance.m_dicStage[Global.Instance.stageId];
     // Any previous clear selects the retry dialogue. A first clear uses the first-clear dialogue
     // only if it has entries, else falls back to the retry set.
     if (Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) > 0)
-      this.scenarioIdsClear = stageInfo.scenarioIdsClearRetry;
-    else if (stageInfo.scenarioIdsClearFirst.Length > 0)
-      this.scenarioIdsClear = stageInfo.scenarioIdsClearFirst;
+      this.scenarioIdsClear = stageInfo.clear;
+    else if (stageInfo.firstClear.Length > 0)
+      this.scenarioIdsClear = stageInfo.firstClear;
     else
-      this.scenarioIdsClear = stageInfo.scenarioIdsClearRetry;
+      this.scenarioIdsClear = stageInfo.clear;
   }
     
   public void Restart()
@@ -321,7 +321,7 @@ public class StageManager : SceneSingleton<StageManager>
     SoundManager.Instance.StopAllEffectLoop();
     SoundManager.Instance.StopAllEffect();
     this.dialogueController.CloseAll();
-    int retryFuelCost = GameData.Instance.stageInfos[Global.Instance.stageId].retryFuelCost;
+    int retryFuelCost = GameData.Instance.m_dicStage[Global.Instance.stageId].energyCost;
     int fuelCost = HelmetEffectManager.Instance.GetDecreasedRetryFuelCost(retryFuelCost);
     // Fuel is only checked here. The charge happens in StartGame once the fight actually begins,
     // so leaving during the intro costs nothing.
@@ -329,7 +329,7 @@ public class StageManager : SceneSingleton<StageManager>
     {
       // OnRetry is passed as the follow-up callback, so after charging the fuel check runs again
       // from the start.
-      SceneSingleton<StagePopupManager>.Instance.ShowChargeFuelPopup(!GameData.Instance.stagePlatinumRetryFuelCoinCosts.ContainsKey(Global.Instance.stageId), new BasePopup.OnConfirmCallbackEvent(this.ChargeFuelByPlatinumCoin), (BasePopup.OnCancelCallbackEvent) null, new BasePopup.OnConfirmCallbackEvent(this.OnRetry));
+      SceneSingleton<StagePopupManager>.Instance.ShowChargeFuelPopup(!GameData.Instance.m_dicGameMode.ContainsKey(Global.Instance.stageId), new BasePopup.OnConfirmCallbackEvent(this.ChargeFuelByPlatinumCoin), (BasePopup.OnCancelCallbackEvent) null, new BasePopup.OnConfirmCallbackEvent(this.OnRetry));
     }
     else
     {
@@ -366,7 +366,7 @@ public class StageManager : SceneSingleton<StageManager>
     
   private void ChargeFuelByPlatinumCoin()
   {
-    if ((int) Global.Instance.platinumCoin < GameData.Instance.gameBalance.chargeFuelByPlatinumCoinCost)
+    if ((int) Global.Instance.platinumCoin < GameData.Instance.m_etcInfo.fuelChargePerCoin)
     {
       this.OpenCashShop();
     }
@@ -408,7 +408,7 @@ public class StageManager : SceneSingleton<StageManager>
     else
     {
       // Past the boss-rush revive cap this returns without any feedback or charge.
-      if (Global.Instance.isBossRushMode && BossRushManager.Instance.reviveCount >= GameData.Instance.gameBalance.maxReviveCount)
+      if (Global.Instance.isBossRushMode && BossRushManager.Instance.reviveCount >= GameData.Instance.m_etcInfo.maxReviveCount)
         return;
       // Without enough coins only the cash shop opens. The player stays dead until revive is
       // pressed again.
@@ -460,18 +460,18 @@ public class StageManager : SceneSingleton<StageManager>
   {
     if (Global.Instance.isBossRushMode)
     {
-      this.revivePlatinumCoinCost = GameData.Instance.gameBalance.bossRushReviveCost;
+      this.revivePlatinumCoinCost = GameData.Instance.m_etcInfo.healForContinueCost;
     }
       
     else
     {
       // The number of revives that raise the price is capped, so the cost stops growing after
       // maxReviveCoinCostBonusCount revives.
-      int num = Mathf.Min(Singleton<StageScoreManager>.Instance.GetReviveCount(), GameData.Instance.gameBalance.maxReviveCoinCostBonusCount);
+      int num = Mathf.Min(Singleton<StageScoreManager>.Instance.GetReviveCount(), GameData.Instance.m_etcInfo.maxReviveCoinCostBonusCount);
       // Cost is default + min(revives so far, bonus cap) × step, minus 1 once the free first
       // revive was used. With default 10, step 5, cap 3 and 5 revives: 10 + 3×5 = 25, or 24 after
       // a free first revive.
-      this.revivePlatinumCoinCost = GameData.Instance.gameBalance.reviveDefaultPlatinumCoinCost + num * GameData.Instance.gameBalance.increaseReviveCoinCostByNumberOfRevives + (!this.isFirstRevive ? 0 : -1);
+      this.revivePlatinumCoinCost = GameData.Instance.m_etcInfo.healForContinueCost + num * GameData.Instance.m_etcInfo.continueCountIncrease + (!this.isFirstRevive ? 0 : -1);
     }
   }
     
@@ -494,8 +494,8 @@ public class StageManager : SceneSingleton<StageManager>
   {
     if (!this.hasGameStartNotice)
       return;
-    this.gameStartTitleText.text = GameData.Instance.texts[GameData.Instance.stageInfos[Global.Instance.stageId].titleKeyStart];
-    this.gameStartSubtitleText.text = GameData.Instance.texts[GameData.Instance.stageInfos[Global.Instance.stageId].subtitleKeyStart];
+    this.gameStartTitleText.text = GameData.Instance.texts[GameData.Instance.m_dicStage[Global.Instance.stageId].stageNameDescription];
+    this.gameStartSubtitleText.text = GameData.Instance.texts[GameData.Instance.m_dicStage[Global.Instance.stageId].description];
     this.gameStartNoticeGroupObject.SetActive(true);
   }
     
@@ -523,7 +523,7 @@ public class StageManager : SceneSingleton<StageManager>
         // This return ends StartGame; nothing follows the gold charge.
         if (BossRushManager.Instance.currentLevel != 1)
           return;
-        int needGold = GameData.Instance.gameBalance.bossRushChallengeGold[BossRushManager.Instance.bossRushId].needGold;
+        int needGold = GameData.Instance.m_dicBossRush[BossRushManager.Instance.bossRushId].price;
         Global.Instance.DecreaseTotalGold((ObscuredInt) needGold);
         Global.Instance.SaveResources();
         NativeManager.Instance.SaveDataToCloud_Auto();
@@ -532,7 +532,7 @@ public class StageManager : SceneSingleton<StageManager>
     }
     else
     {
-      int num1 = GameData.Instance.stageInfos[Global.Instance.stageId].retryFuelCost;
+      int num1 = GameData.Instance.m_dicStage[Global.Instance.stageId].energyCost;
       // On the first attempt the full retryFuelCost is charged, or 0 in easy mode. Retries cost 0
       // once a free retry was granted, otherwise the helmet-reduced cost.
       if (this.retryCount == 0)
@@ -570,7 +570,7 @@ public class StageManager : SceneSingleton<StageManager>
         // Read before the result scene records this clear, so the first clear earns exp plus
         // primaryItemBonusExp.
         bool flag = Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) == 0;
-        StageInfo stageInfo = GameData.Instance.stageInfos[Global.Instance.stageId];
+        StageInfo stageInfo = GameData.Instance.m_dicStage[Global.Instance.stageId];
         int num = !flag ? 0 : stageInfo.primaryItemBonusExp;
         Singleton<StageScoreManager>.Instance.AddExp(stageInfo.exp + num);
         Global.Instance.IncreaseLog("IgnoreItem", 1, string.Empty);
@@ -586,7 +586,7 @@ public class StageManager : SceneSingleton<StageManager>
         // stage.
         Singleton<StageScoreManager>.Instance.SetSecondaryWeaponRemainCount(SceneSingleton<WeaponManager>.Instance.secondaryWeaponRemainedCount);
         Singleton<StageScoreManager>.Instance.SaveIntermediateStageScore();
-        string linkedStageId = GameData.Instance.stageInfos[Global.Instance.stageId].linkedStageId;
+        string linkedStageId = GameData.Instance.m_dicStage[Global.Instance.stageId].nextStageID;
         UnityAnalytics.Instance.CustomEvent(Utils.GetChapterAndFloorName(Global.Instance.stageId));
         GlobalUi.Instance.sceneLoader.GotoGamePlay(SceneLoader.TransitionType.FadeInOut, linkedStageId, false);
       }
@@ -698,7 +698,7 @@ public class StageManager : SceneSingleton<StageManager>
     this.isStageStartDialogueStarted = true;
     if (Global.Instance.isBossRushMode)
       this.FinishStageStart2Dialogue();
-    else if (GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsStart.Length > 0)
+    else if (GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart.Length > 0)
       ((MonoBehaviour) this).StartCoroutine(this.DisplayStageStartDialogue(finishWithActiveSkipButton));
     else
       this.m_Enemy.OnFinishStageStartDialogue();
@@ -707,7 +707,7 @@ public class StageManager : SceneSingleton<StageManager>
   private IEnumerator DisplayStageStartDialogue(bool finishWithActiveSkipButton)
   {
     yield return new WaitForSeconds(0.5f);
-    string[] scenarioIdsStart = GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsStart;
+    string[] scenarioIdsStart = GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart;
     this.dialogueController.StartDialogue(scenarioIdsStart, new DialogueController.OnCallbackEvent(this.m_Enemy.OnFinishStageStartDialogue), finishWithActiveSkipButton);
   }
     
@@ -719,7 +719,7 @@ public class StageManager : SceneSingleton<StageManager>
     this.StopJoystick();
     // A supplied finishCallback replaces FinishStageStart2Dialogue, so that caller must start the
     // play itself.
-    if (GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsStart2.Length > 0)
+    if (GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart2.Length > 0)
       ((MonoBehaviour) this).StartCoroutine(this.DisplayStageStart2Dialogue(finishCallback));
     else if (finishCallback == null)
       this.FinishStageStart2Dialogue();
@@ -730,7 +730,7 @@ public class StageManager : SceneSingleton<StageManager>
   private IEnumerator DisplayStageStart2Dialogue(DialogueController.OnCallbackEvent finishCallback)
   {
     yield return new WaitForSeconds(0.5f);
-    string[] scenarioIdsStart2 = GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsStart2;
+    string[] scenarioIdsStart2 = GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart2;
     if (finishCallback == null)
       this.dialogueController.StartDialogue(scenarioIdsStart2, new DialogueController.OnCallbackEvent(this.FinishStageStart2Dialogue), false);
     else
@@ -920,7 +920,7 @@ public class StageManager : SceneSingleton<StageManager>
       // is called.
       if (isEnemyDieFadeInOut )
         ((MonoBehaviour) this).StartCoroutine(this.DisplayEnemyDie());
-      else if (GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsBossDie.Length == 0)
+      else if (GameData.Instance.m_dicStage[Global.Instance.stageId].enemyDie.Length == 0)
         this.FinishEnemyDieDialogue();
       MissionManager.Instance.EndStage(lastHitInfo);
       this.timeLimitViewer.EndStage();
@@ -951,17 +951,17 @@ public class StageManager : SceneSingleton<StageManager>
     yield return new WaitForSeconds(8f);
     SceneSingleton<CameraManager>.Instance.ChangeTarget(((Component) this.m_Player).transform, 0.5f, 0.0f);
     SceneSingleton<CameraManager>.Instance.Zoom(1f, 0.1f);
-    if (GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsBossDie.Length == 0)
+    if (GameData.Instance.m_dicStage[Global.Instance.stageId].enemyDie.Length == 0)
       this.FinishEnemyDieDialogue();
   }
     
   public void StartEnemyDieDialogue(StageManager.OnCallbackEvent callbackFunciton, bool finishWithActiveSkipButton = true)
   {
     this.m_OnEnemDieDialogueComplete = callbackFunciton;
-    if (GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsBossDie.Length > 0)
+    if (GameData.Instance.m_dicStage[Global.Instance.stageId].enemyDie.Length > 0)
     {
       this.StopJoystick();
-      string[] scenarioIdsBossDie = GameData.Instance.stageInfos[Global.Instance.stageId].scenarioIdsBossDie;
+      string[] scenarioIdsBossDie = GameData.Instance.m_dicStage[Global.Instance.stageId].enemyDie;
       this.dialogueController.StartDialogue(scenarioIdsBossDie, new DialogueController.OnCallbackEvent(this.FinishEnemyDieDialogue), finishWithActiveSkipButton);
     }
     else
@@ -1122,12 +1122,12 @@ public class StageManager : SceneSingleton<StageManager>
     ItemInfo item = GameData.Instance.items[itemName];
     // Schematics get their own notice whatever their quality. Otherwise quality 1 or more counts
     // as rare.
-    if (item.type == "Schematic")
+    if (item.itemType == "Schematic")
       this.noticePanel.AddNotice(GameData.Instance.texts["GamePlay_GainSchematic"]);
-    else if (item.quality >= 1)
-      this.noticePanel.AddNotice(string.Format(GameData.Instance.texts["GamePlay_GainRareItem"], (object) GameData.Instance.texts[item.nameKey]));
+    else if (item.rank >= 1)
+      this.noticePanel.AddNotice(string.Format(GameData.Instance.texts["GamePlay_GainRareItem"], (object) GameData.Instance.texts[item.name]));
     else
-      this.noticePanel.AddNotice(string.Format(GameData.Instance.texts["GamePlay_GainItem"], (object) GameData.Instance.texts[item.nameKey]));
+      this.noticePanel.AddNotice(string.Format(GameData.Instance.texts["GamePlay_GainItem"], (object) GameData.Instance.texts[item.name]));
   }
     
   public void OnWeaponChangeButtonClick()

@@ -361,19 +361,19 @@ public class StageScoreManager : Singleton<StageScoreManager>
     {
         // Hits with id -1 or with an empty class key are not counted per class, though AddDamage
         // still counts them in the totals.
-        if (info.AAAAAAAAAAAAAAAAAgx == -1 || string.IsNullOrEmpty(info.AAAAAAAAAAAAAAAAAAAAAib))
+        if (info.HitId == -1 || string.IsNullOrEmpty(info.WeaponId))
         {
             return;
         }
 
-        if (damagePerClasses.ContainsKey(info.AAAAAAAAAAAAAAAAAAAAAib))
+        if (damagePerClasses.ContainsKey(info.WeaponId))
         {
-            damagePerClasses[info.AAAAAAAAAAAAAAAAAAAAAib] = damagePerClasses[info.AAAAAAAAAAAAAAAAAAAAAib] +
-                                                              info.AAAAAAAAAAAAAAAAAAAAhl;
+            damagePerClasses[info.WeaponId] = damagePerClasses[info.WeaponId] +
+                                                              info.Damage;
             return;
         }
 
-        damagePerClasses[info.AAAAAAAAAAAAAAAAAAAAAib] = info.AAAAAAAAAAAAAAAAAAAAhl;
+        damagePerClasses[info.WeaponId] = info.Damage;
     }
 
     public int GetDamageByWeaponType(string weaponType)
@@ -383,7 +383,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
         while (enumerator.MoveNext())
         {
             // Every key in damagePerClasses must exist in GameData's table, or the indexer throws.
-            if (GameData.Instance.AAAAAAAAAAAAAAAAAhv[enumerator.Current.Key].AAAAAAAAAAAAAAAAiw == weaponType)
+            if (GameData.Instance.m_dicWeapon[enumerator.Current.Key].weaponType == weaponType)
             {
                 num += enumerator.Current.Value;
             }
@@ -406,13 +406,13 @@ public class StageScoreManager : Singleton<StageScoreManager>
     {
         // The first hit on an id stores 0, so the value is the number of repeat hits; the Count of
         // the map is the number of distinct ids hit.
-        if (primaryWeaponHitIds.ContainsKey(info.AAAAAAAAAAAAAAAAAgx))
+        if (primaryWeaponHitIds.ContainsKey(info.HitId))
         {
-            primaryWeaponHitIds[info.AAAAAAAAAAAAAAAAAgx]++;
+            primaryWeaponHitIds[info.HitId]++;
             return;
         }
 
-        primaryWeaponHitIds[info.AAAAAAAAAAAAAAAAAgx] = 0;
+        primaryWeaponHitIds[info.HitId] = 0;
     }
 
     public int GetSecondaryWeaponHitIdCount()
@@ -435,7 +435,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
         foreach (KeyValuePair<string, int> keyValuePair in gainItems)
         {
             // Every gained item id must exist in GameData.Instance.items, or the lookup throws.
-            if (GameData.Instance.items[keyValuePair.Key].AAAAAAAAAAAAAAAAAAAka == "Schematic")
+            if (GameData.Instance.items[keyValuePair.Key].itemType == "Schematic")
             {
                 return true;
             }
@@ -455,7 +455,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
         foreach (KeyValuePair<string, int> keyValuePair in gainItems)
         {
             ItemInfo itemInfo = GameData.Instance.items[keyValuePair.Key];
-            if (itemInfo.AAAAAAAAAAAAAAAAAAAka == "Schematic")
+            if (itemInfo.itemType == "Schematic")
             {
                 hasSchematic = true;
             }
@@ -475,7 +475,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
     public int AddDamage(HitInfo info)
     {
         givenDamageCount++;
-        givenTotalDamage += info.AAAAAAAAAAAAAAAAAAAAhl;
+        givenTotalDamage += info.Damage;
         if (isCombo)
         {
             combo++;
@@ -493,7 +493,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
         // Matches COMBO_TIME; Update counts this down.
         comboTimer = 2f;
         // The flag picks exactly one of the primary or secondary combo chains for each hit.
-        if (info.AAAAAAAAAAAAAAhm)
+        if (info.IsPrimary)
         {
             if (isPrimaryCombo)
             {
@@ -509,7 +509,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
             primaryComboTimer = 2f;
         }
 
-        if (!info.AAAAAAAAAAAAAAhm)
+        if (!info.IsPrimary)
         {
             if (isSecondaryCombo)
             {
@@ -532,13 +532,13 @@ public class StageScoreManager : Singleton<StageScoreManager>
 
     public void AddSecondaryWeaponHitId(HitInfo info)
     {
-        if (secondaryWeaponHitIds.ContainsKey(info.AAAAAAAAAAAAAAAAAgx))
+        if (secondaryWeaponHitIds.ContainsKey(info.HitId))
         {
-            secondaryWeaponHitIds[info.AAAAAAAAAAAAAAAAAgx]++;
+            secondaryWeaponHitIds[info.HitId]++;
             return;
         }
 
-        secondaryWeaponHitIds[info.AAAAAAAAAAAAAAAAAgx] = 0;
+        secondaryWeaponHitIds[info.HitId] = 0;
     }
 
     public void AddPoisonCount()
@@ -647,7 +647,7 @@ public class StageScoreManager : Singleton<StageScoreManager>
         using Dictionary<string, int>.Enumerator enumerator = gainItems.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            if (GameData.Instance.items[enumerator.Current.Key].AAAAAAAAAAAAAAAAAAAka == "Schematic")
+            if (GameData.Instance.items[enumerator.Current.Key].itemType == "Schematic")
             {
                 num += enumerator.Current.Value;
             }

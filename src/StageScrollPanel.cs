@@ -93,7 +93,7 @@ public class StageScrollPanel : MonoBehaviour {
         }
 
         bool addStageListOffsetY = false;
-        string[] chapterIdList = GameData.Instance.difficultyInfoList[Global.Instance.difficultyId].chapterIdList;
+        string[] chapterIdList = GameData.Instance.m_dicDifficulty[Global.Instance.difficultyId].chapter;
         int difficultyIndex = GameData.Instance.GetDifficultyIndex(Global.Instance.difficultyId);
         for (int i = 0;i < chapterIdList.Length;i++)
         {
@@ -127,11 +127,11 @@ public class StageScrollPanel : MonoBehaviour {
             // 開放状態なら話数を表示
             if (chapterState == Global.OpenState.Open)
             {
-                ChapterInfo info = GameData.Instance.chapterInfoList[chapterId];
+                ChapterInfo info = GameData.Instance.m_dicChapter[chapterId];
 
-                for (int j = 0;j < info.stageIdList.Length;j ++)
+                for (int j = 0;j < info.stage.Length;j ++)
                 {
-                    string stageId = info.stageIdList[j];
+                    string stageId = info.stage[j];
 
                     // 紗千香用の分岐
                     if (stageId == "Sachika_V2" && !Global.Instance.ContainOldMenuDialogue("SachikaStageOpen"))
@@ -187,10 +187,10 @@ public class StageScrollPanel : MonoBehaviour {
 
     private bool ClearedLastStage(string currentChapterId)
     {
-        ChapterInfo info = GameData.Instance.chapterInfoList[currentChapterId];
+        ChapterInfo info = GameData.Instance.m_dicChapter[currentChapterId];
         // The chapter counts as cleared once its last stage can be entered. An empty stageIdList
         // would throw here.
-        string lastStageId = info.stageIdList[info.stageIdList.Length - 1];
+        string lastStageId = info.stage[info.stage.Length - 1];
         // 現在のチャプター最終話数に到達したら遷移を開始する
         if (!Global.Instance.CanEnterStage(lastStageId))
             return false;
@@ -219,7 +219,7 @@ public class StageScrollPanel : MonoBehaviour {
     {
         string currentChapterId = Global.Instance.chapterId;
 
-        string nextChapterId = GameData.Instance.chapterInfoList[currentChapterId].nextChapterId;
+        string nextChapterId = GameData.Instance.m_dicChapter[currentChapterId].nextChapterId;
 
         if (string.IsNullOrEmpty(nextChapterId))
             return;
@@ -236,15 +236,15 @@ public class StageScrollPanel : MonoBehaviour {
         if (!cleared)
             return;
         
-        Global.Instance.shouldResetSceneAgainAftercompleteBossrush = true;
+        Global.Instance.isRateUsCondition = true;
         // チャプター開放条件を満たしているか確認する
-		foreach(var bossRushInfo in GameData.Instance.bossrushInfoList)
+		foreach(var bossRushInfo in GameData.Instance.m_dicBossRush)
 		{
 			string bossrushID = bossRushInfo.Key;
 			
-			if(GameData.Instance.bossrushInfoList[bossrushID].eventChapterId == currentChapterId)
+			if(GameData.Instance.m_dicBossRush[bossrushID].chapterId == currentChapterId)
 			{
-				Global.Instance.showBossRushEventUnlockDialog = true;
+				Global.Instance.isOpenBossRush = true;
 				Global.Instance.resultBossrushId = bossrushID;
 			}
 		}
@@ -258,7 +258,7 @@ public class StageScrollPanel : MonoBehaviour {
 
         Global.Instance.AddNewMenuDialogue("EnterChapter" + nextChapterId);
 
-        string followingChapterId = GameData.Instance.chapterInfoList[nextChapterId].nextChapterId;
+        string followingChapterId = GameData.Instance.m_dicChapter[nextChapterId].nextChapterId;
 
         if (!string.IsNullOrEmpty(followingChapterId))
         {

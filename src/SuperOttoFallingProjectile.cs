@@ -47,11 +47,11 @@ public class SuperOttoFallingProjectile : FallingProjectile
 	{
 		base.Update();
 
-		if(!m_IsCanUpdate) return;
+		if(!m_IsRun) return;
 
 		// Scale runs from fallingEndScaleZoom on the ground to fallingStartScaleZoom at full
 		// height; halfway through a 0.66 to 5 range gives 2.83.
-		float currentHeight = transform.position.y - m_BasePosition.y;
-		transform.localScale = Vector3.one * Mathf.Lerp(fallingEndScaleZoom, fallingStartScaleZoom, currentHeight / m_FallingHeight);
+		float currentHeight = transform.position.y - m_TargetPos.y;
+		transform.localScale = Vector3.one * Mathf.Lerp(fallingEndScaleZoom, fallingStartScaleZoom, currentHeight / m_OriginalFallingHeight);
 	}
 }

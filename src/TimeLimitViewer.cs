@@ -33,19 +33,19 @@ public class TimeLimitViewer : MonoBehaviour {
 			m_timeLimit = false;
 
 			if(!Global.Instance.isBossRushMode) {
-				var missionPool = stageInfo.missionIDPool;
+				var missionPool = stageInfo.missionId;
 				// A follow-up stage reads the time-limit mission of its previous stage.
-				if(!string.IsNullOrEmpty(stageInfo.prevStageId))	missionPool = GameData.Instance.stageTable[stageInfo.prevStageId].missionIDPool;
+				if(!string.IsNullOrEmpty(stageInfo.previousStageID))	missionPool = GameData.Instance.m_dicStage[stageInfo.previousStageID].missionId;
 
 				m_normalVisible = Global.Instance.IsNormalDifficulty();
 
 				foreach(var missionID in missionPool) {
-					var missionType = GameData.Instance.missionTable[missionID].type;
+					var missionType = GameData.Instance.m_dicMission[missionID].category;
 
 					// Only the first matching mission sets the limit; targetCount is taken as
 					// seconds.
-					if((!string.IsNullOrEmpty(stageInfo.prevStageId) && missionType == "PrevStageTimeLimit") || (!m_normalVisible && missionType == "TimeLimit")) {
-						m_totalTime = GameData.Instance.missionTable[missionID].targetCount;
+					if((!string.IsNullOrEmpty(stageInfo.previousStageID) && missionType == "PrevStageTimeLimit") || (!m_normalVisible && missionType == "TimeLimit")) {
+						m_totalTime = GameData.Instance.m_dicMission[missionID].improvementValue;
 						m_timeLimit = true;
 						text.color = Color.white;
 						break;
@@ -85,7 +85,7 @@ public class TimeLimitViewer : MonoBehaviour {
 				bgImage.sprite = failBg;
 				timeResultText.gameObject.SetActive(true);
 				text.gameObject.SetActive(false);
-				timeResultText.text = GameData.Instance.uiString["GamePlay_TimeLimitFail"];
+				timeResultText.text = GameData.Instance.texts["GamePlay_TimeLimitFail"];
 				return;
 			}
 			if(m_countTime == m_currTotalTime)	return;
@@ -114,7 +114,7 @@ public class TimeLimitViewer : MonoBehaviour {
 			if(!m_normalVisible) {
 				timeResultText.gameObject.SetActive(true);
 				text.gameObject.SetActive(false);
-				timeResultText.text = GameData.Instance.uiString["GamePlay_TimeLimitClear"];
+				timeResultText.text = GameData.Instance.texts["GamePlay_TimeLimitClear"];
 			}
 			bgImage.sprite = cleardBg;
 			medalObject.SetActive(true);
@@ -125,7 +125,7 @@ public class TimeLimitViewer : MonoBehaviour {
 
 	public void Show(bool visible) {
 		if(Global.Instance.isBossRushMode) {
-			text.text = string.Format(GameData.Instance.uiString["BossRushStageView"], BossRushManager.Instance.currentLevel);
+			text.text = string.Format(GameData.Instance.texts["BossRushStageView"], BossRushManager.Instance.currentLevel);
 			text.color = Color.white;
 		
 			gameObject.SetActive(visible);

@@ -62,8 +62,8 @@ public class TitleManager : SceneSingleton<TitleManager>
 	{
 		if(!Global.Instance.ContainOldMenuDialogue("EnterChapter"+GameData.Instance.GetFirstChapterId("Normal")))
 		{
-			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.commonString["GameTitle"]
-			   ,GameData.Instance.commonString["GameTitle"],86400);
+			NativeManager.Instance.ScheduleLocalNotification(GameData.Instance.texts["GameTitle"]
+			   ,GameData.Instance.texts["GameTitle"],86400);
 			
 			yield return new WaitForSeconds(1f);
 			NativeManager.Instance.CancelAllLocalNotifications();

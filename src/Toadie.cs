@@ -215,12 +215,12 @@ public class Toadie : EnemyObject
             {
                 StartCoroutine(HideAttachedObject());
             }
-            m_Animator.SetTrigger(MetaData.idFailAttack2);
+            m_Animator.SetTrigger(MetaData.Attack2fail);
             SoundManager.Instance.PlayEffect(afterAttack2Clip);
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.idSuccessAttack2);
+            m_Animator.SetTrigger(MetaData.Attack2success);
         }
     }
 

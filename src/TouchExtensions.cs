@@ -8,26 +8,26 @@ public static class TouchExtensions
 {
 	public static float GetMaxForce(this Touch touch)
 	{
-		return ForceTouchPlugin.GetTouchExtraData(touch.fingerId).MaxForce;
+		return NativeTouchPlugin.GetTouchExtraData(touch.fingerId).MaxForce;
 	}
 
 	public static NativeTouchExtraData GetExtraData(this Touch touch)
 	{
-		return ForceTouchPlugin.GetTouchExtraData(touch.fingerId);
+		return NativeTouchPlugin.GetTouchExtraData(touch.fingerId);
 	}
 
 	public static float GetRadius(this Touch touch)
 	{
-		return ForceTouchPlugin.GetTouchExtraData(touch.fingerId).Radius;
+		return NativeTouchPlugin.GetTouchExtraData(touch.fingerId).Radius;
 	}
 
 	public static float GetRadiusTolerance(this Touch touch)
 	{
-		return ForceTouchPlugin.GetTouchExtraData(touch.fingerId).RadiusTolerance;
+		return NativeTouchPlugin.GetTouchExtraData(touch.fingerId).RadiusTolerance;
 	}
 
 	public static float GetForce(this Touch touch)
 	{
-		return ForceTouchPlugin.GetTouchExtraData(touch.fingerId).Force;
+		return NativeTouchPlugin.GetTouchExtraData(touch.fingerId).Force;
 	}
 }

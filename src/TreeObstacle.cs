@@ -60,7 +60,7 @@ public class TreeObstacle : BaseObject
 
     protected override void StartDie()
     {
-        m_Animator.SetTrigger(MetaData.hashDestroy);
+        m_Animator.SetTrigger(MetaData.Destroy);
         // Turning off the collider and physics at once lets the player pass while the destroy
         // animation plays.
         removableColliderObject.SetActive(false);

@@ -25,10 +25,10 @@ public class TurntableBomb : Dynamite
         base.Awake();
         // These pools are filled in advance: one line, four moving blasts, and eight of each
         // trail.
-        SceneSingleton<ExplosionManager>.Instance.Load(turntableLinePrefab, 1, loadExplosionDiretly: true);
-        SceneSingleton<ExplosionManager>.Instance.Load(turntableMovingExplosionPrefab, 4, loadExplosionDiretly: true);
-        SceneSingleton<ExplosionManager>.Instance.Load(trailExplosionPurplePrefab, 8, loadExplosionDiretly: true);
-        SceneSingleton<ExplosionManager>.Instance.Load(trailExplosionSkyPrefab, 8, loadExplosionDiretly: true);
+        SceneSingleton<ExplosionManager>.Instance.Load(turntableLinePrefab, 1, true);
+        SceneSingleton<ExplosionManager>.Instance.Load(turntableMovingExplosionPrefab, 4, true);
+        SceneSingleton<ExplosionManager>.Instance.Load(trailExplosionPurplePrefab, 8, true);
+        SceneSingleton<ExplosionManager>.Instance.Load(trailExplosionSkyPrefab, 8, true);
 
         m_ArrayLength = normalSpriteArray.Length;
     }

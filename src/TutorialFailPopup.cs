@@ -15,11 +15,11 @@ public class TutorialFailPopup : MonoBehaviour
 		// A suicide death always shows fail reason 0; other deaths pick at random from entries 1
 		// onward.
 		bool isSuicide = SceneSingleton<StageManager>.Instance.playerObject.GetComponent<Player>().IsSuicide();
-		string[] array = GameData.Instance.stageDataList[Global.Instance.stageId].failReasonList;
+		string[] array = GameData.Instance.m_dicStage[Global.Instance.stageId].failMessage;
 		// With a one-entry list and no suicide, Random.Range(1, 1) returns 1 and indexing goes
 		// past the end.
 		string text = array[isSuicide ? 0 : Random.Range(1, array.Length)];
-		yuiComunicateText.text = GameData.Instance.localStringDictionary[text];
+		yuiComunicateText.text = GameData.Instance.texts[text];
 		gameObject.SetActive(true);
 		// Buttons stay hidden until the delayed sequence below shows them.
 		canvasGroup.SetActive(false);

@@ -92,7 +92,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		this.playerHpBar = SceneSingleton<StageManager>.Instance.hpBar;
 		this.door = SceneSingleton<StageManager>.Instance.elevatorController;
 		// The door is hidden while this stage is a forced first battle.
-		this.door.gameObject.SetActive(!GameData.Instance.stageIndex[Global.Instance.stageId].isFirstForcedBattle);
+		this.door.gameObject.SetActive(!GameData.Instance.m_dicStage[Global.Instance.stageId].isFirstForcedBattle);
 		this.isPlantBombTutorialDone = false;
 		this.isWalkTutorialDone = false;
 		this.isAvoidTutorialDone = false;
@@ -173,7 +173,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 	{
 		this.SetPauseButtonActive(false, "DisplayStartDialogue");
 		yield return new WaitForSeconds(0.5f);
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialStart, new DialogueController.OnCallbackEvent(this.ShowHandSelectPopup), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_1, new DialogueController.OnCallbackEvent(this.ShowHandSelectPopup), false);
 		UnityAnalytics.Instance.CustomEvent("Tutorial_Move");
 		yield break;
 	}
@@ -223,7 +223,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		SceneSingleton<StageManager>.Instance.StopJoystick();
 		SceneSingleton<TimeScaleManager>.Instance.StopTime();
 		SceneSingleton<TimeScaleManager>.Instance.StopBulletTime();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialGiveSecondaryWeapon, new DialogueController.OnCallbackEvent(this.GiveSecondaryWeapon), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_8, new DialogueController.OnCallbackEvent(this.GiveSecondaryWeapon), false);
 		yield break;
 	}
 
@@ -291,7 +291,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		this.checkPoint = TutorialManager.CheckPoint.BeforeRealBattle;
 		SceneSingleton<WeaponManager>.Instance.RefillSecondaryWeaponFireCount();
 		SceneSingleton<StageManager>.Instance.StopJoystick();
-		string[] stageStartDialogue = GameData.Instance.stageIndex[Global.Instance.stageId].stageStartDialogue;
+		string[] stageStartDialogue = GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart;
 		this.dialogueController.StartDialogue(stageStartDialogue, new DialogueController.OnCallbackEvent(this.PrepareStageStart), false);
 	}
 
@@ -336,7 +336,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		yield return new WaitForSeconds(0.3f);
 		SceneSingleton<TimeScaleManager>.Instance.StopTime();
 		SceneSingleton<StageManager>.Instance.StopJoystick();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialAvoid, new DialogueController.OnCallbackEvent(this.AvoidTutorial), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_4, new DialogueController.OnCallbackEvent(this.AvoidTutorial), false);
 		UnityAnalytics.Instance.CustomEvent("Tutorial_Avoid");
 		yield break;
 	}
@@ -379,7 +379,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		SceneSingleton<StageManager>.Instance.StopJoystick();
 		SceneSingleton<WeaponManager>.Instance.StopSecondaryWeapon();
 		yield return new WaitForSeconds(2f);
-		string[] stageClearDialogueArr = GameData.Instance.stageIndex[Global.Instance.stageId].stageClearDialogue;
+		string[] stageClearDialogueArr = GameData.Instance.m_dicStage[Global.Instance.stageId].clear;
 		this.dialogueController.StartDialogue(stageClearDialogueArr, new DialogueController.OnCallbackEvent(this.ObtainKey), false);
 		yield break;
 	}
@@ -393,7 +393,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		this.SetPauseButtonActive(false, "OnGivePrimaryWeaponDialogue");
 		this.isPlantBombTutorialDone = true;
 		SceneSingleton<StageManager>.Instance.StopJoystick();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialPlantBomb, new DialogueController.OnCallbackEvent(this.PlantBombTutorial), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_2, new DialogueController.OnCallbackEvent(this.PlantBombTutorial), false);
 		UnityAnalytics.Instance.CustomEvent("Tutorial_Bomb");
 	}
 
@@ -449,7 +449,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		this.floatingJoystick.buttonIndicatorObject.SetActive(false);
 		this.boss.plantBombIndicator.SetActive(false);
 		SceneSingleton<StageManager>.Instance.StopJoystick();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialSlash, new DialogueController.OnCallbackEvent(this.SecondMoveTutorial), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_3, new DialogueController.OnCallbackEvent(this.SecondMoveTutorial), false);
 	}
 
 	private void SecondMoveTutorial()
@@ -477,7 +477,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		this.SetPauseButtonActive(false, "DisplayEnemyAppearedDialogue");
 		SceneSingleton<CameraManager>.Instance.ChangeTarget(this.enemyMonster.transform, 0.5f, 0f);
 		yield return new WaitForSeconds(1f);
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialEnemy, new DialogueController.OnCallbackEvent(this.EnemyAttack), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_5, new DialogueController.OnCallbackEvent(this.EnemyAttack), false);
 		UnityAnalytics.Instance.CustomEvent("Tutorial_Enemy");
 		yield break;
 	}
@@ -501,7 +501,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		SceneSingleton<TimeScaleManager>.Instance.StartFadeIn();
 		yield return new WaitForSeconds(0.3f);
 		SceneSingleton<TimeScaleManager>.Instance.StopBulletTime();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialAvoidAttack, new DialogueController.OnCallbackEvent(this.AvoidAttack), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_6, new DialogueController.OnCallbackEvent(this.AvoidAttack), false);
 		yield break;
 	}
 
@@ -525,7 +525,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 		yield return new WaitForSeconds(2f);
 		SceneSingleton<TimeScaleManager>.Instance.StopBulletTime();
 		SceneSingleton<StageManager>.Instance.StopJoystick();
-		this.dialogueController.StartDialogue(GameData.Instance.stringData.tutorialAvoidSecondAttack, new DialogueController.OnCallbackEvent(this.AvoidSecondAttack), false);
+		this.dialogueController.StartDialogue(GameData.Instance.m_tutorialInfo.stage_7, new DialogueController.OnCallbackEvent(this.AvoidSecondAttack), false);
 		yield break;
 	}
 

@@ -22,12 +22,12 @@ public class TutorialMovie : MonoBehaviour
 	{
 		// The trigger hash comes from MetaData, so it has to match a parameter in this Animator's
 		// controller.
-		cachedAnimator.SetTrigger(MetaData.tutorialMovieFingerMoveAnimationHash);
+		cachedAnimator.SetTrigger(MetaData.Move);
 	}
 
 	public void PlayAttackAnimation()
 	{
-		cachedAnimator.SetTrigger(MetaData.tutorialMovieFingerAttackAnimationHash);
+		cachedAnimator.SetTrigger(MetaData.Attack);
 	}
 
 	public void OnPlayerMove(TutorialPlayer.Direction direction)
@@ -52,7 +52,7 @@ public class TutorialMovie : MonoBehaviour
 
 	public void TriggerMoveAnimation()
 	{
-		cachedAnimator.SetTrigger(MetaData.tutorialMovieFingerMoveAnimationHash);
+		cachedAnimator.SetTrigger(MetaData.Move);
 	}
 
 	public void MovePlayer(TutorialPlayer.Direction direction)
@@ -62,7 +62,7 @@ public class TutorialMovie : MonoBehaviour
 
 	public void TriggerAttackAnimation()
 	{
-		cachedAnimator.SetTrigger(MetaData.tutorialMovieFingerAttackAnimationHash);
+		cachedAnimator.SetTrigger(MetaData.Attack);
 	}
 
 	public void InitPlayer(TutorialPlayer.Direction direction)

@@ -32,20 +32,20 @@ public class TutorialMoviePanel : BasePopup
 		{
 		case "Move":
 			tutorialMovie.PlayMoveAnimation();
-			titleText.text = GameData.Instance.localStringDictionary["Popup_Tutorial_MoveTitle"];
-			descriptionText.text = GameData.Instance.localStringDictionary["Popup_Tutorial_MoveDesc"];
+			titleText.text = GameData.Instance.texts["Popup_Tutorial_MoveTitle"];
+			descriptionText.text = GameData.Instance.texts["Popup_Tutorial_MoveDesc"];
 			break;
 		case "Attack":
 			tutorialMovie.PlayAttackAnimation();
-			titleText.text = GameData.Instance.localStringDictionary["Popup_Tutorial_AttackTitle"];
+			titleText.text = GameData.Instance.texts["Popup_Tutorial_AttackTitle"];
 			// On devices with force touch the attack hint uses the pressure-press wording.
 			if (Utils.ForceTouchSupported())
 			{
-				descriptionText.text = GameData.Instance.localStringDictionary["Popup_Tutorial_AttackDesc_3DTouch"];
+				descriptionText.text = GameData.Instance.texts["Popup_Tutorial_AttackDesc_3DTouch"];
 			}
 			else
 			{
-				descriptionText.text = GameData.Instance.localStringDictionary["Popup_Tutorial_AttackDesc"];
+				descriptionText.text = GameData.Instance.texts["Popup_Tutorial_AttackDesc"];
 			}
 			break;
 		}

@@ -36,21 +36,21 @@ public class TutorialPlayer : MonoBehaviour
 
     public void Idle(Direction direction)
     {
-        m_Animator.SetTrigger(MetaData.ANIMATION_IDLE_TRIGGER);
+        m_Animator.SetTrigger(MetaData.Idle);
         m_State = State.Idle;
         SetDirection(direction);
     }
 
     public void Move(Direction direction)
     {
-        m_Animator.SetTrigger(MetaData.ANIMATION_MOVE_TRIGGER);
+        m_Animator.SetTrigger(MetaData.Move);
         m_State = State.Move;
         SetDirection(direction);
     }
 
     public void Attack(Direction direction)
     {
-        m_Animator.SetTrigger(MetaData.ANIMATION_ATTACK_TRIGGER);
+        m_Animator.SetTrigger(MetaData.Attack);
         m_State = State.Attack;
         SetDirection(direction);
         // The dynamite is placed at the player's current anchored position before being shown.
@@ -92,8 +92,8 @@ public class TutorialPlayer : MonoBehaviour
     {
         m_MoveX = moveX;
         m_MoveY = moveY;
-        m_Animator.SetFloat(MetaData.ANIMATION_PARAMETER_HORIZONTAL_FIELD, m_MoveX);
-        m_Animator.SetFloat(MetaData.ANIMATION_PARAMETER_VERTICAL_FIELD, m_MoveY);
+        m_Animator.SetFloat(MetaData.X, m_MoveX);
+        m_Animator.SetFloat(MetaData.Y, m_MoveY);
     }
 
 }

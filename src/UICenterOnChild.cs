@@ -9,7 +9,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(ScrollRect))]
 
 
-public class UICenterOnChild : EventTrigger
+public class UICenterOnChild : UnityEngine.EventSystems.EventTrigger
 {
 
 	public ScrollRect targetScrollRect; // スナップの対象となるScrollRect

@@ -21,7 +21,7 @@ public class UiTextConverter : MonoBehaviour
 		if ( GameData.Instance.isInitialized )
 		{
 			var text = GetComponent<Text>();
-			text.text = GameData.Instance.strings[stringId];
+			text.text = GameData.Instance.texts[stringId];
 		}
 	}
 }

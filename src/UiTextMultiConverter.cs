@@ -21,9 +21,9 @@ public class UiTextMultiConverter : MonoBehaviour {
 		if ( GameData.Instance.isInitialized )
 		{
 			var stringBuilder = new StringBuilder();
-			stringBuilder.Append(GameData.Instance.strings[stringId1]);
+			stringBuilder.Append(GameData.Instance.texts[stringId1]);
 			stringBuilder.Append(splitter);
-			stringBuilder.Append(GameData.Instance.strings[stringId2]);
+			stringBuilder.Append(GameData.Instance.texts[stringId2]);
 
 			var text = GetComponent<Text>();
 			text.text = stringBuilder.ToString();

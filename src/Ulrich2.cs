@@ -346,7 +346,7 @@ public class Ulrich2 : EnemyObject
         }
         else
         {
-            m_Animator.SetTrigger(MetaData.DAMAGED);
+            m_Animator.SetTrigger(MetaData.HASH_DAMAGED);
             SoundManager.Instance.PlayEffect(damagedClip);
             ChangeDamagedImage(false);
         }

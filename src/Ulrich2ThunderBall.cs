@@ -16,12 +16,12 @@ public class Ulrich2ThunderBall : Projectile
     public Animator animator;
     public void SetDirection(Vector3 direction)
     {
-        m_Direction = direction;
+        forward = direction;
     }
 
     public Vector3 GetDirection()
     {
-        return m_Direction;
+        return forward;
     }
 
     //StartPosition, speed, angle, bounceCount;
@@ -55,7 +55,7 @@ public class Ulrich2ThunderBall : Projectile
 
     protected override void Update()
     {
-        if (!m_CanMove)
+        if (!isEnableMove)
         {
             return;
         }
@@ -63,17 +63,17 @@ public class Ulrich2ThunderBall : Projectile
         // A bounce happens only while moving outward past an edge, so a ball still outside after
         // flipping is not flipped again. When a corner is crossed, x is checked first and y only
         // on a later frame.
-        if (m_Direction.x < 0 && areaBounds.min.x > transform.position.x ||  
-            m_Direction.x > 0 && areaBounds.max.x < transform.position.x)
+        if (forward.x < 0 && areaBounds.min.x > transform.position.x ||  
+            forward.x > 0 && areaBounds.max.x < transform.position.x)
         {
             IncreaseBounceCount();
-            m_Direction.x = -m_Direction.x;
+            forward.x = -forward.x;
         }
-        else if (m_Direction.y < 0 && areaBounds.min.y > transform.position.y ||
-            m_Direction.y > 0 && areaBounds.max.y < transform.position.y)
+        else if (forward.y < 0 && areaBounds.min.y > transform.position.y ||
+            forward.y > 0 && areaBounds.max.y < transform.position.y)
         {
             IncreaseBounceCount();
-            m_Direction.y = -m_Direction.y;
+            forward.y = -forward.y;
         }
         base.Update();
     }

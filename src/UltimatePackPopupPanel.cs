@@ -108,7 +108,7 @@ public class UltimatePackPopupPanel : BasePopup
         // The same product id is used for purchase below, so the shown price matches what is
         // bought.
         ultimatePackProduct = GlobalUi.Instance.unityInAppPurchasing.GetProduct("IAP10Ultimate");
-        priceText.text = ultimatePackProduct.productPrice;
+        priceText.text = ultimatePackProduct.priceText;
 
         SelectSprite();
 	}

@@ -33,7 +33,9 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 	private string singleSecondaryWeaponName;
 
 	private const int k_ValidateReceiptRetryTimeLimit = 1;
-	private const string k_ValidateReceiptServerUrl = "https://receipts.example/charge/confirm";
+	// The receipt server's address is this setting (environment variable), or the default, which points at this machine.
+	private const string k_ValidateReceiptServerUrlSetting = "GAME_RECEIPT_SERVER_URL";
+	private const string k_ValidateReceiptServerUrl = "http://127.0.0.1:47801/charge/confirm";
 
 	// 可以獲得的白金幣數量
 	private const int k_ProductID_IAP10Ultimate_PlatinumCoin = 70;
@@ -256,9 +258,9 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 			// Before that, the UI has only the sample prices.
 			var pdt = controller.products.WithID(pdtId);
 
-			productInfoDict[pdtId].productTitle = pdt.metadata.localizedTitle;
+			productInfoDict[pdtId].title = pdt.metadata.localizedTitle;
 
-			productInfoDict[pdtId].localizedPriceString = pdt.metadata.localizedPriceString;
+			productInfoDict[pdtId].priceText = pdt.metadata.localizedPriceString;
 		}
 	}
 
@@ -278,15 +280,15 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 		{
 		case InitializationFailureReason.AppNotKnown:
 			Debug.Log("[IAP] Is your App correctly uploaded on the relevant publisher console?");
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: App Not Known", true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: App Not Known", true);
 			break;
 		case InitializationFailureReason.PurchasingUnavailable:
 			Debug.Log("[IAP] Billing disabled!");
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_PurchasingUnavailable"], true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingUnavailable"], true);
 			break;
 		case InitializationFailureReason.NoProductsAvailable:
 			Debug.Log("[IAP] No products available for purchase!");
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: No Products Available", true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: No Products Available", true);
 			break;
 		}
 	}
@@ -314,7 +316,7 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 				// not block the next attempt.
 				isBuying = true;
 
-				GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.systemStringsDict["Popup_Loading"]);
+				GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.texts["Popup_Loading"]);
 
 				// ... buy the product. Expect a response either through ProcessPurchase or OnPurchaseFailed asynchronously.
 				controller.InitiatePurchase(product);
@@ -328,11 +330,11 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 				long? time = UnbiasedTime.Instance.ntpTimeOffset;
 				if (!time.HasValue || (Application.internetReachability == NetworkReachability.NotReachable))
                 {
-					GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_NetworkError"], true);
+					GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true);
 				}
                 else
                 {
-					GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_PurchasingFail"], true);
+					GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingFail"], true);
 				}
 			}
 		}
@@ -342,7 +344,7 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 			Debug.Log("[IAP] BuyProductID FAIL. Not initialized.");
 
 			// When the player dismisses the popup, Init is called to retry store setup.
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_NetworkError"], true, delegate {
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true, delegate {
 
 				Init();
 
@@ -412,14 +414,14 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 
 			// A Unity IAP receipt is an envelope with "Store" and "Payload". On Android the
 			// payload is itself JSON holding the signed purchase "json" and its "signature".
-			jsonData1 = SimpleJson.JsonConvert.DeserializeObject<Dictionary<string, string>>(pdt.receipt);
+			jsonData1 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(pdt.receipt);
 			if (jsonData1.ContainsKey("Store") && jsonData1.ContainsKey("Payload"))
 			{
 				googlePlayReceiptStore = jsonData1["Store"];
 				googlePlayReceiptPayload = jsonData1["Payload"];
 
 				if (Application.platform == RuntimePlatform.Android) {
-					jsonData2 = SimpleJson.JsonConvert.DeserializeObject<Dictionary<string, string>>(googlePlayReceiptPayload);
+					jsonData2 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(googlePlayReceiptPayload);
 
 					if (jsonData2.ContainsKey("json") && jsonData2.ContainsKey("signature"))
 					{
@@ -500,14 +502,15 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 		postData.Add("transaction_id", transactionId);
 		postData.Add("receipt", payload);
 
-		GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.systemStringsDict["Popup_Loading"]);
+		GlobalUi.Instance.globalPopup.ShowLoadingPopup(GameData.Instance.texts["Popup_Loading"]);
 
-		string packet = SimpleJson.JsonConvert.SerializeObject(postData);
+		string packet = Newtonsoft.Json.JsonConvert.SerializeObject(postData);
 		// The whole JSON body is AES-encrypted and sent as the single form field "packet". The
 		// reply's "packet" is decrypted the same way.
 		string encryptedPacket = Utils.AES128Encrypt(packet);
 
-		string url = k_ValidateReceiptServerUrl;
+		string url = Environment.GetEnvironmentVariable(k_ValidateReceiptServerUrlSetting);
+		url = string.IsNullOrEmpty(url) ? k_ValidateReceiptServerUrl : url;
 		var form = new WWWForm();
 		form.AddField("packet", encryptedPacket);
 
@@ -535,7 +538,7 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 					Dictionary<string, string> errorJson = new Dictionary<string, string>();
 
 					int status = 0;
-					errorCodeJson = SimpleJson.JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(www.text);
+					errorCodeJson = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(www.text);
 
 					if (errorCodeJson.ContainsKey("error"))
 					{
@@ -574,14 +577,14 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 
 				Dictionary<string, string> jsonData = new Dictionary<string, string>();
 
-				jsonData = SimpleJson.JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
+				jsonData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
 
 				if (jsonData.ContainsKey("packet"))
 				{
 					string decryptedPacket = Utils.AES128Decrypt(jsonData["packet"]);
 
 					Dictionary<string, string> receiptData = new Dictionary<string, string>();
-					receiptData = SimpleJson.JsonConvert.DeserializeObject<Dictionary<string, string>>(decryptedPacket);
+					receiptData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(decryptedPacket);
 
 					if (receiptData.ContainsKey("transaction_id"))
 					{
@@ -643,7 +646,7 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 			// The counter is reset before the manual-retry popup, so each manual retry gets one
 			// automatic retry again.
 			connectHttpRequstTime = 0;
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_ReceiptServerConnectError"], false, () =>
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_ReceiptServerConnectError"], false, () =>
 			{
 				ConnectServer();
 			});
@@ -724,13 +727,13 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 			{
 				Debug.Log(string.Format("[IAP] ProcessPurchase: FAIL. Unrecognized product: '{0}'", product.definition.id));
 
-				GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_PurchasingFail"] + "\n" + "Unrecognized product:" + product.definition.id, true);
+				GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingFail"] + "\n" + "Unrecognized product:" + product.definition.id, true);
 			}
 		}
 		else
 		{
 			Debug.Log("[IAP] product with " + unityProductId + " is null.");
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_PurchasingFail"] + "\n" + "Product: null", true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingFail"] + "\n" + "Product: null", true);
 		}
 	}
 
@@ -759,11 +762,11 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 		long? time = UnbiasedTime.Instance.ntpTimeOffset;
 		if (!time.HasValue || (Application.internetReachability == NetworkReachability.NotReachable))
 		{
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_NetworkError"], true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_NetworkError"], true);
 		}
 		else
 		{
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_PurchasingFail"], true);
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_PurchasingFail"], true);
 		}
 	}
 
@@ -775,7 +778,7 @@ public class UnityInAppPurchasing : MonoBehaviour, IStoreListener
 		if (!IsInitialized())
 		{
 			Debug.Log("[IAP] RestorePurchases FAIL. Not initialized.");
-			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.systemStringsDict["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: Not initialized.", true, delegate
+			GlobalUi.Instance.globalPopup.ShowSystemPopupPanel(GameData.Instance.texts["Popup_InitBillingSystemFail"] + "\n" + "Failure reason: Not initialized.", true, delegate
 			{
 				Init();
 			});

@@ -37,14 +37,14 @@ public class UnlimitedFuelPanel : PurchaseCoinPanel
 
 	protected override void ResetText()
 	{
-		coinText.text = GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Popup_UnlimitedFuel"];
-		if (!string.IsNullOrEmpty(AAAAAAAAAAAAAAAAln))
+		coinText.text = GameData.Instance.texts["Popup_UnlimitedFuel"];
+		if (!string.IsNullOrEmpty(UnityProductId))
 		{
-			AAAAAAAAAAAAAAAAAAAAlv = GlobalUi.Instance.unityInAppPurchasing.GetProduct(AAAAAAAAAAAAAAAAln);
-			cashPriceText.text = AAAAAAAAAAAAAAAAAAAAlv.priceText;
+			m_productInfo = GlobalUi.Instance.unityInAppPurchasing.GetProduct(UnityProductId);
+			cashPriceText.text = m_productInfo.priceText;
 			// The bonus line stays empty when the product gives no coins, e.g. count 0 shows
 			// nothing, 50 shows "+ 50 Coin".
-			bonusCoinText.text = (((int)AAAAAAAAAAAAAAAAAAAAlv.platinumCoinCount > 0) ? ("+ " + AAAAAAAAAAAAAAAAAAAAlv.platinumCoinCount.ToString() + " " + GameData.Instance.AAAAAAAAAAAAAAAAAAAAAiu["Coin"]) : string.Empty);
+			bonusCoinText.text = (((int)m_productInfo.platinumCoinCount > 0) ? ("+ " + m_productInfo.platinumCoinCount.ToString() + " " + GameData.Instance.texts["Coin"]) : string.Empty);
 		}
 	}
 }

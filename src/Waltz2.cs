@@ -51,7 +51,7 @@ public class Waltz2 : EnemyObject
         m_HitCountForAttack = 0;
         m_ElapsedIdleTime = 0f;
 
-        if (m_DamageState == DamageState.STABLE)
+        if (m_DamageState == DamageState.Normal)
         {
             m_Attack1Delay = attack1Delay;
             m_Attack2DrumMinCount = attack2DrumMinCount;
@@ -103,7 +103,7 @@ public class Waltz2 : EnemyObject
             return;
         }
         // Boss decisions are made only in the Other state, and only while the stage is playing.
-        if (state == WaltzState.Other)
+        if (state == MovingObject.State.Idle)
         {
             if (StageManager.Instance.isPlaying)
             {

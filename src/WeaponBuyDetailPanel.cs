@@ -51,13 +51,13 @@ public class WeaponBuyDetailPanel : MonoBehaviour
 
         selectedShopWeaponId = shopWeaponId;
 
-        shopWeaponInfo = GameData.Instance.ShopWeaponInfos[selectedShopWeaponId];
+        shopWeaponInfo = GameData.Instance.m_dicShopWeapon[selectedShopWeaponId];
         weaponId = shopWeaponInfo.weaponId;
 
-        var weaponInfo = GameData.Instance.WeaponInfos[weaponId];
+        var weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
 
-        nameText.text = GameData.Instance.Language[weaponInfo.LevelInfos[0].NameKey];
-        levelText.text = GameData.Instance.Language["Level"] + " " + shopWeaponInfo.level;
+        nameText.text = GameData.Instance.texts[weaponInfo.upgradeList[0].nameTextId];
+        levelText.text = GameData.Instance.texts["Level"] + " " + shopWeaponInfo.level;
 
         weaponIcon.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/WeaponIcons", weaponId);
         weaponIcon.SetNativeSize();
@@ -99,9 +99,9 @@ public class WeaponBuyDetailPanel : MonoBehaviour
             SetButtonInteracable(Global.Instance.platinumCoin < shopWeaponInfo.platinumCoin);
         } else {
             priceIconImage.sprite = goldSprite;
-            priceText.text = shopWeaponInfo.gold.ToString("#,##0");
+            priceText.text = shopWeaponInfo.purchasePrice.ToString("#,##0");
 
-            SetButtonInteracable(Global.Instance.totalGold < shopWeaponInfo.gold);
+            SetButtonInteracable(Global.Instance.totalGold < shopWeaponInfo.purchasePrice);
         }
     }
 
@@ -119,14 +119,14 @@ public class WeaponBuyDetailPanel : MonoBehaviour
     }
 
     public void OnButtonClick() {
-        string message = Utils.SelectPostPosition(string.Format(GameData.Instance.Language["Popup_BuyWeapon"], nameText.text));
+        string message = Utils.SelectPostPosition(string.Format(GameData.Instance.texts["Popup_BuyWeapon"], nameText.text));
         SceneSingleton<MainMenuPopupManager>.Instance.ShowNormalPopup(message, false, delegate() {
             StartDevelopWeapon();
         }, null);
     }
 
     public void OnShowDescriptionPopup() {
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowItemBuyDescriptionPopup(GameData.Instance.Language[GameData.Instance.WeaponInfos[weaponId].DescriptionKey], nameText.text, null);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowItemBuyDescriptionPopup(GameData.Instance.texts[GameData.Instance.m_dicWeapon[weaponId].description], nameText.text, null);
     }
 
     private void StartDevelopWeapon() {
@@ -146,8 +146,8 @@ public class WeaponBuyDetailPanel : MonoBehaviour
             ObscuredInt spentPlatinumCoin = Global.Instance.DecreasePlatinumCoin(shopWeaponInfo.platinumCoin);
             GlobalUi.Instance.spectrum.EconomySinkEvent_FreeAndPaidCoin("shop", "purchase_item", weaponId, shopWeaponInfo.platinumCoin, spentPlatinumCoin);
         } else {
-            Global.Instance.DecreaseTotalGold(shopWeaponInfo.gold);
-            GlobalUi.Instance.spectrum.EconomySinkEvent("shop", "purchase_item", weaponId, "gold", shopWeaponInfo.gold);
+            Global.Instance.DecreaseTotalGold(shopWeaponInfo.purchasePrice);
+            GlobalUi.Instance.spectrum.EconomySinkEvent("shop", "purchase_item", weaponId, "gold", shopWeaponInfo.purchasePrice);
         }
 
         // The weapon is granted only after payment. Resources and weapons are saved together so

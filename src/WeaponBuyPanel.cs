@@ -47,7 +47,7 @@ public class WeaponBuyPanel : MonoBehaviour
         Stack<Transform> parentTransformStack = new Stack<Transform>();
         int buyCount = 0;
 
-        foreach (var pair in GameData.Instance.ShopWeaponInfos) {
+        foreach (var pair in GameData.Instance.m_dicShopWeapon) {
             if (Global.Instance.GetStageTotalClearCount(pair.Value.stageId) > 0) {
                 var shopWeaponId = pair.Key;
 
@@ -61,7 +61,7 @@ public class WeaponBuyPanel : MonoBehaviour
                     parentTransformStack.Push(shopWeaponInfoObject.transform);
                 }
 
-                var shopWeaponInfo = GameData.Instance.ShopWeaponInfos[shopWeaponId];
+                var shopWeaponInfo = GameData.Instance.m_dicShopWeapon[shopWeaponId];
                 if (Global.Instance.level >= shopWeaponInfo.level) {
                     ++buyCount;
                 }

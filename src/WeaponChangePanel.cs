@@ -124,10 +124,10 @@ public class WeaponChangePanel : MonoBehaviour
                 key = keyval.Key;
 
                 //여기서는 내 무기 소유 유무만 체크
-                if (keyval.Value.state != WeaponState.EMPTY && keyval.Value.nextUpgradeCount > 0)
+                if (keyval.Value.state != Global.WeaponState.Closed && keyval.Value.nextUpgradeCount > 0)
                 {
                     // Throws if the weapon id is missing from weapondataTab.
-                    if (GameData.Instance.weapondataTab[key].weaponType == "Primary")
+                    if (GameData.Instance.m_dicWeapon[key].weaponType == "Primary")
                     {
                         AddWeapon(key, this.primaryWeaponListTransform, index);
                     }

@@ -24,7 +24,7 @@ public class WeaponDevelopSkipPopupPanel : BasePopup
         if(isSkipped == true)
         {
             isSkipped = false;
-            animator.SetTrigger(MetaData.PopupAnimationIdleParameter);
+            _animator.SetTrigger(MetaData.Idle);
         }
         else
         {
@@ -70,17 +70,17 @@ public class WeaponDevelopSkipPopupPanel : BasePopup
 
         weaponId = values[0];
         nextUpgradeCount = Global.Instance.GetWeapon(weaponId).nextUpgradeCount;
-        developTime = GameData.Instance.WeaponInfoMap[weaponId].upgradeInfoArray[(int)nextUpgradeCount].time;
-        skipPlatinumCoin = Mathf.Max(1, (developTime / GameData.Instance.ResourceInfo.gemToSkipSecond));
+        developTime = GameData.Instance.m_dicWeapon[weaponId].upgradeList[(int)nextUpgradeCount].time;
+        skipPlatinumCoin = Mathf.Max(1, (developTime / GameData.Instance.m_etcInfo.gemToSkipSecond));
         if(nextUpgradeCount == 0)
         {
-            descriptionText.text = string.Format(GameData.Instance.MultiLanguageTermDataDic["Popup_DevelopTimeShort"], skipPlatinumCoin);
+            descriptionText.text = string.Format(GameData.Instance.texts["Popup_DevelopTimeShort"], skipPlatinumCoin);
         }
         else
         {
-            descriptionText.text = string.Format(GameData.Instance.MultiLanguageTermDataDic["Popup_UpgradeTimeShort"], skipPlatinumCoin);
+            descriptionText.text = string.Format(GameData.Instance.texts["Popup_UpgradeTimeShort"], skipPlatinumCoin);
         }
-        skipTimeText.text = "+" + (GameData.Instance.ResourceInfo.weaponDevelopSkipGem / 60) + GameData.Instance.MultiLanguageTermDataDic["Minute"];
+        skipTimeText.text = "+" + (GameData.Instance.m_etcInfo.weaponDevelopSkipGem / 60) + GameData.Instance.texts["Minute"];
 
         isSkipped = false;
     }
@@ -99,7 +99,7 @@ public class WeaponDevelopSkipPopupPanel : BasePopup
     #region PrivateFunc
     private void RewardAds()
     {
-        Global.Instance.SkipDevelopingWeapon(weaponId, GameData.Instance.ResourceInfo.weaponDevelopSkipGem);
+        Global.Instance.SkipDevelopingWeapon(weaponId, GameData.Instance.m_etcInfo.weaponDevelopSkipGem);
         Global.Instance.SaveWeapons();
 
         OnCancelEvent();

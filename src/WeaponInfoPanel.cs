@@ -145,15 +145,15 @@ public class WeaponInfoPanel : MonoBehaviour
 	private void DisplayRequirement(int upgradeCount)
 	{
 		int num = (int)Global.Instance.GetItemCount(weaponId);
-		int num2 = weaponInfo.upgradeInfos[upgradeCount].pieceCountToShow;
+		int num2 = weaponInfo.upgradeList[upgradeCount].schematicCount;
 		// Index 0 is the initial develop step. It shows a level requirement instead of a gold
 		// cost, while later indices show gold and an upgrade description.
 		if (upgradeCount == 0)
 		{
 			upgradeRequireGroup.SetActive(false);
 			developRequireGroup.SetActive(true);
-			string text = ((weaponInfo.requireLevel <= (int)Global.Instance.level) ? "<color=#10FFFF>" : "<color=#FF0072>");
-			developLimitLevelText.text = text + GameData.Instance.uiText["Level"] + " " + weaponInfo.requireLevel + "</color> " + GameData.Instance.uiText["MainUI_WeaponUpgradeLevelSuffix"];
+			string text = ((weaponInfo.requiredLevel <= (int)Global.Instance.level) ? "<color=#10FFFF>" : "<color=#FF0072>");
+			developLimitLevelText.text = text + GameData.Instance.texts["Level"] + " " + weaponInfo.requiredLevel + "</color> " + GameData.Instance.texts["MainUI_WeaponUpgradeLevelSuffix"];
 			SetPieceGage(num, num2, schematicPieceGage, schematicPieceLightGage);
 			schematicPieceCountText.text = num.ToString();
 			schematicPieceMaxCountText.text = num2.ToString();
@@ -162,8 +162,8 @@ public class WeaponInfoPanel : MonoBehaviour
 		{
 			upgradeRequireGroup.SetActive(true);
 			developRequireGroup.SetActive(false);
-			int moneyToShow = weaponInfo.upgradeInfos[upgradeCount].moneyToShow;
-			string text2 = weaponInfo.upgradeInfos[upgradeCount].upgradeDescriptionKey;
+			int moneyToShow = weaponInfo.upgradeList[upgradeCount].cost;
+			string text2 = weaponInfo.upgradeList[upgradeCount].textId;
 			if (moneyToShow > 0)
 			{
 				goldCoinImage.enabled = true;
@@ -181,13 +181,13 @@ public class WeaponInfoPanel : MonoBehaviour
 			SetPieceGage(num, num2, schematicUpgradePieceGage, schematicUpgradePieceLightGage);
 			schematicUpgradePieceCountText.text = num.ToString();
 			schematicUpgradePieceMaxCountText.text = num2.ToString();
-			upgradeText.text = ((!string.IsNullOrEmpty(text2)) ? GameData.Instance.uiText[text2] : string.Empty);
+			upgradeText.text = ((!string.IsNullOrEmpty(text2)) ? GameData.Instance.texts[text2] : string.Empty);
 		}
 	}
 
 	private void PayGold(int upgradeCount)
 	{
-		int moneyToPay = weaponInfo.upgradeInfos[upgradeCount].moneyToShow;
+		int moneyToPay = weaponInfo.upgradeList[upgradeCount].cost;
 		Global.Instance.DecreaseTotalGold(moneyToPay);
 		GlobalUi.Instance.spectrum.EconomySinkEvent("items", "start_upgrade", weaponId, "gold", moneyToPay);
 	}
@@ -241,7 +241,7 @@ public class WeaponInfoPanel : MonoBehaviour
 		developingGroupObject.SetActive(false);
 		weaponBackLightImage.enabled = true;
 		lockedImage.enabled = false;
-		int num2 = weaponInfo.upgradeInfos.Length;
+		int num2 = weaponInfo.upgradeList.Length;
 		// Reaching the end of upgradeInfos means the weapon is at max level. Returning here keeps
 		// DisplayRequirement from indexing past the array.
 		if ((int)weaponSaveData.nextUpgradeCount >= num2)
@@ -249,14 +249,14 @@ public class WeaponInfoPanel : MonoBehaviour
 			upgradeRequireGroup.SetActive(false);
 			developRequireGroup.SetActive(false);
 			maxGroupObject.SetActive(true);
-			buttonText.text = GameData.Instance.uiText["MainUI_MaxLevel"];
+			buttonText.text = GameData.Instance.texts["MainUI_MaxLevel"];
 			buttonImage.sprite = disableButtonSprite;
 			SetDevelopButton(ButtonState.Max);
 			return;
 		}
 		maxGroupObject.SetActive(false);
 		DisplayRequirement((int)weaponSaveData.nextUpgradeCount);
-		buttonText.text = GameData.Instance.uiText["MainUI_UpgradeButton"];
+		buttonText.text = GameData.Instance.texts["MainUI_UpgradeButton"];
 		buttonImage.sprite = upgradeButtonSprite;
 		if (Global.Instance.CanDevelopWeapon(weaponInfo, weaponId, (int)weaponSaveData.nextUpgradeCount))
 		{
@@ -283,7 +283,7 @@ public class WeaponInfoPanel : MonoBehaviour
 		maxGroupObject.SetActive(false);
 		weaponBackLightImage.enabled = false;
 		DisplayRequirement((int)weaponSaveData.nextUpgradeCount);
-		buttonText.text = GameData.Instance.uiText["MainUI_DevelopButton"];
+		buttonText.text = GameData.Instance.texts["MainUI_DevelopButton"];
 		buttonImage.sprite = developButtonSprite;
 		if (Global.Instance.CanDevelopWeapon(weaponInfo, weaponId, (int)weaponSaveData.nextUpgradeCount))
 		{
@@ -301,10 +301,10 @@ public class WeaponInfoPanel : MonoBehaviour
 	{
 		Init();
 		this.weaponId = weaponId;
-		weaponInfo = GameData.Instance.weaponInfos[this.weaponId];
+		weaponInfo = GameData.Instance.m_dicWeapon[this.weaponId];
 		this.weaponSaveData = weaponSaveData;
 		Global.WeaponState state = this.weaponSaveData.state;
-		descriptionText.text = GameData.Instance.uiText[weaponInfo.weaponDescription];
+		descriptionText.text = GameData.Instance.texts[weaponInfo.description];
 		switch (state)
 		{
 		case Global.WeaponState.Closed:
@@ -357,7 +357,7 @@ public class WeaponInfoPanel : MonoBehaviour
 			upgradeLightObject.SetActive(false);
 			break;
 		case ButtonState.Develop:
-			buttonTextAnimator.SetTrigger(MetaData.activeAnimatorTriggerName);
+			buttonTextAnimator.SetTrigger(MetaData.Active);
 			developButton.interactable = true;
 			developButtonCanvasGroup.blocksRaycasts = true;
 			developButton.onClick.AddListener(OnButtonClicked);
@@ -388,7 +388,7 @@ public class WeaponInfoPanel : MonoBehaviour
 		// weaponSaveData.state to pick the Developing layout. The saves run last so that they
 		// persist the new state.
 		PayGold((int)weaponSaveData.nextUpgradeCount);
-		Global.Instance.DevelopingWeapon(weaponId, weaponInfo.upgradeInfos[(int)weaponSaveData.nextUpgradeCount].pieceCountToShow, weaponSaveData);
+		Global.Instance.DevelopingWeapon(weaponId, weaponInfo.upgradeList[(int)weaponSaveData.nextUpgradeCount].schematicCount, weaponSaveData);
 		Global.Instance.RemoveWeaponUpgradeMarks();
 		SceneSingleton<MainMenuManager>.Instance.RefreshInventoryTabMark();
 		transform.parent.GetComponentInParent<WeaponPanel>().ResetWeaponIconState(weaponId);
@@ -423,7 +423,7 @@ public class WeaponInfoPanel : MonoBehaviour
 
 	private void SetName(int upgradeIndex)
 	{
-		nameText.text = GameData.Instance.uiText[weaponInfo.upgradeInfos[upgradeIndex].nameId];
+		nameText.text = GameData.Instance.texts[weaponInfo.upgradeList[upgradeIndex].nameTextId];
 		Utils.SetWeaponUpgradeLevelText(upgradeLevelBg, upgradeLevelText, upgradeIndex);
 	}
 
@@ -431,7 +431,7 @@ public class WeaponInfoPanel : MonoBehaviour
 	{
 		if (weaponSaveData.state == Global.WeaponState.Developing)
 		{
-			float time = weaponInfo.upgradeInfos[(int)weaponSaveData.nextUpgradeCount].time;
+			float time = weaponInfo.upgradeList[(int)weaponSaveData.nextUpgradeCount].time;
 			// Elapsed time is truncated to whole seconds. Once it passes the build time the
 			// display stops updating and keeps its last values.
 			float num = (int)Utils.GetElapsedTime(weaponSaveData.developStartTime).TotalSeconds;
@@ -441,7 +441,7 @@ public class WeaponInfoPanel : MonoBehaviour
 				// The start time is shifted by one second when it is passed to the remaining-time
 				// text, so that text is computed from a start one second later than the gauge
 				// value.
-				remainTimeText.text = Utils.GetRemainTimeText(weaponSaveData.developStartTime.AddSeconds(1.0), weaponInfo.upgradeInfos[(int)weaponSaveData.nextUpgradeCount].time);
+				remainTimeText.text = Utils.GetRemainTimeText(weaponSaveData.developStartTime.AddSeconds(1.0), weaponInfo.upgradeList[(int)weaponSaveData.nextUpgradeCount].time);
 			}
 		}
 	}

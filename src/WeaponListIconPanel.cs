@@ -56,7 +56,7 @@ public class WeaponListIconPanel : MonoBehaviour
         weaponPanel = transform.parent.GetComponentInParent<WeaponPanel>();
 
         this.weaponId = weaponId;
-        weaponInfo = GameData.Instance.weapons[this.weaponId];
+        weaponInfo = GameData.Instance.m_dicWeapon[this.weaponId];
 
         if (isSchematic)
         {
@@ -160,7 +160,7 @@ public class WeaponListIconPanel : MonoBehaviour
         {
             // Time for the upgrade now in progress is indexed by nextUpgradeCount, so that count
             // must stay below the number of upgrades while Developing.
-            float clearTime = weaponInfo.upgrades[saveData.nextUpgradeCount].time;
+            float clearTime = weaponInfo.upgradeList[saveData.nextUpgradeCount].time;
             // Elapsed seconds are truncated to whole seconds; once they pass clearTime the gauge
             // is left as it was rather than overfilled.
             float elapsedTime = (int)Utils.GetElapsedTime(saveData.developStartTime).TotalSeconds;//便宜上TimeSpanを使っているが精度の問題なし
@@ -176,25 +176,25 @@ public class WeaponListIconPanel : MonoBehaviour
             weaponPanel.ResetWeaponInfo(weaponId);
             // A count of 1 after finishing means the first development just completed, which is
             // the only time the sub item is unlocked.
-            if (!string.IsNullOrEmpty(weaponInfo.subDevelopItem) && saveData.nextUpgradeCount == 1)
+            if (!string.IsNullOrEmpty(weaponInfo.createItemId) && saveData.nextUpgradeCount == 1)
             {
-                ItemInfo itemInfo = GameData.Instance.items[weaponInfo.subDevelopItem];
+                ItemInfo itemInfo = GameData.Instance.items[weaponInfo.createItemId];
                 if(itemInfo.itemType == "Schematic")
                 {
-                    WeaponInfo info = GameData.Instance.weapons[weaponInfo.subDevelopItem];
+                    WeaponInfo info = GameData.Instance.m_dicWeapon[weaponInfo.createItemId];
                     // Only add the unlocked weapon when it belongs to the same list (primary or
                     // secondary) this panel sits in.
                     if (weaponPanel.isPrimaryWeapon == (info.weaponType == "Primary"))
                     {
                         // If the weapon is already listed, refresh its entry instead so that it is
                         // never added twice.
-                        if (!weaponPanel.ContainsWeaponId(weaponInfo.subDevelopItem))
+                        if (!weaponPanel.ContainsWeaponId(weaponInfo.createItemId))
                         {
-                            weaponPanel.AddWeapon(weaponInfo.subDevelopItem, true);
+                            weaponPanel.AddWeapon(weaponInfo.createItemId, true);
                         }
                         else
                         {
-                            weaponPanel.ResetWeaponInfo(weaponInfo.subDevelopItem);
+                            weaponPanel.ResetWeaponInfo(weaponInfo.createItemId);
                         }
                         RefreshMarks();
                     }

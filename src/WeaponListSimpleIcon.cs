@@ -39,7 +39,7 @@ public class WeaponListSimpleIcon : MonoBehaviour
             });
 
         // Type comes from game data, so the panel only needs the id to route a click.
-        this.weaponType = GameData.Instance.weapondataTab[weaponId].weaponType;
+        this.weaponType = GameData.Instance.m_dicWeapon[weaponId].weaponType;
     }
 
     public void SelectWeapon(string selectedWeaponId)

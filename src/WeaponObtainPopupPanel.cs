@@ -16,32 +16,32 @@ public class WeaponObtainPopupPanel : BasePopup
         base.Init(confirmCallbackFunction, cancelCallbackFunction, values);
         weaponId = values[0];
 
-        var weaponInfo = GameData.Instance.WeaponInfoMap[weaponId];
+        var weaponInfo = GameData.Instance.m_dicWeapon[weaponId];
         var weaponSaveData = Global.Instance.GetWeapon(weaponId);
 
-        titleText.text = GameData.Instance.MultiLanguageTermDataDic[weaponInfo.upgradeInfoArray[(int)weaponSaveData.nextUpgradeCount - 1].name];
+        titleText.text = GameData.Instance.texts[weaponInfo.upgradeList[(int)weaponSaveData.nextUpgradeCount - 1].nameTextId];
 
         if(weaponSaveData.nextUpgradeCount == 1)
         {// 신규 개발
-            gainText.text = GameData.Instance.MultiLanguageTermDataDic["WeaponPopup_GainWeapon"];
+            gainText.text = GameData.Instance.texts["WeaponPopup_GainWeapon"];
         }
         else
         {// 개선
-            gainText.text = GameData.Instance.MultiLanguageTermDataDic["WeaponPopup_UpgradeWeapon"];
+            gainText.text = GameData.Instance.texts["WeaponPopup_UpgradeWeapon"];
         }
 
         string arsenalTypeText;
-        if(GameData.Instance.WeaponInfoMap[weaponId].arsenalType == "Primary")
+        if(GameData.Instance.m_dicWeapon[weaponId].weaponType == "Primary")
         {
-            arsenalTypeText = GameData.Instance.MultiLanguageTermDataDic["PrimaryWeapon"];
+            arsenalTypeText = GameData.Instance.texts["PrimaryWeapon"];
         }
         else
         {
-            arsenalTypeText = GameData.Instance.MultiLanguageTermDataDic["SecondaryWeapon"];
+            arsenalTypeText = GameData.Instance.texts["SecondaryWeapon"];
         }
         descriptionText.text = string.Format(
-                GameData.Instance.MultiLanguageTermDataDic["Popup_CheckInventory"],
-                GameData.Instance.MultiLanguageTermDataDic["MainUI_ItemsButton"],
+                GameData.Instance.texts["Popup_CheckInventory"],
+                GameData.Instance.texts["MainUI_ItemsButton"],
                 arsenalTypeText
                 );
         weaponIconImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/WeaponIcons", weaponId);

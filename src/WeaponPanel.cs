@@ -136,12 +136,12 @@ public class WeaponPanel : MonoBehaviour
 				if (isPrimaryWeapon)
 				{
 						SelectWeapon (Global.Instance.primaryWeaponId);
-						subTitleName.text = GameData.Instance.WeaponDataDic ["PrimaryWeapon"];
+						subTitleName.text = GameData.Instance.texts ["PrimaryWeapon"];
 				}
 				else
 				{
 						SelectWeapon (Global.Instance.secondaryWeaponId);
-						subTitleName.text = GameData.Instance.WeaponDataDic ["SecondaryWeapon"];
+						subTitleName.text = GameData.Instance.texts ["SecondaryWeapon"];
 				}
 		}
 
@@ -163,7 +163,7 @@ public class WeaponPanel : MonoBehaviour
 						{
 								var weaponId = enumerator.Current.Key;
 								// Throws if an owned id is missing from the basic weapon data.
-								var classType = GameData.Instance.WeaponBasicDataDic [weaponId].ClassType;
+								var classType = GameData.Instance.m_dicWeapon [weaponId].weaponType;
 								if (classType == weaponType) {
 									
 									AddWeapon(weaponId, false);
@@ -200,7 +200,7 @@ public class WeaponPanel : MonoBehaviour
 				while (enumerator.MoveNext()) {
 						var weapon = enumerator.Current;
 
-						if (weapon.Value.weaponSaveData.state != Constant.RewardType.Disable) {
+						if (weapon.Value.weaponSaveData.state != Global.WeaponState.Closed) {
 								continue;
 						}
 
@@ -246,7 +246,7 @@ public class WeaponPanel : MonoBehaviour
 				while (enumerator.MoveNext())
 				{
 						var entry = enumerator.Current;
-						if (entry.Value.weaponSaveData.state == Constant.RewardType.Disable)
+						if (entry.Value.weaponSaveData.state == Global.WeaponState.Closed)
 						{
 								return enumerator.Current.Value.gameObject;
 						}
@@ -269,7 +269,7 @@ public class WeaponPanel : MonoBehaviour
 
 				// Selecting a locked weapon, or one with nextUpgradeCount of zero, only previews
 				// it.
-				if (showingWeapon.weaponSaveData.state != Constant.RewardType.Disable && showingWeapon.weaponSaveData.nextUpgradeCount > 0)
+				if (showingWeapon.weaponSaveData.state != Global.WeaponState.Closed && showingWeapon.weaponSaveData.nextUpgradeCount > 0)
 				{
 						ChangeSelectedWeapon(showingWeaponId);
 				}

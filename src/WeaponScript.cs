@@ -75,7 +75,7 @@ public class MachineGunController : FuelSecondaryWeaponController
         m_FireTimer = 0.0f;
         m_WeaponMoveSpeed = weaponMoveSpeed;
 
-        m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+        m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
 
         SetButtonInteractable();
         SetGageBar(m_Fuel, SceneSingleton<WeaponManager>.Instance.secondaryWeaponUseCountGage);
@@ -270,7 +270,7 @@ public class PitchingMachineController : FuelSecondaryWeaponController
 
         m_Fuel = (ObscuredFloat)fuel;
         m_IsFire = false;
-        m_Player.SetSecondaryWeaponImage(playerWeaponImage);
+        m_Player.SetSecondaryWeaponImage(playerWeaponImage, 0);
         SetGageBar(m_Fuel, SceneSingleton<WeaponManager>.Instance.secondaryWeaponUseCountGage);
         m_State = State.BeforeIntall;
 

@@ -10,15 +10,15 @@ public class ZellymaHarpoonTrigger : BaseObject
     }
 
     /// <summary>
-    /// Returns true when the hit id was already seen; weak-point hits and normal hits are compared
+    /// Returns true when the hit id was already seen; primary and secondary hits are compared
     /// against separate id counters.
     /// </summary>
     private bool CheckHitId(HitInfo info)
     {
-        if (info.isWeakPoint)
-            return info.id <= AttackEnergyBomb.hitId;
+        if (info.IsPrimary)
+            return info.HitId <= PrimaryHit.HitId;
 
-        return info.id <= AttackSpacingChargerController.hitId;
+        return info.HitId <= SecondaryHit.HitId;
     }
 
     /// <summary>

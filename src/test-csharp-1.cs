@@ -291,6 +291,11 @@ public partial class MultiplayerRoom
     {
         RemovePlayerById(player.id);
     }
+
+    private void RemovePlayerById(string playerId)
+    {
+        players.RemoveAll(p => p.id == playerId);
+    }
     [System.Runtime.CompilerServices.SpecialName]
     public System.Collections.Generic.List<MNT_PlayerTemplate> GetPlayers()
     {
@@ -505,11 +510,11 @@ public static partial class MatchmakerProvider
     {
         get
         {
-            // Built lazily on first access. If CreateMatchmaker leaves the field null, every later
-            // access tries again and returns null.
+            // Taken on first access from RTM, which builds the platform's matchmaker once for the
+            // session.
             if (matchmaker == null)
             {
-                CreateMatchmaker();
+                matchmaker = RTM.Matchmaker;
             }
 
             return matchmaker;

@@ -14,5 +14,13 @@ namespace FyberAds
 	    {
 	        Cache("unregisterOnVideoCacheListener");
 	    }
+
+	    /// <summary>
+	    /// Passes the named call to the SDK's native video cache, which is not part of this build, so
+	    /// the call goes nowhere.
+	    /// </summary>
+	    private void Cache(string methodName)
+	    {
+	    }
 	}
 }

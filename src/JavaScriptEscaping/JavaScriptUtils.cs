@@ -6,10 +6,11 @@ namespace JavaScriptEscaping
   static partial class JavaScriptUtils
   {
     /// <summary>
-    /// Forwards to the three-argument overload with 'k' and true fixed.
+    /// Escapes the value as a double-quoted JavaScript string, delimiters included (Json.NET's
+    /// public form of its internal ToEscapedJavaScriptString(value, '"', true)).
     /// </summary>
     public static string ToEscapedJavaScriptString(string value){
-      return ToEscapedJavaScriptString(value, 'k', true);
+      return Newtonsoft.Json.JsonConvert.ToString(value, '"');
     }
   }
 }

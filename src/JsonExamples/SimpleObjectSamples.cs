@@ -8,8 +8,8 @@ namespace JsonExamples
 	{
 		public void Sample()
 		{
-			JsonModels.JNSimpleObjectModel sampleObject =
-				new JsonModels.JNSimpleObjectModel
+			JsonModels.JNSimpleObjectModel2 sampleObject =
+				new JsonModels.JNSimpleObjectModel2
 				{
 					IntValue = 5,
 					FloatValue = -1395f,
@@ -20,8 +20,8 @@ namespace JsonExamples
 			// Round trip: the object is written to a JSON string, then read back into a new
 			// instance.
 			string s = AAAAAAAAAAAAAAez.JsonConvert.SerializeObject(sampleObject);
-			JsonModels.JNSimpleObjectModel sampleDeObject =
-				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel>(s);
+			JsonModels.JNSimpleObjectModel2 sampleDeObject =
+				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
 			// Four entries went in, so a logged count of 4 shows that IntList survived the round
 			// trip.
 			Debug.Log(sampleDeObject.IntList.Count);
@@ -33,8 +33,8 @@ namespace JsonExamples
 		/// </summary>
 		public void SampleWithLargerValues()
 		{
-			JsonModels.JNSimpleObjectModel sampleObject =
-				new JsonModels.JNSimpleObjectModel
+			JsonModels.JNSimpleObjectModel2 sampleObject =
+				new JsonModels.JNSimpleObjectModel2
 				{
 					IntValue = 5,
 					FloatValue = -675f,
@@ -43,8 +43,8 @@ namespace JsonExamples
 					ObjectType = JNObjectType.BaseClass
 				};
 			string s = AAAAAAAAAAAAAAez.JsonConvert.SerializeObject(sampleObject);
-			JsonModels.JNSimpleObjectModel sampleDeObject =
-				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel>(s);
+			JsonModels.JNSimpleObjectModel2 sampleDeObject =
+				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
 			Debug.Log(sampleDeObject.IntList.Count);
 		}
 	}

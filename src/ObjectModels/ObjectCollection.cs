@@ -6,18 +6,18 @@ namespace ObjectModels
     /// </summary>
     public class ObjectCollection
     {
-        private System.Collections.Generic.List<SimpleObjects.SimpleClassObject>
+        private System.Collections.Generic.List<SimpleModels.SimpleClassObject>
             objectList;
 
         private System.Collections.Generic.Dictionary<int,
-                SimpleObjects.SimpleClassObject> objectDictionary;
+                SimpleModels.SimpleClassObject> objectDictionary;
 
         /// <summary>
         /// Shares its field with WriteObjectDictionary, LoadObjectDictionary, ReadObjectDictionary
         /// and FetchObjectDictionary, so a write through any one is seen by all.
         /// </summary>
         public System.Collections.Generic.Dictionary<int,
-            SimpleObjects.SimpleClassObject> ObjectDictionary
+            SimpleModels.SimpleClassObject> ObjectDictionary
         {
             get
             {
@@ -37,7 +37,7 @@ namespace ObjectModels
         [System.Runtime.CompilerServices.SpecialName]
         public void WriteObjectDictionary(
             System.Collections.Generic.Dictionary<int,
-                SimpleObjects.SimpleClassObject> value
+                SimpleModels.SimpleClassObject> value
         )
         {
             objectDictionary = value;
@@ -45,14 +45,14 @@ namespace ObjectModels
 
         [System.Runtime.CompilerServices.SpecialName]
         public System.Collections.Generic.List<
-            SimpleObjects.SimpleClassObject> ReadObjectList()
+            SimpleModels.SimpleClassObject> ReadObjectList()
         {
             return objectList;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public void WriteObjectList(
-            System.Collections.Generic.List<SimpleObjects.SimpleClassObject>
+            System.Collections.Generic.List<SimpleModels.SimpleClassObject>
                 value
         )
         {
@@ -63,7 +63,7 @@ namespace ObjectModels
         /// Same backing field as ReadObjectList and WriteObjectList.
         /// </summary>
         public System.Collections.Generic.List<
-            SimpleObjects.SimpleClassObject> ObjectList
+            SimpleModels.SimpleClassObject> ObjectList
         {
             get
             {
@@ -78,7 +78,7 @@ namespace ObjectModels
 
         [System.Runtime.CompilerServices.SpecialName]
         public System.Collections.Generic.Dictionary<int,
-            SimpleObjects.SimpleClassObject>
+            SimpleModels.SimpleClassObject>
                 ReadObjectDictionary()
         {
             return objectDictionary;
@@ -87,7 +87,7 @@ namespace ObjectModels
         [System.Runtime.CompilerServices.SpecialName]
         public void LoadObjectDictionary(
             System.Collections.Generic.Dictionary<int,
-                SimpleObjects.SimpleClassObject> value
+                SimpleModels.SimpleClassObject> value
         )
         {
             objectDictionary = value;
@@ -95,7 +95,7 @@ namespace ObjectModels
 
         [System.Runtime.CompilerServices.SpecialName]
         public System.Collections.Generic.Dictionary<int,
-            SimpleObjects.SimpleClassObject>
+            SimpleModels.SimpleClassObject>
                 FetchObjectDictionary()
         {
             return objectDictionary;

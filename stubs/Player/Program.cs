@@ -1,0 +1,123 @@
+// Stand-in for the Unity player: the program's start. It loads the first scene (Logo), runs frames,
+// and reads typed commands from standard input, one a line, as a person's touches (see README).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+        TimeServer.Start();
+        ReceiptServer.Start();
+        try
+        {
+            SceneManager.LoadScene(Scenes.First);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!Run(line.Trim()))
+                {
+                    break;
+                }
+            }
+        }
+        finally
+        {
+            TimeServer.Stop();
+            ReceiptServer.Stop();
+        }
+        return 0;
+    }
+
+    // Runs one typed command; false on quit.
+    public static bool Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        switch (words[0])
+        {
+            case "quit":
+                return false;
+            case "frames":
+                int n;
+                if (words.Length < 2 || !int.TryParse(words[1], out n))
+                {
+                    Console.WriteLine("> usage: frames N");
+                    return true;
+                }
+                EngineLoop.RunFrames(n);
+                Console.WriteLine("> ran " + n + " frames, scene " + SceneManager.GetActiveScene().name);
+                return true;
+            case "send":
+                if (words.Length < 3)
+                {
+                    Console.WriteLine("> usage: send Type Method [arg]");
+                    return true;
+                }
+                Console.WriteLine("> " + Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null));
+                return true;
+            case "scene":
+                PrintScene();
+                return true;
+            default:
+                Console.WriteLine("> unknown command: " + words[0] + " (frames N, send Type Method [arg], scene, quit)");
+                return true;
+        }
+    }
+
+    // What SendMessage does, on the first active component of that type.
+    public static string Send(string typeName, string methodName, string arg)
+    {
+        Component target = UnityEngine.Object.FindObjectsOfType<Component>()
+            .FirstOrDefault(c => c.GetType().Name == typeName && c.gameObject.activeInHierarchy);
+        if (target == null)
+        {
+            return "no active " + typeName;
+        }
+        MethodInfo method = null;
+        for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
+        {
+            method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1));
+        }
+        if (method == null)
+        {
+            return typeName + " has no " + methodName + (arg == null ? "()" : "(arg)");
+        }
+        object[] values = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+        try
+        {
+            object result = method.Invoke(target, values);
+            return typeName + "." + methodName + (result != null ? " returned " + result : " done");
+        }
+        catch (TargetInvocationException e)
+        {
+            Debug.LogException(e.InnerException);
+            return typeName + "." + methodName + " threw " + e.InnerException.GetType().Name;
+        }
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, arg);
+        }
+        return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    // The loaded scene, its live objects and the texts of its active Text components.
+    static void PrintScene()
+    {
+        Console.Write(EngineLoop.DescribeScene());
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.Bounds (Unity engine): a real axis-aligned box value (center and extents) with Unity's tests.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Bounds : IEquatable<Bounds>
+    {
+        private Vector3 m_Center;
+        private Vector3 m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extents = size * 0.5f;
+        }
+
+        public Vector3 center
+        {
+            get { return m_Center; }
+            set { m_Center = value; }
+        }
+
+        public Vector3 size
+        {
+            get { return m_Extents * 2f; }
+            set { m_Extents = value * 0.5f; }
+        }
+
+        public Vector3 extents
+        {
+            get { return m_Extents; }
+            set { m_Extents = value; }
+        }
+
+        // Setting min keeps max where it is, and the other way round.
+        public Vector3 min
+        {
+            get { return m_Center - m_Extents; }
+            set { SetMinMax(value, max); }
+        }
+
+        public Vector3 max
+        {
+            get { return m_Center + m_Extents; }
+            set { SetMinMax(min, value); }
+        }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            m_Extents = (max - min) * 0.5f;
+            m_Center = min + m_Extents;
+        }
+
+        /// <summary>Grows the size by amount on every axis (the extents by half of it).</summary>
+        public void Expand(float amount)
+        {
+            amount *= 0.5f;
+            m_Extents += new Vector3(amount, amount, amount);
+        }
+
+        public void Expand(Vector3 amount)
+        {
+            m_Extents += amount * 0.5f;
+        }
+
+        public static bool operator ==(Bounds lhs, Bounds rhs)
+        {
+            return lhs.center == rhs.center && lhs.extents == rhs.extents;
+        }
+
+        public static bool operator !=(Bounds lhs, Bounds rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public bool Equals(Bounds other)
+        {
+            return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Bounds && Equals((Bounds)other);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
+        }
+
+        public override string ToString()
+        {
+            return ToString("F1");
+        }
+
+        public string ToString(string format)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}",
+                m_Center.ToString(format), m_Extents.ToString(format));
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The GameResult and BonusStage scenes, as far as their blank placeholders let them run.
+public class ResultTests : GameTest
+{
+    // The loading steps up to the licence refusal, and GlobalUi, which holds the SceneLoader.
+    static SceneLoader Begin()
+    {
+        LoadGameData();
+        LoadSave();
+        SceneLoader loader = GlobalUi.Instance.sceneLoader;
+        EngineLoop.Step();
+        return loader;
+    }
+
+    // The scenes loaded on the way to the target scene.
+    static List<string> LoadScenes(Action go, string target)
+    {
+        List<string> loaded = new List<string>();
+        Action<Scene, LoadSceneMode> onLoaded = (scene, mode) => loaded.Add(scene.name);
+        SceneManager.sceneLoaded += onLoaded;
+        try
+        {
+            go();
+            Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == target));
+            EngineLoop.Step();
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoaded;
+        }
+        return loaded;
+    }
+
+    [Fact]
+    public void AWonStageGoesStraightToTheResultWhichPaysAndSavesTheFirstClear()
+    {
+        SceneLoader loader = Begin();
+        int gold = (int)Global.Instance.totalGold;
+        StageInfo stage = GameData.Instance.m_dicStage["Waltz"];
+        // Entering the stage, then what StageManager records on a win: a new score, the stage's exp, the last hit.
+        loader.GotoGamePlay(SceneLoader.TransitionType.Door, "Waltz", false);
+        StageScoreManager.Instance.Init(false, 0);
+        StageScoreManager.Instance.AddExp(stage.exp + stage.primaryItemBonusExp);
+        MissionManager.Instance.EndStage(new HitInfo(1));
+
+        Assert.Equal(new[] { "GameResult" }, LoadScenes(loader.GotoGameResult, "GameResult"));
+        // The data callback, behind the licence refusal.
+        GameResultLoadManager.Instance.SendMessage("OnLoadAll");
+
+        Assert.Equal(stage.clearGold.ToString("#,##0"), GameResultManager.Instance.firstKillText.text);
+        Assert.Equal(gold + stage.clearGold + stage.coin, (int)Global.Instance.totalGold);
+        Restart();
+        LoadGameData();
+        LoadSave();
+        Assert.Equal(1, Global.Instance.GetStageTotalClearCount("Waltz"));
+        Assert.Equal(gold + stage.clearGold + stage.coin, (int)Global.Instance.totalGold);
+    }
+
+    [Fact]
+    public void ABonusStageLoadsItsBundleAndOpensOnItsTitle()
+    {
+        SceneLoader loader = Begin();
+        // What the enter popup's confirm does for a stage that needs no cartridge.
+        Global.Instance.selectedBonusStageId = "BonusStage2Work";
+        Assert.Equal(new[] { "LoadingScene", "BonusStage" }, LoadScenes(loader.GotoBonusStage, "BonusStage"));
+
+        BonusStageLoadManager load = BonusStageLoadManager.Instance;
+        // The data callback, behind the licence refusal, fetches the stage's bundle; then the opening animation's end.
+        load.SendMessage("OnDownloadBonusStage");
+        Assert.True(RunUntil(() => load.GetComponent<AtlasContainer>().IsLoaded("Ui/BonusStageThumbnail")));
+        load.openAnimation.SendMessage("OnCompleteOpenAnimation");
+
+        BonusStage bonusStage = BonusStageManager.Instance.bonusStageParent.GetComponentInChildren<BonusStage>();
+        Assert.IsType<BonusStage2Work>(bonusStage);
+        Assert.Equal(GameData.Instance.texts["BonusGame_Credits"], bonusStage.creditsText.text);
+    }
+}
