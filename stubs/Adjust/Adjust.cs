@@ -92,13 +92,6 @@ namespace com.adjust.sdk
 
     public class Adjust : MonoBehaviour
     {
-        private static readonly List<AdjustEvent> trackedEvents = new List<AdjustEvent>();
-
-        static Adjust()
-        {
-            EngineLoop.ResetAll += Clear;
-        }
-
         public static void start(AdjustConfig adjustConfig)
         {
             UnityEngine.Debug.Log("[Adjust] start " + adjustConfig.appToken + " (" + adjustConfig.environment + ")");
@@ -106,13 +99,7 @@ namespace com.adjust.sdk
 
         public static void trackEvent(AdjustEvent adjustEvent)
         {
-            trackedEvents.Add(adjustEvent);
             UnityEngine.Debug.Log("[Adjust] trackEvent " + adjustEvent);
-        }
-
-        private static void Clear()
-        {
-            trackedEvents.Clear();
         }
     }
 }
