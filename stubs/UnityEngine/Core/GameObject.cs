@@ -114,6 +114,12 @@ namespace UnityEngine
             {
                 return null;
             }
+            return GetOwnComponent(type) ?? (m_IsPlaceholder ? Placeholder.AddMissing(this, type) : null);
+        }
+
+        // The component of that type that the object carries, never a grown one.
+        internal Component GetOwnComponent(Type type)
+        {
             for (int i = 0; i < m_Components.Count; i++)
             {
                 Component c = m_Components[i];
@@ -122,7 +128,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            return m_IsPlaceholder ? Placeholder.AddMissing(this, type) : null;
+            return null;
         }
 
         public T GetComponent<T>()
@@ -147,6 +153,14 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T)
                 {
                     results.Add((T)(object)c);
+                }
+            }
+            if (results.Count == 0 && m_IsPlaceholder)
+            {
+                object added = Placeholder.AddMissing(this, typeof(T));
+                if (added != null)
+                {
+                    results.Add((T)added);
                 }
             }
         }
@@ -230,6 +244,10 @@ namespace UnityEngine
             results.Clear();
             List<Component> list = new List<Component>();
             CollectInChildren(typeof(T), includeInactive, list);
+            if (list.Count == 0 && m_IsPlaceholder && (includeInactive || activeInHierarchy))
+            {
+                Placeholder.GrowInChildren(this, typeof(T), list);
+            }
             foreach (Component c in list)
             {
                 results.Add((T)(object)c);
@@ -260,14 +278,14 @@ namespace UnityEngine
                 GameObject go = t.m_GameObject;
                 if (go.activeInHierarchy)
                 {
-                    Component c = go.GetComponent(type);
+                    Component c = go.GetOwnComponent(type);
                     if (c != null)
                     {
                         return c;
                     }
                 }
             }
-            return null;
+            return m_IsPlaceholder && activeInHierarchy ? Placeholder.AddMissing(this, type) : null;
         }
 
         public T GetComponentInParent<T>()

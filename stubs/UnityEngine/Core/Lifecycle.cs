@@ -245,7 +245,7 @@ namespace UnityEngine
                 {
                     foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                     {
-                        if (needed != null && !needed.IsAssignableFrom(type) && !needed.IsAbstract && !s_Adding.Contains(needed) && go.GetComponent(needed) == null)
+                        if (needed != null && !needed.IsAssignableFrom(type) && !needed.IsAbstract && !s_Adding.Contains(needed) && go.GetOwnComponent(needed) == null)
                         {
                             AddComponent(go, needed);
                         }
@@ -308,6 +308,15 @@ namespace UnityEngine
             go.m_Components[go.m_Components.IndexOf(old)] = rt;
             go.m_Transform = rt;
             old.m_Destroyed = true;
+        }
+
+        // Awake and OnEnable of one component added to a live active object outside a tree being built.
+        internal static void ActivateAdded(Component c)
+        {
+            if (c != null && s_Defer == 0 && IsLiveActive(c.m_GameObject))
+            {
+                ActivateComponent(c);
+            }
         }
 
         static bool IsLiveActive(GameObject go)

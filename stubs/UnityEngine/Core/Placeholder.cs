@@ -1,6 +1,7 @@
 // The placeholder rule of the Unity stand-in (no Unity counterpart; it stands in for the scenes and prefabs that are not
 // here): a GameObject named after the asset, carrying the game component of that name if one exists, whose unset
-// serialized references get blank objects of the field's type, to a small depth. Arrays and lists stay empty.
+// serialized references get blank objects of the field's type, to a small depth; what the prefab held is grown when the
+// game asks for it (components, children); an empty array or list of art holds blank elements.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,11 +14,21 @@ namespace UnityEngine
         // How many levels of blank components below the placeholder's own component get their references filled.
         public const int FillDepth = 4;
 
-        // When true, GetComponent / GetComponentInChildren of an engine display component (a renderer, AudioSource,
-        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component) on a placeholder object
-        // that lacks it adds a blank one, as the real prefab would have carried it. Physics, cameras and the game's
-        // own components are never added this way.
+        // How many blank elements an empty serialized array or list of art holds, and how many blank children a
+        // GetComponentsInChildren that finds none on a placeholder grows: enough for the highest index the game reads.
+        public const int BlankElements = 10;
+
+        // When true, GetComponent(s)(InChildren/InParent) of an engine display component (a renderer, AudioSource,
+        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D or a
+        // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
+        // have carried it. Cameras are never added this way.
         public static bool AddsMissingEngineComponents = true;
+
+        static readonly HashSet<string> s_ArtTypes = new HashSet<string>
+        {
+            "UnityEngine.Sprite", "UnityEngine.Texture", "UnityEngine.AudioClip", "UnityEngine.Material",
+            "UnityEngine.RuntimeAnimatorController", "UnityEngine.Font"
+        };
 
         static readonly HashSet<string> s_AddableEngineTypes = new HashSet<string>
         {
@@ -26,6 +37,16 @@ namespace UnityEngine
         };
 
         static readonly Dictionary<string, Type> s_ComponentTypes = new Dictionary<string, Type>();
+        // While a scene is built: its blank game components, with the field name that made each and the classes whose
+        // fields refer to it.
+        static List<SceneBlank> s_SceneBlanks;
+
+        class SceneBlank
+        {
+            internal Component component;
+            internal string name;
+            internal readonly HashSet<Type> owners = new HashSet<Type>();
+        }
         static int s_AssemblyCount;
         static bool s_TriedGameAssembly;
 
@@ -69,6 +90,7 @@ namespace UnityEngine
         {
             List<GameObject> made = new List<GameObject>();
             Lifecycle.s_Defer++;
+            s_SceneBlanks = new List<SceneBlank>();
             try
             {
                 List<Component> components = new List<Component>();
@@ -100,6 +122,7 @@ namespace UnityEngine
             finally
             {
                 Lifecycle.s_Defer--;
+                s_SceneBlanks = null;
             }
             foreach (GameObject go in made)
             {
@@ -143,31 +166,134 @@ namespace UnityEngine
             go.m_IsPlaceholder = true;
             Type type = FindComponentType(name);
             component = type != null ? go.AddComponent(type) : null;
+            // "<X>Group" holds as its first child the placeholder of X, carrying the game class named X.
+            Type memberType = name.Length > 5 && name.EndsWith("Group", StringComparison.Ordinal) ? FindComponentType(name.Substring(0, name.Length - 5)) : null;
+            if (memberType != null && !FieldRules.IsEngineType(memberType))
+            {
+                GameObject member = NewChild(memberType.Name, go.m_Transform);
+                FillFields(member.AddComponent(memberType), FillDepth);
+            }
             return go;
         }
 
         internal static Component AddMissing(GameObject go, Type type)
         {
-            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || !IsAddable(type))
+            Type added = AddableType(type);
+            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null)
             {
                 return null;
             }
-            return go.AddComponent(type);
+            Component component;
+            int children = go.m_Transform.m_Children.Count;
+            Lifecycle.s_Defer++;
+            if (go.m_IsAsset)
+            {
+                Lifecycle.s_CreatingAsset++;
+            }
+            try
+            {
+                component = go.AddComponent(added);
+                if (component != null && !FieldRules.IsEngineType(added))
+                {
+                    FillFields(component, FillDepth);
+                }
+                SpriteRenderer spriteRenderer = component as SpriteRenderer;
+                if (spriteRenderer != null && spriteRenderer.sprite == null)
+                {
+                    spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), go.name);
+                }
+            }
+            finally
+            {
+                Lifecycle.s_Defer--;
+                if (go.m_IsAsset)
+                {
+                    Lifecycle.s_CreatingAsset--;
+                }
+            }
+            // Only what was just made wakes: the new component, then the children its references got.
+            Lifecycle.ActivateAdded(component);
+            for (int i = children; i < go.m_Transform.m_Children.Count; i++)
+            {
+                Lifecycle.ActivateTree(go.m_Transform.m_Children[i].m_GameObject);
+            }
+            return component;
         }
 
-        static bool IsAddable(Type type)
+        // GetComponentsInChildren that finds none on a placeholder: blank children, each carrying one.
+        internal static void GrowInChildren(GameObject go, Type type, List<Component> into)
         {
-            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || !FieldRules.IsEngineType(type))
+            if (!AddsMissingEngineComponents || AddableType(type) == null || go.m_Destroyed || go.m_BeingDestroyed)
             {
-                return false;
+                return;
             }
-            if (type.Namespace == "UnityEngine.UI")
+            for (int i = 0; i < BlankElements; i++)
             {
-                return true;
+                Component c = AddMissing(NewChild(type.Name + i, go.m_Transform), type);
+                if (c != null)
+                {
+                    into.Add(c);
+                }
+            }
+        }
+
+        // GetChild past a placeholder's children: blank children up to that index.
+        internal static void GrowChildren(Transform parent, int index)
+        {
+            if (!AddsMissingEngineComponents || parent.m_GameObject.m_Destroyed)
+            {
+                return;
+            }
+            while (parent.m_Children.Count <= index)
+            {
+                Lifecycle.ActivateTree(NewChild(parent.m_GameObject.name + "Child" + parent.m_Children.Count, parent));
+            }
+        }
+
+        // The component class to add for an asked type, or null: a Collider2D asked as such is a box of Unity's default size.
+        static Type AddableType(Type type)
+        {
+            if (type == typeof(Collider2D))
+            {
+                return typeof(BoxCollider2D);
+            }
+            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || typeof(Camera).IsAssignableFrom(type)
+                || typeof(Transform).IsAssignableFrom(type) && type != typeof(RectTransform))
+            {
+                return null;
+            }
+            if (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI" || typeof(Collider2D).IsAssignableFrom(type))
+            {
+                return type;
             }
             for (Type t = type; t != null; t = t.BaseType)
             {
                 if (s_AddableEngineTypes.Contains(t.FullName))
+                {
+                    return type;
+                }
+            }
+            return null;
+        }
+
+        static bool IsArt(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (s_ArtTypes.Contains(t.FullName))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // A popup (the game's BasePopup or a subclass): the scene keeps it hidden until the code shows it.
+        static bool IsPopup(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (t.Name == "BasePopup" && !FieldRules.IsEngineType(t))
                 {
                     return true;
                 }
@@ -185,13 +311,38 @@ namespace UnityEngine
             }
             for (Transform t = from; t != null; t = t.m_Parent)
             {
-                Component c = t.gameObject.GetComponent(type);
+                Component c = t.gameObject.GetOwnComponent(type);
                 if (c != null)
                 {
                     return c;
                 }
             }
             return null;
+        }
+
+        // In a scene, a field of a game component type that another class's field already got a blank for refers to
+        // that blank (the one made for a field of the same name first): the scene's objects share their panels. Each
+        // class refers this way to a blank once; its other fields of the type get their own.
+        static Component FindSceneBlank(Type type, string name, Type owner)
+        {
+            if (s_SceneBlanks == null || FieldRules.IsEngineType(type))
+            {
+                return null;
+            }
+            SceneBlank found = null;
+            foreach (SceneBlank blank in s_SceneBlanks)
+            {
+                if (type.IsInstanceOfType(blank.component) && !blank.owners.Contains(owner) && (found == null || blank.name == name && found.name != name))
+                {
+                    found = blank;
+                }
+            }
+            if (found == null)
+            {
+                return null;
+            }
+            found.owners.Add(owner);
+            return found.component;
         }
 
         // A live root object carrying a game component of that type (not for prefabs, which can't refer to scene objects).
@@ -205,7 +356,7 @@ namespace UnityEngine
             {
                 if (go.m_Transform.m_Parent == null && !go.m_Destroyed)
                 {
-                    Component c = go.GetComponent(type);
+                    Component c = go.GetOwnComponent(type);
                     if (c != null)
                     {
                         return c;
@@ -310,23 +461,29 @@ namespace UnityEngine
             }
         }
 
+        // A component's unset references: first each of its own blanks, then (breadth first) the references of those.
         static void FillFields(Component component, int depth)
         {
+            List<KeyValuePair<Component, int>> made = new List<KeyValuePair<Component, int>>();
             foreach (FieldInfo f in FieldRules.GameSerializedFields(component.GetType()))
             {
                 if (f.FieldType.IsValueType || !ReferenceEquals(f.GetValue(component), null))
                 {
                     continue;
                 }
-                object value = MakeValue(f.FieldType, f.Name, component.transform, depth);
+                object value = MakeValue(f.FieldType, f.Name, component.transform, depth, made, f.DeclaringType);
                 if (value != null)
                 {
                     f.SetValue(component, value);
                 }
             }
+            foreach (KeyValuePair<Component, int> blank in made)
+            {
+                FillFields(blank.Key, blank.Value);
+            }
         }
 
-        static object MakeValue(Type type, string name, Transform parent, int depth)
+        static object MakeValue(Type type, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made, Type owner)
         {
             if (type == typeof(string))
             {
@@ -334,11 +491,27 @@ namespace UnityEngine
             }
             if (type.IsArray)
             {
-                return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+                if (type.GetArrayRank() != 1)
+                {
+                    return null;
+                }
+                Type element = type.GetElementType();
+                Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : 0);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    array.SetValue(AssetFactory.Blank(element, name + i), i);
+                }
+                return array;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                return Activator.CreateInstance(type);
+                IList list = (IList)Activator.CreateInstance(type);
+                Type element = type.GetGenericArguments()[0];
+                for (int i = 0; IsArt(element) && i < BlankElements; i++)
+                {
+                    list.Add(AssetFactory.Blank(element, name + i));
+                }
+                return list;
             }
             if (depth <= 0)
             {
@@ -363,7 +536,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                Component existing = FindAncestorComponent(type, parent) ?? FindRootComponent(type);
+                Component existing = FindAncestorComponent(type, parent) ?? FindRootComponent(type) ?? FindSceneBlank(type, name, owner);
                 if (existing != null)
                 {
                     return existing;
@@ -374,7 +547,17 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                FillFields(component, depth - 1);
+                made.Add(new KeyValuePair<Component, int>(component, depth - 1));
+                if (s_SceneBlanks != null && !FieldRules.IsEngineType(type))
+                {
+                    SceneBlank blank = new SceneBlank { component = component, name = name };
+                    blank.owners.Add(owner);
+                    s_SceneBlanks.Add(blank);
+                }
+                if (IsPopup(type))
+                {
+                    child.m_ActiveSelf = false;
+                }
                 return component;
             }
             if (typeof(Object).IsAssignableFrom(type))
@@ -384,14 +567,14 @@ namespace UnityEngine
             if (FieldRules.IsSerializableClass(type))
             {
                 object instance = FieldRules.NewInstance(type);
-                FillPlain(instance, parent, depth - 1);
+                FillPlain(instance, parent, depth - 1, made);
                 return instance;
             }
             return null;
         }
 
         // A [Serializable] class held in a serialized field: Unity makes it, with its own fields filled the same way.
-        static void FillPlain(object instance, Transform parent, int depth)
+        static void FillPlain(object instance, Transform parent, int depth, List<KeyValuePair<Component, int>> made)
         {
             for (Type t = instance.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
@@ -401,7 +584,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object value = MakeValue(f.FieldType, f.Name, parent, depth);
+                    object value = MakeValue(f.FieldType, f.Name, parent, depth, made, t);
                     if (value != null)
                     {
                         f.SetValue(instance, value);
@@ -412,8 +595,25 @@ namespace UnityEngine
 
         static GameObject NewChild(string name, Transform parent)
         {
-            GameObject child = new GameObject(name);
+            bool asset = parent.m_GameObject.m_IsAsset;
+            if (asset)
+            {
+                Lifecycle.s_CreatingAsset++;
+            }
+            GameObject child;
+            try
+            {
+                child = new GameObject(name);
+            }
+            finally
+            {
+                if (asset)
+                {
+                    Lifecycle.s_CreatingAsset--;
+                }
+            }
             child.m_IsPlaceholder = true;
+            child.m_SceneHandle = parent.m_GameObject.m_SceneHandle;
             Lifecycle.AttachRaw(child.transform, parent);
             return child;
         }

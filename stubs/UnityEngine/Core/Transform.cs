@@ -95,6 +95,10 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            if (index >= m_Children.Count && m_GameObject.m_IsPlaceholder)
+            {
+                Placeholder.GrowChildren(this, index);
+            }
             if (index < 0 || index >= m_Children.Count)
             {
                 throw new UnityException("Transform child out of bounds");
