@@ -612,7 +612,7 @@ public static class Utils
     /// </summary>
     public static string GetMissionDescription(MissionInfo missionInfo, bool cleared)
     {
-        string description = SelectPostPosition(string.Format(GetText(missionInfo.detailTextId), missionInfo.repeationCount));
+        string description = SelectPostPosition(string.Format(GetText(missionInfo.detailTextId), missionInfo.improvementValue));
         return cleared ? MetaData.GrayColor + description + MetaData.ColorEnd : description;
     }
 

@@ -16,7 +16,7 @@ public static class Scenes
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
             "CameraManager", "TimeScaleManager", "ExplosionManager", "ComboTextPanel", "CriticalTextPanel", "SocialManager");
         SceneManager.RegisterScene("GameResult", "GameResultLoadManager+AtlasContainer", "GameResultManager", "GameResultPopupManager");
-        SceneManager.RegisterScene("BonusStage", "BonusStageLoadManager+AtlasContainer", "BonusStageManager", "BonusStageController");
+        SceneManager.RegisterScene("BonusStage", "BonusStageLoadManager+AtlasContainer", "BonusStageManager");
         SceneManager.RegisterScene("StaffRoll", "StaffRollLoadManager", "StaffRollManager", "StaffRollController");
     }
 }

@@ -51,9 +51,19 @@ public class CutSceneTests : GameTest
         Assert.Same(load.uiCanvas.transform, manager.cutSceneGroupTransform.parent);
         Assert.Equal(0, manager.cutSceneGroupTransform.GetSiblingIndex());
 
-        // The slides need the real prefab (its children); the placeholder has none, so the path goes on from the
-        // last slide's narration tap: the prologue's chapter title, then its animation's end.
-        manager.GoNextCutScene();
+        // The setup: the first cut shows, the chapter title waits, the prologue's funnel step is recorded.
+        GameObject cut = manager.cutSceneGroupTransform.GetChild(0).gameObject;
+        Assert.True(cut.activeSelf);
+        Assert.False(manager.chapterTitle.gameObject.activeSelf);
+        Assert.Equal((int)Global.FunnelStep.CutScene, (int)Global.Instance.funnelStep);
+
+        // The cut's animation end starts its narration (no lines: it waits for a tap at once); the tap after the
+        // last cut hides it and shows the prologue's chapter title, whose animation's end asks for the stage.
+        UnityEngine.Object.FindObjectOfType<CutScene>().OnFinishCut();
+        CutSceneNarration narration = manager.cutSceneNarration;
+        Assert.True(narration.gameObject.activeSelf);
+        Assert.True(narration.indicator.activeSelf);
+        narration.OnNextButton();
         Assert.True(manager.chapterTitle.gameObject.activeSelf);
         Assert.Equal(GameData.Instance.texts["ChapterName_Prologue"], manager.chapterTitle.chapterNameText.text);
         manager.chapterTitle.SendMessage("OnFinishChapterTitle");
@@ -67,25 +77,63 @@ public class CutSceneTests : GameTest
         Assert.Equal(new[] { "LoadingScene", "GamePlay" }, loaded);
     }
 
-    [Fact]
-    public void StaffRollsEndGoesBackToTitle()
+    // The staff roll scene after its data callback (behind the licence refusal).
+    StaffRollManager LoadStaffRoll()
     {
         LoadGameData();
         LoadSave();
-        SceneLoader loader = GlobalUi.Instance.sceneLoader;
-        loader.GotoStaffRoll();
+        GlobalUi.Instance.sceneLoader.GotoStaffRoll();
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "StaffRoll"));
         EngineLoop.Step();
+        StaffRollLoadManager.Instance.SendMessage("OnLoadAll");
+        return StaffRollManager.Instance;
+    }
 
-        // The roll's end (its skip button's event too): a fade, then Title after 0.4 s.
-        StaffRollManager manager = StaffRollManager.Instance;
-        manager.OnFinish();
-        Assert.True(manager.staffRollFinishFadeOut.activeSelf);
-        EngineLoop.RunFrames(30);
-
+    // The fade's end loads Title.
+    void AssertGoesToTitle()
+    {
+        SceneLoader loader = GlobalUi.Instance.sceneLoader;
         loaded.Clear();
         loader.fadeOutPanel.OnFinishClose();
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "Title"));
         Assert.Equal(new[] { "LoadingScene", "Title" }, loaded);
+    }
+
+    [Fact]
+    public void StaffRollShowsItsPagesAfterTheElevatorThenGoesBackToTitle()
+    {
+        StaffRollManager manager = LoadStaffRoll();
+
+        // The setup: the player rides the elevator at its parent's place, the fade-in shows, the music is fetched.
+        Transform player = manager.playerObject.transform;
+        Assert.Equal(player.parent.position, player.position);
+        Assert.True(manager.staffRollStartFadeIn.activeSelf);
+        Assert.True(RunUntil(() => SoundManager.Instance.isMusicPlaying));
+
+        // The first page after the elevator's 4 s; its animation's end hides it, and the last page's end goes to
+        // Title 2.5 s later.
+        Transform pages = manager.staffRollController.transform;
+        EngineLoop.RunFrames(4 * 60 - 10);
+        Assert.Equal(0, pages.childCount);
+        Assert.True(RunUntil(() => pages.childCount > 0, 20));
+        Transform page = pages.GetChild(0);
+        Assert.True(page.gameObject.activeSelf);
+        manager.staffRollController.FinishPageAnimation();
+        Assert.False(page.gameObject.activeSelf);
+        Assert.True(RunUntil(() => !manager.skipButton.activeSelf, 70));
+        EngineLoop.RunFrames(95);
+        AssertGoesToTitle();
+    }
+
+    [Fact]
+    public void SkippingTheStaffRollFadesToTitle()
+    {
+        StaffRollManager manager = LoadStaffRoll();
+
+        // The skip button: a fade, then Title after 0.4 s.
+        manager.Skip();
+        Assert.True(manager.staffRollFinishFadeOut.activeSelf);
+        EngineLoop.RunFrames(30);
+        AssertGoesToTitle();
     }
 }

@@ -52,13 +52,30 @@ public class ResultTests : GameTest
         // The data callback, behind the licence refusal.
         GameResultLoadManager.Instance.SendMessage("OnLoadAll");
 
-        Assert.Equal(stage.clearGold.ToString("#,##0"), GameResultManager.Instance.firstKillText.text);
-        Assert.Equal(gold + stage.clearGold + stage.coin, (int)Global.Instance.totalGold);
+        // The setup: the player rides the elevator at its parent's place, a box per mission of the stage (the first
+        // clear clears the stage mission, newly), the spare boxes hidden, the first clear paid with the mission bonus.
+        GameResultManager manager = GameResultManager.Instance;
+        Assert.Equal(manager.playerObject.transform.parent.position, manager.playerObject.transform.position);
+        MissionInfoBox[] boxes = manager.missionInfoBoxArray;
+        Assert.True(boxes[0].checkImage.enabled);
+        Assert.Equal(Utils.GetMissionDescription(GameData.Instance.m_dicMission[stage.missionId[0]], true), boxes[0].missionText.text);
+        MissionInfo combo = GameData.Instance.m_dicMission[stage.missionId[1]];
+        Assert.False(boxes[1].checkImage.enabled);
+        Assert.Equal(string.Format(GameData.Instance.texts[combo.detailTextId], combo.improvementValue), boxes[1].missionText.text);
+        for (int i = stage.missionId.Length; i < boxes.Length; i++)
+        {
+            Assert.False(boxes[i].gameObject.activeSelf);
+        }
+        Assert.Equal(stage.missionId.Length, manager.medalGroupTransform.childCount);
+        Assert.Equal(stage.clearGold.ToString("#,##0"), manager.firstKillText.text);
+        int paid = stage.clearGold + stage.coin + GameData.Instance.m_etcInfo.missionGoldBonus;
+        Assert.Equal(gold + paid, (int)Global.Instance.totalGold);
         Restart();
         LoadGameData();
         LoadSave();
         Assert.Equal(1, Global.Instance.GetStageTotalClearCount("Waltz"));
-        Assert.Equal(gold + stage.clearGold + stage.coin, (int)Global.Instance.totalGold);
+        Assert.True(Global.Instance.ContainStageClearMissionList("Waltz", stage.missionId[0]));
+        Assert.Equal(gold + paid, (int)Global.Instance.totalGold);
     }
 
     [Fact]

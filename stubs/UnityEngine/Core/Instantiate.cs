@@ -44,7 +44,7 @@ namespace UnityEngine
 
         internal static bool IsSerializableType(Type t)
         {
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t == typeof(AnimationCurve))
             {
                 return true;
             }
@@ -310,6 +310,11 @@ namespace UnityEngine
             if (t.IsValueType || value is string)
             {
                 return value;
+            }
+            AnimationCurve curve = value as AnimationCurve;
+            if (curve != null)
+            {
+                return new AnimationCurve { keys = curve.keys };
             }
             Array array = value as Array;
             if (array != null)

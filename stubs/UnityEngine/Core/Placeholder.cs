@@ -18,6 +18,11 @@ namespace UnityEngine
         // GetComponentsInChildren that finds none on a placeholder grows: enough for the highest index the game reads.
         public const int BlankElements = 10;
 
+        // How many blank children an empty serialized array or list of game components or UI widgets holds (the parts
+        // a prefab lists: mission boxes, order slots): enough for the highest index the game reads with the shipped data.
+        // Fewer than BlankElements, as the game plays over all of them (an order is as long as its slots).
+        public const int BlankParts = 3;
+
         // When true, GetComponent(s)(InChildren/InParent) of an engine display component (a renderer, AudioSource,
         // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D or a
         // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
@@ -33,7 +38,7 @@ namespace UnityEngine
         static readonly HashSet<string> s_AddableEngineTypes = new HashSet<string>
         {
             "UnityEngine.Renderer", "UnityEngine.AudioSource", "UnityEngine.AudioLowPassFilter", "UnityEngine.Animator",
-            "UnityEngine.ParticleSystem", "UnityEngine.CanvasGroup", "UnityEngine.RectTransform"
+            "UnityEngine.ParticleSystem", "UnityEngine.CanvasGroup", "UnityEngine.RectTransform", "UnityEngine.Rigidbody2D"
         };
 
         static readonly Dictionary<string, Type> s_ComponentTypes = new Dictionary<string, Type>();
@@ -197,11 +202,7 @@ namespace UnityEngine
                 {
                     FillFields(component, FillDepth);
                 }
-                SpriteRenderer spriteRenderer = component as SpriteRenderer;
-                if (spriteRenderer != null && spriteRenderer.sprite == null)
-                {
-                    spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), go.name);
-                }
+                GiveBlankSprite(component);
             }
             finally
             {
@@ -489,6 +490,11 @@ namespace UnityEngine
             {
                 return string.Empty;
             }
+            if (type == typeof(AnimationCurve))
+            {
+                // A blank curve: one key, at time 0 with value 0.
+                return new AnimationCurve { keys = new[] { new Keyframe() } };
+            }
             if (type.IsArray)
             {
                 if (type.GetArrayRank() != 1)
@@ -496,10 +502,10 @@ namespace UnityEngine
                     return null;
                 }
                 Type element = type.GetElementType();
-                Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : 0);
+                Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : IsPart(element, depth) ? BlankParts : 0);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    array.SetValue(AssetFactory.Blank(element, name + i), i);
+                    array.SetValue(BlankElement(element, name + i, parent, depth, made), i);
                 }
                 return array;
             }
@@ -507,9 +513,10 @@ namespace UnityEngine
             {
                 IList list = (IList)Activator.CreateInstance(type);
                 Type element = type.GetGenericArguments()[0];
-                for (int i = 0; IsArt(element) && i < BlankElements; i++)
+                int count = IsArt(element) ? BlankElements : IsPart(element, depth) ? BlankParts : 0;
+                for (int i = 0; i < count; i++)
                 {
-                    list.Add(AssetFactory.Blank(element, name + i));
+                    list.Add(BlankElement(element, name + i, parent, depth, made));
                 }
                 return list;
             }
@@ -541,22 +548,12 @@ namespace UnityEngine
                 {
                     return existing;
                 }
-                GameObject child = NewChild(name, parent);
-                Component component = child.AddComponent(type);
-                if (component == null)
-                {
-                    return null;
-                }
-                made.Add(new KeyValuePair<Component, int>(component, depth - 1));
-                if (s_SceneBlanks != null && !FieldRules.IsEngineType(type))
+                Component component = NewBlankComponent(type, name, parent, depth, made);
+                if (component != null && s_SceneBlanks != null && !FieldRules.IsEngineType(type))
                 {
                     SceneBlank blank = new SceneBlank { component = component, name = name };
                     blank.owners.Add(owner);
                     s_SceneBlanks.Add(blank);
-                }
-                if (IsPopup(type))
-                {
-                    child.m_ActiveSelf = false;
                 }
                 return component;
             }
@@ -571,6 +568,47 @@ namespace UnityEngine
                 return instance;
             }
             return null;
+        }
+
+        // A blank child carrying a component of that type, its references filled after its owner's.
+        static Component NewBlankComponent(Type type, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made)
+        {
+            GameObject child = NewChild(name, parent);
+            Component component = child.AddComponent(type);
+            if (component == null)
+            {
+                return null;
+            }
+            made.Add(new KeyValuePair<Component, int>(component, depth - 1));
+            GiveBlankSprite(component);
+            if (IsPopup(type))
+            {
+                child.m_ActiveSelf = false;
+            }
+            return component;
+        }
+
+        // A blank SpriteRenderer carries a blank sprite named after its object.
+        static void GiveBlankSprite(Component component)
+        {
+            SpriteRenderer spriteRenderer = component as SpriteRenderer;
+            if (spriteRenderer != null && spriteRenderer.sprite == null)
+            {
+                spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), component.gameObject.name);
+            }
+        }
+
+        // A part that an empty array or list holds: a concrete game component or a UI widget, below the fill depth.
+        static bool IsPart(Type type, int depth)
+        {
+            return depth > 0 && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
+                && (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI");
+        }
+
+        // An element of an empty array or list: blank art, or a blank part of its own.
+        static object BlankElement(Type element, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made)
+        {
+            return IsArt(element) ? (object)AssetFactory.Blank(element, name) : NewBlankComponent(element, name, parent, depth, made);
         }
 
         // A [Serializable] class held in a serialized field: Unity makes it, with its own fields filled the same way.
