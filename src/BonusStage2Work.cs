@@ -13,6 +13,7 @@ public class BonusStage2Work : BonusStage {
 	protected override void StartGameTimeOver()
 	{
 		base.StartGameTimeOver();
+		GotoResult();
 	}
 
 	protected override void UpdateGame() {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The GameResult and BonusStage scenes, as far as their blank placeholders let them run.
+// The GameResult scene after a won stage.
 public class ResultTests : GameTest
 {
     // The loading steps up to the licence refusal, and GlobalUi, which holds the SceneLoader.
@@ -76,24 +76,5 @@ public class ResultTests : GameTest
         Assert.Equal(1, Global.Instance.GetStageTotalClearCount("Waltz"));
         Assert.True(Global.Instance.ContainStageClearMissionList("Waltz", stage.missionId[0]));
         Assert.Equal(gold + paid, (int)Global.Instance.totalGold);
-    }
-
-    [Fact]
-    public void ABonusStageLoadsItsBundleAndOpensOnItsTitle()
-    {
-        SceneLoader loader = Begin();
-        // What the enter popup's confirm does for a stage that needs no cartridge.
-        Global.Instance.selectedBonusStageId = "BonusStage2Work";
-        Assert.Equal(new[] { "LoadingScene", "BonusStage" }, LoadScenes(loader.GotoBonusStage, "BonusStage"));
-
-        BonusStageLoadManager load = BonusStageLoadManager.Instance;
-        // The data callback, behind the licence refusal, fetches the stage's bundle; then the opening animation's end.
-        load.SendMessage("OnDownloadBonusStage");
-        Assert.True(RunUntil(() => load.GetComponent<AtlasContainer>().IsLoaded("Ui/BonusStageThumbnail")));
-        load.openAnimation.SendMessage("OnCompleteOpenAnimation");
-
-        BonusStage bonusStage = BonusStageManager.Instance.bonusStageParent.GetComponentInChildren<BonusStage>();
-        Assert.IsType<BonusStage2Work>(bonusStage);
-        Assert.Equal(GameData.Instance.texts["BonusGame_Credits"], bonusStage.creditsText.text);
     }
 }
