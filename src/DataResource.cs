@@ -22,7 +22,10 @@ public class BonusStageInfo
 	/// </summary>
 	public string cartridgeItemId;
 	public string ministoneItem;
-	public int gammeOverScore;
+	/// <summary>
+	/// Gold given per point of a play's score (the column after starCount).
+	/// </summary>
+	public float gammeOverScore;
 }
 
 public class ChapterInfo
@@ -118,11 +121,17 @@ public class StageInfo
 	public bool playerReset;
 	public string languageId;
 	public int stageLevel;
+	/// <summary>
+	/// Fuel spent when the stage starts; each part of a chain charges its own.
+	/// </summary>
 	public int energyCost;
 	public string imageId;
 	public int tutorialType;
 	public int tutorialIndex;
 	public string bossDialogue;
+	/// <summary>
+	/// Gold (the dead body's) and exp given on every clear.
+	/// </summary>
 	public int coin;
 	public int exp;
 	public int gem;
@@ -171,15 +180,13 @@ public class StageInfo
 	/// </summary>
 	public int clearGold;
 	public int maxScore;
+	/// <summary>
+	/// The helmet the stage gives once all its missions are cleared (empty: none).
+	/// </summary>
 	public string rewardItemId;
 	public string rewardWeaponId;
 	public bool isBoss;
 	public bool clearable;
-	/// <summary>
-	/// The helmet the stage gives once all its missions are cleared; no table names one, so the
-	/// parser leaves it empty (none).
-	/// </summary>
-	public string openHelmetId;
 	/// <summary>
 	/// Dialogue ids by telegraph (GameStart, GameStart2, EnemyDie, EventScene, StageSuccessFirst,
 	/// StageSuccess), and the text ids of StageFailMessages.
@@ -555,14 +562,17 @@ public class LevelInfo
 	public int start_sachika;
 	public int end_sachika;
 	/// <summary>
+	/// The most fuel the player holds at this level.
+	/// </summary>
+	public int maxFuel;
+	/// <summary>
 	/// Gold given on reaching the level: Etc levelUpRewardGold (set by the parser).
 	/// </summary>
 	public int goldReward;
 	/// <summary>
-	/// No table fills these two.
+	/// No table fills it.
 	/// </summary>
 	public int coinReward;
-	public int maxFuel;
 }
 
 /// <summary>
@@ -656,7 +666,8 @@ public class EtcInfo
 	public int userAgreementsUpdateVersion;
 
 	// Rows of the Etc table, in order (rows 5, 11 and 65 are fuelChargeTime, dailyBoxChargeTime
-	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin).
+	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin; rows 66 to 68 are the last
+	// three below).
 	public bool showPhrases;
 	public string ten;
 	public int thousand;
@@ -721,6 +732,12 @@ public class EtcInfo
 	public string old_weapon_trial;
 	public string level_up_text_version;
 	public string level_up_text_version_plural;
+	/// <summary>
+	/// Gold and platinum coins of a new save, and the gold for each mission cleared anew.
+	/// </summary>
+	public int initTotalGold;
+	public int initPlatinumCoin;
+	public int missionGoldBonus;
 
 	// No Etc row fills the settings below; they keep their defaults (0, false, null). The pack
 	// periods are in seconds.
@@ -728,8 +745,6 @@ public class EtcInfo
 	public int maxReviveCoinCostBonusCount;
 	public int weaponDevelopSkipGem;
 	public int gemToSkipSecond;
-	public int initTotalGold;
-	public int initPlatinumCoin;
 	public bool readForeignSaves;
 	public int schematicDiscount;
 	public int shopSchematicRefreshSeconds;
@@ -754,7 +769,6 @@ public class EtcInfo
 	public int cartridgeChargeCount;
 	public int adFuelReward;
 	public int goldToResetGameModeStage;
-	public int missionGoldBonus;
 	public int enableFuelNotificationCount;
 	public float ItemFallRandomPercent;
 	public int first10thGold;

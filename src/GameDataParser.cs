@@ -409,8 +409,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.rewardWeaponId = rawData[idx++, i];
 			stageData.isBoss = bool.Parse(rawData[idx++, i]);
 			stageData.clearable = bool.Parse(rawData[idx++, i]);
-			// No column names a stage's helmet: none is given.
-			stageData.openHelmetId = string.Empty;
+			stageData.energyCost = int.Parse(rawData[idx++, i]);
+			stageData.exp = int.Parse(rawData[idx++, i]);
+			stageData.coin = int.Parse(rawData[idx++, i]);
 			stageData.gameStart = new string[0];
 			stageData.gameStart2 = new string[0];
 			stageData.enemyDie = new string[0];
@@ -501,7 +502,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.maxScore = int.Parse(rawData[idx++, i]);
 			gameModeData.damagePenalty = int.Parse(rawData[idx++, i]);
 			gameModeData.noDestroy = bool.Parse(rawData[idx++, i]);
-			gameModeData.openHelmetId = string.Empty;
+			gameModeData.energyCost = int.Parse(rawData[idx++, i]);
+			gameModeData.rewardItemId = string.Empty;
 			gameModeData.gameStart = new string[0];
 			gameModeData.gameStart2 = new string[0];
 			gameModeData.enemyDie = new string[0];
@@ -583,6 +585,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				bonusStageData.info = rawData [idx++, i];
 				bonusStageData.icon = rawData [idx++, i];
 				bonusStageData.starCount = float.Parse (rawData [idx++, i]);
+				bonusStageData.gammeOverScore = float.Parse (rawData [idx++, i]);
 				// The cartridge that plays it is the item "X_<id>" when Items has one.
 				bonusStageData.cartridgeItemId = GameData.Instance.items.ContainsKey ("X_" + id) ? "X_" + id : string.Empty;
 				GameData.Instance.m_dicBonusStage.Add (id, bonusStageData);
@@ -1146,6 +1149,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			levelInfo.nextExp = int.Parse (rawData [idx++, i]);
 			levelInfo.start_sachika = int.Parse (rawData [idx++, i]);
 			levelInfo.end_sachika = int.Parse (rawData [idx++, i]);
+			levelInfo.maxFuel = int.Parse (rawData [idx++, i]);
 			GameData.Instance.m_dicLevel.Add (tableIndex, levelInfo);
 			perLv = levelInfo.currExp;
 		}
@@ -1232,6 +1236,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.level_up_text_version = rawData [1, lineIndex++];
 			etcData.level_up_text_version_plural = rawData [1, lineIndex++];
 			etcData.userAgreementsUpdateVersion = int.Parse (rawData [1, lineIndex++]);
+			etcData.initTotalGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.initPlatinumCoin = int.Parse (rawData [1, lineIndex++]);
+			etcData.missionGoldBonus = int.Parse (rawData [1, lineIndex++]);
 			foreach (var level in GameData.Instance.m_dicLevel.Values) {
 				level.goldReward = etcData.levelUpRewardGold;
 			}

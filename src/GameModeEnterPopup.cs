@@ -71,7 +71,7 @@ public class GameModeEnterPopup : BasePopup
 		// one.
 		enterButton.gameObject.SetActive(!disableEnterButton.gameObject.activeSelf);
 
-		if (string.IsNullOrEmpty(gameModeInfo.openHelmetId))
+		if (string.IsNullOrEmpty(gameModeInfo.rewardItemId))
 		{
             helmetImage.gameObject.SetActive(false);
 
@@ -82,13 +82,13 @@ public class GameModeEnterPopup : BasePopup
 		{
             helmetImage.gameObject.SetActive(true);
 
-			helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", gameModeInfo.openHelmetId);
+			helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", gameModeInfo.rewardItemId);
 			helmetImage.GetComponent<AtlasPivotToPositionOnce>().Init();
 			this.helmetSizeLimiter.ResetSize();
 
 			// The check mark shows only when the player owns the required helmet; otherwise the
 			// info button takes its place.
-			helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(gameModeInfo.openHelmetId));
+			helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(gameModeInfo.rewardItemId));
 			helmetInfoButton.gameObject.SetActive(!helmetCheckObject.activeSelf);
 		}
 
@@ -130,11 +130,11 @@ public class GameModeEnterPopup : BasePopup
 
 	public void OnShowHelmetInfo()
 	{
-		if (string.IsNullOrEmpty(gameModeInfo.openHelmetId))
+		if (string.IsNullOrEmpty(gameModeInfo.rewardItemId))
 		{
 			return;
 		}
-		SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(gameModeInfo.openHelmetId, null);
+		SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(gameModeInfo.rewardItemId, null);
 	}
     
     

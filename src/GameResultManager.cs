@@ -246,13 +246,13 @@ public class GameResultManager : SceneSingleton<GameResultManager>
 
         // 해당 스테이지 미션 배열
         string[] missionArray = stageInfo.missionId;
-        gainHelmetId = stageInfo.openHelmetId;
+        gainHelmetId = stageInfo.rewardItemId;
 
         bool enableRewardHelmetClear = (missionArray.Length > 0 && !string.IsNullOrEmpty(gainHelmetId));
 
         if (enableRewardHelmetClear)
         {
-            helmetImage.sprite = SceneSingleton<GameResultLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.openHelmetId);
+            helmetImage.sprite = SceneSingleton<GameResultLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.rewardItemId);
             helmetImage.GetComponent<AtlasPivotToPositionOnce>().Init();
         }
         else
@@ -347,7 +347,7 @@ public class GameResultManager : SceneSingleton<GameResultManager>
             gainHelmetId = string.Empty;
         }
 
-        helmetCheckImage.SetActive(Global.Instance.ContainsHelmet(stageInfo.openHelmetId));
+        helmetCheckImage.SetActive(Global.Instance.ContainsHelmet(stageInfo.rewardItemId));
         replayButton.interactable = GameData.Instance.m_dicGameMode.ContainsKey(Global.Instance.stageId) ? false : true;
 
         if (isFirstClear)

@@ -61,10 +61,10 @@ public class StageEnterPopupPanel : BasePopup
     public void OnShowHelmetInfo()
     {
         var stageInfo = GameData.Instance.m_dicStage[stageId];
-        if (string.IsNullOrEmpty(stageInfo.openHelmetId))
+        if (string.IsNullOrEmpty(stageInfo.rewardItemId))
             return;
 
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId, null);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.rewardItemId, null);
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ public class StageEnterPopupPanel : BasePopup
         // Title-bar sprites are keyed by the id with its version part removed, so all versions
         // share one image.
         stageImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/StageTitleBars", stageIdNoVersion);
-        if (string.IsNullOrEmpty(stageInfo.openHelmetId))
+        if (string.IsNullOrEmpty(stageInfo.rewardItemId))
         {
             helmetImage.gameObject.SetActive(false);
             helmetCheckObject.SetActive(false);
@@ -265,12 +265,12 @@ public class StageEnterPopupPanel : BasePopup
         {
             helmetImage.gameObject.SetActive(true);
 
-            helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.openHelmetId);
+            helmetImage.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/HelmetIcons", stageInfo.rewardItemId);
             helmetImage.GetComponent<AtlasPivotToPositionOnce>().Init();
             helmetSizeLimiter.ResetSize();
 
             // The check shows when the helmet is owned; the info button shows only when it is not.
-            helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(stageInfo.openHelmetId));
+            helmetCheckObject.SetActive(Global.Instance.ContainsHelmet(stageInfo.rewardItemId));
             helmetInfoButton.gameObject.SetActive(!helmetCheckObject.activeSelf);
         }
 
@@ -394,9 +394,9 @@ public class StageEnterPopupPanel : BasePopup
     public void ShowOpenHelmetPopup()
     {
         var stageInfo = GameData.Instance.m_dicStage[stageId];
-        if (string.IsNullOrEmpty(stageInfo.openHelmetId))
+        if (string.IsNullOrEmpty(stageInfo.rewardItemId))
             return;
 
-        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.openHelmetId, null);
+        SceneSingleton<MainMenuPopupManager>.Instance.ShowHelmetChangePopup(stageInfo.rewardItemId, null);
     }
 }

@@ -36,7 +36,8 @@ public class SaveTests : GameTest
         Assert.Equal(new[] { "Basic" }, g.GetHelmets().Keys);
         Assert.Empty(g.GetItems());
         Assert.True(g.soundOn && g.musicOn && g.isAutoCloudSave);
-        Assert.InRange((DateTime.UtcNow - g.fuelChargeTime).TotalSeconds, -5, 5);
+        // A full tank: the charge time lies as many charge periods back as the fuel it holds.
+        Assert.InRange((DateTime.UtcNow - g.fuelChargeTime).TotalSeconds - (int)g.GetFuel() * data.m_etcInfo.fuelChargeTime, -5, 5);
     }
 
     [Fact]
@@ -70,7 +71,7 @@ public class SaveTests : GameTest
         Restart();
         g = Start();
         Assert.Equal(gold, (int)g.totalGold);
-        Assert.Equal(7, (int)g.platinumCoin);
+        Assert.Equal(GameData.Instance.m_etcInfo.initPlatinumCoin + 7, (int)g.platinumCoin);
         Assert.Equal(2, (int)g.level);
         Assert.Equal(450, (int)g.exp);
         Assert.Equal(chargeTime, g.fuelChargeTime);
@@ -154,7 +155,7 @@ public class SaveTests : GameTest
         Assert.True(RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Logo"));
         Restart();
         g = Start();
-        Assert.Equal(777, (int)g.totalGold);
+        Assert.Equal(GameData.Instance.m_etcInfo.initTotalGold + 777, (int)g.totalGold);
         Assert.True(g.ContainsWeapon("Sniper"));
         Assert.False(g.ContainStage("Waltz"));
         Assert.False(g.isLeftControl);
