@@ -66,19 +66,49 @@ public class ValueTests : GameTest
             EngineLoop.RunFrames(90);
             Assert.Equal(max + "/" + max, viewer.fuelText.text);
             Assert.False(viewer.fuelChargeTimeText.enabled);
-
-            // Spent again, a charge with platinum coins fills it at once.
-            int platinum = g.platinumCoin;
-            g.DecreaseFuel(max);
-            g.ChargeFuelByPlatinumCoin();
-            EngineLoop.RunFrames(90);
-            Assert.Equal(max + "/" + max, viewer.fuelText.text);
-            Assert.Equal(platinum - GameData.Instance.m_etcInfo.fuelChargePerCoin, (int)g.platinumCoin);
         }
         finally
         {
             TimeServer.Stop();
         }
+    }
+
+    [Fact]
+    public void EnteringAStageShortOfFuelOpensTheChargeWhosePlatinumFillsTheTankAndTheStageSpendsItsCost()
+    {
+        Global g = Begin();
+        SceneLoader loader = GlobalUi.Instance.sceneLoader;
+        loader.GotoMainMenu(SceneLoader.TransitionType.None);
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu"));
+        EngineLoop.Step();
+        // The data callback, behind the licence refusal.
+        MainMenuLoadManager.Instance.SendMessage("OnLoadAll");
+        int max = GameData.Instance.m_dicLevel[(int)g.level].maxFuel;
+        int platinum = g.platinumCoin;
+        g.DecreaseFuel(max);
+
+        // The stage scroll's tap opens the stage's popup; its enter button finds the tank empty.
+        MainMenuPopupManager.Instance.ShowStageEnterPopup("Waltz");
+        StageEnterPopupPanel enter = MainMenuPopupManager.Instance.stageEnterPopupPanel;
+        Assert.True(RunUntil(() => enter.gameObject.activeSelf));
+        Assert.Equal(GameData.Instance.m_dicStage["Waltz"].energyCost.ToString(), enter.fuelCostText.text);
+        enter.confirmButton.onClick.Invoke();
+        ChargeFuelPopupPanel charge = MainMenuPopupManager.Instance.chargeFuelPopupPanel;
+        Assert.True(RunUntil(() => charge.gameObject.activeSelf));
+        Assert.False(loader.closingPanel.gameObject.activeSelf);
+
+        // Paying platinum fills the tank, and the entry goes on through the door.
+        charge.confirmButton.onClick.Invoke();
+        Assert.Equal(max, (int)g.GetFuel());
+        Assert.Equal(platinum - GameData.Instance.m_etcInfo.fuelChargePerCoin, (int)g.platinumCoin);
+        Assert.True(loader.closingPanel.gameObject.activeSelf);
+        loader.closingPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "GamePlay"));
+        EngineLoop.Step();
+
+        // The end of the stage's intro (StageManager.DisplayStartPlay, which needs the stage's enemy and map) starts the fight.
+        StageManager.Instance.SendMessage("StartGame");
+        Assert.Equal(max - GameData.Instance.m_dicStage["Waltz"].energyCost, (int)g.GetFuel());
     }
 
     [Fact]
