@@ -77,6 +77,38 @@ public class CutSceneTests : GameTest
         Assert.Equal(new[] { "LoadingScene", "GamePlay" }, loaded);
     }
 
+    [Fact]
+    public void ThePrologueReplayedFromTheMenuEndsWithoutItsTitleAndGoesBackToMainMenu()
+    {
+        LoadGameData();
+        LoadSave();
+        Global.Instance.SetStageNewClearTime("Waltz", 60);
+        SceneLoader loader = GlobalUi.Instance.sceneLoader;
+
+        // The cut-scene menu's prologue button, then the fade's end.
+        CutSceneLoadManager.targetCutSceneIdByMainMenu = "CutScene0";
+        loader.GotoCutScene();
+        loader.fadeOutPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "CutScene"));
+        EngineLoop.Step();
+        CutSceneLoadManager load = CutSceneLoadManager.Instance;
+        CutSceneManager manager = CutSceneManager.Instance;
+        load.SendMessage("OnDownloadCutScene");
+        Assert.True(RunUntil(() => manager.cutSceneGroupTransform != null));
+        Assert.Equal("CutScene0", load.cutSceneId);
+        Assert.True(load.isCutSceneByMainMenu);
+        Assert.Equal(string.Empty, CutSceneLoadManager.targetCutSceneIdByMainMenu);
+
+        // Its last cut's tap skips the chapter title and closes the door to MainMenu.
+        UnityEngine.Object.FindObjectOfType<CutScene>().OnFinishCut();
+        manager.cutSceneNarration.OnNextButton();
+        Assert.False(manager.chapterTitle.gameObject.activeSelf);
+        loaded.Clear();
+        loader.closingPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu"));
+        Assert.Equal(new[] { "LoadingScene", "MainMenu" }, loaded);
+    }
+
     // The staff roll scene after its data callback (behind the licence refusal).
     StaffRollManager LoadStaffRoll()
     {
