@@ -109,6 +109,47 @@ public class CutSceneTests : GameTest
         Assert.Equal(new[] { "LoadingScene", "MainMenu" }, loaded);
     }
 
+    [Fact]
+    public void AClearedChaptersCutSceneIsPlayedOnceOnTheWayToMainMenu()
+    {
+        LoadGameData();
+        LoadSave();
+        // The shipped chapters name no cut scene (their table has no such column): this one names the prologue's.
+        string chapterId = Global.Instance.chapterId;
+        ChapterInfo chapter = GameData.Instance.m_dicChapter[chapterId];
+        chapter.cutSceneId = "CutScene0";
+        foreach (string stageId in chapter.stage)
+        {
+            Global.Instance.AddStageClearScore(stageId, 0, 0);
+        }
+        SceneLoader loader = GlobalUi.Instance.sceneLoader;
+
+        // On the way to MainMenu the cleared chapter's cut scene comes first.
+        loader.GotoMainMenu(SceneLoader.TransitionType.Door);
+        loader.fadeOutPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "CutScene"));
+        EngineLoop.Step();
+        CutSceneLoadManager load = CutSceneLoadManager.Instance;
+        CutSceneManager manager = CutSceneManager.Instance;
+        load.SendMessage("OnDownloadCutScene");
+        Assert.True(RunUntil(() => manager.cutSceneGroupTransform != null));
+        Assert.Equal(chapterId, load.chapterId);
+        Assert.False(load.isCutSceneByMainMenu);
+
+        // Its end marks it played and saves that; then the door to MainMenu, which it no longer stops.
+        UnityEngine.Object.FindObjectOfType<CutScene>().OnFinishCut();
+        manager.cutSceneNarration.OnNextButton();
+        Assert.True(Global.Instance.IsPlayedCutScene(chapterId));
+        loaded.Clear();
+        loader.closingPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu"));
+        Assert.Equal(new[] { "LoadingScene", "MainMenu" }, loaded);
+        Restart();
+        LoadGameData();
+        LoadSave();
+        Assert.True(Global.Instance.IsPlayedCutScene(chapterId));
+    }
+
     // The staff roll scene after its data callback (behind the licence refusal).
     StaffRollManager LoadStaffRoll()
     {
