@@ -11,7 +11,8 @@ public static class Scenes
         SceneManager.RegisterScene("Logo", "LogoLoadManager", "LogoManager", "LogoController");
         SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
         SceneManager.RegisterScene("Title", "TitleLoadManager", "TitleManager");
-        SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager");
+        SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager",
+            "ShopMenuPanel", "WeaponBuyPanel", "ItemSellPanel");
         SceneManager.RegisterScene("CutScene", "CutSceneLoadManager", "CutSceneManager", "CutScene", "CutSceneNarration", "ChapterTitle", "Cutscene7StaffRoll");
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
             "CameraManager", "TimeScaleManager", "ExplosionManager", "ComboTextPanel", "CriticalTextPanel", "SocialManager");

@@ -1,4 +1,5 @@
-// Stand-ins for the UnityEngine attributes the game's scripts carry (Unity engine): inspector-only ones do nothing here;
+// Stand-ins for the UnityEngine attributes the game's scripts carry (Unity engine): inspector-only ones do nothing here
+// (Header keeps its text, which the placeholder rule reads);
 // RequireComponent makes AddComponent add the required components first; SerializeField marks a serialized field.
 using System;
 
@@ -11,8 +12,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
+        public readonly string header;
+
         public HeaderAttribute(string header)
         {
+            this.header = header;
         }
     }
 

@@ -471,7 +471,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                object value = MakeValue(f.FieldType, f.Name, component.transform, depth, made, f.DeclaringType);
+                Transform parent = IsPopup(f.FieldType) ? PopupControllerOf(component, f) ?? component.transform : component.transform;
+                object value = MakeValue(f.FieldType, f.Name, parent, depth, made, f.DeclaringType);
                 if (value != null)
                 {
                     f.SetValue(component, value);
@@ -481,6 +482,39 @@ namespace UnityEngine
             {
                 FillFields(blank.Key, blank.Value);
             }
+        }
+
+        // A popup stands under the popup controller that shows it: of its holder's PopupController fields, the one named
+        // after the first word of the [Header] above the popup's field ("Upper Popups": upperPopupController), else the
+        // only one.
+        static Transform PopupControllerOf(Component holder, FieldInfo popupField)
+        {
+            FieldInfo[] fields = FieldRules.GameSerializedFields(holder.GetType());
+            string header = string.Empty;
+            foreach (FieldInfo f in fields)
+            {
+                HeaderAttribute h = (HeaderAttribute)Attribute.GetCustomAttribute(f, typeof(HeaderAttribute));
+                header = h != null ? h.header : header;
+                if (f == popupField)
+                {
+                    break;
+                }
+            }
+            string name = header.Split(' ')[0].ToLowerInvariant() + "PopupController";
+            List<Component> controllers = new List<Component>();
+            foreach (FieldInfo f in fields)
+            {
+                Component c = f.FieldType.Name == "PopupController" ? f.GetValue(holder) as Component : null;
+                if (c != null && f.Name == name)
+                {
+                    return c.transform;
+                }
+                if (c != null)
+                {
+                    controllers.Add(c);
+                }
+            }
+            return controllers.Count == 1 ? controllers[0].transform : null;
         }
 
         static object MakeValue(Type type, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made, Type owner)
