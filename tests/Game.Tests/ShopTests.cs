@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -114,5 +115,335 @@ public class ShopTests : MainMenuTest
         Assert.Equal(10, (int)saved.platinumCoin);
         Assert.True(saved.ContainsWeapon("Sniper"));
         Assert.Equal("Sniper", saved.primaryWeaponId);
+    }
+
+    // The weapon list's icon selects the weapon; the info panel's develop button starts its upgrade.
+    static WeaponInfoPanel StartUpgrade(string weaponId, int gold)
+    {
+        WeaponPanel panel = MainMenuManager.Instance.secondaryWeaponPanel;
+        WeaponInfo weapon = GameData.Instance.m_dicWeapon[weaponId];
+        Global.Instance.AddItem(weaponId, weapon.upgradeList[1].schematicCount);
+        Global.Instance.IncreaseTotalGold(gold);
+        Show(panel);
+        panel.SelectWeapon(weaponId);
+        WeaponInfoPanel info = panel.weaponInfoPanel;
+        if (gold < weapon.upgradeList[1].cost)
+        {
+            Assert.False(info.developButton.interactable);
+            Global.Instance.IncreaseTotalGold(weapon.upgradeList[1].cost - gold);
+            panel.SelectWeapon(weaponId);
+        }
+        Assert.True(info.developButton.interactable);
+        info.developButton.onClick.Invoke();
+        Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon(weaponId).state);
+        return info;
+    }
+
+    // The door's opening animation event: a returning player, who has heard the menu's first dialogue,
+    // finds the menu open, and its Update finishes the developments whose time is up.
+    static void OpenMenu()
+    {
+        Global.Instance.SetOldMenuDialogue("EnterChapter" + GameData.Instance.GetFirstChapterId("Normal"));
+        GlobalUi.Instance.sceneLoader.openingPanel.OnDeactive();
+        EngineLoop.RunFrames(5);
+    }
+
+    [Fact]
+    public void UpgradeIsRefusedWithoutItsGoldThenTakesItsSchematicsAndGoldAndFinishesAfterItsTime()
+    {
+        TimeServer.Start();
+        try
+        {
+            GotoMainMenu();
+            Assert.True(RunUntil(() => UnbiasedTime.Instance.ntpTimeOffset != null));
+            UpgradeInfo upgrade = GameData.Instance.m_dicWeapon["Grenade"].upgradeList[1];
+            WeaponInfoPanel info = StartUpgrade("Grenade", upgrade.cost - 1);
+            Assert.Equal(0, (int)Global.Instance.totalGold);
+            Assert.Equal(0, (int)Global.Instance.GetItemCount("Grenade"));
+            OpenMenu();
+            Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Grenade").state);
+
+            AskTimeServer(TimeSpan.FromSeconds(upgrade.time + 1));
+            EngineLoop.RunFrames(5);
+            Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Grenade").state);
+            Assert.Equal(2, (int)Global.Instance.GetWeapon("Grenade").nextUpgradeCount);
+            Assert.True(Popups.weaponObtainPopupPanel.gameObject.activeSelf);
+            Assert.Equal(2, (int)Saved().GetWeapon("Grenade").nextUpgradeCount);
+        }
+        finally
+        {
+            TimeServer.Stop();
+        }
+    }
+
+    [Fact]
+    public void SkipFinishesTheDevelopmentForPlatinumAndTheAdGrantsNothing()
+    {
+        GotoMainMenu();
+        EtcRows();
+        StartStoreAndAds();
+        WeaponInfoPanel info = StartUpgrade("Grenade", 1000);
+        OpenMenu();
+        int price = GameData.Instance.m_dicWeapon["Grenade"].upgradeList[1].time / GameData.Instance.m_etcInfo.gemToSkipSecond;
+        Global.Instance.IncreasePlatinumCoin(price);
+
+        // The developing group's button.
+        info.OnWatchedAd();
+        EngineLoop.RunFrames(5);
+        WeaponDevelopSkipPopupPanel skip = Popups.weaponDevelopSkipPopupPanel;
+        Assert.True(skip.gameObject.activeSelf);
+        skip.OnWatchedAd();
+        EngineLoop.RunFrames(30);
+        Assert.Equal(GameData.Instance.texts["Popup_AdIsNotReady"], SystemPopup.descriptionText.text);
+        Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Grenade").state);
+
+        skip.confirmButton.onClick.Invoke();
+        // The skip animation's event, then the closing one's.
+        skip.OnDeactive();
+        skip.OnDeactive();
+        EngineLoop.RunFrames(5);
+        Assert.Equal(0, (int)Global.Instance.platinumCoin);
+        Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Grenade").state);
+        Assert.Equal(2, (int)Saved().GetWeapon("Grenade").nextUpgradeCount);
+    }
+
+    [Fact]
+    public void EquippedWeaponAndHelmetAreSaved()
+    {
+        GotoMainMenu();
+        MainMenuManager menu = MainMenuManager.Instance;
+        Global.Instance.AddWeapon("BounceCannon");
+        Global.Instance.AddHelmet("Rookie");
+        Show(menu.secondaryWeaponPanel);
+        // The list icon's button.
+        foreach (WeaponListIconPanel icon in menu.secondaryWeaponPanel.GetComponentsInChildren<WeaponListIconPanel>())
+        {
+            icon.SendMessage("OnSelectButtonClicked");
+        }
+        Assert.Equal("BounceCannon", Global.Instance.secondaryWeaponId);
+
+        // The helmet panel rebuilt, as the game does when a helmet is gained (MainMenuManager.RefreshHelmets).
+        menu.RefreshHelmets();
+        HelmetInfoPanel[] helmets = menu.helmetPanel.GetComponentsInChildren<HelmetInfoPanel>();
+        Assert.Equal(2, helmets.Length);
+        helmets[1].GetComponent<Button>().onClick.Invoke();
+        EngineLoop.RunFrames(5);
+        Confirm(Popups.helmetChangePopupPanel);
+        Assert.Equal("Rookie", Global.Instance.helmetId);
+
+        Global saved = Saved();
+        Assert.Equal("BounceCannon", saved.secondaryWeaponId);
+        Assert.Equal("Rookie", saved.helmetId);
+    }
+
+    [Fact]
+    public void SellingAnItemAddsItsPriceInGold()
+    {
+        GotoMainMenu();
+        Global.Instance.AddItem("Gear", 3);
+        Global.Instance.AddItem("Bolt", 2);
+        ItemSellPanel list = UnityEngine.Object.FindObjectOfType<ItemSellPanel>();
+        Show(list);
+        ItemInfoPanel gears = Array.Find(list.GetComponentsInChildren<ItemInfoPanel>(), row => row.itemId == "Gear");
+        int price = GameData.Instance.items["Gear"].price;
+
+        // The row's sell button, then the popup's minus button: two of the three.
+        gears.OnSellButtonClick();
+        EngineLoop.RunFrames(5);
+        Popups.itemSellPopupPanel.OnCountMinusButtonClick();
+        Assert.Equal((2 * price).ToString("#,##0"), Popups.itemSellPopupPanel.totalPriceText.text);
+        Confirm(Popups.itemSellPopupPanel);
+        Assert.Equal(2 * price, (int)Global.Instance.totalGold);
+        Assert.Equal(1, (int)Global.Instance.GetItemCount("Gear"));
+
+        // Sell all: the rest of the gears and the bolts.
+        list.OnSellAll();
+        EngineLoop.RunFrames(5);
+        Confirm(Popups.normalPopupPanel);
+        int total = 3 * price + 2 * GameData.Instance.items["Bolt"].price;
+        Assert.Equal(total, (int)Global.Instance.totalGold);
+        Global saved = Saved();
+        Assert.Equal(total, (int)saved.totalGold);
+        Assert.Empty(saved.GetItems());
+    }
+
+    [Fact]
+    public void DailyBoxOpensOnlyWithTheServersTimeAndRecharges()
+    {
+        GotoMainMenu();
+        EtcRows();
+        DailyBoxPanel box = MainMenuManager.Instance.dailyBoxPanel;
+        Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
+
+        // No time server: the game's network error, and the box stays shut.
+        box.dailyBoxButton.onClick.Invoke();
+        Assert.True(RunUntil(() => SystemPopup.gameObject.activeSelf));
+        Assert.Equal(GameData.Instance.texts["Popup_NetworkError"], SystemPopup.descriptionText.text);
+        Confirm(SystemPopup);
+        Assert.Equal(0, (int)Global.Instance.totalDailyBoxCount);
+
+        TimeServer.Start();
+        try
+        {
+            // The first box: its platinum and gold, shown one popup after another (the box's animation ends first).
+            box.dailyBoxButton.onClick.Invoke();
+            Assert.True(RunUntil(() => Global.Instance.totalDailyBoxCount == 1));
+            Assert.True(RunUntil(() => Popups.dailyBoxResourcePopupPanel.gameObject.activeSelf, 200));
+            Assert.Equal("10", Popups.dailyBoxResourcePopupPanel.countText.text);
+            Confirm(Popups.dailyBoxResourcePopupPanel);
+            Assert.Equal("1000", Popups.dailyBoxResourcePopupPanel.countText.text);
+            Confirm(Popups.dailyBoxResourcePopupPanel);
+            Assert.Equal(1000, (int)Global.Instance.totalGold);
+            Assert.Equal(10, (int)Global.Instance.platinumCoin);
+            Assert.Equal(0, (int)Global.Instance.SetAndGetDailyBoxCount());
+
+            // A charge period later there is a box again: this one gives the return gold.
+            AskTimeServer(TimeSpan.FromSeconds(GameData.Instance.m_etcInfo.dailyBoxChargeTime));
+            Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
+            box.dailyBoxButton.onClick.Invoke();
+            Assert.True(RunUntil(() => Global.Instance.totalDailyBoxCount == 2));
+            Assert.Equal(1100, (int)Global.Instance.totalGold);
+            Assert.Equal(1100, (int)Saved().totalGold);
+        }
+        finally
+        {
+            TimeServer.Stop();
+        }
+    }
+
+    [Fact]
+    public void SchematicShopRefreshesForGoldOnlyWhenThePlayerHasEnoughAndSellsPiecesForPlatinum()
+    {
+        GotoMainMenu();
+        EtcRows();
+        // The schematic shop opens after this stage's dialogue (a row that the shipped MenuDialogues lack).
+        GameData.Instance.m_dicMenuDialogue["ClearStageUlrich"] = new MenuDialogueInfo[0];
+        Global.Instance.AddNewMenuDialogue("ClearStageUlrich");
+        WeaponBuyPanel shop = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>();
+        Show(shop);
+        SchematicBuyPanel schematics = shop.GetComponentInChildren<SchematicBuyPanel>();
+        Assert.NotEmpty(Global.Instance.GetShopSchematics());
+
+        int price = GameData.Instance.m_etcInfo.refreshSchematicShopGold;
+        Global.Instance.IncreaseTotalGold(price - 1);
+        schematics.OnRefreshButtonEvent();
+        EngineLoop.RunFrames(5);
+        Assert.False(schematics.refreshButton.interactable);
+        Assert.False(Popups.normalPopupPanel.gameObject.activeSelf);
+
+        Global.Instance.IncreaseTotalGold(1);
+        schematics.OnRefreshButtonEvent();
+        EngineLoop.RunFrames(5);
+        Confirm(Popups.normalPopupPanel);
+        Assert.Equal(0, (int)Global.Instance.totalGold);
+
+        // An offer's button: its price in platinum.
+        SchematicItemInfo offer = Array.Find(schematics.GetComponentsInChildren<SchematicItemInfo>(), i => i.gameObject.name.StartsWith("schematicItemPanelPrefab"));
+        string weaponId = Global.Instance.GetShopSchematics().Keys.First();
+        int cost = Global.Instance.GetCoinCostBuySchematic(weaponId);
+        Global.Instance.IncreasePlatinumCoin(cost);
+        offer.OnButtonClick();
+        EngineLoop.RunFrames(5);
+        Confirm(Popups.costCoinPopupPanel);
+        Assert.Equal(0, (int)Global.Instance.platinumCoin);
+        Assert.Equal(1, (int)Global.Instance.GetItemCount(weaponId));
+        Global saved = Saved();
+        Assert.Equal(1, (int)saved.GetItemCount(weaponId));
+        Assert.Equal(1, (int)saved.GetShopSchematics()[weaponId].buyCount);
+    }
+
+    [Fact]
+    public void ShortFuelIsChargedWithPlatinumWhileItsAdGrantsNothing()
+    {
+        GotoMainMenu();
+        StartStoreAndAds();
+        // A level's fuel and a stage's cost, as the Levels and Stages tables give them (the data's part).
+        GameData.Instance.m_dicLevel[Global.Instance.level].maxFuel = 5;
+        GameData.Instance.m_dicStage["Waltz"].energyCost = 5;
+        Assert.Equal(0, (int)Global.Instance.GetFuel());
+
+        // The stage's enter button with too little fuel: the charge popup.
+        MainMenuManager.Instance.StageSelected("Waltz");
+        EngineLoop.RunFrames(5);
+        Popups.stageEnterPopupPanel.confirmButton.onClick.Invoke();
+        EngineLoop.RunFrames(5);
+        ChargeFuelPopupPanel charge = Popups.chargeFuelPopupPanel;
+        Assert.True(charge.gameObject.activeSelf && charge.adGroup.activeSelf);
+        charge.OnWatchedAd();
+        EngineLoop.RunFrames(30);
+        Assert.Equal(GameData.Instance.texts["Popup_AdIsNotReady"], SystemPopup.descriptionText.text);
+        Assert.Equal(0, (int)Global.Instance.GetFuel());
+        Confirm(SystemPopup);
+
+        // Without the platinum the cash shop opens instead.
+        Confirm(charge);
+        Assert.True(GlobalUi.Instance.globalPopup.cashShopPopupPanel.gameObject.activeSelf);
+        Assert.Equal(0, (int)Global.Instance.GetFuel());
+
+        Global.Instance.IncreasePlatinumCoin(GameData.Instance.m_etcInfo.fuelChargePerCoin);
+        Popups.stageEnterPopupPanel.confirmButton.onClick.Invoke();
+        EngineLoop.RunFrames(5);
+        Confirm(charge);
+        Assert.Equal(0, (int)Global.Instance.platinumCoin);
+        Assert.Equal(5, (int)Global.Instance.GetFuel());
+        Global saved = Saved();
+        GameData.Instance.m_dicLevel[saved.level].maxFuel = 5;
+        Assert.Equal(0, (int)saved.platinumCoin);
+        Assert.Equal(5, (int)saved.GetFuel());
+    }
+
+    [Fact]
+    public void StorePurchasesAnsweredUnpaidAndCartridgeAdsGrantNothing()
+    {
+        TimeServer.Start();
+        try
+        {
+            GotoMainMenu();
+            Assert.True(RunUntil(() => UnbiasedTime.Instance.ntpTimeOffset != null));
+            StartStoreAndAds();
+            GlobalPopup global = GlobalUi.Instance.globalPopup;
+            string failed = GameData.Instance.texts["Popup_PurchasingFail"];
+
+            // A coin product's button in the cash shop.
+            MainMenuManager.Instance.OnCashShopPopup();
+            EngineLoop.RunFrames(5);
+            global.cashShopPopupPanel.GetComponentsInChildren<PurchaseCoinPanel>().First(p => p.GetType() == typeof(PurchaseCoinPanel))
+                .GetComponent<Button>().onClick.Invoke();
+            Assert.True(RunUntil(() => SystemPopup.gameObject.activeSelf));
+            Assert.Equal(failed, SystemPopup.descriptionText.text);
+            Confirm(SystemPopup);
+
+            // Unlimited fuel from the fuel popup, then a pack's popup.
+            Popups.ShowChargeFuelPopup(true);
+            EngineLoop.RunFrames(5);
+            Popups.chargeFuelPopupPanel.OnUnlimitedFuelButtonClick();
+            Assert.True(RunUntil(() => SystemPopup.gameObject.activeSelf));
+            Assert.Equal(failed, SystemPopup.descriptionText.text);
+            Confirm(SystemPopup);
+            global.ShowKillerPackPopupPanel(true);
+            EngineLoop.RunFrames(5);
+            Confirm(global.killerPackPopupPanel);
+            Assert.True(RunUntil(() => SystemPopup.gameObject.activeSelf));
+            Assert.Equal(failed, SystemPopup.descriptionText.text);
+            Confirm(SystemPopup);
+
+            // A bonus stage entered without its cartridge (the arcade room's button): the ad to charge one.
+            Popups.ShowBonusStageEnterPopup("FishingTime");
+            EngineLoop.RunFrames(5);
+            Confirm(Popups.bonusStageEnterPopupPanel);
+            Popups.chargeCartridgePopupPanel.OnWatchedAd();
+            EngineLoop.RunFrames(30);
+            Assert.Equal(GameData.Instance.texts["Popup_AdIsNotReady"], SystemPopup.descriptionText.text);
+
+            Global saved = Saved();
+            Assert.Equal(0, (int)saved.cashCoin);
+            Assert.False(saved.IsUnlimitedFuel());
+            Assert.False(saved.ContainsHelmet("KillerMask"));
+            Assert.Equal(0, (int)saved.GetItemCount(GameData.Instance.m_dicBonusStage["FishingTime"].cartridgeItemId));
+        }
+        finally
+        {
+            TimeServer.Stop();
+        }
     }
 }
