@@ -86,9 +86,6 @@ public class ShopTests : MainMenuTest
     public void ShopWeaponIsBoughtWithPlatinumOnlyWhenThePlayerHasEnough()
     {
         GotoMainMenu();
-        MainMenuManager menu = MainMenuManager.Instance;
-        // As the scene has it.
-        menu.primaryWeaponPanel.isPrimaryWeapon = true;
         WeaponBuyPanel shop = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>();
         ShopWeaponInfo sniper = GameData.Instance.m_dicShopWeapon["Shop_Sniper"];
 

@@ -472,7 +472,7 @@ namespace UnityEngine
                     continue;
                 }
                 Transform parent = IsPopup(f.FieldType) ? PopupControllerOf(component, f) ?? component.transform : component.transform;
-                object value = MakeValue(f.FieldType, f.Name, parent, depth, made, f.DeclaringType);
+                object value = HeldThroughReference(component, f, depth, made) ?? MakeValue(f.FieldType, f.Name, parent, depth, made, f.DeclaringType);
                 if (value != null)
                 {
                     f.SetValue(component, value);
@@ -481,6 +481,54 @@ namespace UnityEngine
             foreach (KeyValuePair<Component, int> blank in made)
             {
                 FillFields(blank.Key, blank.Value);
+            }
+        }
+
+        // In a scene, a holder's only field of a game component type, where one of its other references holds a field of
+        // that type, points there, made under that reference (a panel's weaponInfoPanel beside its secondaryWeaponPanel:
+        // that WeaponPanel's weaponInfoPanel).
+        static object HeldThroughReference(Component holder, FieldInfo field, int depth, List<KeyValuePair<Component, int>> made)
+        {
+            if (s_SceneBlanks == null || depth <= 0 || FieldRules.IsEngineType(field.FieldType) || !typeof(Component).IsAssignableFrom(field.FieldType))
+            {
+                return null;
+            }
+            FieldInfo[] fields = FieldRules.GameSerializedFields(holder.GetType());
+            if (Array.FindAll(fields, g => g.FieldType == field.FieldType).Length > 1)
+            {
+                return null;
+            }
+            foreach (FieldInfo g in fields)
+            {
+                Component held = g != field ? g.GetValue(holder) as Component : null;
+                if (held == null || held == holder || FieldRules.IsEngineType(held.GetType()))
+                {
+                    continue;
+                }
+                foreach (FieldInfo h in FieldRules.GameSerializedFields(held.GetType()))
+                {
+                    if (h.FieldType == field.FieldType)
+                    {
+                        object inner = h.GetValue(held) ?? MakeValue(h.FieldType, h.Name, held.transform, depth, made, h.DeclaringType);
+                        h.SetValue(held, inner);
+                        return inner;
+                    }
+                }
+            }
+            return null;
+        }
+
+        // A blank's bool field is<Word> is set where the field that made the blank is named after that word, as the scene
+        // sets it (primaryWeaponPanel: a WeaponPanel's isPrimaryWeapon).
+        static void SetFlagsNamedBy(Component component, string fieldName)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(component.GetType()))
+            {
+                if (f.FieldType == typeof(bool) && f.Name.Length > 2 && f.Name.StartsWith("is", StringComparison.Ordinal)
+                    && fieldName.StartsWith(char.ToLowerInvariant(f.Name[2]) + f.Name.Substring(3), StringComparison.Ordinal))
+                {
+                    f.SetValue(component, true);
+                }
             }
         }
 
@@ -581,6 +629,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
+                SetFlagsNamedBy(component, name);
                 made.Add(new KeyValuePair<Component, int>(component, depth - 1));
                 if (s_SceneBlanks != null && !FieldRules.IsEngineType(type))
                 {
