@@ -294,13 +294,20 @@ public class ShopTests : MainMenuTest
             Assert.Equal(10, (int)Global.Instance.platinumCoin);
             Assert.Equal(0, (int)Global.Instance.SetAndGetDailyBoxCount());
 
-            // A charge period later there is a box again: this one gives the return gold.
+            // A charge period later there is a box again: this one gives a schematic of each owned shop weapon and
+            // the return gold.
+            Global.Instance.AddWeapon("Sniper");
             AskTimeServer(TimeSpan.FromSeconds(GameData.Instance.m_etcInfo.dailyBoxChargeTime));
             Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
             box.dailyBoxButton.onClick.Invoke();
             Assert.True(RunUntil(() => Global.Instance.totalDailyBoxCount == 2));
-            Assert.Equal(1100, (int)Global.Instance.totalGold);
-            Assert.Equal(1100, (int)Saved().totalGold);
+            Assert.True(RunUntil(() => Popups.dailyBoxSchematicPopupPanel.gameObject.activeSelf, 200));
+            Assert.Equal("1", Popups.dailyBoxSchematicPopupPanel.pieceCountText.text);
+            Confirm(Popups.dailyBoxSchematicPopupPanel);
+            Assert.Equal("100", Popups.dailyBoxResourcePopupPanel.countText.text);
+            Global saved = Saved();
+            Assert.Equal(1100, (int)saved.totalGold);
+            Assert.Equal(1, (int)saved.GetItemCount("Sniper"));
         }
         finally
         {
