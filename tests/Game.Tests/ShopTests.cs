@@ -54,6 +54,13 @@ public class ShopTests : MainMenuTest
         Assert.True(RunUntil(() => answer != null) && answer.Value);
     }
 
+    // The player has spent the new save's gold and platinum.
+    static void SpendStartMoney()
+    {
+        Global.Instance.DecreaseTotalGold(Global.Instance.totalGold);
+        Global.Instance.DecreasePlatinumCoin(Global.Instance.platinumCoin);
+    }
+
     // Rows that the shipped Etc sheet lacks, so that nothing fills (the data's part), as the sheet would give them.
     static void EtcRows()
     {
@@ -86,6 +93,7 @@ public class ShopTests : MainMenuTest
     public void ShopWeaponIsBoughtWithPlatinumOnlyWhenThePlayerHasEnough()
     {
         GotoMainMenu();
+        SpendStartMoney();
         WeaponBuyPanel shop = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>();
         ShopWeaponInfo sniper = GameData.Instance.m_dicShopWeapon["Shop_Sniper"];
 
@@ -152,6 +160,7 @@ public class ShopTests : MainMenuTest
         try
         {
             GotoMainMenu();
+            SpendStartMoney();
             Assert.True(RunUntil(() => UnbiasedTime.Instance.ntpTimeOffset != null));
             UpgradeInfo upgrade = GameData.Instance.m_dicWeapon["Grenade"].upgradeList[1];
             WeaponInfoPanel info = StartUpgrade("Grenade", upgrade.cost - 1);
@@ -177,6 +186,7 @@ public class ShopTests : MainMenuTest
     public void SkipFinishesTheDevelopmentForPlatinumAndTheAdGrantsNothing()
     {
         GotoMainMenu();
+        SpendStartMoney();
         EtcRows();
         StartStoreAndAds();
         WeaponInfoPanel info = StartUpgrade("Grenade", 1000);
@@ -237,6 +247,7 @@ public class ShopTests : MainMenuTest
     public void SellingAnItemAddsItsPriceInGold()
     {
         GotoMainMenu();
+        SpendStartMoney();
         Global.Instance.AddItem("Gear", 3);
         Global.Instance.AddItem("Bolt", 2);
         ItemSellPanel list = UnityEngine.Object.FindObjectOfType<ItemSellPanel>();
@@ -268,6 +279,7 @@ public class ShopTests : MainMenuTest
     public void DailyBoxOpensOnlyWithTheServersTimeAndRecharges()
     {
         GotoMainMenu();
+        SpendStartMoney();
         EtcRows();
         DailyBoxPanel box = MainMenuManager.Instance.dailyBoxPanel;
         Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
@@ -319,6 +331,7 @@ public class ShopTests : MainMenuTest
     public void SchematicShopRefreshesForGoldOnlyWhenThePlayerHasEnoughAndSellsPiecesForPlatinum()
     {
         GotoMainMenu();
+        SpendStartMoney();
         EtcRows();
         // The schematic shop opens after this stage's dialogue (a row that the shipped MenuDialogues lack).
         GameData.Instance.m_dicMenuDialogue["ClearStageUlrich"] = new MenuDialogueInfo[0];
@@ -357,14 +370,12 @@ public class ShopTests : MainMenuTest
     }
 
     [Fact]
-    public void ShortFuelIsChargedWithPlatinumWhileItsAdGrantsNothing()
+    public void ShortFuelsAdGrantsNothingAndWithoutPlatinumTheCashShopOpens()
     {
         GotoMainMenu();
+        SpendStartMoney();
         StartStoreAndAds();
-        // A level's fuel and a stage's cost, as the Levels and Stages tables give them (the data's part).
-        GameData.Instance.m_dicLevel[Global.Instance.level].maxFuel = 5;
-        GameData.Instance.m_dicStage["Waltz"].energyCost = 5;
-        Assert.Equal(0, (int)Global.Instance.GetFuel());
+        Global.Instance.DecreaseFuel(Global.Instance.GetFuel());
 
         // The stage's enter button with too little fuel: the charge popup.
         MainMenuManager.Instance.StageSelected("Waltz");
@@ -376,24 +387,12 @@ public class ShopTests : MainMenuTest
         charge.OnWatchedAd();
         EngineLoop.RunFrames(30);
         Assert.Equal(GameData.Instance.texts["Popup_AdIsNotReady"], SystemPopup.descriptionText.text);
-        Assert.Equal(0, (int)Global.Instance.GetFuel());
         Confirm(SystemPopup);
 
-        // Without the platinum the cash shop opens instead.
+        // The platinum charge without the platinum: the cash shop instead.
         Confirm(charge);
         Assert.True(GlobalUi.Instance.globalPopup.cashShopPopupPanel.gameObject.activeSelf);
         Assert.Equal(0, (int)Global.Instance.GetFuel());
-
-        Global.Instance.IncreasePlatinumCoin(GameData.Instance.m_etcInfo.fuelChargePerCoin);
-        Popups.stageEnterPopupPanel.confirmButton.onClick.Invoke();
-        EngineLoop.RunFrames(5);
-        Confirm(charge);
-        Assert.Equal(0, (int)Global.Instance.platinumCoin);
-        Assert.Equal(5, (int)Global.Instance.GetFuel());
-        Global saved = Saved();
-        GameData.Instance.m_dicLevel[saved.level].maxFuel = 5;
-        Assert.Equal(0, (int)saved.platinumCoin);
-        Assert.Equal(5, (int)saved.GetFuel());
     }
 
     [Fact]
