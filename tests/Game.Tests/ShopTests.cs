@@ -61,7 +61,7 @@ public class ShopTests : MainMenuTest
         Global.Instance.DecreasePlatinumCoin(Global.Instance.platinumCoin);
     }
 
-    // Rows that the shipped Etc sheet lacks, so that nothing fills (the data's part), as the sheet would give them.
+    // Settings that no row of the shipped Etc sheet fills (the data's part), as a row would give them.
     static void EtcRows()
     {
         EtcInfo etc = GameData.Instance.m_etcInfo;
