@@ -472,7 +472,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                object value = MakeValue(f.FieldType, f.Name, component.transform, depth, made, f.DeclaringType);
+                Transform parent = IsPopup(f.FieldType) ? PopupControllerOf(component, f) ?? component.transform : component.transform;
+                object value = HeldThroughReference(component, f, depth, made) ?? MakeValue(f.FieldType, f.Name, parent, depth, made, f.DeclaringType);
                 if (value != null)
                 {
                     f.SetValue(component, value);
@@ -482,6 +483,87 @@ namespace UnityEngine
             {
                 FillFields(blank.Key, blank.Value);
             }
+        }
+
+        // In a scene, a holder's only field of a game component type, where one of its other references holds a field of
+        // that type, points there, made under that reference (a panel's weaponInfoPanel beside its secondaryWeaponPanel:
+        // that WeaponPanel's weaponInfoPanel).
+        static object HeldThroughReference(Component holder, FieldInfo field, int depth, List<KeyValuePair<Component, int>> made)
+        {
+            if (s_SceneBlanks == null || depth <= 0 || FieldRules.IsEngineType(field.FieldType) || !typeof(Component).IsAssignableFrom(field.FieldType))
+            {
+                return null;
+            }
+            FieldInfo[] fields = FieldRules.GameSerializedFields(holder.GetType());
+            if (Array.FindAll(fields, g => g.FieldType == field.FieldType).Length > 1)
+            {
+                return null;
+            }
+            foreach (FieldInfo g in fields)
+            {
+                Component held = g != field ? g.GetValue(holder) as Component : null;
+                if (held == null || held == holder || FieldRules.IsEngineType(held.GetType()))
+                {
+                    continue;
+                }
+                foreach (FieldInfo h in FieldRules.GameSerializedFields(held.GetType()))
+                {
+                    if (h.FieldType == field.FieldType)
+                    {
+                        object inner = h.GetValue(held) ?? MakeValue(h.FieldType, h.Name, held.transform, depth, made, h.DeclaringType);
+                        h.SetValue(held, inner);
+                        return inner;
+                    }
+                }
+            }
+            return null;
+        }
+
+        // A blank's bool field is<Word> is set where the field that made the blank is named after that word, as the scene
+        // sets it (primaryWeaponPanel: a WeaponPanel's isPrimaryWeapon).
+        static void SetFlagsNamedBy(Component component, string fieldName)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(component.GetType()))
+            {
+                if (f.FieldType == typeof(bool) && f.Name.Length > 2 && f.Name.StartsWith("is", StringComparison.Ordinal)
+                    && fieldName.StartsWith(char.ToLowerInvariant(f.Name[2]) + f.Name.Substring(3), StringComparison.Ordinal))
+                {
+                    f.SetValue(component, true);
+                }
+            }
+        }
+
+        // A popup stands under the popup controller that shows it: of its holder's PopupController fields, the one named
+        // after the first word of the [Header] above the popup's field ("Upper Popups": upperPopupController), else the
+        // only one.
+        static Transform PopupControllerOf(Component holder, FieldInfo popupField)
+        {
+            FieldInfo[] fields = FieldRules.GameSerializedFields(holder.GetType());
+            string header = string.Empty;
+            foreach (FieldInfo f in fields)
+            {
+                HeaderAttribute h = (HeaderAttribute)Attribute.GetCustomAttribute(f, typeof(HeaderAttribute));
+                header = h != null ? h.header : header;
+                if (f == popupField)
+                {
+                    break;
+                }
+            }
+            string name = header.Split(' ')[0].ToLowerInvariant() + "PopupController";
+            List<Component> controllers = new List<Component>();
+            foreach (FieldInfo f in fields)
+            {
+                Component c = f.FieldType.Name == "PopupController" ? f.GetValue(holder) as Component : null;
+                if (c != null && f.Name == name)
+                {
+                    return c.transform;
+                }
+                if (c != null)
+                {
+                    controllers.Add(c);
+                }
+            }
+            return controllers.Count == 1 ? controllers[0].transform : null;
         }
 
         static object MakeValue(Type type, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made, Type owner)
@@ -579,6 +661,7 @@ namespace UnityEngine
             {
                 return null;
             }
+            SetFlagsNamedBy(component, name);
             made.Add(new KeyValuePair<Component, int>(component, depth - 1));
             GiveBlankSprite(component);
             if (IsPopup(type))
