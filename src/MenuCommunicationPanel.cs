@@ -456,7 +456,7 @@ public class MenuCommunicationPanel : MonoBehaviour
 		}
 		else 
 		{
-			communicationController.StartTextBalloon(info.Category, info.characterName, originalString, info.shakeType);
+			communicationController.StartTextBalloon(info.characterName, info.characterExpression, originalString, info.shakeType);
 			
 			// Display time grows with text length: 3s per 40 characters, clamped to 0.05..3s. A
 			// 20-character line gives 1.5s; 100 characters would give 7.5s, clamped to 3s.

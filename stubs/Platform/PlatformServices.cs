@@ -1,7 +1,7 @@
 // Stand-in for the phone's platform services behind the game's NativeManager (Google Play Games
 // sign-in, achievements, leaderboards and saved games; the Play licensing service; local
 // notifications): a device with no signed-in account. Sign-in answers not connected, the licence
-// check always refuses, and scheduled notifications are only recorded.
+// check always refuses, and scheduled notifications are only recorded and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,6 +36,7 @@ public static class PlatformServices
 
     public static void ScheduleNotification(string title, string message, int secondsFromNow)
     {
+        Debug.Log("[Platform] notification in " + secondsFromNow + " s: " + title + ": " + message);
         ScheduledNotifications.Add(new Notification { title = title, message = message, secondsFromNow = secondsFromNow });
     }
 

@@ -68,20 +68,42 @@ public static class Program
             case "scene":
                 PrintScene();
                 return true;
+            case "key":
+                KeyCode key;
+                if (words.Length < 2 || !Enum.TryParse(words[1], out key))
+                {
+                    Console.WriteLine("> usage: key NAME (the back key is Escape)");
+                    return true;
+                }
+                Input.ReleaseKey(key);
+                EngineLoop.Step();
+                Console.WriteLine("> released " + key + ", scene " + SceneManager.GetActiveScene().name);
+                return true;
             default:
-                Console.WriteLine("> unknown command: " + words[0] + " (frames N, send Type Method [arg], scene, quit)");
+                Console.WriteLine("> unknown command: " + words[0] + " (frames N, send Type Method [arg], key NAME, scene, quit)");
                 return true;
         }
     }
 
-    // What SendMessage does, on the first active component of that type.
+    // What SendMessage does, on the first active component of that type, or on the component that it holds in a field
+    // ("Type.field": a touch on one of a panel's widgets, such as a toggle, or one of several buttons of one class).
     public static string Send(string typeName, string methodName, string arg)
     {
+        string[] path = typeName.Split('.');
         Component target = UnityEngine.Object.FindObjectsOfType<Component>()
-            .FirstOrDefault(c => c.GetType().Name == typeName && c.gameObject.activeInHierarchy);
+            .FirstOrDefault(c => c.GetType().Name == path[0] && c.gameObject.activeInHierarchy);
         if (target == null)
         {
-            return "no active " + typeName;
+            return "no active " + path[0];
+        }
+        for (int i = 1; i < path.Length && target != null; i++)
+        {
+            FieldInfo field = target.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            target = field == null ? null : field.GetValue(target) as Component;
+        }
+        if (target == null)
+        {
+            return typeName + " holds no component";
         }
         MethodInfo method = null;
         for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)

@@ -285,7 +285,8 @@ namespace UnityEngine
                     }
                 }
             }
-            return m_IsPlaceholder && activeInHierarchy ? Placeholder.AddMissing(this, type) : null;
+            // A root has nothing above it (a clone the game parents afterwards): Unity's answer, null.
+            return m_IsPlaceholder && activeInHierarchy && m_Transform.m_Parent != null ? Placeholder.AddMissing(this, type) : null;
         }
 
         public T GetComponentInParent<T>()

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -86,21 +87,31 @@ namespace UnityEngine
         // A scene's objects: all are built and filled before any Awake, as a scene's objects are deserialized first.
         // An entry "A+B" is one object carrying both components (a manager that reads another from its own object).
         // A field of the class of one of them (or of a live root object) refers to that object, not to a blank copy.
+        // An entry "Holder.field=A" (the path may go on through the holder's filled fields) is put in that field of the
+        // scene object carrying Holder: a GameObject field gets the object, hidden (a panel that the holder shows), any
+        // other field A's component.
         internal static List<GameObject> CreateMany(IEnumerable<string> names)
         {
             List<GameObject> made = new List<GameObject>();
+            List<KeyValuePair<string, GameObject>> placed = new List<KeyValuePair<string, GameObject>>();
             Lifecycle.s_Defer++;
             s_SceneBlanks = new List<SceneBlank>();
             try
             {
                 List<Component> components = new List<Component>();
-                foreach (string entry in names)
+                foreach (string name in names)
                 {
+                    int equals = name.IndexOf('=');
+                    string entry = name.Substring(equals + 1);
                     // "A+B": one object named A carrying the game components A and B.
                     string[] parts = entry.Split('+');
                     Component component;
                     GameObject go = BuildEmpty(parts[0], out component);
                     made.Add(go);
+                    if (equals > 0)
+                    {
+                        placed.Add(new KeyValuePair<string, GameObject>(name.Substring(0, equals), go));
+                    }
                     if (component != null)
                     {
                         components.Add(component);
@@ -118,6 +129,10 @@ namespace UnityEngine
                 {
                     FillFields(component, FillDepth);
                 }
+                foreach (KeyValuePair<string, GameObject> place in placed)
+                {
+                    Place(place.Key.Split('.'), place.Value, components);
+                }
             }
             finally
             {
@@ -129,6 +144,31 @@ namespace UnityEngine
                 Lifecycle.ActivateTree(go);
             }
             return made;
+        }
+
+        // Puts the object in the field at the end of the path, which starts at the scene object carrying the named class;
+        // the blank that the field held goes.
+        static void Place(string[] path, GameObject go, List<Component> components)
+        {
+            object holder = components.Find(c => c.GetType().Name == path[0]);
+            for (int i = 1; holder != null && i < path.Length; i++)
+            {
+                FieldInfo f = holder.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null || i < path.Length - 1)
+                {
+                    holder = f == null ? null : f.GetValue(holder);
+                    continue;
+                }
+                object value = f.GetValue(holder);
+                GameObject blank = value is Component ? ((Component)value).gameObject : value as GameObject;
+                bool hidden = f.FieldType == typeof(GameObject);
+                f.SetValue(holder, hidden ? (object)go : go.GetOwnComponent(f.FieldType));
+                go.m_ActiveSelf = !hidden;
+                if (blank != null && blank.name == path[i] && ReferenceEquals(blank.transform.parent, ((Component)holder).transform))
+                {
+                    Object.DestroyImmediate(blank);
+                }
+            }
         }
 
         // The asset's name: the last part of the path, without an extension.
@@ -322,17 +362,19 @@ namespace UnityEngine
 
         // In a scene, a field of a game component type that another class's field already got a blank for refers to
         // that blank (the one made for a field of the same name first): the scene's objects share their panels. Each
-        // class refers this way to a blank once; its other fields of the type get their own.
+        // class refers this way to a blank once; its other fields of the type get their own. A popup's own parts are its
+        // own: they are neither shared nor share.
         static Component FindSceneBlank(Type type, string name, Type owner)
         {
-            if (s_SceneBlanks == null || FieldRules.IsEngineType(type))
+            if (s_SceneBlanks == null || FieldRules.IsEngineType(type) || IsPopup(owner))
             {
                 return null;
             }
             SceneBlank found = null;
             foreach (SceneBlank blank in s_SceneBlanks)
             {
-                if (type.IsInstanceOfType(blank.component) && !blank.owners.Contains(owner) && (found == null || blank.name == name && found.name != name))
+                if (type.IsInstanceOfType(blank.component) && !blank.owners.Contains(owner) && !blank.owners.Any(IsPopup)
+                    && (found == null || blank.name == name && found.name != name))
                 {
                     found = blank;
                 }
@@ -345,7 +387,8 @@ namespace UnityEngine
             return found.component;
         }
 
-        // A live root object carrying a game component of that type (not for prefabs, which can't refer to scene objects).
+        // A live root object carrying a game component of that type, not of a subclass (not for prefabs, which can't refer
+        // to scene objects).
         static Component FindRootComponent(Type type)
         {
             if (Lifecycle.s_CreatingAsset > 0 || FieldRules.IsEngineType(type))
@@ -357,7 +400,7 @@ namespace UnityEngine
                 if (go.m_Transform.m_Parent == null && !go.m_Destroyed)
                 {
                     Component c = go.GetOwnComponent(type);
-                    if (c != null)
+                    if (c != null && c.GetType() == type)
                     {
                         return c;
                     }

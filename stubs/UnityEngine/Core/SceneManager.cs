@@ -99,8 +99,8 @@ namespace UnityEngine.SceneManagement
         // ---- the scene table
 
         // Adds a scene (the first one registered is build index 0) with the simple names of the game's manager
-        // classes it holds ("A+B": one object with both components); registering a name again replaces its list and
-        // keeps its index.
+        // classes it holds ("A+B": one object with both components; "Holder.field=A": A put in a field of the scene's
+        // Holder object); registering a name again replaces its list and keeps its index.
         public static void RegisterScene(string name, params string[] managerTypeNames)
         {
             string[] managers = managerTypeNames ?? new string[0];

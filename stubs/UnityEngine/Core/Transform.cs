@@ -80,7 +80,14 @@ namespace UnityEngine
 
         public int childCount
         {
-            get { return m_Children.Count; }
+            get { return Current.m_Children.Count; }
+        }
+
+        // A Transform that a RectTransform replaced (a UI component added to its object later) stands for the one the
+        // object has now, as a field that caught it before still means that object.
+        internal Transform Current
+        {
+            get { return m_Destroyed && m_GameObject != null && !ReferenceEquals(m_GameObject.m_Transform, this) ? m_GameObject.m_Transform : this; }
         }
 
         public void SetParent(Transform parent)
@@ -90,11 +97,15 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            Lifecycle.SetParent(this, parent, worldPositionStays);
+            Lifecycle.SetParent(Current, ReferenceEquals(parent, null) ? null : parent.Current, worldPositionStays);
         }
 
         public Transform GetChild(int index)
         {
+            if (!ReferenceEquals(Current, this))
+            {
+                return Current.GetChild(index);
+            }
             if (index >= m_Children.Count && m_GameObject.m_IsPlaceholder)
             {
                 Placeholder.GrowChildren(this, index);
@@ -261,7 +272,7 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator()
         {
-            return new ChildEnumerator(this);
+            return new ChildEnumerator(Current);
         }
 
         static float SafeDivide(float a, float b)

@@ -1,24 +1,38 @@
-// Stand-in for UnityEngine.Input (Unity engine): a phone with nothing pressed.
+// Stand-in for UnityEngine.Input (Unity engine): a phone with nothing pressed but the key that the player or a test
+// releases (the back key is KeyCode.Escape).
 using System;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// Reports no input: nothing here presses a key or a button, touches the screen or moves an axis.
+    /// Reports no touch, button or axis; a key released by ReleaseKey reads as up during the next frame's Update.
     /// </summary>
     public static class Input
     {
+        static KeyCode? s_Released;
+
         static Input()
         {
             multiTouchEnabled = true;
-            EngineLoop.ResetAll += () => multiTouchEnabled = true;
+            EngineLoop.FrameUpdate += () => s_Released = null;
+            EngineLoop.ResetAll += () =>
+            {
+                multiTouchEnabled = true;
+                s_Released = null;
+            };
         }
 
         public static bool multiTouchEnabled { get; set; }
 
+        // A person's release of a key (not a Unity member): GetKeyUp answers true for it in the next frame.
+        public static void ReleaseKey(KeyCode key)
+        {
+            s_Released = key;
+        }
+
         public static bool GetKeyUp(KeyCode key)
         {
-            return false;
+            return s_Released == key;
         }
 
         public static bool GetMouseButtonUp(int button)
