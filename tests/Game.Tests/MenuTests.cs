@@ -21,13 +21,23 @@ public class MenuTests : MainMenuTest
         return popup;
     }
 
-    // The closing door's (or fade's) animation event, then the frames to the next scene.
+    // The closing door's (or fade's) animation event, then the frames to the next scene's load.
     static void ThroughTheDoor(SceneLoader loader, string scene)
     {
         SceneDoorClosingPanel door = loader.closingPanel.gameObject.activeSelf ? loader.closingPanel : loader.fadeOutPanel;
         Assert.True(door.gameObject.activeSelf);
-        door.OnFinishClose();
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == scene));
+        bool loaded = false;
+        Action<Scene, LoadSceneMode> onLoaded = (s, mode) => loaded |= s.name == scene;
+        SceneManager.sceneLoaded += onLoaded;
+        try
+        {
+            door.OnFinishClose();
+            Assert.True(RunUntil(() => loaded));
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoaded;
+        }
         EngineLoop.Step();
     }
 
@@ -269,10 +279,7 @@ public class MenuTests : MainMenuTest
         int japanese = GameData.GetGameLanguageIndex(SystemLanguage.Japanese);
         settings.languageDropdown.value = japanese;
         settings.OnLanguageDropdownValueChange();
-        SceneLoader loader = GlobalUi.Instance.sceneLoader;
-        loader.fadeOutPanel.OnFinishClose();
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "Title"));
-        EngineLoop.Step();
+        ThroughTheDoor(GlobalUi.Instance.sceneLoader, "Title");
 
         Restart();
         LoadGameData();
