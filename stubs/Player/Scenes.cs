@@ -13,6 +13,7 @@ public static class Scenes
         SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
         SceneManager.RegisterScene("Title", "TitleLoadManager", "TitleManager");
         SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager",
+            "ShopMenuPanel", "WeaponBuyPanel", "ItemSellPanel",
             "MainMenuManager.gameModeHorizontalButton=GameModeButton+HorizontalScroller", "GameModeButton.targetGameObject=GameModePanel",
             "MainMenuManager.bossRushHorizontalButton.targetGameObject=BossRushMenuPanel",
             "MainMenuManager.cutSceneHorizontalButton.targetGameObject=CutSceneMenuPanel",
