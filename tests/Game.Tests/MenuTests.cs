@@ -130,7 +130,8 @@ public class MenuTests : MainMenuTest
         Global.Instance.AddStageClearScore("GameMode2", 0f, 0);
         GotoMainMenu();
         int gold = Global.Instance.totalGold;
-        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage;
+        // No Etc row fills the reset's price.
+        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage = 300;
 
         GameModeRow().OnButtonClicked();
         NormalPopupPanel ask = Shown(Popups.upperNormalPopupPanel);
