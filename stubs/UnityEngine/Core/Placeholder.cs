@@ -164,7 +164,7 @@ namespace UnityEngine
                 bool hidden = f.FieldType == typeof(GameObject);
                 f.SetValue(holder, hidden ? (object)go : go.GetOwnComponent(f.FieldType));
                 go.m_ActiveSelf = !hidden;
-                if (blank != null && blank.name == path[i] && ReferenceEquals(blank.transform.parent, ((Component)holder).transform))
+                if (blank != null && blank.name == path[i] && holder is Component && ReferenceEquals(blank.transform.parent, ((Component)holder).transform))
                 {
                     Object.DestroyImmediate(blank);
                 }
