@@ -66,7 +66,11 @@ public class MenuTests : MainMenuTest
     public void ALockedStageIsRefusedWithItsMessage()
     {
         GotoMainMenu();
-        MainMenuManager.Instance.StageSelected("Ulrich");
+        // The scroll's third row, Ulrich, is shown dimmed on a new save.
+        StageInfoPanel row = MainMenuManager.Instance.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>()[2];
+        Assert.Equal(GameData.Instance.texts["StageName_Ulrich"], row.stageNameText.text);
+        Assert.Equal(StageInfoPanel.k_DisableTextColor, row.stageNameText.color);
+        row.GetComponent<Button>().onClick.Invoke();
 
         NormalPopupPanel refusal = Shown(Popups.upperNormalPopupPanel);
         Assert.Equal(GameData.Instance.texts["Popup_BlockEnterStage"], refusal.descriptionText.text);
