@@ -130,10 +130,11 @@ public class StageInfo
 	public int tutorialIndex;
 	public string bossDialogue;
 	/// <summary>
-	/// Gold (the dead body's) and exp given on every clear.
+	/// Gold (the dead body's) and exp given on every clear, and the exp added to the first clear.
 	/// </summary>
 	public int coin;
 	public int exp;
+	public int primaryItemBonusExp;
 	public int gem;
 	public int schematic;
 	public int sachikaCoupon;
@@ -216,7 +217,7 @@ public class StageInfo
 	public string gamePlayerPrefabName;
 	/// <summary>
 	/// No table fills the fields below; they keep their defaults (no forced weapons, no helmet
-	/// requirement, no scenario keys, no bonus exp).
+	/// requirement, no scenario keys).
 	/// </summary>
 	public bool isDirect;
 	public bool isFirstForcedBattle;
@@ -226,7 +227,6 @@ public class StageInfo
 	public string playerEffectName;
 	public string primaryWeaponId;
 	public string secondaryWeaponId;
-	public int primaryItemBonusExp;
 }
 
 /// <summary>
@@ -363,6 +363,9 @@ public class HelmetInfo
 	public string emoticon;
 	public string prefab;
 	public string hud;
+	/// <summary>
+	/// The text id of the helmet's description (the column after icon).
+	/// </summary>
 	public string descriptionTextId;
 	public string effect;
 	public string heegungLevel;
@@ -570,7 +573,7 @@ public class LevelInfo
 	/// </summary>
 	public int goldReward;
 	/// <summary>
-	/// No table fills it.
+	/// Platinum coins given on reaching the level.
 	/// </summary>
 	public int coinReward;
 }
@@ -666,8 +669,8 @@ public class EtcInfo
 	public int userAgreementsUpdateVersion;
 
 	// Rows of the Etc table, in order (rows 5, 11 and 65 are fuelChargeTime, dailyBoxChargeTime
-	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin; rows 66 to 68 are the last
-	// three below).
+	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin; rows 66 on are the fields
+	// from initTotalGold to enableFuelNotificationCount below).
 	public bool showPhrases;
 	public string ten;
 	public int thousand;
@@ -738,17 +741,46 @@ public class EtcInfo
 	public int initTotalGold;
 	public int initPlatinumCoin;
 	public int missionGoldBonus;
+	/// <summary>
+	/// The daily box: the first box's platinum and gold; a later box's platinum (every Nth box, from
+	/// Min to Max), gold (Min to Max, floored to tens) and the size of its schematic and ministone
+	/// pools (blanks pad each pool up to the count).
+	/// </summary>
+	public int first10thGold;
+	public int first10thBluePlatinumCoinCount;
+	public int dailyBoxBluePlatinumGrantRequiredCount;
+	public int dailyBoxBluePlatinumGrantCountMin;
+	public int dailyBoxBluePlatinumGrantCountMax;
+	public int returnGoldMin;
+	public int returnGoldMax;
+	public int schematicReturnProbabilityCount;
+	public int ministoneReturnProbabilityCount;
+	/// <summary>
+	/// A development's skip: seconds of development per platinum coin, and the seconds an ad
+	/// skips.
+	/// </summary>
+	public int gemToSkipSecond;
+	public int weaponDevelopSkipGem;
+	/// <summary>
+	/// The schematic shop: seconds between refreshes, gold for a refresh, and the divisor of a
+	/// piece's platinum price.
+	/// </summary>
+	public int shopSchematicRefreshSeconds;
+	public int refreshSchematicShopGold;
+	public int schematicDiscount;
+	/// <summary>
+	/// Fuel an ad gives, the cartridges a charge shows, and the fuel at or below which going to the
+	/// background schedules the full-tank notification.
+	/// </summary>
+	public int adFuelReward;
+	public int cartridgeChargeCount;
+	public int enableFuelNotificationCount;
 
 	// No Etc row fills the settings below; they keep their defaults (0, false, null). The pack
 	// periods are in seconds.
 	public int maxReviveCount;
 	public int maxReviveCoinCostBonusCount;
-	public int weaponDevelopSkipGem;
-	public int gemToSkipSecond;
 	public bool readForeignSaves;
-	public int schematicDiscount;
-	public int shopSchematicRefreshSeconds;
-	public int refreshSchematicShopGold;
 	public int rookiePackDelayTime;
 	public int rookiePackPeriod;
 	public int diegoPackDelayTime;
@@ -766,18 +798,6 @@ public class EtcInfo
 	public string ItalianCSWebUrl;
 	public string SpanishCSWebUrl;
 	public string PortugueseCSWebUrl;
-	public int cartridgeChargeCount;
-	public int adFuelReward;
 	public int goldToResetGameModeStage;
-	public int enableFuelNotificationCount;
 	public float ItemFallRandomPercent;
-	public int first10thGold;
-	public int first10thBluePlatinumCoinCount;
-	public int dailyBoxBluePlatinumGrantRequiredCount;
-	public int dailyBoxBluePlatinumGrantCountMin;
-	public int dailyBoxBluePlatinumGrantCountMax;
-	public int returnGoldMin;
-	public int returnGoldMax;
-	public int schematicReturnProbabilityCount;
-	public int ministoneReturnProbabilityCount;
 }

@@ -271,6 +271,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			helmetData.teleportSpeed = rawData[idx++, i];
 			helmetData.resurrectionCount = rawData[idx++, i];
 			helmetData.icon = rawData[idx++, i];
+			helmetData.descriptionTextId = rawData[idx++, i];
 
 			GameData.Instance.m_dicHelmet.Add(id, helmetData);
 		}
@@ -412,6 +413,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.energyCost = int.Parse(rawData[idx++, i]);
 			stageData.exp = int.Parse(rawData[idx++, i]);
 			stageData.coin = int.Parse(rawData[idx++, i]);
+			stageData.primaryItemBonusExp = int.Parse(rawData[idx++, i]);
 			stageData.gameStart = new string[0];
 			stageData.gameStart2 = new string[0];
 			stageData.enemyDie = new string[0];
@@ -503,6 +505,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.damagePenalty = int.Parse(rawData[idx++, i]);
 			gameModeData.noDestroy = bool.Parse(rawData[idx++, i]);
 			gameModeData.energyCost = int.Parse(rawData[idx++, i]);
+			gameModeData.exp = int.Parse(rawData[idx++, i]);
+			gameModeData.coin = int.Parse(rawData[idx++, i]);
+			gameModeData.primaryItemBonusExp = int.Parse(rawData[idx++, i]);
 			gameModeData.rewardItemId = string.Empty;
 			gameModeData.gameStart = new string[0];
 			gameModeData.gameStart2 = new string[0];
@@ -1150,6 +1155,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			levelInfo.start_sachika = int.Parse (rawData [idx++, i]);
 			levelInfo.end_sachika = int.Parse (rawData [idx++, i]);
 			levelInfo.maxFuel = int.Parse (rawData [idx++, i]);
+			levelInfo.coinReward = int.Parse (rawData [idx++, i]);
 			GameData.Instance.m_dicLevel.Add (tableIndex, levelInfo);
 			perLv = levelInfo.currExp;
 		}
@@ -1239,6 +1245,23 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.initTotalGold = int.Parse (rawData [1, lineIndex++]);
 			etcData.initPlatinumCoin = int.Parse (rawData [1, lineIndex++]);
 			etcData.missionGoldBonus = int.Parse (rawData [1, lineIndex++]);
+			etcData.first10thGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.first10thBluePlatinumCoinCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantRequiredCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantCountMin = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantCountMax = int.Parse (rawData [1, lineIndex++]);
+			etcData.returnGoldMin = int.Parse (rawData [1, lineIndex++]);
+			etcData.returnGoldMax = int.Parse (rawData [1, lineIndex++]);
+			etcData.schematicReturnProbabilityCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.ministoneReturnProbabilityCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.gemToSkipSecond = int.Parse (rawData [1, lineIndex++]);
+			etcData.weaponDevelopSkipGem = int.Parse (rawData [1, lineIndex++]);
+			etcData.shopSchematicRefreshSeconds = int.Parse (rawData [1, lineIndex++]);
+			etcData.refreshSchematicShopGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.schematicDiscount = int.Parse (rawData [1, lineIndex++]);
+			etcData.adFuelReward = int.Parse (rawData [1, lineIndex++]);
+			etcData.cartridgeChargeCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.enableFuelNotificationCount = int.Parse (rawData [1, lineIndex++]);
 			foreach (var level in GameData.Instance.m_dicLevel.Values) {
 				level.goldReward = etcData.levelUpRewardGold;
 			}

@@ -21,7 +21,7 @@ public class DataTests : GameTest
             d.m_dicChapter.Count, d.m_dicStage.Count, d.m_dicGameMode.Count, d.m_dicBossRush.Count, d.m_dicDialogue.Count,
             d.m_dicStage["Waltz"].failMessage.Length, d.m_dicMenuDialogue.Count, d.shopMessageCount.Length, d.radioDialogues.Count,
             d.mandatoryRadioDialogues.Count, d.m_dicShopWeapon.Count, d.m_dicAchievement.Count, d.items.Count, d.m_dicBonusStage.Count,
-            d.m_dicItemDrop.Count, d.m_dicMission.Count, d.m_dicLevel.Count, d.m_etcInfo.missionGoldBonus);
+            d.m_dicItemDrop.Count, d.m_dicMission.Count, d.m_dicLevel.Count, d.m_etcInfo.enableFuelNotificationCount);
     }
 
     [Fact]
@@ -58,9 +58,12 @@ public class DataTests : GameTest
         Assert.Equal("Ach_Completed", d.m_dicAchievement["Ach_Open"].nextAchievementId);
         Assert.Equal("UseWeaponRifle", d.m_dicAchievement["Ach_Confirmed"].completeConditionValue_2);
         Assert.Equal(500, d.m_dicLevel[3].goldReward);
-        // A level's fuel tank; a stage's fuel cost, exp, dead-body gold and helmet; a bonus stage's gold per point.
-        Assert.Equal("6 1 150 150 WhiteTiger 0.1", string.Join(" ", d.m_dicLevel[3].maxFuel, d.m_dicStage["Ulrich"].energyCost,
-            d.m_dicStage["Ulrich"].exp, d.m_dicStage["Ulrich"].coin, d.m_dicStage["Ulrich"].rewardItemId, d.m_dicBonusStage["WitchIdol"].gammeOverScore));
+        // A level's fuel tank and platinum; a stage's fuel cost, exp, dead-body gold, first-clear exp and helmet; a
+        // bonus stage's gold per point; a game mode's exp and dead-body gold; a helmet's description.
+        Assert.Equal("6 1 1 150 150 75 WhiteTiger 0.1 200 200 HelmetDesc_Rookie", string.Join(" ", d.m_dicLevel[3].maxFuel,
+            d.m_dicLevel[3].coinReward, d.m_dicStage["Ulrich"].energyCost, d.m_dicStage["Ulrich"].exp, d.m_dicStage["Ulrich"].coin,
+            d.m_dicStage["Ulrich"].primaryItemBonusExp, d.m_dicStage["Ulrich"].rewardItemId, d.m_dicBonusStage["WitchIdol"].gammeOverScore,
+            d.m_dicGameMode["GameMode2"].exp, d.m_dicGameMode["GameMode2"].coin, d.m_dicHelmet["Rookie"].descriptionTextId));
     }
 
     [Fact]

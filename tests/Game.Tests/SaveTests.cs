@@ -71,7 +71,8 @@ public class SaveTests : GameTest
         Restart();
         g = Start();
         Assert.Equal(gold, (int)g.totalGold);
-        Assert.Equal(GameData.Instance.m_etcInfo.initPlatinumCoin + 7, (int)g.platinumCoin);
+        // The new save's platinum, the level-up's reward and the 7 added.
+        Assert.Equal(GameData.Instance.m_etcInfo.initPlatinumCoin + GameData.Instance.m_dicLevel[2].coinReward + 7, (int)g.platinumCoin);
         Assert.Equal(2, (int)g.level);
         Assert.Equal(450, (int)g.exp);
         Assert.Equal(chargeTime, g.fuelChargeTime);

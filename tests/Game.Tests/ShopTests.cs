@@ -61,23 +61,6 @@ public class ShopTests : MainMenuTest
         Global.Instance.DecreasePlatinumCoin(Global.Instance.platinumCoin);
     }
 
-    // Settings that no row of the shipped Etc sheet fills (the data's part), as a row would give them.
-    static void EtcRows()
-    {
-        EtcInfo etc = GameData.Instance.m_etcInfo;
-        etc.first10thGold = 1000;
-        etc.first10thBluePlatinumCoinCount = 10;
-        etc.dailyBoxBluePlatinumGrantRequiredCount = 10;
-        etc.returnGoldMin = 100;
-        etc.returnGoldMax = 100;
-        etc.schematicReturnProbabilityCount = 1;
-        etc.ministoneReturnProbabilityCount = 1;
-        etc.gemToSkipSecond = 30;
-        etc.shopSchematicRefreshSeconds = 3600;
-        etc.refreshSchematicShopGold = 100;
-        etc.schematicDiscount = 2;
-    }
-
     // Behind the licence, the loading sequence starts the store and the ads (GlobalUi.OnInitPlatformRelatives).
     static void StartStoreAndAds()
     {
@@ -187,7 +170,6 @@ public class ShopTests : MainMenuTest
     {
         GotoMainMenu();
         SpendStartMoney();
-        EtcRows();
         StartStoreAndAds();
         WeaponInfoPanel info = StartUpgrade("Grenade", 1000);
         OpenMenu();
@@ -280,8 +262,8 @@ public class ShopTests : MainMenuTest
     {
         GotoMainMenu();
         SpendStartMoney();
-        EtcRows();
         DailyBoxPanel box = MainMenuManager.Instance.dailyBoxPanel;
+        EtcInfo etc = GameData.Instance.m_etcInfo;
         Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
 
         // No time server: the game's network error, and the box stays shut.
@@ -298,16 +280,16 @@ public class ShopTests : MainMenuTest
             box.dailyBoxButton.onClick.Invoke();
             Assert.True(RunUntil(() => Global.Instance.totalDailyBoxCount == 1));
             Assert.True(RunUntil(() => Popups.dailyBoxResourcePopupPanel.gameObject.activeSelf, 200));
-            Assert.Equal("10", Popups.dailyBoxResourcePopupPanel.countText.text);
+            Assert.Equal(etc.first10thBluePlatinumCoinCount.ToString(), Popups.dailyBoxResourcePopupPanel.countText.text);
             Confirm(Popups.dailyBoxResourcePopupPanel);
-            Assert.Equal("1000", Popups.dailyBoxResourcePopupPanel.countText.text);
+            Assert.Equal(etc.first10thGold.ToString(), Popups.dailyBoxResourcePopupPanel.countText.text);
             Confirm(Popups.dailyBoxResourcePopupPanel);
-            Assert.Equal(1000, (int)Global.Instance.totalGold);
-            Assert.Equal(10, (int)Global.Instance.platinumCoin);
+            Assert.Equal(etc.first10thGold, (int)Global.Instance.totalGold);
+            Assert.Equal(etc.first10thBluePlatinumCoinCount, (int)Global.Instance.platinumCoin);
             Assert.Equal(0, (int)Global.Instance.SetAndGetDailyBoxCount());
 
             // A charge period later there is a box again: this one gives a schematic of each owned shop weapon and
-            // the return gold.
+            // the return gold, drawn between its bounds.
             Global.Instance.AddWeapon("Sniper");
             AskTimeServer(TimeSpan.FromSeconds(GameData.Instance.m_etcInfo.dailyBoxChargeTime));
             Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
@@ -316,9 +298,10 @@ public class ShopTests : MainMenuTest
             Assert.True(RunUntil(() => Popups.dailyBoxSchematicPopupPanel.gameObject.activeSelf, 200));
             Assert.Equal("1", Popups.dailyBoxSchematicPopupPanel.pieceCountText.text);
             Confirm(Popups.dailyBoxSchematicPopupPanel);
-            Assert.Equal("100", Popups.dailyBoxResourcePopupPanel.countText.text);
+            int returnGold = int.Parse(Popups.dailyBoxResourcePopupPanel.countText.text);
+            Assert.InRange(returnGold, etc.returnGoldMin, etc.returnGoldMax);
             Global saved = Saved();
-            Assert.Equal(1100, (int)saved.totalGold);
+            Assert.Equal(etc.first10thGold + returnGold, (int)saved.totalGold);
             Assert.Equal(1, (int)saved.GetItemCount("Sniper"));
         }
         finally
@@ -332,9 +315,7 @@ public class ShopTests : MainMenuTest
     {
         GotoMainMenu();
         SpendStartMoney();
-        EtcRows();
-        // The schematic shop opens after this stage's dialogue (a row that the shipped MenuDialogues lack).
-        GameData.Instance.m_dicMenuDialogue["ClearStageUlrich"] = new MenuDialogueInfo[0];
+        // The schematic shop opens with this stage's dialogue, which its first clear records.
         Global.Instance.AddNewMenuDialogue("ClearStageUlrich");
         WeaponBuyPanel shop = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>();
         Show(shop);
