@@ -459,7 +459,12 @@ public class MenuTests : MainMenuTest
         LoadGameData();
         LoadSave();
         Global g = Global.Instance;
-        // The rifle's upgrade has just started developing, and the tank is empty.
+        // The daily box is open and its box was just taken; the rifle's upgrade has just started developing, and the
+        // tank is empty.
+        g.AddNewMenuDialogue("ClearStageRifleSoldiers");
+        g.isOpenDailyBoxMenu = true;
+        g.SetAndGetDailyBoxCount();
+        g.DecreaseDailyBox(1);
         WeaponSaveData rifle = g.GetWeapon("Rifle");
         rifle.state = Global.WeaponState.Developing;
         rifle.nextUpgradeCount = 1;
@@ -471,7 +476,11 @@ public class MenuTests : MainMenuTest
         ApplicationManager.Instance.gameObject.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
         int develop = GameData.Instance.m_dicWeapon["Rifle"].upgradeList[1].time;
         int fuel = GameData.Instance.m_etcInfo.fuelChargeTime;
+        int box = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
         var scheduled = PlatformServices.ScheduledNotifications;
+        Assert.Contains(scheduled, n => n.message == GameData.Instance.texts["LocalNotification_DailyBox_Complete"] && n.secondsFromNow > box - 5 && n.secondsFromNow <= box);
+        Assert.Contains(scheduled, n => n.message == GameData.Instance.texts["LocalNotification_DailyBox_FullAfter12"]
+            && n.secondsFromNow > box + 12 * 3600 - 5 && n.secondsFromNow <= box + 12 * 3600);
         Assert.Contains(scheduled, n => n.message == GameData.Instance.texts["LocalNotification_Weapon_Upgrade"] && n.secondsFromNow > develop - 5 && n.secondsFromNow <= develop);
         Assert.Contains(scheduled, n => n.message == GameData.Instance.texts["LocalNotification_Fuel"]
             && n.secondsFromNow > fuel * (maxFuel - 1) && n.secondsFromNow <= fuel * maxFuel);
