@@ -1,5 +1,6 @@
 // The player's scene table: each scene the game loads, with the game's manager classes in it ("A+B": one object
-// carrying both, where a manager reads the other from its own object).
+// carrying both, where a manager reads the other from its own object; "P/A": A under a parent object P; "-A": A starts
+// hidden).
 using UnityEngine.SceneManagement;
 
 public static class Scenes
@@ -14,7 +15,7 @@ public static class Scenes
         SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager");
         SceneManager.RegisterScene("CutScene", "CutSceneLoadManager", "CutSceneManager", "CutScene", "CutSceneNarration", "ChapterTitle", "Cutscene7StaffRoll");
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
-            "CameraManager", "TimeScaleManager", "ExplosionManager", "ComboTextPanel", "CriticalTextPanel", "SocialManager");
+            "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager");
         SceneManager.RegisterScene("GameResult", "GameResultLoadManager+AtlasContainer", "GameResultManager", "GameResultPopupManager");
         SceneManager.RegisterScene("BonusStage", "BonusStageLoadManager+AtlasContainer", "BonusStageManager", "BonusStageController");
         SceneManager.RegisterScene("StaffRoll", "StaffRollLoadManager", "StaffRollManager", "StaffRollController");

@@ -55,7 +55,18 @@ namespace UnityEngine
         // The body on this object or the nearest parent, as Unity attaches colliders.
         public Rigidbody2D attachedRigidbody
         {
-            get { return GetComponentInParent<Rigidbody2D>(); }
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody2D body = (Rigidbody2D)t.gameObject.GetOwnComponent(typeof(Rigidbody2D));
+                    if (body != null)
+                    {
+                        return body;
+                    }
+                }
+                return null;
+            }
         }
 
         // The shape's centre: the transform's position plus the offset, scaled and rotated with the transform.

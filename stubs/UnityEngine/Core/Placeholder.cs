@@ -19,15 +19,16 @@ namespace UnityEngine
         public const int BlankElements = 10;
 
         // When true, GetComponent(s)(InChildren/InParent) of an engine display component (a renderer, AudioSource,
-        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D or a
+        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D, a Rigidbody2D or a
         // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
-        // have carried it. Cameras are never added this way.
+        // have carried it. Cameras and the marks of a map's theme are never added this way, nor a game component that
+        // shares a game base class with one the object carries.
         public static bool AddsMissingEngineComponents = true;
 
         static readonly HashSet<string> s_ArtTypes = new HashSet<string>
         {
             "UnityEngine.Sprite", "UnityEngine.Texture", "UnityEngine.AudioClip", "UnityEngine.Material",
-            "UnityEngine.RuntimeAnimatorController", "UnityEngine.Font"
+            "UnityEngine.RuntimeAnimatorController", "UnityEngine.Font", "UnityEngine.Color"
         };
 
         static readonly HashSet<string> s_AddableEngineTypes = new HashSet<string>
@@ -35,6 +36,10 @@ namespace UnityEngine
             "UnityEngine.Renderer", "UnityEngine.AudioSource", "UnityEngine.AudioLowPassFilter", "UnityEngine.Animator",
             "UnityEngine.ParticleSystem", "UnityEngine.CanvasGroup", "UnityEngine.RectTransform"
         };
+
+        // The game classes that mark a map's theme, which the game asks a map for only to test which it is: a placeholder
+        // map is a plain one, so they are never grown.
+        static readonly HashSet<string> s_ThemeMarks = new HashSet<string> { "ElevatorBgController", "ShootingBgController" };
 
         static readonly Dictionary<string, Type> s_ComponentTypes = new Dictionary<string, Type>();
         // While a scene is built: its blank game components, with the field name that made each and the classes whose
@@ -96,11 +101,13 @@ namespace UnityEngine
                 List<Component> components = new List<Component>();
                 foreach (string entry in names)
                 {
-                    // "A+B": one object named A carrying the game components A and B.
-                    string[] parts = entry.Split('+');
+                    // "P/A": the object A under a parent object P (built the same way); "A+B": one object named A carrying
+                    // the game components A and B; "-A": A starts inactive (the scene keeps it hidden until the code shows it).
+                    int slash = entry.LastIndexOf('/');
+                    string[] parts = entry.Substring(slash + 1).TrimStart('-').Split('+');
                     Component component;
                     GameObject go = BuildEmpty(parts[0], out component);
-                    made.Add(go);
+                    go.m_ActiveSelf = entry[slash + 1] != '-';
                     if (component != null)
                     {
                         components.Add(component);
@@ -113,6 +120,17 @@ namespace UnityEngine
                             components.Add(go.AddComponent(type));
                         }
                     }
+                    if (slash > 0)
+                    {
+                        GameObject parent = BuildEmpty(entry.Substring(0, slash), out component);
+                        if (component != null)
+                        {
+                            components.Add(component);
+                        }
+                        Lifecycle.AttachRaw(go.transform, parent.transform);
+                        go = parent;
+                    }
+                    made.Add(go);
                 }
                 foreach (Component component in components)
                 {
@@ -166,12 +184,22 @@ namespace UnityEngine
             go.m_IsPlaceholder = true;
             Type type = FindComponentType(name);
             component = type != null ? go.AddComponent(type) : null;
-            // "<X>Group" holds as its first child the placeholder of X, carrying the game class named X.
-            Type memberType = name.Length > 5 && name.EndsWith("Group", StringComparison.Ordinal) ? FindComponentType(name.Substring(0, name.Length - 5)) : null;
-            if (memberType != null && !FieldRules.IsEngineType(memberType))
+            // "<X>Group" holds as its first child the placeholder of X, carrying the game class named X, or else the one
+            // named by X's last words ("PeabodyPlayer": Player).
+            Type memberType = null;
+            string member = name.Length > 5 && name.EndsWith("Group", StringComparison.Ordinal) ? name.Substring(0, name.Length - 5) : string.Empty;
+            for (int i = 0; i < member.Length && memberType == null; i++)
             {
-                GameObject member = NewChild(memberType.Name, go.m_Transform);
-                FillFields(member.AddComponent(memberType), FillDepth);
+                if (i == 0 || char.IsUpper(member[i]))
+                {
+                    memberType = FindComponentType(member.Substring(i));
+                    memberType = memberType != null && FieldRules.IsEngineType(memberType) ? null : memberType;
+                }
+            }
+            if (memberType != null)
+            {
+                GameObject memberObject = NewChild(memberType.Name, go.m_Transform);
+                FillFields(memberObject.AddComponent(memberType), FillDepth);
             }
             return go;
         }
@@ -179,7 +207,7 @@ namespace UnityEngine
         internal static Component AddMissing(GameObject go, Type type)
         {
             Type added = AddableType(type);
-            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null)
+            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null || CarriesKin(go, added))
             {
                 return null;
             }
@@ -197,10 +225,12 @@ namespace UnityEngine
                 {
                     FillFields(component, FillDepth);
                 }
-                SpriteRenderer spriteRenderer = component as SpriteRenderer;
-                if (spriteRenderer != null && spriteRenderer.sprite == null)
+                GiveBlankSprite(component);
+                // A grown body is a top-down one: the game moves it, gravity doesn't.
+                Rigidbody2D body = component as Rigidbody2D;
+                if (body != null)
                 {
-                    spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), go.name);
+                    body.gravityScale = 0f;
                 }
             }
             finally
@@ -218,6 +248,37 @@ namespace UnityEngine
                 Lifecycle.ActivateTree(go.m_Transform.m_Children[i].m_GameObject);
             }
             return component;
+        }
+
+        // A blank SpriteRenderer carries a blank sprite named after its object.
+        static void GiveBlankSprite(Component component)
+        {
+            SpriteRenderer spriteRenderer = component as SpriteRenderer;
+            if (spriteRenderer != null && spriteRenderer.sprite == null)
+            {
+                spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), component.gameObject.name);
+            }
+        }
+
+        // An object is one of a kind (one enemy, one player): it grows no game component that shares a game base class
+        // with one it carries.
+        static bool CarriesKin(GameObject go, Type type)
+        {
+            if (FieldRules.IsEngineType(type))
+            {
+                return false;
+            }
+            foreach (Component c in go.m_Components)
+            {
+                for (Type t = c.GetType(); t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+                {
+                    if (!c.m_Destroyed && t.IsAssignableFrom(type))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         // GetComponentsInChildren that finds none on a placeholder: blank children, each carrying one.
@@ -257,12 +318,12 @@ namespace UnityEngine
             {
                 return typeof(BoxCollider2D);
             }
-            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || typeof(Camera).IsAssignableFrom(type)
+            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || typeof(Camera).IsAssignableFrom(type) || s_ThemeMarks.Contains(type.Name)
                 || typeof(Transform).IsAssignableFrom(type) && type != typeof(RectTransform))
             {
                 return null;
             }
-            if (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI" || typeof(Collider2D).IsAssignableFrom(type))
+            if (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI" || typeof(Collider2D).IsAssignableFrom(type) || type == typeof(Rigidbody2D))
             {
                 return type;
             }
@@ -274,6 +335,12 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        // A blank element of art: a blank asset, or a clear colour.
+        static object BlankArt(Type type, string name)
+        {
+            return type.IsValueType ? Activator.CreateInstance(type) : AssetFactory.Blank(type, name);
         }
 
         static bool IsArt(Type type)
@@ -315,6 +382,18 @@ namespace UnityEngine
                 if (c != null)
                 {
                     return c;
+                }
+            }
+            return null;
+        }
+
+        static Transform FindAncestorNamed(string name, Transform from)
+        {
+            for (Transform t = from.m_Parent; t != null; t = t.m_Parent)
+            {
+                if (t.m_GameObject.name == name)
+                {
+                    return t;
                 }
             }
             return null;
@@ -499,7 +578,7 @@ namespace UnityEngine
                 Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : 0);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    array.SetValue(AssetFactory.Blank(element, name + i), i);
+                    array.SetValue(BlankArt(element, name + i), i);
                 }
                 return array;
             }
@@ -509,13 +588,29 @@ namespace UnityEngine
                 Type element = type.GetGenericArguments()[0];
                 for (int i = 0; IsArt(element) && i < BlankElements; i++)
                 {
-                    list.Add(AssetFactory.Blank(element, name + i));
+                    list.Add(BlankArt(element, name + i));
                 }
                 return list;
+            }
+            if (type == typeof(AnimationCurve))
+            {
+                // A blank curve rises straight from 0 to 1 in one second.
+                Keyframe start = new Keyframe();
+                Keyframe end = new Keyframe();
+                end.time = end.value = start.outTangent = end.inTangent = 1f;
+                AnimationCurve curve = new AnimationCurve();
+                curve.keys = new[] { start, end };
+                return curve;
             }
             if (depth <= 0)
             {
                 return null;
+            }
+            // A reference named as an object above the owner (a camera's "cameraParent") is that object.
+            Transform above = FindAncestorNamed(name, parent);
+            if (above != null && (type == typeof(GameObject) || type == typeof(Transform)))
+            {
+                return type == typeof(GameObject) ? (object)above.m_GameObject : above;
             }
             if (type == typeof(GameObject))
             {
@@ -547,6 +642,7 @@ namespace UnityEngine
                 {
                     return null;
                 }
+                GiveBlankSprite(component);
                 made.Add(new KeyValuePair<Component, int>(component, depth - 1));
                 if (s_SceneBlanks != null && !FieldRules.IsEngineType(type))
                 {

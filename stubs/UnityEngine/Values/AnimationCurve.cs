@@ -1,13 +1,15 @@
-// Stand-in for UnityEngine.AnimationCurve (Unity engine): keys sorted by time, evaluated by Hermite interpolation with their tangents; clamped outside the keys.
+// Stand-in for UnityEngine.AnimationCurve (Unity engine): keys sorted by time, evaluated by Hermite interpolation with their tangents; clamped outside the keys; serialized (copied by Instantiate) with its keys.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
+    [Serializable]
     public class AnimationCurve : IEquatable<AnimationCurve>
     {
-        private readonly List<Keyframe> m_Keys = new List<Keyframe>();
+        [SerializeField]
+        private List<Keyframe> m_Keys = new List<Keyframe>();
 
         public AnimationCurve()
         {
