@@ -64,7 +64,7 @@ public class BounceCannon : SecondaryWeaponObject {
 
 		var baseObject = other.GetComponentInParent<BaseObject>();
 		// Shells never hit the player who fired them.
-		if (baseObject == StageManager.Instance.playerObject) {
+		if (baseObject == StageManager.Instance.playerObject.GetComponent<Player>()) {
 			return;
 		}
 		if (baseObject != null) {

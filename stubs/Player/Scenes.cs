@@ -15,7 +15,7 @@ public static class Scenes
         SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager");
         SceneManager.RegisterScene("CutScene", "CutSceneLoadManager", "CutSceneManager", "CutScene", "CutSceneNarration", "ChapterTitle", "Cutscene7StaffRoll");
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
-            "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager");
+            "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager[HitExplosion,MovingExplosion,TrailExplosion,CircleExplosion,CircleExplosion_Small,BigCircleExplosion,StickBombExplosion,SubLargeExplosion,SubSmallExplosion]", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager");
         SceneManager.RegisterScene("GameResult", "GameResultLoadManager+AtlasContainer", "GameResultManager", "GameResultPopupManager");
         SceneManager.RegisterScene("BonusStage", "BonusStageLoadManager+AtlasContainer", "BonusStageManager", "BonusStageController");
         SceneManager.RegisterScene("StaffRoll", "StaffRollLoadManager", "StaffRollManager", "StaffRollController");

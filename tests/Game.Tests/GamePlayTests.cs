@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -29,10 +30,12 @@ public abstract class GamePlayTest : GameTest
         }
     }
 
-    protected static void EnterStage(string stageId)
+    // setup: what the save holds before entering (equipped weapons, cleared stages).
+    protected static void EnterStage(string stageId, Action setup = null)
     {
         LoadGameData();
         LoadSave();
+        setup?.Invoke();
         SceneLoader loader = GlobalUi.Instance.sceneLoader;
         EngineLoop.Step();
         loader.GotoGamePlay(SceneLoader.TransitionType.FadeInOut, stageId, false);

@@ -235,6 +235,20 @@ namespace UnityEngine
             Deliver(contact.b, contact.a, message, trigger);
         }
 
+        // A contact handler asked the other object for a game component it lacks: with the scene's layers, which
+        // placeholders don't have, the two would not have met, so the handler ends there, silently.
+        internal sealed class ContactNotMeant : Exception
+        {
+        }
+
+        // The object of the other collider while a contact message is delivered (with the objects above it).
+        private static GameObject s_ContactOther;
+
+        internal static bool IsContactOther(GameObject go)
+        {
+            return s_ContactOther != null && go != null && (go == s_ContactOther || s_ContactOther.transform.IsChildOf(go.transform));
+        }
+
         // To the receiver's object, and to its body's object when the body sits on a parent.
         private static void Deliver(Collider2D self, Collider2D other, string message, bool trigger)
         {
@@ -242,6 +256,19 @@ namespace UnityEngine
             {
                 return;
             }
+            s_ContactOther = other.gameObject;
+            try
+            {
+                DeliverTo(self, other, message, trigger);
+            }
+            finally
+            {
+                s_ContactOther = null;
+            }
+        }
+
+        private static void DeliverTo(Collider2D self, Collider2D other, string message, bool trigger)
+        {
             object argument = trigger ? (object)other : MakeCollision(self, other);
             GameObject target = self.gameObject;
             if (target != null)

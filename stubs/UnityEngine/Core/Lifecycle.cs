@@ -196,6 +196,10 @@ namespace UnityEngine
             {
                 return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args ?? s_NoArgs, null);
             }
+            catch (Physics2D.ContactNotMeant)
+            {
+                return null;
+            }
             catch (Exception e)
             {
                 Debug.LogException(e, target);

@@ -14,7 +14,7 @@ namespace UnityEngine
         // How many levels of blank components below the placeholder's own component get their references filled.
         public const int FillDepth = 4;
 
-        // How many blank elements an empty serialized array or list of art holds, and how many blank children a
+        // How many blank elements an empty serialized array or list of art or of objects holds, and how many blank children a
         // GetComponentsInChildren that finds none on a placeholder grows: enough for the highest index the game reads.
         public const int BlankElements = 10;
 
@@ -22,7 +22,9 @@ namespace UnityEngine
         // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D, a Rigidbody2D or a
         // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
         // have carried it. Cameras and the marks of a map's theme are never added this way, nor a game component that
-        // shares a game base class with one the object carries.
+        // shares a game base class with one the object carries. A game component asked of the other object of a contact
+        // that lacks it (a handler's test of what it touched) ends that handler: the layers the objects are on would have
+        // kept them apart (Physics2D).
         public static bool AddsMissingEngineComponents = true;
 
         static readonly HashSet<string> s_ArtTypes = new HashSet<string>
@@ -40,6 +42,10 @@ namespace UnityEngine
         // The game classes that mark a map's theme, which the game asks a map for only to test which it is: a placeholder
         // map is a plain one, so they are never grown.
         static readonly HashSet<string> s_ThemeMarks = new HashSet<string> { "ElevatorBgController", "ShootingBgController" };
+
+        // The names of the prefabs that a scene object's pools hold ("A[x,y]" in the scene table).
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, string[]> s_PoolNames =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, string[]>();
 
         static readonly Dictionary<string, Type> s_ComponentTypes = new Dictionary<string, Type>();
         // While a scene is built: its blank game components, with the field name that made each and the classes whose
@@ -102,12 +108,18 @@ namespace UnityEngine
                 foreach (string entry in names)
                 {
                     // "P/A": the object A under a parent object P (built the same way); "A+B": one object named A carrying
-                    // the game components A and B; "-A": A starts inactive (the scene keeps it hidden until the code shows it).
+                    // the game components A and B; "-A": A starts inactive (the scene keeps it hidden until the code shows it);
+                    // "A[x,y]": A's pools hold the prefabs x and y.
                     int slash = entry.LastIndexOf('/');
-                    string[] parts = entry.Substring(slash + 1).TrimStart('-').Split('+');
+                    int bracket = entry.IndexOf('[');
+                    string[] parts = entry.Substring(slash + 1, (bracket < 0 ? entry.Length : bracket) - slash - 1).TrimStart('-').Split('+');
                     Component component;
                     GameObject go = BuildEmpty(parts[0], out component);
                     go.m_ActiveSelf = entry[slash + 1] != '-';
+                    if (bracket > 0)
+                    {
+                        s_PoolNames.Add(go, entry.Substring(bracket + 1).TrimEnd(']').Split(','));
+                    }
                     if (component != null)
                     {
                         components.Add(component);
@@ -211,6 +223,10 @@ namespace UnityEngine
             {
                 return null;
             }
+            if (!FieldRules.IsEngineType(added) && Physics2D.IsContactOther(go))
+            {
+                throw new Physics2D.ContactNotMeant();
+            }
             Component component;
             int children = go.m_Transform.m_Children.Count;
             Lifecycle.s_Defer++;
@@ -226,11 +242,11 @@ namespace UnityEngine
                     FillFields(component, FillDepth);
                 }
                 GiveBlankSprite(component);
-                // A grown body is a top-down one: the game moves it, gravity doesn't.
+                // A grown body is kinematic: the game moves it.
                 Rigidbody2D body = component as Rigidbody2D;
                 if (body != null)
                 {
-                    body.gravityScale = 0f;
+                    body.bodyType = RigidbodyType2D.Kinematic;
                 }
             }
             finally
@@ -556,9 +572,131 @@ namespace UnityEngine
                     f.SetValue(component, value);
                 }
             }
+            FillPool(component);
+            GiveContact(component);
             foreach (KeyValuePair<Component, int> blank in made)
             {
                 FillFields(blank.Key, blank.Value);
+            }
+        }
+
+        static readonly string[] s_TriggerMessages = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" };
+        static readonly string[] s_CollisionMessages = { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
+
+        // A blank game component that receives trigger or collision messages, or the game's player (tagged Player, Unity's
+        // tag for it, which the others' contacts look for), touches through a collider of Unity's default size (a circle;
+        // a trigger for trigger messages) and, with no body on its object or above, a kinematic body, as its prefab would
+        // have given it.
+        static void GiveContact(Component component)
+        {
+            bool player = false;
+            for (Type t = component.GetType(); t != null && !player; t = t.BaseType)
+            {
+                player = t.Name == "Player" && !FieldRules.IsEngineType(t);
+            }
+            bool trigger = !player && Receives(component.GetType(), s_TriggerMessages);
+            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages))
+            {
+                return;
+            }
+            GameObject go = component.gameObject;
+            if (player)
+            {
+                go.tag = "Player";
+            }
+            if (go.GetOwnComponent(typeof(Collider2D)) == null)
+            {
+                CircleCollider2D collider = (CircleCollider2D)go.AddComponent(typeof(CircleCollider2D));
+                collider.isTrigger = trigger;
+            }
+            if (((Collider2D)go.GetOwnComponent(typeof(Collider2D))).attachedRigidbody == null)
+            {
+                ((Rigidbody2D)go.AddComponent(typeof(Rigidbody2D))).bodyType = RigidbodyType2D.Kinematic;
+            }
+        }
+
+        static bool Receives(Type type, string[] messages)
+        {
+            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+            {
+                foreach (string message in messages)
+                {
+                    if (t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        // A blank pool (a component whose serialized list of entries is made from a prefab, a count and whether it
+        // grows: the game's ObjectPool) holds, as its prefab's presets would, one growing entry for each prefab that
+        // the components on its object and on the one above it refer to, for X on an asset named "<X>Controller", and
+        // for each name the scene table gives the scene object it is under.
+        static void FillPool(Component pool)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(pool.GetType()))
+            {
+                IList list = f.GetValue(pool) as IList;
+                ConstructorInfo entry = list != null && list.Count == 0 && f.FieldType.IsGenericType
+                    ? f.FieldType.GetGenericArguments()[0].GetConstructor(new[] { typeof(GameObject), typeof(int), typeof(bool) })
+                    : null;
+                if (entry == null)
+                {
+                    continue;
+                }
+                Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+                for (Transform t = pool.transform; t != null; t = t.m_Parent)
+                {
+                    string[] names;
+                    if (s_PoolNames.TryGetValue(t.m_GameObject, out names))
+                    {
+                        foreach (string name in names)
+                        {
+                            prefabs[name] = CreatePrefab(name);
+                        }
+                    }
+                    if (t == pool.transform || t == pool.transform.m_Parent)
+                    {
+                        foreach (Component owner in t.m_GameObject.m_Components)
+                        {
+                            CollectPrefabs(owner, pool.gameObject, prefabs);
+                        }
+                        // An asset named "<X>Controller" pools the placeholder of X (a weapon controller its weapon).
+                        string owned = t.m_GameObject.name.Replace("(Clone)", string.Empty);
+                        owned = owned.EndsWith("Controller", StringComparison.Ordinal) ? owned.Substring(0, owned.Length - 10) : string.Empty;
+                        if (owned.Length > 0 && t.m_GameObject.m_IsPlaceholder && !prefabs.ContainsKey(owned))
+                        {
+                            prefabs[owned] = CreatePrefab(owned);
+                        }
+                    }
+                }
+                foreach (GameObject prefab in prefabs.Values)
+                {
+                    list.Add(entry.Invoke(new object[] { prefab, 1, true }));
+                }
+            }
+        }
+
+        static void CollectPrefabs(Component owner, GameObject pool, Dictionary<string, GameObject> into)
+        {
+            if (FieldRules.IsEngineType(owner.GetType()))
+            {
+                return;
+            }
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(owner.GetType()))
+            {
+                object value = f.GetValue(owner);
+                IEnumerable many = value as IEnumerable;
+                foreach (object one in value is GameObject || many == null ? new[] { value } : many)
+                {
+                    GameObject prefab = one as GameObject;
+                    if (prefab != null && prefab != pool && !into.ContainsKey(prefab.name))
+                    {
+                        into[prefab.name] = prefab;
+                    }
+                }
             }
         }
 
@@ -575,10 +713,10 @@ namespace UnityEngine
                     return null;
                 }
                 Type element = type.GetElementType();
-                Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : 0);
+                Array array = Array.CreateInstance(element, IsArt(element) || element == typeof(GameObject) ? BlankElements : 0);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    array.SetValue(BlankArt(element, name + i), i);
+                    array.SetValue(element == typeof(GameObject) ? NewChild(name + i, parent) : BlankArt(element, name + i), i);
                 }
                 return array;
             }
@@ -586,9 +724,9 @@ namespace UnityEngine
             {
                 IList list = (IList)Activator.CreateInstance(type);
                 Type element = type.GetGenericArguments()[0];
-                for (int i = 0; IsArt(element) && i < BlankElements; i++)
+                for (int i = 0; (IsArt(element) || element == typeof(GameObject)) && i < BlankElements; i++)
                 {
-                    list.Add(BlankArt(element, name + i));
+                    list.Add(element == typeof(GameObject) ? NewChild(name + i, parent) : BlankArt(element, name + i));
                 }
                 return list;
             }
