@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -9,25 +10,27 @@ using Xunit;
 public abstract class GamePlayTest : GameTest
 {
     protected readonly List<string> exceptions = new List<string>();
+    protected readonly List<string> logs = new List<string>();
 
     protected GamePlayTest()
     {
-        Application.logMessageReceived += KeepException;
+        Application.logMessageReceived += Keep;
     }
 
     public override void Dispose()
     {
-        Application.logMessageReceived -= KeepException;
+        Application.logMessageReceived -= Keep;
         base.Dispose();
     }
 
     // The device stand-in's Android security checks throw and are caught by the game: expected.
-    void KeepException(string condition, string stackTrace, LogType type)
+    void Keep(string condition, string stackTrace, LogType type)
     {
         if (type == LogType.Exception && !stackTrace.Contains("AndroidSecurity"))
         {
             exceptions.Add(condition + "\n" + stackTrace);
         }
+        logs.Add(condition);
     }
 
     // setup: what the save holds before entering (equipped weapons, cleared stages).
@@ -45,6 +48,47 @@ public abstract class GamePlayTest : GameTest
         // The data callback behind the licence refusal.
         StageLoadManager.Instance.SendMessage("OnResetUiText");
         Assert.True(RunUntil(() => StageManager.Instance.playerObject != null && CameraManager.Instance.targetTransform != null));
+    }
+
+    protected static Player player
+    {
+        get { return StageManager.Instance.playerObject.GetComponent<Player>(); }
+    }
+
+    // Stage Ulrich (a boss stage) up to its fight, with Dynamite (a primary weapon the code has) equipped: the player walks in,
+    // and the boss's intro and provoke animations end (their animation events).
+    protected static Ulrich EnterUlrichFight()
+    {
+        EnterStage("Ulrich", () => Global.Instance.primaryWeaponId = "Dynamite");
+        StageManager stage = StageManager.Instance;
+        Assert.True(RunUntil(() => (player.transform.position - stage.playerPlayPosition).magnitude < 0.1f));
+        EndDialogue();
+        Ulrich ulrich = (Ulrich)stage.enemy;
+        ulrich.OnFinishIntro2();
+        Assert.True(RunUntil(() => stage.gameState == StageManager.GameState.Playing));
+        ulrich.OnFinishProvoke();
+        return ulrich;
+    }
+
+    // A dialogue of one line, as the screen's touch and the communication panel's animation events end it.
+    protected static void EndDialogue()
+    {
+        DialogueController dialogue = StageManager.Instance.dialogueController;
+        Assert.True(RunUntil(() => dialogue.communicationPanel.gameObject.activeInHierarchy, 20 * 60));
+        dialogue.communicationPanel.OnFinishOpen();
+        dialogue.NextDialogue();
+        dialogue.communicationPanel.OnFinishClose();
+    }
+
+    // A finger on the joystick pushed one way for a while, then let go.
+    protected static void Walk(Vector2 direction, float seconds)
+    {
+        FloatingJoystick joystick = StageManager.Instance.floatingJoystick;
+        Vector2 touch = new Vector2(300f, 300f);
+        joystick.OnPointerDown(new PointerEventData(null) { position = touch });
+        joystick.OnDrag(new PointerEventData(null) { position = touch + direction * 50f });
+        EngineLoop.RunFrames(Mathf.RoundToInt(seconds * 60f));
+        joystick.OnPointerUp(new PointerEventData(null) { position = touch });
     }
 }
 

@@ -583,18 +583,14 @@ namespace UnityEngine
         static readonly string[] s_TriggerMessages = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" };
         static readonly string[] s_CollisionMessages = { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
 
-        // A blank game component that receives trigger or collision messages, or the game's player (tagged Player, Unity's
-        // tag for it, which the others' contacts look for), touches through a collider of Unity's default size (a circle;
-        // a trigger for trigger messages) and, with no body on its object or above, a kinematic body, as its prefab would
-        // have given it.
+        // A blank game component that receives trigger or collision messages, or that the others' contacts look for (the
+        // game's player, tagged Player, Unity's tag for it; its pickups, Item), touches through a collider of Unity's
+        // default size (a circle; a trigger for trigger messages and pickups) and, with no body on its object or above, a
+        // kinematic body, as its prefab would have given it.
         static void GiveContact(Component component)
         {
-            bool player = false;
-            for (Type t = component.GetType(); t != null && !player; t = t.BaseType)
-            {
-                player = t.Name == "Player" && !FieldRules.IsEngineType(t);
-            }
-            bool trigger = !player && Receives(component.GetType(), s_TriggerMessages);
+            bool player = IsGameClass(component.GetType(), "Player");
+            bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || IsGameClass(component.GetType(), "Item"));
             if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages))
             {
                 return;
@@ -613,6 +609,18 @@ namespace UnityEngine
             {
                 ((Rigidbody2D)go.AddComponent(typeof(Rigidbody2D))).bodyType = RigidbodyType2D.Kinematic;
             }
+        }
+
+        static bool IsGameClass(Type type, string name)
+        {
+            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+            {
+                if (t.Name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         static bool Receives(Type type, string[] messages)
