@@ -112,6 +112,15 @@ public static class Program
         {
             return Enum.Parse(type, arg);
         }
+        // A touch at a screen position "x,y" (a pointer down, drag or up).
+        if (type == typeof(UnityEngine.EventSystems.PointerEventData))
+        {
+            string[] xy = arg.Split(',');
+            return new UnityEngine.EventSystems.PointerEventData(null)
+            {
+                position = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture))
+            };
+        }
         return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 

@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The GamePlay scene as far as the placeholders let it run: the stage's enemy group prefab (StageLoadManager,
-// OnFinishDownloadEnemy) would hold the enemy as its first child, so the stage itself is not reached.
+// Entering the GamePlay scene: it loads behind the fade and waits for its data callback (GamePlayTests go on from there).
 public class StageTests : GameTest
 {
     [Fact]
