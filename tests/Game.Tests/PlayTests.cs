@@ -42,8 +42,12 @@ public class PlayTests : GamePlayTest
         Ulrich ulrich = EnterUlrichFight();
         // Provoked, it comes for the player (the blank move bounds hold it where it stands) and punches.
         Assert.True(RunUntil(() => ulrich.state == MovingObject.State.Attack3, 5));
-        // Ten seconds on, the stick-bomb volley.
+        // Ten seconds on, the stick-bomb volley: its clip switches the throwing on.
         Assert.True(RunUntil(() => ulrich.state == MovingObject.State.Attack2, 11 * 60));
+        ulrich.OnStickBombSwitch(1);
+        EngineLoop.RunFrames(30);
+        Assert.NotEmpty(Object.FindObjectsOfType<StickBomb>());
+        ulrich.OnStickBombSwitch(0);
         ulrich.OnFinishAttack2();
         Assert.True(RunUntil(() => ulrich.state == MovingObject.State.Attack3, 5));
 
@@ -52,8 +56,13 @@ public class PlayTests : GamePlayTest
         body.position = ulrich.transform.position + new Vector3(3f, 0f, 0f);
         body.gameObject.AddComponent<CircleCollider2D>();
         int hp = ulrich.hp;
+        SpriteRenderer look = body.GetComponentInChildren<SpriteRenderer>();
         Blast(body.position, 400);
         Assert.Equal(hp - 400, (int)ulrich.currentHp);
+        // A hit flashes its body, for a fifth of a second.
+        Assert.Equal("EasySprite2D/ColorRGB_EasyS2D", look.sharedMaterial.shader.name);
+        EngineLoop.RunFrames(15);
+        Assert.Equal("Sprites/Default", look.sharedMaterial.shader.name);
         Assert.Equal(EnemyObject.DamageState.Normal, ulrich.damagedState);
         Blast(body.position, 400);
         // Below half its HP it is damaged: it provokes again, invincible until the provoke ends.
@@ -63,6 +72,9 @@ public class PlayTests : GamePlayTest
         Assert.True(RunUntil(() => ulrich.state == MovingObject.State.Move, 5));
         Blast(body.position, 400);
         Assert.True(ulrich.IsDead());
+        // Three hits, each within two seconds of the last: a combo of three, shown by the combo panel.
+        Assert.Equal(3, StageScoreManager.Instance.GetMaxCombo());
+        Assert.NotEmpty(Object.FindObjectsOfType<ComboText>());
         Assert.Equal(StageManager.GameState.Finish, StageManager.Instance.gameState);
         // Dead, it turns to stone.
         Assert.True(RunUntil(() => ulrich.state == MovingObject.State.Solid, 9 * 60));

@@ -420,7 +420,7 @@ namespace UnityEngine
         // class refers this way to a blank once; its other fields of the type get their own.
         static Component FindSceneBlank(Type type, string name, Type owner)
         {
-            if (s_SceneBlanks == null || FieldRules.IsEngineType(type))
+            if (s_SceneBlanks == null || FieldRules.IsEngineType(type) || IsPool(type))
             {
                 return null;
             }
@@ -647,10 +647,8 @@ namespace UnityEngine
             foreach (FieldInfo f in FieldRules.GameSerializedFields(pool.GetType()))
             {
                 IList list = f.GetValue(pool) as IList;
-                ConstructorInfo entry = list != null && list.Count == 0 && f.FieldType.IsGenericType
-                    ? f.FieldType.GetGenericArguments()[0].GetConstructor(new[] { typeof(GameObject), typeof(int), typeof(bool) })
-                    : null;
-                if (entry == null)
+                ConstructorInfo entry = PoolEntry(f);
+                if (entry == null || list == null || list.Count > 0)
                 {
                     continue;
                 }
@@ -685,6 +683,27 @@ namespace UnityEngine
                     list.Add(entry.Invoke(new object[] { prefab, 1, true }));
                 }
             }
+        }
+
+        // The constructor of a pool's entries (prefab, count, growth) if the field is a list of them.
+        static ConstructorInfo PoolEntry(FieldInfo f)
+        {
+            return f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
+                ? f.FieldType.GetGenericArguments()[0].GetConstructor(new[] { typeof(GameObject), typeof(int), typeof(bool) })
+                : null;
+        }
+
+        // A pool is its owner's own: a scene's classes don't share a blank one.
+        static bool IsPool(Type type)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(type))
+            {
+                if (PoolEntry(f) != null)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         static void CollectPrefabs(Component owner, GameObject pool, Dictionary<string, GameObject> into)
