@@ -584,14 +584,14 @@ namespace UnityEngine
         static readonly string[] s_CollisionMessages = { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
 
         // A blank game component that receives trigger or collision messages, or that the others' contacts look for (the
-        // game's player, tagged Player, Unity's tag for it; its pickups, Item), touches through a collider of Unity's
-        // default size (a circle; a trigger for trigger messages and pickups) and, with no body on its object or above, a
-        // kinematic body, as its prefab would have given it.
+        // game's things that take hits, BaseObject; its player, tagged Player, Unity's tag for it; its pickups, Item),
+        // touches through a collider of Unity's default size (a circle; a trigger for trigger messages and pickups) and,
+        // with no body on its object or above, a kinematic body, as its prefab would have given it.
         static void GiveContact(Component component)
         {
             bool player = IsGameClass(component.GetType(), "Player");
             bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || IsGameClass(component.GetType(), "Item"));
-            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages))
+            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages) && !IsGameClass(component.GetType(), "BaseObject"))
             {
                 return;
             }
