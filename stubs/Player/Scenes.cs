@@ -1,6 +1,6 @@
 // The player's scene table: each scene the game loads, with the game's manager classes in it ("A+B": one object
 // carrying both, where a manager reads the other from its own object; "P/A": A under a parent object P; "-A": A starts
-// hidden).
+// hidden; "A[x,y]": A's pools hold the prefabs x and y, which the game asks for by name).
 using UnityEngine.SceneManagement;
 
 public static class Scenes
