@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Physics2D (Unity engine): each fixed step moves the bodies, tests the colliders for overlap and sends OnTrigger*2D / OnCollision*2D.
+// Stand-in for UnityEngine.Physics2D (Unity engine): each fixed step moves the bodies, tests the colliders for overlap and sends OnTrigger*2D / OnCollision*2D;
+// the placeholder rule asks it for the colliders and bodies that blank game components touch with.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -292,6 +294,66 @@ namespace UnityEngine
             collision.m_Collider = other;
             collision.m_Rigidbody = other.attachedRigidbody;
             return collision;
+        }
+
+        // ---- what placeholders touch with ----
+
+        static readonly string[] s_TriggerMessages = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" };
+        static readonly string[] s_CollisionMessages = { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
+
+        // A blank game component (Placeholder) that receives trigger or collision messages, or that the others' contacts look for (the
+        // game's things that take hits, BaseObject; its player, tagged Player, Unity's tag for it; its pickups, Item),
+        // touches through a collider of Unity's default size (a circle; a trigger for trigger messages and pickups) and,
+        // with no body on its object or above, a kinematic body, as its prefab would have given it.
+        internal static void GiveContact(Component component)
+        {
+            bool player = IsGameClass(component.GetType(), "Player");
+            bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || IsGameClass(component.GetType(), "Item"));
+            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages) && !IsGameClass(component.GetType(), "BaseObject"))
+            {
+                return;
+            }
+            GameObject go = component.gameObject;
+            if (player)
+            {
+                go.tag = "Player";
+            }
+            if (go.GetOwnComponent(typeof(Collider2D)) == null)
+            {
+                CircleCollider2D collider = (CircleCollider2D)go.AddComponent(typeof(CircleCollider2D));
+                collider.isTrigger = trigger;
+            }
+            if (((Collider2D)go.GetOwnComponent(typeof(Collider2D))).attachedRigidbody == null)
+            {
+                ((Rigidbody2D)go.AddComponent(typeof(Rigidbody2D))).bodyType = RigidbodyType2D.Kinematic;
+            }
+        }
+
+        static bool IsGameClass(Type type, string name)
+        {
+            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+            {
+                if (t.Name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static bool Receives(Type type, string[] messages)
+        {
+            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+            {
+                foreach (string message in messages)
+                {
+                    if (t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         // ---- ignore rules ----

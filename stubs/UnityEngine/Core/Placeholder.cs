@@ -573,69 +573,11 @@ namespace UnityEngine
                 }
             }
             FillPool(component);
-            GiveContact(component);
+            Physics2D.GiveContact(component);
             foreach (KeyValuePair<Component, int> blank in made)
             {
                 FillFields(blank.Key, blank.Value);
             }
-        }
-
-        static readonly string[] s_TriggerMessages = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" };
-        static readonly string[] s_CollisionMessages = { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
-
-        // A blank game component that receives trigger or collision messages, or that the others' contacts look for (the
-        // game's things that take hits, BaseObject; its player, tagged Player, Unity's tag for it; its pickups, Item),
-        // touches through a collider of Unity's default size (a circle; a trigger for trigger messages and pickups) and,
-        // with no body on its object or above, a kinematic body, as its prefab would have given it.
-        static void GiveContact(Component component)
-        {
-            bool player = IsGameClass(component.GetType(), "Player");
-            bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || IsGameClass(component.GetType(), "Item"));
-            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages) && !IsGameClass(component.GetType(), "BaseObject"))
-            {
-                return;
-            }
-            GameObject go = component.gameObject;
-            if (player)
-            {
-                go.tag = "Player";
-            }
-            if (go.GetOwnComponent(typeof(Collider2D)) == null)
-            {
-                CircleCollider2D collider = (CircleCollider2D)go.AddComponent(typeof(CircleCollider2D));
-                collider.isTrigger = trigger;
-            }
-            if (((Collider2D)go.GetOwnComponent(typeof(Collider2D))).attachedRigidbody == null)
-            {
-                ((Rigidbody2D)go.AddComponent(typeof(Rigidbody2D))).bodyType = RigidbodyType2D.Kinematic;
-            }
-        }
-
-        static bool IsGameClass(Type type, string name)
-        {
-            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
-            {
-                if (t.Name == name)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        static bool Receives(Type type, string[] messages)
-        {
-            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
-            {
-                foreach (string message in messages)
-                {
-                    if (t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
-                    {
-                        return true;
-                    }
-                }
-            }
-            return false;
         }
 
         // A blank pool (a component whose serialized list of entries is made from a prefab, a count and whether it
