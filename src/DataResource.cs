@@ -22,7 +22,10 @@ public class BonusStageInfo
 	/// </summary>
 	public string cartridgeItemId;
 	public string ministoneItem;
-	public int gammeOverScore;
+	/// <summary>
+	/// Gold given per point of a play's score (the column after starCount).
+	/// </summary>
+	public float gammeOverScore;
 }
 
 public class ChapterInfo
@@ -118,13 +121,20 @@ public class StageInfo
 	public bool playerReset;
 	public string languageId;
 	public int stageLevel;
+	/// <summary>
+	/// Fuel spent when the stage starts; each part of a chain charges its own.
+	/// </summary>
 	public int energyCost;
 	public string imageId;
 	public int tutorialType;
 	public int tutorialIndex;
 	public string bossDialogue;
+	/// <summary>
+	/// Gold (the dead body's) and exp given on every clear, and the exp added to the first clear.
+	/// </summary>
 	public int coin;
 	public int exp;
+	public int primaryItemBonusExp;
 	public int gem;
 	public int schematic;
 	public int sachikaCoupon;
@@ -171,15 +181,13 @@ public class StageInfo
 	/// </summary>
 	public int clearGold;
 	public int maxScore;
+	/// <summary>
+	/// The helmet the stage gives once all its missions are cleared (empty: none).
+	/// </summary>
 	public string rewardItemId;
 	public string rewardWeaponId;
 	public bool isBoss;
 	public bool clearable;
-	/// <summary>
-	/// The helmet the stage gives once all its missions are cleared; no table names one, so the
-	/// parser leaves it empty (none).
-	/// </summary>
-	public string openHelmetId;
 	/// <summary>
 	/// Dialogue ids by telegraph (GameStart, GameStart2, EnemyDie, EventScene, StageSuccessFirst,
 	/// StageSuccess), and the text ids of StageFailMessages.
@@ -209,7 +217,7 @@ public class StageInfo
 	public string gamePlayerPrefabName;
 	/// <summary>
 	/// No table fills the fields below; they keep their defaults (no forced weapons, no helmet
-	/// requirement, no scenario keys, no bonus exp).
+	/// requirement, no scenario keys).
 	/// </summary>
 	public bool isDirect;
 	public bool isFirstForcedBattle;
@@ -219,7 +227,6 @@ public class StageInfo
 	public string playerEffectName;
 	public string primaryWeaponId;
 	public string secondaryWeaponId;
-	public int primaryItemBonusExp;
 }
 
 /// <summary>
@@ -356,6 +363,9 @@ public class HelmetInfo
 	public string emoticon;
 	public string prefab;
 	public string hud;
+	/// <summary>
+	/// The text id of the helmet's description (the column after icon).
+	/// </summary>
 	public string descriptionTextId;
 	public string effect;
 	public string heegungLevel;
@@ -555,14 +565,17 @@ public class LevelInfo
 	public int start_sachika;
 	public int end_sachika;
 	/// <summary>
+	/// The most fuel the player holds at this level.
+	/// </summary>
+	public int maxFuel;
+	/// <summary>
 	/// Gold given on reaching the level: Etc levelUpRewardGold (set by the parser).
 	/// </summary>
 	public int goldReward;
 	/// <summary>
-	/// No table fills these two.
+	/// Platinum coins given on reaching the level.
 	/// </summary>
 	public int coinReward;
-	public int maxFuel;
 }
 
 /// <summary>
@@ -656,7 +669,8 @@ public class EtcInfo
 	public int userAgreementsUpdateVersion;
 
 	// Rows of the Etc table, in order (rows 5, 11 and 65 are fuelChargeTime, dailyBoxChargeTime
-	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin).
+	// and userAgreementsUpdateVersion above; row 4 is fuelChargePerCoin; rows 66 on are the fields
+	// from initTotalGold to enableFuelNotificationCount below).
 	public bool showPhrases;
 	public string ten;
 	public int thousand;
@@ -721,19 +735,52 @@ public class EtcInfo
 	public string old_weapon_trial;
 	public string level_up_text_version;
 	public string level_up_text_version_plural;
+	/// <summary>
+	/// Gold and platinum coins of a new save, and the gold for each mission cleared anew.
+	/// </summary>
+	public int initTotalGold;
+	public int initPlatinumCoin;
+	public int missionGoldBonus;
+	/// <summary>
+	/// The daily box: the first box's platinum and gold; a later box's platinum (every Nth box, from
+	/// Min to Max), gold (Min to Max, floored to tens) and the size of its schematic and ministone
+	/// pools (blanks pad each pool up to the count).
+	/// </summary>
+	public int first10thGold;
+	public int first10thBluePlatinumCoinCount;
+	public int dailyBoxBluePlatinumGrantRequiredCount;
+	public int dailyBoxBluePlatinumGrantCountMin;
+	public int dailyBoxBluePlatinumGrantCountMax;
+	public int returnGoldMin;
+	public int returnGoldMax;
+	public int schematicReturnProbabilityCount;
+	public int ministoneReturnProbabilityCount;
+	/// <summary>
+	/// A development's skip: seconds of development per platinum coin, and the seconds an ad
+	/// skips.
+	/// </summary>
+	public int gemToSkipSecond;
+	public int weaponDevelopSkipGem;
+	/// <summary>
+	/// The schematic shop: seconds between refreshes, gold for a refresh, and the divisor of a
+	/// piece's platinum price.
+	/// </summary>
+	public int shopSchematicRefreshSeconds;
+	public int refreshSchematicShopGold;
+	public int schematicDiscount;
+	/// <summary>
+	/// Fuel an ad gives, the cartridges a charge shows, and the fuel at or below which going to the
+	/// background schedules the full-tank notification.
+	/// </summary>
+	public int adFuelReward;
+	public int cartridgeChargeCount;
+	public int enableFuelNotificationCount;
 
 	// No Etc row fills the settings below; they keep their defaults (0, false, null). The pack
 	// periods are in seconds.
 	public int maxReviveCount;
 	public int maxReviveCoinCostBonusCount;
-	public int weaponDevelopSkipGem;
-	public int gemToSkipSecond;
-	public int initTotalGold;
-	public int initPlatinumCoin;
 	public bool readForeignSaves;
-	public int schematicDiscount;
-	public int shopSchematicRefreshSeconds;
-	public int refreshSchematicShopGold;
 	public int rookiePackDelayTime;
 	public int rookiePackPeriod;
 	public int diegoPackDelayTime;
@@ -751,19 +798,6 @@ public class EtcInfo
 	public string ItalianCSWebUrl;
 	public string SpanishCSWebUrl;
 	public string PortugueseCSWebUrl;
-	public int cartridgeChargeCount;
-	public int adFuelReward;
 	public int goldToResetGameModeStage;
-	public int missionGoldBonus;
-	public int enableFuelNotificationCount;
 	public float ItemFallRandomPercent;
-	public int first10thGold;
-	public int first10thBluePlatinumCoinCount;
-	public int dailyBoxBluePlatinumGrantRequiredCount;
-	public int dailyBoxBluePlatinumGrantCountMin;
-	public int dailyBoxBluePlatinumGrantCountMax;
-	public int returnGoldMin;
-	public int returnGoldMax;
-	public int schematicReturnProbabilityCount;
-	public int ministoneReturnProbabilityCount;
 }

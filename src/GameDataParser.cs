@@ -271,6 +271,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			helmetData.teleportSpeed = rawData[idx++, i];
 			helmetData.resurrectionCount = rawData[idx++, i];
 			helmetData.icon = rawData[idx++, i];
+			helmetData.descriptionTextId = rawData[idx++, i];
 
 			GameData.Instance.m_dicHelmet.Add(id, helmetData);
 		}
@@ -409,8 +410,10 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			stageData.rewardWeaponId = rawData[idx++, i];
 			stageData.isBoss = bool.Parse(rawData[idx++, i]);
 			stageData.clearable = bool.Parse(rawData[idx++, i]);
-			// No column names a stage's helmet: none is given.
-			stageData.openHelmetId = string.Empty;
+			stageData.energyCost = int.Parse(rawData[idx++, i]);
+			stageData.exp = int.Parse(rawData[idx++, i]);
+			stageData.coin = int.Parse(rawData[idx++, i]);
+			stageData.primaryItemBonusExp = int.Parse(rawData[idx++, i]);
 			stageData.gameStart = new string[0];
 			stageData.gameStart2 = new string[0];
 			stageData.enemyDie = new string[0];
@@ -501,7 +504,11 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			gameModeData.maxScore = int.Parse(rawData[idx++, i]);
 			gameModeData.damagePenalty = int.Parse(rawData[idx++, i]);
 			gameModeData.noDestroy = bool.Parse(rawData[idx++, i]);
-			gameModeData.openHelmetId = string.Empty;
+			gameModeData.energyCost = int.Parse(rawData[idx++, i]);
+			gameModeData.exp = int.Parse(rawData[idx++, i]);
+			gameModeData.coin = int.Parse(rawData[idx++, i]);
+			gameModeData.primaryItemBonusExp = int.Parse(rawData[idx++, i]);
+			gameModeData.rewardItemId = string.Empty;
 			gameModeData.gameStart = new string[0];
 			gameModeData.gameStart2 = new string[0];
 			gameModeData.enemyDie = new string[0];
@@ -583,6 +590,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				bonusStageData.info = rawData [idx++, i];
 				bonusStageData.icon = rawData [idx++, i];
 				bonusStageData.starCount = float.Parse (rawData [idx++, i]);
+				bonusStageData.gammeOverScore = float.Parse (rawData [idx++, i]);
 				// The cartridge that plays it is the item "X_<id>" when Items has one.
 				bonusStageData.cartridgeItemId = GameData.Instance.items.ContainsKey ("X_" + id) ? "X_" + id : string.Empty;
 				GameData.Instance.m_dicBonusStage.Add (id, bonusStageData);
@@ -1146,6 +1154,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			levelInfo.nextExp = int.Parse (rawData [idx++, i]);
 			levelInfo.start_sachika = int.Parse (rawData [idx++, i]);
 			levelInfo.end_sachika = int.Parse (rawData [idx++, i]);
+			levelInfo.maxFuel = int.Parse (rawData [idx++, i]);
+			levelInfo.coinReward = int.Parse (rawData [idx++, i]);
 			GameData.Instance.m_dicLevel.Add (tableIndex, levelInfo);
 			perLv = levelInfo.currExp;
 		}
@@ -1232,6 +1242,26 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.level_up_text_version = rawData [1, lineIndex++];
 			etcData.level_up_text_version_plural = rawData [1, lineIndex++];
 			etcData.userAgreementsUpdateVersion = int.Parse (rawData [1, lineIndex++]);
+			etcData.initTotalGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.initPlatinumCoin = int.Parse (rawData [1, lineIndex++]);
+			etcData.missionGoldBonus = int.Parse (rawData [1, lineIndex++]);
+			etcData.first10thGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.first10thBluePlatinumCoinCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantRequiredCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantCountMin = int.Parse (rawData [1, lineIndex++]);
+			etcData.dailyBoxBluePlatinumGrantCountMax = int.Parse (rawData [1, lineIndex++]);
+			etcData.returnGoldMin = int.Parse (rawData [1, lineIndex++]);
+			etcData.returnGoldMax = int.Parse (rawData [1, lineIndex++]);
+			etcData.schematicReturnProbabilityCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.ministoneReturnProbabilityCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.gemToSkipSecond = int.Parse (rawData [1, lineIndex++]);
+			etcData.weaponDevelopSkipGem = int.Parse (rawData [1, lineIndex++]);
+			etcData.shopSchematicRefreshSeconds = int.Parse (rawData [1, lineIndex++]);
+			etcData.refreshSchematicShopGold = int.Parse (rawData [1, lineIndex++]);
+			etcData.schematicDiscount = int.Parse (rawData [1, lineIndex++]);
+			etcData.adFuelReward = int.Parse (rawData [1, lineIndex++]);
+			etcData.cartridgeChargeCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.enableFuelNotificationCount = int.Parse (rawData [1, lineIndex++]);
 			foreach (var level in GameData.Instance.m_dicLevel.Values) {
 				level.goldReward = etcData.levelUpRewardGold;
 			}

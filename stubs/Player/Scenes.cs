@@ -12,7 +12,8 @@ public static class Scenes
         SceneManager.RegisterScene("Logo", "LogoLoadManager", "LogoManager", "LogoController");
         SceneManager.RegisterScene("LoadingScene", "LoadingSceneManager");
         SceneManager.RegisterScene("Title", "TitleLoadManager", "TitleManager");
-        SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager");
+        SceneManager.RegisterScene("MainMenu", "MainMenuLoadManager+AtlasContainer", "MainMenuManager", "MainMenuPopupManager",
+            "ShopMenuPanel", "WeaponBuyPanel", "ItemSellPanel");
         SceneManager.RegisterScene("CutScene", "CutSceneLoadManager", "CutSceneManager", "CutScene", "CutSceneNarration", "ChapterTitle", "Cutscene7StaffRoll");
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
             "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager[HitExplosion,MovingExplosion,TrailExplosion,CircleExplosion,CircleExplosion_Small,BigCircleExplosion,StickBombExplosion,SubLargeExplosion,SubSmallExplosion]", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager");

@@ -145,9 +145,10 @@ public class PlayTests : GamePlayTest
             * Mathf.Min(1, GameData.Instance.m_etcInfo.maxReviveCoinCostBonusCount) - 1, cost);
         Assert.Equal(cost.ToString(), fail.reviveCostPanelText.text);
         Global.Instance.IncreasePlatinumCoin(cost);
+        platinum = Global.Instance.platinumCoin;
         StageManager.Instance.OnRevive();
         Assert.Equal(StageManager.GameState.Playing, StageManager.Instance.gameState);
-        Assert.Equal(0, (int)Global.Instance.platinumCoin);
+        Assert.Equal(platinum - cost, (int)Global.Instance.platinumCoin);
 
         // Dead a third time: a retry restarts the stage, for its fuel.
         EngineLoop.RunFrames(4 * 60);
