@@ -109,14 +109,17 @@ public class BonusStageTests : GameTest
         Assert.True(RunUntil(() => stage.catchingFish == null, 60));
         Assert.Equal(fish.score, stage.score);
 
-        // The result pays the score's gold; it, the high score and the spent cartridge are saved.
+        // The fish that touch the line later are hooked and reeled the same way, until the time is up; the result pays
+        // the score's gold; it, the high score and the spent cartridge are saved.
         RunToResult(stage);
+        int score = stage.score;
+        Assert.Equal(0, score % fish.score);
         Restart();
         LoadGameData();
         LoadSave();
-        Assert.Equal(fish.score, Global.Instance.GetBonusStageHighScore("FishingTime"));
+        Assert.Equal(score, Global.Instance.GetBonusStageHighScore("FishingTime"));
         Assert.Equal(0, (int)Global.Instance.GetItemCount("X_FishingTime"));
-        Assert.Equal(gold + GoldFor("FishingTime", fish.score), (int)Global.Instance.totalGold);
+        Assert.Equal(gold + GoldFor("FishingTime", score), (int)Global.Instance.totalGold);
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace UnityEngine
         // How many levels of blank components below the placeholder's own component get their references filled.
         public const int FillDepth = 4;
 
-        // How many blank elements an empty serialized array or list of art holds, and how many blank children a
+        // How many blank elements an empty serialized array or list of art or of objects holds, and how many blank children a
         // GetComponentsInChildren that finds none on a placeholder grows: enough for the highest index the game reads.
         public const int BlankElements = 10;
 
@@ -25,22 +25,33 @@ namespace UnityEngine
         public const int BlankParts = 3;
 
         // When true, GetComponent(s)(InChildren/InParent) of an engine display component (a renderer, AudioSource,
-        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D or a
+        // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D, a Rigidbody2D or a
         // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
-        // have carried it. Cameras are never added this way.
+        // have carried it. Cameras and the marks of a map's theme are never added this way, nor a game component that
+        // shares a game base class with one the object carries. A game component asked of the other object of a contact
+        // that lacks it (a handler's test of what it touched) ends that handler: the layers the objects are on would have
+        // kept them apart (Physics2D).
         public static bool AddsMissingEngineComponents = true;
 
         static readonly HashSet<string> s_ArtTypes = new HashSet<string>
         {
             "UnityEngine.Sprite", "UnityEngine.Texture", "UnityEngine.AudioClip", "UnityEngine.Material",
-            "UnityEngine.RuntimeAnimatorController", "UnityEngine.Font"
+            "UnityEngine.RuntimeAnimatorController", "UnityEngine.Font", "UnityEngine.Color"
         };
 
         static readonly HashSet<string> s_AddableEngineTypes = new HashSet<string>
         {
             "UnityEngine.Renderer", "UnityEngine.AudioSource", "UnityEngine.AudioLowPassFilter", "UnityEngine.Animator",
-            "UnityEngine.ParticleSystem", "UnityEngine.CanvasGroup", "UnityEngine.RectTransform", "UnityEngine.Rigidbody2D"
+            "UnityEngine.ParticleSystem", "UnityEngine.CanvasGroup", "UnityEngine.RectTransform"
         };
+
+        // The game classes that mark a map's theme, which the game asks a map for only to test which it is: a placeholder
+        // map is a plain one, so they are never grown.
+        static readonly HashSet<string> s_ThemeMarks = new HashSet<string> { "ElevatorBgController", "ShootingBgController" };
+
+        // The names of the prefabs that a scene object's pools hold ("A[x,y]" in the scene table).
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, string[]> s_PoolNames =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, string[]>();
 
         static readonly Dictionary<string, Type> s_ComponentTypes = new Dictionary<string, Type>();
         // While a scene is built: its blank game components, with the field name that made each and the classes whose
@@ -108,11 +119,19 @@ namespace UnityEngine
                 {
                     int equals = name.IndexOf('=');
                     string entry = name.Substring(equals + 1);
-                    // "A+B": one object named A carrying the game components A and B.
-                    string[] parts = entry.Split('+');
+                    // "P/A": the object A under a parent object P (built the same way); "A+B": one object named A carrying
+                    // the game components A and B; "-A": A starts inactive (the scene keeps it hidden until the code shows it);
+                    // "A[x,y]": A's pools hold the prefabs x and y.
+                    int slash = entry.LastIndexOf('/');
+                    int bracket = entry.IndexOf('[');
+                    string[] parts = entry.Substring(slash + 1, (bracket < 0 ? entry.Length : bracket) - slash - 1).TrimStart('-').Split('+');
                     Component component;
                     GameObject go = BuildEmpty(parts[0], out component);
-                    made.Add(go);
+                    go.m_ActiveSelf = entry[slash + 1] != '-';
+                    if (bracket > 0)
+                    {
+                        s_PoolNames.Add(go, entry.Substring(bracket + 1).TrimEnd(']').Split(','));
+                    }
                     if (equals > 0)
                     {
                         placed.Add(new KeyValuePair<string, GameObject>(name.Substring(0, equals), go));
@@ -129,6 +148,17 @@ namespace UnityEngine
                             components.Add(go.AddComponent(type));
                         }
                     }
+                    if (slash > 0)
+                    {
+                        GameObject parent = BuildEmpty(entry.Substring(0, slash), out component);
+                        if (component != null)
+                        {
+                            components.Add(component);
+                        }
+                        Lifecycle.AttachRaw(go.transform, parent.transform);
+                        go = parent;
+                    }
+                    made.Add(go);
                 }
                 foreach (Component component in components)
                 {
@@ -211,12 +241,22 @@ namespace UnityEngine
             go.m_IsPlaceholder = true;
             Type type = FindComponentType(name);
             component = type != null ? go.AddComponent(type) : null;
-            // "<X>Group" holds as its first child the placeholder of X, carrying the game class named X.
-            Type memberType = name.Length > 5 && name.EndsWith("Group", StringComparison.Ordinal) ? FindComponentType(name.Substring(0, name.Length - 5)) : null;
-            if (memberType != null && !FieldRules.IsEngineType(memberType))
+            // "<X>Group" holds as its first child the placeholder of X, carrying the game class named X, or else the one
+            // named by X's last words ("PeabodyPlayer": Player).
+            Type memberType = null;
+            string member = name.Length > 5 && name.EndsWith("Group", StringComparison.Ordinal) ? name.Substring(0, name.Length - 5) : string.Empty;
+            for (int i = 0; i < member.Length && memberType == null; i++)
             {
-                GameObject member = NewChild(memberType.Name, go.m_Transform);
-                FillFields(member.AddComponent(memberType), FillDepth);
+                if (i == 0 || char.IsUpper(member[i]))
+                {
+                    memberType = FindComponentType(member.Substring(i));
+                    memberType = memberType != null && FieldRules.IsEngineType(memberType) ? null : memberType;
+                }
+            }
+            if (memberType != null)
+            {
+                GameObject memberObject = NewChild(memberType.Name, go.m_Transform);
+                FillFields(memberObject.AddComponent(memberType), FillDepth);
             }
             return go;
         }
@@ -224,9 +264,13 @@ namespace UnityEngine
         internal static Component AddMissing(GameObject go, Type type)
         {
             Type added = AddableType(type);
-            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null)
+            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null || CarriesKin(go, added))
             {
                 return null;
+            }
+            if (!FieldRules.IsEngineType(added) && Physics2D.IsContactOther(go))
+            {
+                throw new Physics2D.ContactNotMeant();
             }
             Component component;
             int children = go.m_Transform.m_Children.Count;
@@ -243,6 +287,12 @@ namespace UnityEngine
                     FillFields(component, FillDepth);
                 }
                 GiveBlankSprite(component);
+                // A grown body is kinematic: the game moves it.
+                Rigidbody2D body = component as Rigidbody2D;
+                if (body != null)
+                {
+                    body.bodyType = RigidbodyType2D.Kinematic;
+                }
             }
             finally
             {
@@ -259,6 +309,37 @@ namespace UnityEngine
                 Lifecycle.ActivateTree(go.m_Transform.m_Children[i].m_GameObject);
             }
             return component;
+        }
+
+        // A blank SpriteRenderer carries a blank sprite named after its object.
+        static void GiveBlankSprite(Component component)
+        {
+            SpriteRenderer spriteRenderer = component as SpriteRenderer;
+            if (spriteRenderer != null && spriteRenderer.sprite == null)
+            {
+                spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), component.gameObject.name);
+            }
+        }
+
+        // An object is one of a kind (one enemy, one player): it grows no game component that shares a game base class
+        // with one it carries.
+        static bool CarriesKin(GameObject go, Type type)
+        {
+            if (FieldRules.IsEngineType(type))
+            {
+                return false;
+            }
+            foreach (Component c in go.m_Components)
+            {
+                for (Type t = c.GetType(); t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
+                {
+                    if (!c.m_Destroyed && t.IsAssignableFrom(type))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         // GetComponentsInChildren that finds none on a placeholder: blank children, each carrying one.
@@ -298,12 +379,12 @@ namespace UnityEngine
             {
                 return typeof(BoxCollider2D);
             }
-            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || typeof(Camera).IsAssignableFrom(type)
+            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || typeof(Camera).IsAssignableFrom(type) || s_ThemeMarks.Contains(type.Name)
                 || typeof(Transform).IsAssignableFrom(type) && type != typeof(RectTransform))
             {
                 return null;
             }
-            if (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI" || typeof(Collider2D).IsAssignableFrom(type))
+            if (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI" || typeof(Collider2D).IsAssignableFrom(type) || type == typeof(Rigidbody2D))
             {
                 return type;
             }
@@ -315,6 +396,12 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        // A blank element of art: a blank asset, or a clear colour.
+        static object BlankArt(Type type, string name)
+        {
+            return type.IsValueType ? Activator.CreateInstance(type) : AssetFactory.Blank(type, name);
         }
 
         static bool IsArt(Type type)
@@ -361,13 +448,25 @@ namespace UnityEngine
             return null;
         }
 
+        static Transform FindAncestorNamed(string name, Transform from)
+        {
+            for (Transform t = from.m_Parent; t != null; t = t.m_Parent)
+            {
+                if (t.m_GameObject.name == name)
+                {
+                    return t;
+                }
+            }
+            return null;
+        }
+
         // In a scene, a field of a game component type that another class's field already got a blank for refers to
         // that blank (the one made for a field of the same name first): the scene's objects share their panels. Each
         // class refers this way to a blank once; its other fields of the type get their own. A popup's own parts are its
         // own: they are neither shared nor share.
         static Component FindSceneBlank(Type type, string name, Type owner)
         {
-            if (s_SceneBlanks == null || FieldRules.IsEngineType(type) || IsPopup(owner))
+            if (s_SceneBlanks == null || FieldRules.IsEngineType(type) || IsPopup(owner) || IsPool(type))
             {
                 return null;
             }
@@ -522,9 +621,100 @@ namespace UnityEngine
                     f.SetValue(component, value);
                 }
             }
+            FillPool(component);
+            Physics2D.GiveContact(component);
             foreach (KeyValuePair<Component, int> blank in made)
             {
                 FillFields(blank.Key, blank.Value);
+            }
+        }
+
+        // A blank pool (a component whose serialized list of entries is made from a prefab, a count and whether it
+        // grows: the game's ObjectPool) holds, as its prefab's presets would, one growing entry for each prefab that
+        // the components on its object and on the one above it refer to, for X on an asset named "<X>Controller", and
+        // for each name the scene table gives the scene object it is under.
+        static void FillPool(Component pool)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(pool.GetType()))
+            {
+                IList list = f.GetValue(pool) as IList;
+                ConstructorInfo entry = PoolEntry(f);
+                if (entry == null || list == null || list.Count > 0)
+                {
+                    continue;
+                }
+                Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+                for (Transform t = pool.transform; t != null; t = t.m_Parent)
+                {
+                    string[] names;
+                    if (s_PoolNames.TryGetValue(t.m_GameObject, out names))
+                    {
+                        foreach (string name in names)
+                        {
+                            prefabs[name] = CreatePrefab(name);
+                        }
+                    }
+                    if (t == pool.transform || t == pool.transform.m_Parent)
+                    {
+                        foreach (Component owner in t.m_GameObject.m_Components)
+                        {
+                            CollectPrefabs(owner, pool.gameObject, prefabs);
+                        }
+                        // An asset named "<X>Controller" pools the placeholder of X (a weapon controller its weapon).
+                        string owned = t.m_GameObject.name.Replace("(Clone)", string.Empty);
+                        owned = owned.EndsWith("Controller", StringComparison.Ordinal) ? owned.Substring(0, owned.Length - 10) : string.Empty;
+                        if (owned.Length > 0 && t.m_GameObject.m_IsPlaceholder && !prefabs.ContainsKey(owned))
+                        {
+                            prefabs[owned] = CreatePrefab(owned);
+                        }
+                    }
+                }
+                foreach (GameObject prefab in prefabs.Values)
+                {
+                    list.Add(entry.Invoke(new object[] { prefab, 1, true }));
+                }
+            }
+        }
+
+        // The constructor of a pool's entries (prefab, count, growth) if the field is a list of them.
+        static ConstructorInfo PoolEntry(FieldInfo f)
+        {
+            return f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
+                ? f.FieldType.GetGenericArguments()[0].GetConstructor(new[] { typeof(GameObject), typeof(int), typeof(bool) })
+                : null;
+        }
+
+        // A pool is its owner's own: a scene's classes don't share a blank one.
+        static bool IsPool(Type type)
+        {
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(type))
+            {
+                if (PoolEntry(f) != null)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static void CollectPrefabs(Component owner, GameObject pool, Dictionary<string, GameObject> into)
+        {
+            if (FieldRules.IsEngineType(owner.GetType()))
+            {
+                return;
+            }
+            foreach (FieldInfo f in FieldRules.GameSerializedFields(owner.GetType()))
+            {
+                object value = f.GetValue(owner);
+                IEnumerable many = value as IEnumerable;
+                foreach (object one in value is GameObject || many == null ? new[] { value } : many)
+                {
+                    GameObject prefab = one as GameObject;
+                    if (prefab != null && prefab != pool && !into.ContainsKey(prefab.name))
+                    {
+                        into[prefab.name] = prefab;
+                    }
+                }
             }
         }
 
@@ -615,11 +805,6 @@ namespace UnityEngine
             {
                 return string.Empty;
             }
-            if (type == typeof(AnimationCurve))
-            {
-                // A blank curve: one key, at time 0 with value 0.
-                return new AnimationCurve { keys = new[] { new Keyframe() } };
-            }
             if (type.IsArray)
             {
                 if (type.GetArrayRank() != 1)
@@ -627,7 +812,7 @@ namespace UnityEngine
                     return null;
                 }
                 Type element = type.GetElementType();
-                Array array = Array.CreateInstance(element, IsArt(element) ? BlankElements : IsPart(element, depth) ? BlankParts : 0);
+                Array array = Array.CreateInstance(element, IsArt(element) || element == typeof(GameObject) ? BlankElements : IsPart(element, depth) ? BlankParts : 0);
                 for (int i = 0; i < array.Length; i++)
                 {
                     array.SetValue(BlankElement(element, name + i, parent, depth, made), i);
@@ -638,16 +823,32 @@ namespace UnityEngine
             {
                 IList list = (IList)Activator.CreateInstance(type);
                 Type element = type.GetGenericArguments()[0];
-                int count = IsArt(element) ? BlankElements : IsPart(element, depth) ? BlankParts : 0;
+                int count = IsArt(element) || element == typeof(GameObject) ? BlankElements : IsPart(element, depth) ? BlankParts : 0;
                 for (int i = 0; i < count; i++)
                 {
                     list.Add(BlankElement(element, name + i, parent, depth, made));
                 }
                 return list;
             }
+            if (type == typeof(AnimationCurve))
+            {
+                // A blank curve rises straight from 0 to 1 in one second.
+                Keyframe start = new Keyframe();
+                Keyframe end = new Keyframe();
+                end.time = end.value = start.outTangent = end.inTangent = 1f;
+                AnimationCurve curve = new AnimationCurve();
+                curve.keys = new[] { start, end };
+                return curve;
+            }
             if (depth <= 0)
             {
                 return null;
+            }
+            // A reference named as an object above the owner (a camera's "cameraParent") is that object.
+            Transform above = FindAncestorNamed(name, parent);
+            if (above != null && (type == typeof(GameObject) || type == typeof(Transform)))
+            {
+                return type == typeof(GameObject) ? (object)above.m_GameObject : above;
             }
             if (type == typeof(GameObject))
             {
@@ -704,24 +905,14 @@ namespace UnityEngine
             {
                 return null;
             }
+            GiveBlankSprite(component);
             SetFlagsNamedBy(component, name);
             made.Add(new KeyValuePair<Component, int>(component, depth - 1));
-            GiveBlankSprite(component);
             if (IsPopup(type))
             {
                 child.m_ActiveSelf = false;
             }
             return component;
-        }
-
-        // A blank SpriteRenderer carries a blank sprite named after its object.
-        static void GiveBlankSprite(Component component)
-        {
-            SpriteRenderer spriteRenderer = component as SpriteRenderer;
-            if (spriteRenderer != null && spriteRenderer.sprite == null)
-            {
-                spriteRenderer.sprite = (Sprite)AssetFactory.Blank(typeof(Sprite), component.gameObject.name);
-            }
         }
 
         // A part that an empty array or list holds: a concrete game component or a UI widget, below the fill depth.
@@ -731,10 +922,14 @@ namespace UnityEngine
                 && (!FieldRules.IsEngineType(type) || type.Namespace == "UnityEngine.UI");
         }
 
-        // An element of an empty array or list: blank art, or a blank part of its own.
+        // An element of an empty array or list: a blank object, blank art, or a blank part of its own.
         static object BlankElement(Type element, string name, Transform parent, int depth, List<KeyValuePair<Component, int>> made)
         {
-            return IsArt(element) ? (object)AssetFactory.Blank(element, name) : NewBlankComponent(element, name, parent, depth, made);
+            if (element == typeof(GameObject))
+            {
+                return NewChild(name, parent);
+            }
+            return IsPart(element, depth) ? NewBlankComponent(element, name, parent, depth, made) : BlankArt(element, name);
         }
 
         // A [Serializable] class held in a serialized field: Unity makes it, with its own fields filled the same way.
