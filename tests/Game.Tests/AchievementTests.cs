@@ -71,13 +71,13 @@ public class AchievementTests : GameTest
     public void WeaponLogCountsForItsWeaponAndThePrevConfirmedFollowUpCompletesOnClaim()
     {
         Begin();
-        // Ach_Weapon counts UseWeapon logs of the Rifle only.
-        Global.Instance.IncreaseLog("UseWeapon", 1, "Sniper");
+        // Ach_Weapon counts UseWeapon logs of the Dynamite only.
+        Global.Instance.IncreaseLog("UseWeapon", 1, "C4");
         Assert.False(Global.Instance.ContainsAchievement("Ach_Weapon"));
-        Global.Instance.IncreaseLog("UseWeapon", 1, "Rifle");
+        Global.Instance.IncreaseLog("UseWeapon", 1, "Dynamite");
         Assert.True(Global.Instance.ContainsAchievement("Ach_Weapon"));
 
-        // Ach_Confirmed opens only when Ach_Weapon's reward is taken, and the Rifle logs counted so far complete it at once.
+        // Ach_Confirmed opens only when Ach_Weapon's reward is taken, and the Dynamite logs counted so far complete it at once.
         Assert.DoesNotContain("Ach_Confirmed", AchievementManager.Instance.GetOpenedList());
         Assert.False(Global.Instance.ContainsAchievement("Ach_Confirmed"));
         AchievementManager.Instance.ReceiveReward("Ach_Weapon");

@@ -42,21 +42,21 @@ public class DataTests : GameTest
         // Clearing Normal opens Hard, each with its chapter and the first weapons of the Weapons table.
         Assert.Equal("Normal", d.m_dicDifficulty["Hard"].accessPreviousDifficulty);
         Assert.Equal(new[] { "2" }, d.m_dicDifficulty["Hard"].chapter);
-        Assert.Equal("Rifle", d.m_dicDifficulty["Hard"].primaryWeaponId);
-        Assert.Equal("Grenade", d.m_dicDifficulty["Hard"].secondaryWeaponId);
+        Assert.Equal("Dynamite", d.m_dicDifficulty["Hard"].primaryWeaponId);
+        Assert.Equal("Bazooka", d.m_dicDifficulty["Hard"].secondaryWeaponId);
         // A weapon's upgrades: level 0 and the used slots only; the shop locks what it sells.
-        Assert.Equal(new[] { "Weapon_Rifle", "Weapon_Rifle_Lv2", "Weapon_Rifle_Lv3" },
-            Array.ConvertAll(d.m_dicWeapon["Rifle"].upgradeList, u => u.nameTextId));
-        Assert.Equal(4, d.m_dicWeapon["Rifle"].upgradeList[2].schematicCount);
-        Assert.False(d.m_dicWeapon["Rifle"].locked);
-        Assert.True(d.m_dicWeapon["Sniper"].locked);
-        Assert.Equal(3, d.m_dicWeapon["Sniper"].requiredLevel);
+        Assert.Equal(new[] { "Weapon_Dynamite", "Weapon_Dynamite_Lv2", "Weapon_Dynamite_Lv3" },
+            Array.ConvertAll(d.m_dicWeapon["Dynamite"].upgradeList, u => u.nameTextId));
+        Assert.Equal(4, d.m_dicWeapon["Dynamite"].upgradeList[2].schematicCount);
+        Assert.False(d.m_dicWeapon["Dynamite"].locked);
+        Assert.True(d.m_dicWeapon["C4"].locked);
+        Assert.Equal(3, d.m_dicWeapon["C4"].requiredLevel);
         // Links other tables make to stages, game modes and achievements.
         Assert.Equal(new[] { "Mission_Ulrich_1", "Mission_Ulrich_2" }, d.m_dicStage["Ulrich"].missionId);
         Assert.Equal(1, d.m_dicStage["Ulrich"].DamagedHitRewardCount);
         Assert.Equal(new[] { "FailMessage_GameMode1" }, d.m_dicGameMode["GameMode1"].failMessage);
         Assert.Equal("Ach_Completed", d.m_dicAchievement["Ach_Open"].nextAchievementId);
-        Assert.Equal("UseWeaponRifle", d.m_dicAchievement["Ach_Confirmed"].completeConditionValue_2);
+        Assert.Equal("UseWeaponDynamite", d.m_dicAchievement["Ach_Confirmed"].completeConditionValue_2);
         Assert.Equal(500, d.m_dicLevel[3].goldReward);
         // A level's fuel tank and platinum; a stage's fuel cost, exp, dead-body gold, first-clear exp and helmet; a
         // bonus stage's gold per point; a game mode's exp and dead-body gold; a helmet's description.

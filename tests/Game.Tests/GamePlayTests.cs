@@ -55,11 +55,11 @@ public abstract class GamePlayTest : GameTest
         get { return StageManager.Instance.playerObject.GetComponent<Player>(); }
     }
 
-    // Stage Ulrich (a boss stage) up to its fight, with Dynamite (a primary weapon the code has) equipped: the player walks in,
+    // Stage Ulrich (a boss stage) up to its fight, with the new save's weapons (Dynamite and Bazooka): the player walks in,
     // and the boss's intro and provoke animations end (their animation events).
     protected static Ulrich EnterUlrichFight()
     {
-        EnterStage("Ulrich", () => Global.Instance.primaryWeaponId = "Dynamite");
+        EnterStage("Ulrich");
         StageManager stage = StageManager.Instance;
         Assert.True(RunUntil(() => (player.transform.position - stage.playerPlayPosition).magnitude < 0.1f));
         EndDialogue();

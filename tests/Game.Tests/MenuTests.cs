@@ -459,22 +459,22 @@ public class MenuTests : MainMenuTest
         LoadGameData();
         LoadSave();
         Global g = Global.Instance;
-        // The daily box is open and its box was just taken; the rifle's upgrade has just started developing, and the
+        // The daily box is open and its box was just taken; the dynamite's upgrade has just started developing, and the
         // tank is empty.
         g.AddNewMenuDialogue("ClearStageRifleSoldiers");
         g.isOpenDailyBoxMenu = true;
         g.SetAndGetDailyBoxCount();
         g.DecreaseDailyBox(1);
-        WeaponSaveData rifle = g.GetWeapon("Rifle");
-        rifle.state = Global.WeaponState.Developing;
-        rifle.nextUpgradeCount = 1;
-        rifle.developStartTime = UnbiasedTime.Instance.UtcNow();
+        WeaponSaveData dynamite = g.GetWeapon("Dynamite");
+        dynamite.state = Global.WeaponState.Developing;
+        dynamite.nextUpgradeCount = 1;
+        dynamite.developStartTime = UnbiasedTime.Instance.UtcNow();
         int maxFuel = GameData.Instance.m_dicLevel[(int)g.level].maxFuel;
         g.DecreaseFuel(maxFuel);
         GotoMainMenu();
 
         ApplicationManager.Instance.gameObject.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
-        int develop = GameData.Instance.m_dicWeapon["Rifle"].upgradeList[1].time;
+        int develop = GameData.Instance.m_dicWeapon["Dynamite"].upgradeList[1].time;
         int fuel = GameData.Instance.m_etcInfo.fuelChargeTime;
         int box = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
         var scheduled = PlatformServices.ScheduledNotifications;

@@ -44,13 +44,13 @@ public class SaveTests : GameTest
     public void ChangesSurviveANewStart()
     {
         Global g = Start();
-        ShopWeaponInfo sniper = GameData.Instance.m_dicShopWeapon["Shop_Sniper"];
-        g.IncreaseTotalGold(sniper.purchasePrice + 250);
+        ShopWeaponInfo c4 = GameData.Instance.m_dicShopWeapon["Shop_C4"];
+        g.IncreaseTotalGold(c4.purchasePrice + 250);
         g.IncreasePlatinumCoin(7);
         g.IncreaseExp(450);
         // Buying a weapon (WeaponBuyDetailPanel.FinishDevelopWeapon).
-        g.DecreaseTotalGold(sniper.purchasePrice);
-        g.AddWeapon(sniper.weaponId);
+        g.DecreaseTotalGold(c4.purchasePrice);
+        g.AddWeapon(c4.weaponId);
         g.SaveResources();
         g.SaveWeapons();
         // Clearing a stage (GameResultManager.SetAndSaveData).
@@ -76,14 +76,14 @@ public class SaveTests : GameTest
         Assert.Equal(2, (int)g.level);
         Assert.Equal(450, (int)g.exp);
         Assert.Equal(chargeTime, g.fuelChargeTime);
-        Assert.True(g.ContainsWeapon(sniper.weaponId));
+        Assert.True(g.ContainsWeapon(c4.weaponId));
         Assert.Equal(1, g.GetStageTotalClearCount("Waltz"));
         Assert.Equal(95, g.GetStageClearTime("Waltz"));
         Assert.True(g.ContainStageClearMissionList("Waltz", "Mission_Waltz_1"));
         Assert.Equal(4, (int)g.GetItemCount("Gear"));
         Assert.True(g.ContainsHelmet("Rookie"));
         Assert.True(g.isOneHand);
-        Assert.True(NewMarkManager.Instance.IsNew(NewMarkManager.NewIconMarkType.PrimaryWeapon, sniper.weaponId));
+        Assert.True(NewMarkManager.Instance.IsNew(NewMarkManager.NewIconMarkType.PrimaryWeapon, c4.weaponId));
         Assert.True(NewMarkManager.Instance.IsNew(NewMarkManager.NewIconMarkType.Helmet, "Rookie"));
     }
 
@@ -140,7 +140,7 @@ public class SaveTests : GameTest
     {
         Global g = Start();
         g.IncreaseTotalGold(777);
-        g.AddWeapon("Sniper");
+        g.AddWeapon("C4");
         g.SaveResources();
         g.SaveWeapons();
         string cloud = g.SaveCloudData("cloud-key");
@@ -157,7 +157,7 @@ public class SaveTests : GameTest
         Restart();
         g = Start();
         Assert.Equal(GameData.Instance.m_etcInfo.initTotalGold + 777, (int)g.totalGold);
-        Assert.True(g.ContainsWeapon("Sniper"));
+        Assert.True(g.ContainsWeapon("C4"));
         Assert.False(g.ContainStage("Waltz"));
         Assert.False(g.isLeftControl);
     }

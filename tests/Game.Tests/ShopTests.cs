@@ -78,22 +78,22 @@ public class ShopTests : MainMenuTest
         GotoMainMenu();
         SpendStartMoney();
         WeaponBuyPanel shop = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>();
-        ShopWeaponInfo sniper = GameData.Instance.m_dicShopWeapon["Shop_Sniper"];
+        ShopWeaponInfo c4 = GameData.Instance.m_dicShopWeapon["Shop_C4"];
 
         // What the shop list's entry calls.
-        shop.SelectShopWeapon("Shop_Sniper");
+        shop.SelectShopWeapon("Shop_C4");
         WeaponBuyDetailPanel detail = shop.weaponBuyDetailPanel;
-        Assert.Equal(sniper.platinumCoin.ToString("#,##0"), detail.priceText.text);
+        Assert.Equal(c4.platinumCoin.ToString("#,##0"), detail.priceText.text);
         Assert.False(detail.buyButton.interactable);
 
-        Global.Instance.IncreasePlatinumCoin(sniper.platinumCoin + 10);
-        shop.SelectShopWeapon("Shop_Sniper");
+        Global.Instance.IncreasePlatinumCoin(c4.platinumCoin + 10);
+        shop.SelectShopWeapon("Shop_C4");
         Assert.True(detail.buyButton.interactable);
         detail.buyButton.onClick.Invoke();
         EngineLoop.RunFrames(5);
         Confirm(Popups.normalPopupPanel);
         // The development gauge confirms itself after its time.
-        Assert.True(RunUntil(() => Global.Instance.ContainsWeapon("Sniper"), 300));
+        Assert.True(RunUntil(() => Global.Instance.ContainsWeapon("C4"), 300));
         Popups.buyWeaponPopupPanel.OnDeactive();
         EngineLoop.RunFrames(5);
         Confirm(Popups.weaponObtainPopupPanel);
@@ -101,8 +101,8 @@ public class ShopTests : MainMenuTest
         Assert.Equal(10, (int)Global.Instance.platinumCoin);
         Global saved = Saved();
         Assert.Equal(10, (int)saved.platinumCoin);
-        Assert.True(saved.ContainsWeapon("Sniper"));
-        Assert.Equal("Sniper", saved.primaryWeaponId);
+        Assert.True(saved.ContainsWeapon("C4"));
+        Assert.Equal("C4", saved.primaryWeaponId);
     }
 
     // The weapon list's icon selects the weapon; the info panel's develop button starts its upgrade.
@@ -145,19 +145,19 @@ public class ShopTests : MainMenuTest
             GotoMainMenu();
             SpendStartMoney();
             Assert.True(RunUntil(() => UnbiasedTime.Instance.ntpTimeOffset != null));
-            UpgradeInfo upgrade = GameData.Instance.m_dicWeapon["Grenade"].upgradeList[1];
-            WeaponInfoPanel info = StartUpgrade("Grenade", upgrade.cost - 1);
+            UpgradeInfo upgrade = GameData.Instance.m_dicWeapon["Bazooka"].upgradeList[1];
+            WeaponInfoPanel info = StartUpgrade("Bazooka", upgrade.cost - 1);
             Assert.Equal(0, (int)Global.Instance.totalGold);
-            Assert.Equal(0, (int)Global.Instance.GetItemCount("Grenade"));
+            Assert.Equal(0, (int)Global.Instance.GetItemCount("Bazooka"));
             OpenMenu();
-            Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Grenade").state);
+            Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Bazooka").state);
 
             AskTimeServer(TimeSpan.FromSeconds(upgrade.time + 1));
             EngineLoop.RunFrames(5);
-            Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Grenade").state);
-            Assert.Equal(2, (int)Global.Instance.GetWeapon("Grenade").nextUpgradeCount);
+            Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Bazooka").state);
+            Assert.Equal(2, (int)Global.Instance.GetWeapon("Bazooka").nextUpgradeCount);
             Assert.True(Popups.weaponObtainPopupPanel.gameObject.activeSelf);
-            Assert.Equal(2, (int)Saved().GetWeapon("Grenade").nextUpgradeCount);
+            Assert.Equal(2, (int)Saved().GetWeapon("Bazooka").nextUpgradeCount);
         }
         finally
         {
@@ -171,9 +171,9 @@ public class ShopTests : MainMenuTest
         GotoMainMenu();
         SpendStartMoney();
         StartStoreAndAds();
-        WeaponInfoPanel info = StartUpgrade("Grenade", 1000);
+        WeaponInfoPanel info = StartUpgrade("Bazooka", 1000);
         OpenMenu();
-        int price = GameData.Instance.m_dicWeapon["Grenade"].upgradeList[1].time / GameData.Instance.m_etcInfo.gemToSkipSecond;
+        int price = GameData.Instance.m_dicWeapon["Bazooka"].upgradeList[1].time / GameData.Instance.m_etcInfo.gemToSkipSecond;
         Global.Instance.IncreasePlatinumCoin(price);
 
         // The developing group's button.
@@ -184,7 +184,7 @@ public class ShopTests : MainMenuTest
         skip.OnWatchedAd();
         EngineLoop.RunFrames(30);
         Assert.Equal(GameData.Instance.texts["Popup_AdIsNotReady"], SystemPopup.descriptionText.text);
-        Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Grenade").state);
+        Assert.Equal(Global.WeaponState.Developing, Global.Instance.GetWeapon("Bazooka").state);
 
         skip.confirmButton.onClick.Invoke();
         // The skip animation's event, then the closing one's.
@@ -192,8 +192,8 @@ public class ShopTests : MainMenuTest
         skip.OnDeactive();
         EngineLoop.RunFrames(5);
         Assert.Equal(0, (int)Global.Instance.platinumCoin);
-        Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Grenade").state);
-        Assert.Equal(2, (int)Saved().GetWeapon("Grenade").nextUpgradeCount);
+        Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Bazooka").state);
+        Assert.Equal(2, (int)Saved().GetWeapon("Bazooka").nextUpgradeCount);
     }
 
     [Fact]
@@ -290,7 +290,7 @@ public class ShopTests : MainMenuTest
 
             // A charge period later there is a box again: this one gives a schematic of each owned shop weapon and
             // the return gold, drawn between its bounds.
-            Global.Instance.AddWeapon("Sniper");
+            Global.Instance.AddWeapon("C4");
             AskTimeServer(TimeSpan.FromSeconds(GameData.Instance.m_etcInfo.dailyBoxChargeTime));
             Assert.Equal(1, (int)Global.Instance.SetAndGetDailyBoxCount());
             box.dailyBoxButton.onClick.Invoke();
@@ -302,7 +302,7 @@ public class ShopTests : MainMenuTest
             Assert.InRange(returnGold, etc.returnGoldMin, etc.returnGoldMax);
             Global saved = Saved();
             Assert.Equal(etc.first10thGold + returnGold, (int)saved.totalGold);
-            Assert.Equal(1, (int)saved.GetItemCount("Sniper"));
+            Assert.Equal(1, (int)saved.GetItemCount("C4"));
         }
         finally
         {
