@@ -66,10 +66,13 @@ public class MenuTests : MainMenuTest
     public void ALockedStageIsRefusedWithItsMessage()
     {
         GotoMainMenu();
-        // The scroll's third row, Ulrich, is shown dimmed on a new save.
-        StageInfoPanel row = MainMenuManager.Instance.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>()[2];
-        Assert.Equal(GameData.Instance.texts["StageName_Ulrich"], row.stageNameText.text);
+        // The scroll's second row, RifleSoldiers, opened by clearing Waltz, is shown dimmed on a new save; the third, the
+        // boss Ulrich, first of its floors, is open.
+        StageInfoPanel[] rows = MainMenuManager.Instance.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>();
+        StageInfoPanel row = rows[1];
+        Assert.Equal(GameData.Instance.texts["StageName_RifleSoldiers"], row.stageNameText.text);
         Assert.Equal(StageInfoPanel.k_DisableTextColor, row.stageNameText.color);
+        Assert.NotEqual(StageInfoPanel.k_DisableTextColor, rows[2].stageNameText.color);
         row.GetComponent<Button>().onClick.Invoke();
 
         NormalPopupPanel refusal = Shown(Popups.upperNormalPopupPanel);
