@@ -776,8 +776,9 @@ public class EtcInfo
 	public int cartridgeChargeCount;
 	public int enableFuelNotificationCount;
 
-	// No Etc row fills the settings below; they keep their defaults (0, false, null). The pack
-	// periods are in seconds.
+	// Filled by the Etc rows after enableFuelNotificationCount, as are goldToResetGameModeStage and
+	// ItemFallRandomPercent below; the pack delays and periods are in seconds. No row fills the
+	// URLs, which stay null.
 	public int maxReviveCount;
 	public int maxReviveCoinCostBonusCount;
 	public bool readForeignSaves;

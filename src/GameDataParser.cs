@@ -1262,6 +1262,16 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.adFuelReward = int.Parse (rawData [1, lineIndex++]);
 			etcData.cartridgeChargeCount = int.Parse (rawData [1, lineIndex++]);
 			etcData.enableFuelNotificationCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.goldToResetGameModeStage = int.Parse (rawData [1, lineIndex++]);
+			etcData.maxReviveCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.maxReviveCoinCostBonusCount = int.Parse (rawData [1, lineIndex++]);
+			etcData.ItemFallRandomPercent = float.Parse (rawData [1, lineIndex++]);
+			etcData.readForeignSaves = bool.Parse (rawData [1, lineIndex++]);
+			etcData.rookiePackDelayTime = int.Parse (rawData [1, lineIndex++]);
+			etcData.rookiePackPeriod = int.Parse (rawData [1, lineIndex++]);
+			etcData.diegoPackDelayTime = int.Parse (rawData [1, lineIndex++]);
+			etcData.diegoPackPeriod = int.Parse (rawData [1, lineIndex++]);
+			etcData.cobraPackPeriod = int.Parse (rawData [1, lineIndex++]);
 			foreach (var level in GameData.Instance.m_dicLevel.Values) {
 				level.goldReward = etcData.levelUpRewardGold;
 			}

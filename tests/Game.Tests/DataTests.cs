@@ -21,7 +21,7 @@ public class DataTests : GameTest
             d.m_dicChapter.Count, d.m_dicStage.Count, d.m_dicGameMode.Count, d.m_dicBossRush.Count, d.m_dicDialogue.Count,
             d.m_dicStage["Waltz"].failMessage.Length, d.m_dicMenuDialogue.Count, d.shopMessageCount.Length, d.radioDialogues.Count,
             d.mandatoryRadioDialogues.Count, d.m_dicShopWeapon.Count, d.m_dicAchievement.Count, d.items.Count, d.m_dicBonusStage.Count,
-            d.m_dicItemDrop.Count, d.m_dicMission.Count, d.m_dicLevel.Count, d.m_etcInfo.enableFuelNotificationCount);
+            d.m_dicItemDrop.Count, d.m_dicMission.Count, d.m_dicLevel.Count, d.m_etcInfo.cobraPackPeriod);
     }
 
     [Fact]

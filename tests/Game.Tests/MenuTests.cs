@@ -137,8 +137,7 @@ public class MenuTests : MainMenuTest
         Global.Instance.AddStageClearScore("GameMode2", 0f, 0);
         GotoMainMenu();
         int gold = Global.Instance.totalGold;
-        // No Etc row fills the reset's price.
-        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage = 300;
+        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage;
 
         GameModeRow().OnButtonClicked();
         NormalPopupPanel ask = Shown(Popups.upperNormalPopupPanel);
