@@ -66,10 +66,13 @@ public class MenuTests : MainMenuTest
     public void ALockedStageIsRefusedWithItsMessage()
     {
         GotoMainMenu();
-        // The scroll's third row, Ulrich, is shown dimmed on a new save.
-        StageInfoPanel row = MainMenuManager.Instance.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>()[2];
-        Assert.Equal(GameData.Instance.texts["StageName_Ulrich"], row.stageNameText.text);
+        // The scroll's second row, RifleSoldiers, opened by clearing Waltz, is shown dimmed on a new save; the third, the
+        // boss Ulrich, first of its floors, is open.
+        StageInfoPanel[] rows = MainMenuManager.Instance.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>();
+        StageInfoPanel row = rows[1];
+        Assert.Equal(GameData.Instance.texts["StageName_RifleSoldiers"], row.stageNameText.text);
         Assert.Equal(StageInfoPanel.k_DisableTextColor, row.stageNameText.color);
+        Assert.NotEqual(StageInfoPanel.k_DisableTextColor, rows[2].stageNameText.color);
         row.GetComponent<Button>().onClick.Invoke();
 
         NormalPopupPanel refusal = Shown(Popups.upperNormalPopupPanel);
@@ -134,8 +137,7 @@ public class MenuTests : MainMenuTest
         Global.Instance.AddStageClearScore("GameMode2", 0f, 0);
         GotoMainMenu();
         int gold = Global.Instance.totalGold;
-        // No Etc row fills the reset's price.
-        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage = 300;
+        int price = GameData.Instance.m_etcInfo.goldToResetGameModeStage;
 
         GameModeRow().OnButtonClicked();
         NormalPopupPanel ask = Shown(Popups.upperNormalPopupPanel);
@@ -459,22 +461,22 @@ public class MenuTests : MainMenuTest
         LoadGameData();
         LoadSave();
         Global g = Global.Instance;
-        // The daily box is open and its box was just taken; the rifle's upgrade has just started developing, and the
+        // The daily box is open and its box was just taken; the dynamite's upgrade has just started developing, and the
         // tank is empty.
         g.AddNewMenuDialogue("ClearStageRifleSoldiers");
         g.isOpenDailyBoxMenu = true;
         g.SetAndGetDailyBoxCount();
         g.DecreaseDailyBox(1);
-        WeaponSaveData rifle = g.GetWeapon("Rifle");
-        rifle.state = Global.WeaponState.Developing;
-        rifle.nextUpgradeCount = 1;
-        rifle.developStartTime = UnbiasedTime.Instance.UtcNow();
+        WeaponSaveData dynamite = g.GetWeapon("Dynamite");
+        dynamite.state = Global.WeaponState.Developing;
+        dynamite.nextUpgradeCount = 1;
+        dynamite.developStartTime = UnbiasedTime.Instance.UtcNow();
         int maxFuel = GameData.Instance.m_dicLevel[(int)g.level].maxFuel;
         g.DecreaseFuel(maxFuel);
         GotoMainMenu();
 
         ApplicationManager.Instance.gameObject.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
-        int develop = GameData.Instance.m_dicWeapon["Rifle"].upgradeList[1].time;
+        int develop = GameData.Instance.m_dicWeapon["Dynamite"].upgradeList[1].time;
         int fuel = GameData.Instance.m_etcInfo.fuelChargeTime;
         int box = GameData.Instance.m_etcInfo.dailyBoxChargeTime;
         var scheduled = PlatformServices.ScheduledNotifications;
