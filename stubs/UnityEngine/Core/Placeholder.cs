@@ -1,7 +1,8 @@
 // The placeholder rule of the Unity stand-in (no Unity counterpart; it stands in for the scenes and prefabs that are not
 // here): a GameObject named after the asset, carrying the game component of that name if one exists, whose unset
 // serialized references get blank objects of the field's type, to a small depth; what the prefab held is grown when the
-// game asks for it (components, children); an empty array or list of art holds blank elements.
+// game asks for it (components, children); an empty array or list of art or of parts (game components,
+// UI widgets) holds blank elements.
 using System;
 using System.Collections;
 using System.Collections.Generic;
