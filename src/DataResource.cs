@@ -50,7 +50,8 @@ public class ChapterInfo
 	/// </summary>
 	public string nextChapterId;
 	/// <summary>
-	/// No table fills these two: no chapter has a cut scene or a help chapter.
+	/// The cut scene played once the chapter is cleared (its bundle is the id in lower case), and
+	/// the chapter whose number and name the title after it shows (empty: no title).
 	/// </summary>
 	public string cutSceneId;
 	public string textIdHelpChapterInfoUseKey;

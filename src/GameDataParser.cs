@@ -339,6 +339,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			chapterData.description = rawData[idx++, i];
 			chapterData.unlockChapterId = rawData[idx++, i];
 			chapterData.stageFailMessageId = rawData[idx++, i];
+			chapterData.cutSceneId = rawData[idx++, i];
+			chapterData.textIdHelpChapterInfoUseKey = rawData[idx++, i];
 			
 			chapterData.stage = new string[0];
 			chapterData.nextChapterId = string.Empty;

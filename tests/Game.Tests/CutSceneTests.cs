@@ -114,10 +114,8 @@ public class CutSceneTests : GameTest
     {
         LoadGameData();
         LoadSave();
-        // The shipped chapters name no cut scene (their table has no such column): this one names the prologue's.
         string chapterId = Global.Instance.chapterId;
         ChapterInfo chapter = GameData.Instance.m_dicChapter[chapterId];
-        chapter.cutSceneId = "CutScene0";
         foreach (string stageId in chapter.stage)
         {
             Global.Instance.AddStageClearScore(stageId, 0, 0);
@@ -134,11 +132,16 @@ public class CutSceneTests : GameTest
         load.SendMessage("OnDownloadCutScene");
         Assert.True(RunUntil(() => manager.cutSceneGroupTransform != null));
         Assert.Equal(chapterId, load.chapterId);
+        Assert.Equal(chapter.cutSceneId, load.cutSceneId);
         Assert.False(load.isCutSceneByMainMenu);
 
-        // Its end marks it played and saves that; then the door to MainMenu, which it no longer stops.
+        // Its last cut's tap shows the title of the chapter it leads to; the title's end marks it played and saves
+        // that; then the door to MainMenu, which it no longer stops.
         UnityEngine.Object.FindObjectOfType<CutScene>().OnFinishCut();
         manager.cutSceneNarration.OnNextButton();
+        ChapterInfo next = GameData.Instance.m_dicChapter[chapter.textIdHelpChapterInfoUseKey];
+        Assert.Equal(GameData.Instance.texts[next.name], manager.chapterTitle.chapterNameText.text);
+        manager.chapterTitle.SendMessage("OnFinishChapterTitle");
         Assert.True(Global.Instance.IsPlayedCutScene(chapterId));
         loaded.Clear();
         loader.closingPanel.OnFinishClose();

@@ -153,8 +153,8 @@ public class MenuTests : MainMenuTest
         Assert.Equal(gold - price, (int)Global.Instance.totalGold);
     }
 
-    // A save whose first chapter is cleared up to its last stage (Ulrich), which opens boss rush 1 and, when MainMenu
-    // loads, the Hard difficulty.
+    // A save whose first chapter is cleared up to its last stage (Ulrich) and its cut scene played, which opens boss
+    // rush 1 and, when MainMenu loads, the Hard difficulty.
     static void ClearTheFirstChapter()
     {
         LoadGameData();
@@ -163,6 +163,7 @@ public class MenuTests : MainMenuTest
         {
             Global.Instance.AddStageClearScore(stage, 0f, 0);
         }
+        Global.Instance.SetPlayedCutScene("1");
     }
 
     // The same, with Hard opened before and the player back on Normal, having read the boss rush description.

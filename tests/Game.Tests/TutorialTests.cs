@@ -116,11 +116,9 @@ public class TutorialTests : GamePlayTest
     [Fact]
     public void ADeathInTheTutorialOffersARetryFromItsLastCheckpoint()
     {
-        // The shipped fail messages give Waltz one line; the popup picks among the lines after the first for any death
-        // but a suicide, which nothing marks.
+        // The popup picks among Waltz's fail messages after the first for any death but a suicide, which nothing marks.
         StartTutorial(1);
         StageInfo waltz = GameData.Instance.m_dicStage["Waltz"];
-        waltz.failMessage = new[] { waltz.failMessage[0], waltz.failMessage[0] };
         Assert.False(Global.Instance.isLeftControl);
         Assert.Equal(-MetaData.rightJoystickButtonPosition.x, PlayerPrefs.GetFloat("JoystickButtonX"));
         BlowUpTheTree();
