@@ -87,11 +87,28 @@ public static class Program
 
     // What SendMessage does, on the first active component of that type, or on the component that it holds in a field
     // ("Type.field": a touch on one of a panel's widgets, such as a toggle, or one of several buttons of one class).
+    // "Type#n" is the n-th active one in the order `scene` lists them (one of a list's rows). A game class that is no
+    // component is reached through its static Instance (a loading step such as AchievementManager.Init).
     public static string Send(string typeName, string methodName, string arg)
     {
         string[] path = typeName.Split('.');
-        Component target = UnityEngine.Object.FindObjectsOfType<Component>()
-            .FirstOrDefault(c => c.GetType().Name == path[0] && c.gameObject.activeInHierarchy);
+        string[] nth = path[0].Split('#');
+        path[0] = nth[0];
+        IEnumerable<Component> found = UnityEngine.Object.FindObjectsOfType<Component>()
+            .Where(c => c.GetType().Name == path[0] && c.gameObject.activeInHierarchy);
+        if (nth.Length > 1)
+        {
+            List<GameObject> listed = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(Listed).ToList();
+            found = found.OrderBy(c => listed.IndexOf(c.gameObject)).Skip(int.Parse(nth[1]) - 1);
+        }
+        object target = found.FirstOrDefault();
+        if (target == null)
+        {
+            Type plain = typeof(MainMenuManager).Assembly.GetTypes()
+                .FirstOrDefault(t => t.Name == path[0] && !typeof(Component).IsAssignableFrom(t));
+            PropertyInfo instance = plain == null ? null : plain.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
+            target = instance == null ? null : instance.GetValue(null);
+        }
         if (target == null)
         {
             return "no active " + path[0];
@@ -125,6 +142,19 @@ public static class Program
         {
             Debug.LogException(e.InnerException);
             return typeName + "." + methodName + " threw " + e.InnerException.GetType().Name;
+        }
+    }
+
+    // An object and its children, in order.
+    static IEnumerable<GameObject> Listed(Transform transform)
+    {
+        yield return transform.gameObject;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            foreach (GameObject child in Listed(transform.GetChild(i)))
+            {
+                yield return child;
+            }
         }
     }
 

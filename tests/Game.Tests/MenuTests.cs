@@ -422,6 +422,37 @@ public class MenuTests : MainMenuTest
     }
 
     [Fact]
+    public void ACompletedAchievementClaimedFromItsRowPaysOnceAndIsSaved()
+    {
+        GotoMainMenu();
+        // The loading sequence's step after the licence starts the achievements; a Dynamite used completes Ach_Weapon
+        // (Demolisher, 10 gold).
+        AchievementManager.Instance.Init();
+        Global.Instance.IncreaseLog("UseWeapon", 1, "Dynamite");
+        UnityEngine.Object.FindObjectOfType<AchievementButton>().OnClick();
+        AchievementPopupPanel panel = Shown(Popups.achivementPopupPanel);
+        // Only a completed row's button works.
+        AchievementProgressInfo row = panel.objectPool.GetComponentsInChildren<AchievementProgressInfo>()
+            .Single(r => r.GetComponent<Button>().interactable);
+        Assert.Equal("Demolisher", row.nameText.text);
+
+        int gold = Global.Instance.totalGold;
+        row.OnClickButton();
+        row.OnClickButton();
+        Assert.Equal(gold + 10, (int)Global.Instance.totalGold);
+        Assert.Equal("Gained 10 gold.", Shown(Popups.achievementClearPopupPanel).text.text);
+        // When the message closes, the list shows the row as claimed.
+        Assert.True(RunUntil(() => panel.objectPool.GetComponentsInChildren<AchievementConfirmInfo>()
+            .Any(r => r.GetType() == typeof(AchievementConfirmInfo) && r.nameText.text == "Demolisher"), 300));
+
+        Restart();
+        LoadGameData();
+        LoadSave();
+        Assert.Equal(gold + 10, (int)Global.Instance.totalGold);
+        Assert.Equal(AchievementManager.State.Confirmed, Global.Instance.GetAchievementState("Ach_Weapon"));
+    }
+
+    [Fact]
     public void TheSachikaCouponsOpenOnlyAfterTheNormalArea()
     {
         GotoMainMenu();
