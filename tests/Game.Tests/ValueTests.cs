@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // What the tables' fuel, exp and money values do in the jobs that spend and earn them.
-public class ValueTests : GameTest
+public class ValueTests : GamePlayTest
 {
     // The loading steps up to the licence refusal, and GlobalUi, which holds the SceneLoader.
     static Global Begin()
@@ -87,11 +87,12 @@ public class ValueTests : GameTest
         int platinum = g.platinumCoin;
         g.DecreaseFuel(max);
 
-        // The stage scroll's tap opens the stage's popup; its enter button finds the tank empty.
-        MainMenuPopupManager.Instance.ShowStageEnterPopup("Waltz");
+        // The stage scroll's tap opens the stage's popup (Ulrich: Waltz, the tutorial, starts its fight only after its
+        // lessons); its enter button finds the tank empty.
+        MainMenuPopupManager.Instance.ShowStageEnterPopup("Ulrich");
         StageEnterPopupPanel enter = MainMenuPopupManager.Instance.stageEnterPopupPanel;
         Assert.True(RunUntil(() => enter.gameObject.activeSelf));
-        Assert.Equal(GameData.Instance.m_dicStage["Waltz"].energyCost.ToString(), enter.fuelCostText.text);
+        Assert.Equal(GameData.Instance.m_dicStage["Ulrich"].energyCost.ToString(), enter.fuelCostText.text);
         enter.confirmButton.onClick.Invoke();
         ChargeFuelPopupPanel charge = MainMenuPopupManager.Instance.chargeFuelPopupPanel;
         Assert.True(RunUntil(() => charge.gameObject.activeSelf));
@@ -106,9 +107,13 @@ public class ValueTests : GameTest
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "GamePlay"));
         EngineLoop.Step();
 
-        // The end of the stage's intro (StageManager.DisplayStartPlay, which needs the stage's enemy and map) starts the fight.
-        StageManager.Instance.SendMessage("StartGame");
-        Assert.Equal(max - GameData.Instance.m_dicStage["Waltz"].energyCost, (int)g.GetFuel());
+        // The stage's own start: its data callback, the walk-in and the start dialogue, the boss's intro (its animation
+        // event), then the fight.
+        StageLoadManager.Instance.SendMessage("OnResetUiText");
+        EndDialogue();
+        ((Ulrich)StageManager.Instance.enemy).OnFinishIntro2();
+        Assert.True(RunUntil(() => StageManager.Instance.gameState == StageManager.GameState.Playing));
+        Assert.Equal(max - GameData.Instance.m_dicStage["Ulrich"].energyCost, (int)g.GetFuel());
     }
 
     [Fact]
