@@ -185,15 +185,116 @@ public class BonusStageTests : GameTest
     }
 
     [Fact]
-    public void TheBombBoxRoundEndsOnItsTimer()
+    public void WitchIdolScoresTheJewelsAndTheDistanceRunAndAFallCostsFiveSeconds()
+    {
+        WitchIdol stage = (WitchIdol)Enter("WitchIdol", "X_WitchIdol");
+        int gold = (int)Global.Instance.totalGold;
+
+        // The prefab's course (a tile line and its jewel line): flat ground with a jewel on every other tile. The
+        // prefab's jewels are pickups (tagged Item, with a trigger) that the scrolling tiles carry into Sachika.
+        stage.tileController.loopTileArray = new[] { "11", "01" };
+        BonusStageController pad = StartGame();
+        foreach (WitchIdolTile tile in stage.tileController.GetComponentsInChildren<WitchIdolTile>(true))
+        {
+            tile.jewelObject.tag = "Item";
+            tile.jewelObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        }
+        // In 1 s she takes the three jewels of the first tiles and two more that the course brings.
+        EngineLoop.RunFrames(60);
+        Assert.Equal("29", stage.remainTimeText.text);
+        Assert.Equal("7m", stage.moveDistanceText.text);
+        Assert.Equal("x5", stage.gainJewelText.text);
+
+        // A hole drops her below the course (the stand-in has no solver to hold her on the tiles): the run and the
+        // clock stop while the fade-out plays; its events take 5 s off and put her and the course back at the start.
+        stage.sachika.transform.localPosition = new Vector3(0f, -1f, 0f);
+        EngineLoop.RunFrames(60);
+        Assert.Equal("29", stage.remainTimeText.text);
+        Assert.Equal("7m", stage.moveDistanceText.text);
+        stage.fadeOutAnimation.OnResetPosition();
+        stage.fadeOutAnimation.OnFinishFadeOut();
+        Assert.Equal("24", stage.remainTimeText.text);
+        Assert.Equal(Vector3.zero, stage.sachika.transform.localPosition);
+
+        // The time left runs out: the score is 10 a jewel and 1 a unit of the distance run (25 s at its speed).
+        RunToResult(stage);
+        int jewels = int.Parse(stage.gainJewelText.text.Substring(1));
+        int score = jewels * stage.scorePerJewel + Mathf.CeilToInt(25 * stage.moveSpeed) * stage.scorePerMoveDistance;
+        Assert.Equal(score, stage.score);
+        Assert.Equal(gold + GoldFor("WitchIdol", score), (int)Global.Instance.totalGold);
+        Assert.Equal(score, Global.Instance.GetBonusStageHighScore("WitchIdol"));
+    }
+
+    [Fact]
+    public void BombBoxScoresGoodBoxesFiredInTimeAndCostsAWrongOrLateChoice()
     {
         BombBox stage = (BombBox)Enter("BombBox");
+        // The prefab's conveyor holds its boxes as children: asking the placeholder for the fifth grows five.
+        stage.conveyor.transform.GetChild(4);
         BonusStageController pad = StartGame();
+        Animator belt = stage.conveyor.GetComponent<Animator>();
+        Animator leo = stage.leo.GetComponent<Animator>();
+        // The belt stops with a box at the fire point and waits for the fire (1) or skip (0) button.
+        System.Func<BombBoxBox> next = () =>
+        {
+            Assert.True(RunUntil(() => belt.speed == 0f, 60));
+            return System.Array.Find(stage.conveyor.boxs, b => b.currentIndex == 0);
+        };
 
-        // No box is at the fire point yet: the fire and skip buttons do nothing.
-        pad.OnButtonClick(1);
+        // Right choices (at most three boxes of a kind come in a row): a good box fired at once scores the top tier
+        // as Leo's fire animation ends, its wick lit; a bad box skipped scores nothing.
+        int expected = 0;
+        BombBoxBox box;
+        for (int i = 0; i < 4; i++)
+        {
+            box = next();
+            pad.OnButtonClick(box.isGoodBox ? 1 : 0);
+            if (box.isGoodBox)
+            {
+                stage.leo.OnFinishFire();
+                Assert.True(box.wick.activeSelf);
+                expected += stage.scores[0];
+            }
+            Assert.Equal(expected, stage.score);
+        }
+
+        // A good box skipped costs 2.
+        while (!(box = next()).isGoodBox)
+        {
+            pad.OnButtonClick(0);
+        }
         pad.OnButtonClick(0);
-        Assert.Equal(0, stage.score);
+        expected += stage.skipGoodBoxScore;
+        Assert.Equal(expected, stage.score);
+
+        // A bad box fired blows up in Leo's hands, for nothing; the belt waits for his animation's end.
+        while ((box = next()).isGoodBox)
+        {
+            pad.OnButtonClick(1);
+            stage.leo.OnFinishFire();
+            expected += stage.scores[0];
+        }
+        pad.OnButtonClick(1);
+        stage.leo.OnFinishFire();
+        Assert.False(box.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(MetaData.FireFail, leo.GetCurrentAnimatorStateInfo(0).fullPathHash);
+        EngineLoop.RunFrames(60);
+        Assert.Equal(0f, belt.speed);
+        stage.leo.OnFinishFireFail();
+
+        // A box left past the last split (1 s) fails: Leo's fail animation, the gauge empty, the buttons dead.
+        next();
+        EngineLoop.RunFrames(61);
+        Assert.Equal(MetaData.ANI_HASH_LEO_FAIL, leo.GetCurrentAnimatorStateInfo(0).fullPathHash);
+        Assert.Equal(0f, stage.fireTimerGageTransform.localScale.x);
+        pad.OnButtonClick(1);
+        Assert.Equal(MetaData.ANI_HASH_LEO_FAIL, leo.GetCurrentAnimatorStateInfo(0).fullPathHash);
+        Assert.Equal(expected, stage.score);
+
+        // Its end moves the belt on; the boxes left alone fail the same way until the round ends on its timer.
+        stage.leo.OnFinishHit();
+        Assert.Equal(1f, belt.speed);
         RunToResult(stage);
+        Assert.Equal(expected, Global.Instance.GetBonusStageHighScore("BombBox"));
     }
 }
