@@ -42,6 +42,27 @@ public class MenuTests : MainMenuTest
     }
 
     [Fact]
+    public void MainMenuLoadsItsSheetsListsTheStagesAndOpensItsDoor()
+    {
+        GotoMainMenu();
+
+        AtlasContainer sheets = MainMenuLoadManager.Instance.GetComponent<AtlasContainer>();
+        foreach (string sheet in new[] { "Player/Bodies/", "Ui/HelmetIcons", "Ui/WeaponIcons", "Ui/StageTitleBars", "Ui/BonusStageThumbnail" })
+        {
+            Assert.True(sheets.IsLoaded(sheet), sheet);
+        }
+        Assert.NotNull(MainMenuLoadManager.Instance.GetSprite("Ui/WeaponIcons", Global.Instance.primaryWeaponId));
+        MainMenuManager menu = MainMenuManager.Instance;
+        Assert.True(menu.tabScrollPanel.gameObject.activeSelf);
+        // The stage scroll's rows start with the difficulty's first stage.
+        StageInfoPanel[] rows = menu.stageScrollPanel.stageListTransform.GetComponentsInChildren<StageInfoPanel>();
+        Assert.NotEmpty(rows);
+        Assert.Equal(GameData.Instance.texts["StageName_Waltz"], rows[0].stageNameText.text);
+        // Init's door: the opening panel plays once the frame has ended.
+        Assert.True(GlobalUi.Instance.sceneLoader.openingPanel.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AStageChosenInTheScrollEntersUpToTheGamePlayLoad()
     {
         LoadGameData();
