@@ -166,10 +166,15 @@ public class MenuTests : MainMenuTest
         Global.Instance.SetPlayedCutScene("1");
     }
 
-    // The same, with Hard opened before and the player back on Normal, having read the boss rush description.
+    // A save where of the chapter only its last stage (Ulrich) counts as cleared, which opens boss rush 1 with Ulrich as
+    // its only boss (not the tutorial stage Waltz), with Hard opened before and the player back on Normal, having read
+    // the boss rush description.
     static void BackOnNormalAfterTheFirstChapter()
     {
-        ClearTheFirstChapter();
+        LoadGameData();
+        LoadSave();
+        Global.Instance.AddStageClearScore("Ulrich", 0f, 0);
+        Global.Instance.SetPlayedCutScene("1");
         Global.Instance.StartNewDifficulty("Hard");
         Global.Instance.SetDifficulty("Normal");
         Global.Instance.isOpenBossRushMenu = true;
@@ -192,12 +197,25 @@ public class MenuTests : MainMenuTest
         BossRushMenuButton row = BossRushRow();
         Assert.Equal("500", row.goldText.text);
 
+        int gold = Global.Instance.totalGold;
         row.GetComponent<Button>().onClick.Invoke();
         Shown(Popups.bossRushPopupPanel).confirmButton.onClick.Invoke();
         ThroughTheDoor(GlobalUi.Instance.sceneLoader, "GamePlay");
         Assert.True(Global.Instance.isBossRushMode);
-        Assert.Contains(Global.Instance.stageId, new[] { "Waltz", "Ulrich" });
+        Assert.Equal("Ulrich", Global.Instance.stageId);
         Assert.Equal(1, BossRushManager.Instance.currentLevel);
+        Assert.Equal(gold, (int)Global.Instance.totalGold);
+
+        // The stage's data callback; the boss rush has no start dialogue nor intro: the walk-in, then the fight's start
+        // charges the fee, once, and saves it.
+        StageLoadManager.Instance.SendMessage("OnResetUiText");
+        Assert.True(RunUntil(() => StageManager.Instance.gameState == StageManager.GameState.Playing, 1200));
+        EngineLoop.RunFrames(60);
+        Assert.Equal(gold - 500, (int)Global.Instance.totalGold);
+        Restart();
+        LoadGameData();
+        LoadSave();
+        Assert.Equal(gold - 500, (int)Global.Instance.totalGold);
     }
 
     [Fact]
