@@ -395,20 +395,26 @@ namespace UnityEngine
         {
             foreach (Component c in go.m_Components.ToArray())
             {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.m_EnableCalled)
+                DisableComponent(c, cancelInvokes);
+            }
+        }
+
+        // OnDisable for an enabled behaviour; its coroutines stop, and on destroy its Invokes too.
+        static void DisableComponent(Component c, bool cancelInvokes)
+        {
+            Behaviour b = c as Behaviour;
+            if (b != null && b.m_EnableCalled)
+            {
+                b.m_EnableCalled = false;
+                Send(b, b.Messages.OnDisable);
+            }
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null)
+            {
+                CoroutineRunner.StopAll(mb);
+                if (cancelInvokes)
                 {
-                    b.m_EnableCalled = false;
-                    Send(b, b.Messages.OnDisable);
-                }
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null)
-                {
-                    CoroutineRunner.StopAll(mb);
-                    if (cancelInvokes)
-                    {
-                        Invoker.Cancel(mb, null);
-                    }
+                    Invoker.Cancel(mb, null);
                 }
             }
         }
@@ -759,18 +765,7 @@ namespace UnityEngine
             GameObject go = c.m_GameObject;
             if (go != null && go.IsLive)
             {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.m_EnableCalled)
-                {
-                    b.m_EnableCalled = false;
-                    Send(b, b.Messages.OnDisable);
-                }
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null)
-                {
-                    CoroutineRunner.StopAll(mb);
-                    Invoker.Cancel(mb, null);
-                }
+                DisableComponent(c, true);
                 if (c.m_Awoken)
                 {
                     Send(c, c.Messages.OnDestroy);
