@@ -307,9 +307,9 @@ namespace UnityEngine
         // with no body on its object or above, a kinematic body, as its prefab would have given it.
         internal static void GiveContact(Component component)
         {
-            bool player = IsGameClass(component.GetType(), "Player");
-            bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || IsGameClass(component.GetType(), "Item"));
-            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages) && !IsGameClass(component.GetType(), "BaseObject"))
+            bool player = FieldRules.IsGameClass(component.GetType(), "Player");
+            bool trigger = !player && (Receives(component.GetType(), s_TriggerMessages) || FieldRules.IsGameClass(component.GetType(), "Item"));
+            if (!player && !trigger && !Receives(component.GetType(), s_CollisionMessages) && !FieldRules.IsGameClass(component.GetType(), "BaseObject"))
             {
                 return;
             }
@@ -327,18 +327,6 @@ namespace UnityEngine
             {
                 ((Rigidbody2D)go.AddComponent(typeof(Rigidbody2D))).bodyType = RigidbodyType2D.Kinematic;
             }
-        }
-
-        static bool IsGameClass(Type type, string name)
-        {
-            for (Type t = type; t != null && !FieldRules.IsEngineType(t); t = t.BaseType)
-            {
-                if (t.Name == name)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static bool Receives(Type type, string[] messages)

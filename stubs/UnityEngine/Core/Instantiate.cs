@@ -31,6 +31,19 @@ namespace UnityEngine
             return t.Assembly == typeof(Object).Assembly;
         }
 
+        // Whether the type is the game's class of that name or derives from it (the stand-in's rules that name a game class).
+        internal static bool IsGameClass(Type type, string name)
+        {
+            for (Type t = type; t != null && !IsEngineType(t); t = t.BaseType)
+            {
+                if (t.Name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal static bool IsSerializableClass(Type t)
         {
             return t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t.IsDefined(typeof(SerializableAttribute), false)

@@ -420,14 +420,7 @@ namespace UnityEngine
         // A popup (the game's BasePopup or a subclass): the scene keeps it hidden until the code shows it.
         static bool IsPopup(Type type)
         {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                if (t.Name == "BasePopup" && !FieldRules.IsEngineType(t))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return FieldRules.IsGameClass(type, "BasePopup");
         }
 
         // A game component of that type on the object being filled or above it: a prefab's reference back to its owner
@@ -813,7 +806,7 @@ namespace UnityEngine
                     return null;
                 }
                 Type element = type.GetElementType();
-                Array array = Array.CreateInstance(element, IsArt(element) || element == typeof(GameObject) ? BlankElements : IsPart(element, depth) ? BlankParts : 0);
+                Array array = Array.CreateInstance(element, BlankCount(element, depth));
                 for (int i = 0; i < array.Length; i++)
                 {
                     array.SetValue(BlankElement(element, name + i, parent, depth, made), i);
@@ -824,8 +817,7 @@ namespace UnityEngine
             {
                 IList list = (IList)Activator.CreateInstance(type);
                 Type element = type.GetGenericArguments()[0];
-                int count = IsArt(element) || element == typeof(GameObject) ? BlankElements : IsPart(element, depth) ? BlankParts : 0;
-                for (int i = 0; i < count; i++)
+                for (int i = 0, count = BlankCount(element, depth); i < count; i++)
                 {
                     list.Add(BlankElement(element, name + i, parent, depth, made));
                 }
@@ -914,6 +906,12 @@ namespace UnityEngine
                 child.m_ActiveSelf = false;
             }
             return component;
+        }
+
+        // How many blank elements an empty array or list of that element holds: art and objects, parts, or none.
+        static int BlankCount(Type element, int depth)
+        {
+            return IsArt(element) || element == typeof(GameObject) ? BlankElements : IsPart(element, depth) ? BlankParts : 0;
         }
 
         // A part that an empty array or list holds: a concrete game component or a UI widget, below the fill depth.
