@@ -77,7 +77,9 @@ public class AchievementTests : GameTest
         Global.Instance.IncreaseLog("UseWeapon", 1, "Dynamite");
         Assert.True(Global.Instance.ContainsAchievement("Ach_Weapon"));
 
-        // Ach_Confirmed opens only when Ach_Weapon's reward is taken, and the Dynamite logs counted so far complete it at once.
+        // Ach_Confirmed (two Dynamite logs) opens only when Ach_Weapon's reward is taken, and the logs counted so far
+        // complete it at once.
+        Global.Instance.IncreaseLog("UseWeapon", 1, "Dynamite");
         Assert.DoesNotContain("Ach_Confirmed", AchievementManager.Instance.GetOpenedList());
         Assert.False(Global.Instance.ContainsAchievement("Ach_Confirmed"));
         AchievementManager.Instance.ReceiveReward("Ach_Weapon");
