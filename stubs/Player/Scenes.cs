@@ -18,10 +18,12 @@ public static class Scenes
             "MainMenuManager.gameModeHorizontalButton=GameModeButton+HorizontalScroller", "GameModeButton.targetGameObject=GameModePanel",
             "MainMenuManager.bossRushHorizontalButton.targetGameObject=BossRushMenuPanel",
             "MainMenuManager.cutSceneHorizontalButton.targetGameObject=CutSceneMenuPanel",
+            "MainMenuManager.bonusStageHorizontalButton.targetGameObject=ArcadeRoomPanel",
             "SachikaCouponButton+HorizontalScroller", "SachikaCouponButton.targetGameObject=SachikaCouponPanel", "AchievementButton", "DifficultyButton");
         SceneManager.RegisterScene("CutScene", "CutSceneLoadManager", "CutSceneManager", "CutScene", "CutSceneNarration", "ChapterTitle", "Cutscene7StaffRoll");
         SceneManager.RegisterScene("GamePlay", "StageLoadManager", "StageManager", "StagePopupManager", "TutorialManager", "WeaponManager", "ItemManager",
-            "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager[HitExplosion,MovingExplosion,TrailExplosion,CircleExplosion,CircleExplosion_Small,BigCircleExplosion,StickBombExplosion,SubLargeExplosion,SubSmallExplosion]", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager");
+            "cameraParent/CameraManager+Camera+Grayscale+NoiseAndScratches+ColorCorrectionCurves+Glitch", "TimeScaleManager", "ExplosionManager[HitExplosion,MovingExplosion,TrailExplosion,CircleExplosion,CircleExplosion_Small,BigCircleExplosion,StickBombExplosion,SubLargeExplosion,SubSmallExplosion]", "ComboTextPanel", "CriticalTextPanel", "SocialManager", "-PoisonTimerManager",
+            "StageManager.pausePopupPanelObject=PausePopupPanel", "StageManager.finishTimerPanel=FinishTimer");
         SceneManager.RegisterScene("GameResult", "GameResultLoadManager+AtlasContainer", "GameResultManager", "GameResultPopupManager");
         SceneManager.RegisterScene("BonusStage", "BonusStageLoadManager+AtlasContainer", "BonusStageManager");
         SceneManager.RegisterScene("StaffRoll", "StaffRollLoadManager", "StaffRollManager", "StaffRollController");

@@ -97,8 +97,10 @@ public class PlayTests : GamePlayTest
         EngineLoop.RunFrames(30);
         SocialManager.Instance.OnOpenSocialButtonClick();
         EngineLoop.RunFrames(3);
-        Object.FindObjectOfType<SocialSharePopupPanel>().OnShareScreenShotClick();
-        Assert.Contains(logs, log => log.StartsWith("[NativeShare] share"));
+        SocialSharePopupPanel share = Object.FindObjectOfType<SocialSharePopupPanel>();
+        Assert.Same(SocialManager.Instance.GetCombineTexture(), share.screenShotImage.texture);
+        share.OnShareScreenShotClick();
+        Assert.Contains(logs, log => log.StartsWith("[NativeShare] share") && log.Contains("ScreenShotCombine.png"));
         Assert.Equal(1, Global.Instance.GetLogCount("Share"));
         // Stone, the clear dialogue; then the elevator opens for the player.
         EndDialogue();
@@ -115,6 +117,23 @@ public class PlayTests : GamePlayTest
         Assert.Equal(1, result.GetPrimaryWeaponUseCount());
         Assert.Equal(GameData.Instance.m_dicStage["Ulrich"].exp + GameData.Instance.m_dicStage["Ulrich"].primaryItemBonusExp, result.Exp());
         Assert.True(result.GetPlayTimeToFloor() > 0);
+    }
+
+    [Fact]
+    public void AClearLeftStandingGoesToGameResultWhenTheFinishTimerRunsOut()
+    {
+        Ulrich ulrich = EnterUlrichFight();
+        PlantBombByTheBoss();
+        Assert.True(RunUntil(() => ulrich.IsDead(), 180));
+        EndDialogue();
+        // The elevator opens and the finish timer counts down its 21 s.
+        Assert.True(RunUntil(() => StageManager.Instance.finishTimerPanel.activeSelf, 180));
+        FinishTimer timer = Object.FindObjectOfType<FinishTimer>();
+        Assert.Same(StageManager.Instance.finishTimerPanel, timer.gameObject);
+        EngineLoop.RunFrames(90);
+        Assert.Equal("0:19", timer.timerText.text);
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "GameResult", 21 * 60));
+        Assert.Equal(1000, StageScoreManager.Instance.GetGivenTotalDamage());
     }
 
     [Fact]
@@ -163,22 +182,36 @@ public class PlayTests : GamePlayTest
     }
 
     [Fact]
-    public void PauseStopsTimeUntilResumed()
+    public void PauseStopsTimeUntilTheBackKeyResumesAndItsMainMenuButtonLeavesTheStage()
     {
         Ulrich ulrich = EnterUlrichFight();
         StageManager.Instance.OnPauseButtonClick();
         Assert.True(StageManager.Instance.pauseGame);
-        Assert.True(StageManager.Instance.pausePopupPanelObject.activeSelf);
+        PausePopupPanel pause = Object.FindObjectOfType<PausePopupPanel>();
+        Assert.Same(StageManager.Instance.pausePopupPanelObject, pause.gameObject);
         float time = Time.time;
         Vector3 position = player.transform.position;
         Walk(new Vector2(1f, 0f), 1f);
         Assert.Equal(time, Time.time);
         Assert.Equal(position, player.transform.position);
 
-        StageManager.Instance.OnResumeButtonClick();
+        // The phone's back key resumes, as the popup asked on showing.
+        Input.ReleaseKey(KeyCode.Escape);
+        EngineLoop.Step();
         Assert.False(StageManager.Instance.pausePopupPanelObject.activeSelf);
         Walk(new Vector2(1f, 0f), 1f);
         Assert.True(Time.time > time);
         Assert.NotEqual(position, player.transform.position);
+
+        // Paused again: the main menu button, its confirm, then the closing door's event.
+        StageManager.Instance.OnPauseButtonClick();
+        pause.OnMainMenuButtonClick();
+        EngineLoop.RunFrames(5);
+        NormalPopupPanel confirm = StagePopupManager.Instance.normalPopupPanel;
+        confirm.confirmButton.onClick.Invoke();
+        confirm.OnDeactive();
+        Assert.True(player.invincible);
+        GlobalUi.Instance.sceneLoader.closingPanel.OnFinishClose();
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu"));
     }
 }

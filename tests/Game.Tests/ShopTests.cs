@@ -334,6 +334,8 @@ public class ShopTests : MainMenuTest
         EngineLoop.RunFrames(5);
         Confirm(Popups.normalPopupPanel);
         Assert.Equal(0, (int)Global.Instance.totalGold);
+        // The new offers' slide in: its animation event drops the slots that were there before.
+        schematics.OnFinishAnimation();
 
         // An offer's button: its price in platinum.
         SchematicItemInfo offer = Array.Find(schematics.GetComponentsInChildren<SchematicItemInfo>(), i => i.gameObject.name.StartsWith("schematicItemPanelPrefab"));
@@ -344,6 +346,15 @@ public class ShopTests : MainMenuTest
         EngineLoop.RunFrames(5);
         Confirm(Popups.costCoinPopupPanel);
         Assert.Equal(0, (int)Global.Instance.platinumCoin);
+        // The purchase popup closes itself after 3 s and refreshes the offers, past the empty slots: the price is now
+        // out of reach.
+        System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
+        Application.LogCallback listen = (condition, stackTrace, type) => { if (type == LogType.Exception) thrown.Add(condition); };
+        Application.logMessageReceived += listen;
+        EngineLoop.RunFrames(200);
+        Application.logMessageReceived -= listen;
+        Assert.Empty(thrown);
+        Assert.Equal(Color.red, offer.platinumCoinText.color);
         Assert.Equal(1, (int)Global.Instance.GetItemCount(weaponId));
         Global saved = Saved();
         Assert.Equal(1, (int)saved.GetItemCount(weaponId));
@@ -411,9 +422,13 @@ public class ShopTests : MainMenuTest
             Assert.Equal(failed, SystemPopup.descriptionText.text);
             Confirm(SystemPopup);
 
-            // A bonus stage entered without its cartridge (the arcade room's button): the ad to charge one.
-            Popups.ShowBonusStageEnterPopup("FishingTime");
+            // A bonus stage entered without its cartridge (the bonus tab's arcade room, its first row): the ad to charge one.
+            MainMenuManager.Instance.bonusStageHorizontalButton.GetComponent<Button>().onClick.Invoke();
+            ArcadeInfo row = UnityEngine.Object.FindObjectOfType<ArcadeInfo>();
+            Assert.Equal("0", row.myCartridgeCountText.text);
+            row.OnButtonClick();
             EngineLoop.RunFrames(5);
+            Assert.Equal(GameData.Instance.texts[GameData.Instance.m_dicBonusStage["FishingTime"].description], Popups.bonusStageEnterPopupPanel.desciptionText.text);
             Confirm(Popups.bonusStageEnterPopupPanel);
             Popups.chargeCartridgePopupPanel.OnWatchedAd();
             EngineLoop.RunFrames(30);

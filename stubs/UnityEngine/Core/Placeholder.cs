@@ -29,9 +29,9 @@ namespace UnityEngine
         // Animator, ParticleSystem, CanvasGroup, RectTransform or a UnityEngine.UI component), a Collider2D, a Rigidbody2D or a
         // concrete game component on a placeholder object that lacks it adds a blank one, as the real prefab would
         // have carried it. Cameras and the marks of a map's theme are never added this way, nor a game component that
-        // shares a game base class with one the object carries. A game component asked of the other object of a contact
-        // that lacks it (a handler's test of what it touched) ends that handler: the layers the objects are on would have
-        // kept them apart (Physics2D).
+        // shares a game base class with one the object carries, nor one on an empty slot. A game component asked of the
+        // other object of a contact that lacks it (a handler's test of what it touched) ends that handler: the layers the
+        // objects are on would have kept them apart (Physics2D).
         public static bool AddsMissingEngineComponents = true;
 
         static readonly HashSet<string> s_ArtTypes = new HashSet<string>
@@ -265,7 +265,8 @@ namespace UnityEngine
         internal static Component AddMissing(GameObject go, Type type)
         {
             Type added = AddableType(type);
-            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null || CarriesKin(go, added))
+            if (!AddsMissingEngineComponents || go.m_Destroyed || go.m_BeingDestroyed || added == null || CarriesKin(go, added)
+                || !FieldRules.IsEngineType(added) && IsEmptySlot(go))
             {
                 return null;
             }
@@ -322,6 +323,18 @@ namespace UnityEngine
             }
         }
 
+        // A blank Canvas renders through the camera that the scene gives it: one of its own, off until the game renders
+        // with it.
+        static void GiveWorldCamera(Component component)
+        {
+            Canvas canvas = component as Canvas;
+            if (canvas != null && canvas.worldCamera == null)
+            {
+                canvas.worldCamera = NewChild("worldCamera", canvas.transform).AddComponent<Camera>();
+                canvas.worldCamera.enabled = false;
+            }
+        }
+
         // An object is one of a kind (one enemy, one player): it grows no game component that shares a game base class
         // with one it carries.
         static bool CarriesKin(GameObject go, Type type)
@@ -341,6 +354,13 @@ namespace UnityEngine
                 }
             }
             return false;
+        }
+
+        // An empty slot's placeholder (named so, as its field: schematicItemEmptyPrefab) and its clones carry no game
+        // component, as the slot's prefab holds none.
+        static bool IsEmptySlot(GameObject go)
+        {
+            return go.name.Contains("Empty");
         }
 
         // GetComponentsInChildren that finds none on a placeholder: blank children, each carrying one.
@@ -899,6 +919,7 @@ namespace UnityEngine
                 return null;
             }
             GiveBlankSprite(component);
+            GiveWorldCamera(component);
             SetFlagsNamedBy(component, name);
             made.Add(new KeyValuePair<Component, int>(component, depth - 1));
             if (IsPopup(type))
