@@ -6,33 +6,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Entering a stage as the stage door does: the GamePlay scene loads behind the fade, waits for the data callback that the
-// licence refusal holds back, and loads the enemy, player, elevator and map; exceptions the game's code throws are kept.
+// licence refusal holds back, and loads the enemy, player, elevator and map.
 public abstract class GamePlayTest : GameTest
 {
-    protected readonly List<string> exceptions = new List<string>();
-    protected readonly List<string> logs = new List<string>();
-
-    protected GamePlayTest()
-    {
-        Application.logMessageReceived += Keep;
-    }
-
-    public override void Dispose()
-    {
-        Application.logMessageReceived -= Keep;
-        base.Dispose();
-    }
-
-    // The device stand-in's Android security checks throw and are caught by the game: expected.
-    void Keep(string condition, string stackTrace, LogType type)
-    {
-        if (type == LogType.Exception && !stackTrace.Contains("AndroidSecurity"))
-        {
-            exceptions.Add(condition + "\n" + stackTrace);
-        }
-        logs.Add(condition);
-    }
-
     // setup: what the save holds before entering (equipped weapons, cleared stages).
     protected static void EnterStage(string stageId, Action setup = null)
     {

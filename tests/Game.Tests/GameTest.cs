@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -7,10 +8,13 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts on a fresh engine, with its own empty save folder, the player's scene table, and
-// none of the game's plain singletons made yet (as in a new process).
+// none of the game's plain singletons made yet (as in a new process); the log lines and the exceptions the game's
+// code throws are kept.
 public abstract class GameTest : IDisposable
 {
     protected readonly string dataPath;
+    protected readonly List<string> exceptions = new List<string>();
+    protected readonly List<string> logs = new List<string>();
 
     protected GameTest()
     {
@@ -20,11 +24,23 @@ public abstract class GameTest : IDisposable
         Scenes.Register();
         EngineLoop.Reset();
         Restart();
+        Application.logMessageReceived += Keep;
     }
 
     public virtual void Dispose()
     {
+        Application.logMessageReceived -= Keep;
         EngineLoop.Reset();
+    }
+
+    // The device stand-in's Android security checks throw and are caught by the game: expected.
+    void Keep(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception && !stackTrace.Contains("AndroidSecurity"))
+        {
+            exceptions.Add(condition + "\n" + stackTrace);
+        }
+        logs.Add(condition);
     }
 
     // What a new start of the program forgets: the game's plain singletons and the loaded manifest.

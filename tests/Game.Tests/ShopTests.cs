@@ -348,12 +348,9 @@ public class ShopTests : MainMenuTest
         Assert.Equal(0, (int)Global.Instance.platinumCoin);
         // The purchase popup closes itself after 3 s and refreshes the offers, past the empty slots: the price is now
         // out of reach.
-        System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
-        Application.LogCallback listen = (condition, stackTrace, type) => { if (type == LogType.Exception) thrown.Add(condition); };
-        Application.logMessageReceived += listen;
+        exceptions.Clear();
         EngineLoop.RunFrames(200);
-        Application.logMessageReceived -= listen;
-        Assert.Empty(thrown);
+        Assert.Empty(exceptions);
         Assert.Equal(Color.red, offer.platinumCoinText.color);
         Assert.Equal(1, (int)Global.Instance.GetItemCount(weaponId));
         Global saved = Saved();
