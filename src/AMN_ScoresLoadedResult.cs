@@ -3,6 +3,7 @@ public class AMN_ScoresLoadedResult : AMN_Result
 
 	private string _leaderboardId = string.Empty;
 	private GC_Leaderboard _leaderboard;
+	private string _error = string.Empty;
 
 	public AMN_ScoresLoadedResult (GC_Leaderboard leaderboard) : base(true)
 	{
@@ -19,6 +20,13 @@ public class AMN_ScoresLoadedResult : AMN_Result
 	public AMN_ScoresLoadedResult (string leaderboardId, string error) : base(false)
 	{
 		_leaderboardId = leaderboardId;
+		_error = error;
+	}
+
+	public string Error {
+		get {
+			return _error;
+		}
 	}
 
 
