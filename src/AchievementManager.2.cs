@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class AchievementManager
+public partial class AchievementManager
 {
 	/// <summary>
 	/// Values are written as plain int, float and string, so the stored form carries no anti-cheat
