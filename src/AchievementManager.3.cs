@@ -54,7 +54,10 @@ public partial class AchievementManager
             }
             else
             {
-                AddOpenedList(achievementId);
+                if (CheckOpen(achievementId))
+                {
+                    AddOpenedList(achievementId);
+                }
                 // Keyed by CompleteType, so when several open achievements share a type the one
                 // visited last wins and only it is checked by CheckComplete.
                 _completeTypesOfAchievements[GameData.Instance.m_dicAchievement[achievementId].CompleteType] = achievementId;
@@ -243,7 +246,7 @@ public partial class AchievementManager
     }
 
     /// <summary>
-    /// Returns an empty string unless OpenValue names a weapon; the localized format gets the
+    /// Returns the localized format as is unless OpenValue names a weapon; then the format gets the
     /// weapon's first info name as {0}.
     /// </summary>
     public string GetName(string achievementId)
@@ -255,6 +258,10 @@ public partial class AchievementManager
         {
             var weaponName = GameData.Instance.texts[GameData.Instance.m_dicWeapon[info.OpenValue].Infos[0].ID];
             desc = string.Format(format, weaponName);
+        }
+        else
+        {
+            desc = format;
         }
 
         return desc;
