@@ -211,7 +211,7 @@ public class AlleyGatorSub : EnemyObject
         }
         // Shifts the whole set so the oldest object sits exactly on the under line.
         float num2 = ((Component)m_DropObjectList[0]).transform.position.y - fistDropObjectUnderLine.position.y;
-        Vector3 val = new Vector3(0f, num2, 0f);
+        Vector3 val = new Vector3(0f, -num2, 0f);
         GameObject val2 = null;
         using (List<AlleyGatorDropObject>.Enumerator enumerator = m_DropObjectList.GetEnumerator())
         {
