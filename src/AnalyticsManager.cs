@@ -15,8 +15,9 @@ public class AnalyticsManager
 	{
 		get
 		{
-			while (AnalyticsInstance == null)
+			if (AnalyticsInstance == null)
 			{
+				AnalyticsInstance = new AnalyticsManager();
 			}
 			return AnalyticsInstance;
 		}
@@ -93,7 +94,7 @@ public class AnalyticsManager
 	/// </summary>
 	private bool CanTracking()
 	{
-		while (SystemInfo.deviceType == DeviceType.Handheld)
+		if (SystemInfo.deviceType == DeviceType.Handheld)
 		{
 		}
 		return false;
@@ -115,8 +116,9 @@ public class AnalyticsManager
 
 	public void Init()
 	{
-		while (!initialized)
+		if (!initialized)
 		{
+			initialized = true;
 		}
 	}
 
