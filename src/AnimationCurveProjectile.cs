@@ -40,7 +40,7 @@ public class AnimationCurveProjectile : MonoBehaviour {
         if (m_Move == true)
         {
             //  m_MoveTime 보다 time 이 크면 이동 종료
-            float percentage = moveCurve.Evaluate(m_Timer / m_MoveTime);
+            float percentage = moveCurve.Evaluate(m_Timer);
             transform.position = Vector3.Lerp(m_StartPosition, m_GoalPosition, percentage);            
             transform.localScale = Vector3.Lerp(startScale, endScale, percentage);
             
