@@ -32,6 +32,11 @@ public class AnimationRandomStartUtil : MonoBehaviour
         }
     }
 
+    void Start()
+    {
+        OnStart();
+    }
+
     void OnStart()
     {
         if (onStartTrigger)
