@@ -7,10 +7,10 @@ using UnityEngine;
 public class BiggyPoBody : MonoBehaviour
 {
     /// <summary>
-    /// Static fields are shared by every BiggyPoBody, so the parent set by the last Awake is used
-    /// for all instances.
+    /// The parent enemy is held per instance; the player field is static and shared by every
+    /// BiggyPoBody.
     /// </summary>
-    static EnemyObject m_EnemyObject;
+    EnemyObject m_EnemyObject;
     static Player m_Player;
 
     private void OnCollisionEnter2D(Collision2D coll)
