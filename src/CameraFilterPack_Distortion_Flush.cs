@@ -6,13 +6,13 @@ public class CameraFilterPack_Distortion_Flush : MonoBehaviour {
 	public Shader SCShader;
 	private Vector4 ScreenResolution;
 	private Material SCMaterial;
-	[Range(0.0001f,0.5f)]
+	[SerializeField][Range(0.0001f,0.5f)]
 	private float _Distortion=0.01f;
-	[Range(-1.5f,1.5f)]
+	[SerializeField][Range(-1.5f,1.5f)]
 	private float _MotionRot=0.5f;
-	[Range(0.0f,10.0f)]
+	[SerializeField][Range(0.0f,10.0f)]
 	private float _MotionRotIntensity=1.0f;
-	[Range(0.0f,10.0f)]
+	[SerializeField][Range(0.0f,10.0f)]
 	private float _Speed=1.0f;
 	public static	float ChangeValue;
 	public static	float ChangeValue2;
