@@ -420,9 +420,9 @@ public class CameraManager : SceneSingleton<CameraManager>
 		// For enemies, the camera follows their dedicated cameraTargetTransform instead of their
 		// root transform.
 		this.targetTransform = enemyController == null ? targetTransform : enemyController.cameraTargetTransform;
-		// Uses the passed transform's position, not the chosen target's. On a large gap, the first
-		// Update may produce a look-ahead jump.
-		lookAheadTargetPosition = targetTransform.position;
+		// Uses the chosen target's position, so the first Update measures motion from the
+		// transform it actually follows.
+		lookAheadTargetPosition = this.targetTransform.position;
 		currentMoveDampingTime = moveDampingTime;
 	}
 	public void Zoom(float zoomRate, float zoomDampingTime = 0.5f)
