@@ -73,9 +73,9 @@ public class BonusStagePopup : MonoBehaviour
     private void RewardAds()
     {
         var cartridgeId = GameData.Instance.m_dicBonusStage[SceneSingleton<BonusStageManager>.Instance.bonusStageId].cartridgeItemId;
-        // Grants one cartridge and saves it before confirming, so the retry it pays for is already
-        // stored.
-        Global.Instance.AddItem(cartridgeId, 1);
+        // Grants m_etcInfo.cartridgeChargeCount cartridges, matching the count text, and saves them
+        // before confirming, so the retry they pay for is already stored.
+        Global.Instance.AddItem(cartridgeId, GameData.Instance.m_etcInfo.cartridgeChargeCount);
         Global.Instance.SaveItems();
         OnConfirmClick();
         

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// Offers one cartridge for a rewarded video when the player has none.
+/// Offers cartridges for a rewarded video when the player has none.
 /// </summary>
 public class ChargeCartridgePopupPanel : BasePopup
 {
@@ -24,8 +24,8 @@ public class ChargeCartridgePopupPanel : BasePopup
     /// </summary>
     void RewardAds()
     {
-        // The ad grants one cartridge, while the count text shows settings.cartridgeChargeCount.
-        Global.Instance.AddItem(cartridgeName, 1);
+        // The ad grants m_etcInfo.cartridgeChargeCount cartridges, matching the count text.
+        Global.Instance.AddItem(cartridgeName, GameData.Instance.m_etcInfo.cartridgeChargeCount);
         Global.Instance.SaveItems();
         OnCancelEvent();
         if (onWatchAdsCallbackEvent != null)
