@@ -87,9 +87,9 @@ public class ChickenBombController : PrimaryWeaponController
     }
 
     /// <summary>
-    /// Every array is read at upgradeCount - 1, so each must have at least upgradeCount entries;
-    /// upgradeMaxBombCount has three entries against five for the rest, so levels 4 and 5 overrun
-    /// it.
+    /// The arrays are read at upgradeCount - 1, so each must have at least upgradeCount entries;
+    /// upgradeMaxBombCount has three entries against five for the rest, so levels past its end
+    /// reuse its last entry.
     /// </summary>
     protected virtual void SetUpgradeValue(int upgradeCount)
     {
@@ -99,7 +99,7 @@ public class ChickenBombController : PrimaryWeaponController
         this.lifeDistance = this.upgradeMove_LifeDistanceArray[upgradeCount - 1];
         this.speed = this.upgradeMove_SpeedArray[upgradeCount - 1];
         this.installDelay = this.upgradeInstallDelayArray[upgradeCount - 1];
-        this.maxBombCount = (ObscuredInt)this.upgradeMaxBombCount[upgradeCount - 1];
+        this.maxBombCount = (ObscuredInt)this.upgradeMaxBombCount[Mathf.Min(upgradeCount, this.upgradeMaxBombCount.Length) - 1];
         // Refills the remaining count to the new maximum, so an upgrade always starts with a full
         // stock.
         m_RemainBombCount = this.maxBombCount;

@@ -59,7 +59,7 @@ public class RabbitBombController : ChickenBombController
         this.jumpCount = upgradeMove_JumpCount[upgradeCount - 1];
         this.speed = upgradeMove_SpeedArray[upgradeCount - 1];
         this.installDelay = upgradeInstallDelayArray[upgradeCount - 1];
-        this.maxBombCount = upgradeMaxBombCount[upgradeCount - 1];
+        this.maxBombCount = upgradeMaxBombCount[UnityEngine.Mathf.Min(upgradeCount, upgradeMaxBombCount.Length) - 1];
         // An upgrade also refills the bombs available to the player.
         m_RemainBombCount = this.maxBombCount;
     }
