@@ -461,7 +461,7 @@ public class Chimera : EnemyObject
         base.StartBeforeAttack();
         m_FollowMove.targetTransform = null;
         var angle = Utils.DirectionToAngle(m_Player.transform.position - transform.position);
-        m_FollowMove.secondFixedTargetPosition = Utils.AngleToDirectionVector3(angle) * attack3RushDistance;
+        m_FollowMove.secondFixedTargetPosition = transform.position + Utils.AngleToDirectionVector3(angle) * attack3RushDistance;
         m_FollowMove.ChangeSpeed(attack3RushSpeed);
         m_RushElapsedTime = 0;
     }
