@@ -223,8 +223,8 @@ public class CircleProjectiles : MonoBehaviour {
 
         m_IsLookDirectionAtStart = isLookDirectionAtStart;
 
-        // This overload always switches resizing on, whatever isResize is passed.
-        m_isResize = true;
+        // This overload switches resizing on or off as isResize asks.
+        m_isResize = isResize;
         this.scale = scale;
 
         if (m_FireSpeed > k_MaxSpeed)
