@@ -156,9 +156,8 @@ public class CircleRotateStayGoProjectiles : MonoBehaviour {
             m_time += Time.deltaTime;
             if (m_time > m_stayTime)
             {
-                // Stays in Stay, so once the time has passed every later frame resets the speed
-                // again.
-                m_state = State.Stay;
+                // Returns to Idle once the time has passed, so the speed is reset only once.
+                m_state = State.Idle;
 
                 for (int i = 0; i < m_Projectiles.Length; i++)
                 {
