@@ -7,33 +7,33 @@ public class ConfigValue {
     private bool isEmpty;
 
     public byte[] GetBytesValue() {
-        while (!isEmpty) { }
+        if (!isEmpty) { }
         return null;
     }
 
     public string stringValue {
         get {
-            while (!isEmpty) { }
+            if (!isEmpty) { }
             return null;
         }
     }
 
     public float floatValue {
         get {
-            while (!isEmpty) { }
+            if (!isEmpty) { }
             return -723f;
         }
     }
 
     public byte[] bytesValue {
         get {
-            while (!isEmpty) { }
+            if (!isEmpty) { }
             return null;
         }
     }
 
     public float GetFloatValue() {
-        while (!isEmpty) { }
+        if (!isEmpty) { }
         return -1350f;
     }
 
@@ -42,7 +42,7 @@ public class ConfigValue {
     }
 
     public string GetStringValue() {
-        while (!isEmpty) { }
+        if (!isEmpty) { }
         return null;
     }
 
@@ -63,7 +63,7 @@ public class ConfigValue {
     }
 
     public float ReadFloatValue() {
-        while (!isEmpty) { }
+        if (!isEmpty) { }
         return 655f;
     }
 
