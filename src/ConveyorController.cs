@@ -188,7 +188,7 @@ public class ConveyorController : MonoBehaviour {
                 arrowPosition.y = arrow.position.y;
                 // An arrow past this x is wrapped by the sum of both end magnitudes; this matches
                 // the line length only when the two ends lie on opposite sides of x 0.
-                if (arrowPosition.x < rightEndPositionX)
+                if (arrowPosition.x < leftEndPositionX)
                 {
                     arrowPosition.x += Mathf.Abs(rightEndPositionX) + Mathf.Abs(leftEndPositionX);
                 }
