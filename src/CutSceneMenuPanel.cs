@@ -58,7 +58,7 @@ public class CutSceneMenuPanel : MonoBehaviour
             // show during this first opening.
             NewMarkManager.Instance.RemoveNews(NewMarkManager.NewIconMarkType.CutScene);
 
-            var y = (int)(gridLayoutGroup.cellSize.y * gridLayoutGroup.spacing.y) * transform.childCount +
+            var y = (int)(gridLayoutGroup.cellSize.y + gridLayoutGroup.spacing.y) * gridLayoutGroup.transform.childCount +
                 gridLayoutGroup.padding.bottom;
             gridLayoutGroup.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, y);
 
