@@ -346,12 +346,16 @@ public class DailyBoxPanel : MonoBehaviour
             SceneSingleton<MainMenuPopupManager>.Instance.ShowDailyBoxResourcePopup(m_returnMinistoneItem, 1, null);
         }
 
-        // Only the gold popup closes the box. If no gold was gained, OnCloseDailyBox is never
-        // called from here.
+        // The gold popup closes the box when confirmed. If no gold was gained, the box is closed
+        // here directly.
         if (m_gainedGold > 0)
         {
             //AddGifts 이미 했음.
             SceneSingleton<MainMenuPopupManager>.Instance.ShowDailyBoxResourcePopup("Gold", m_gainedGold, new BasePopup.OnConfirmCallbackEvent(OnCloseDailyBox));
+        }
+        else
+        {
+            OnCloseDailyBox();
         }
     }
 
