@@ -37,6 +37,7 @@ public class DamagedSpriteChanger : MonoBehaviour, IDamagedSpriteChanger
         if (!m_SpriteRenderer.sprite.name.Equals(m_SpriteName))
         {            
             m_SpriteName = m_SpriteRenderer.sprite.name;
+            m_PrevDamaged = m_SpriteRenderer.sprite;
             for (int i =0; i < spriteNameArray.Length; i++)
             {
                 // spriteNameArray and spriteArray are parallel arrays, so index i must pair a
