@@ -30,6 +30,7 @@ public class DamagedSpriteChangerLate : MonoBehaviour, IDamagedSpriteChanger
         if (!m_SpriteRenderer.sprite.name.Equals(m_SpriteName))
         {
             m_SpriteName = m_SpriteRenderer.sprite.name;
+            m_PrevDamaged = null;
             for (int i = 0; i < spriteNameArray.Length; i++)
             {
                 if (spriteNameArray[i] == m_SpriteName)
@@ -40,7 +41,7 @@ public class DamagedSpriteChangerLate : MonoBehaviour, IDamagedSpriteChanger
                 }
             }
         }
-        else
+        else if (m_PrevDamaged != null)
         {
             m_SpriteRenderer.sprite = m_PrevDamaged;
         }
