@@ -169,17 +169,16 @@ public class DialogueController : MonoBehaviour
 	public void FinishDialogue()
 	{
 		SoundManager.Instance.canPlayEffect = true;
-		if (_callbackFunction != null)
-		{
-			_callbackFunction();
-		}
-		// The callback runs before the started flag is cleared, so a callback that calls
-		// StartDialogue has its flag set to true again here and then to false; the new dialogue
-		// then stops advancing.
+		// The started flag is cleared and the skip button handled before the callback runs, so a
+		// callback that calls StartDialogue keeps its new dialogue running.
 		_isStartDialogue = false;
 		if (!_isFinishSkipButtonActive)
 		{
 			OffSkipFunction();
+		}
+		if (_callbackFunction != null)
+		{
+			_callbackFunction();
 		}
 	}
 
@@ -241,6 +240,7 @@ public class DialogueController : MonoBehaviour
 		if (isSkipCommunication)
 		{
 			Time.timeScale = 1f;
+			SoundManager.Instance.canPlayEffect = true;
 		}
 		communicationSkipButton.gameObject.SetActive(value: false);
 		communicationSkipAnimation.enabled = false;

@@ -182,6 +182,20 @@ public class PlayTests : GamePlayTest
     }
 
     [Fact]
+    public void ARetryFromTheSkippedFirstDeathDialogueKeepsTheSoundEffects()
+    {
+        EnterUlrichFight();
+        PlantBombByTheBoss(stay: true);
+        DialogueController dialogue = StageManager.Instance.dialogueController;
+        Assert.True(RunUntil(() => dialogue.communicationPanel.gameObject.activeInHierarchy, 20 * 60));
+        // Skipping mutes the effects while the dialogue runs; the retry closes it.
+        dialogue.OnSkipButtonClick();
+        Assert.False(SoundManager.Instance.canPlayEffect);
+        StageManager.Instance.OnRetry();
+        Assert.True(SoundManager.Instance.canPlayEffect);
+    }
+
+    [Fact]
     public void PauseStopsTimeUntilTheBackKeyResumesAndItsMainMenuButtonLeavesTheStage()
     {
         Ulrich ulrich = EnterUlrichFight();
