@@ -58,9 +58,9 @@ public class DividedSlideBar : MonoBehaviour, IDragHandler, IBeginDragHandler, I
         }
 
         if (m_currentAmount != m_mouseAmount) {
-            // The clamp allows the array length itself, one above the highest index, while a tap
-            // wraps before reaching it.
-            m_currentAmount = Mathf.Clamp(m_currentAmount, 0, dividedImageArray.Length);
+            // The clamp stops at the highest index, the same top value a tap reaches before it
+            // wraps.
+            m_currentAmount = Mathf.Clamp(m_currentAmount, 0, dividedImageArray.Length - 1);
             m_mouseAmount = m_currentAmount;
 
             m_accumulationDelta = 0;
