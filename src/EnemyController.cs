@@ -250,7 +250,7 @@ public class EnemyController : EnemyObject
         cameraTargetTransform = enemyTransform;
         if (enemyTransform.GetComponent<MovingObject>() != null)
         {
-            textBalloonTransform = GetComponent<MovingObject>().textBalloonTransform;
+            textBalloonTransform = enemyTransform.GetComponent<MovingObject>().textBalloonTransform;
         }
         else
         {
