@@ -84,7 +84,7 @@ public class EugenEventScene : EventScene
     {
         eventSceneEugen.transform.position = SceneSingleton<StageManager>.Instance.enemyObject.transform.position;
         SceneSingleton<StageManager>.Instance.enemyObject.transform.position = new Vector3(-679, 904);
-        SceneSingleton<CameraManager>.Instance.ChangeTarget(eventSceneEugen.transform, 1485, -782);
+        SceneSingleton<CameraManager>.Instance.ChangeTarget(eventSceneEugen.transform, 0.5f, 0);
     }
     public void PlayExplosion()
     {
