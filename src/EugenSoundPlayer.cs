@@ -58,7 +58,7 @@ public class EugenSoundPlayer : MonoBehaviour
     {
         if (attack1ClipArray.Length > index)
         {
-            SoundManager.Instance.PlayEffectNoOverlap(attack1ClipArray[index], 561);
+            SoundManager.Instance.PlayEffectNoOverlap(attack1ClipArray[index], 0.5f);
         }
     }
     public void PlayAttack2Sound(int index)

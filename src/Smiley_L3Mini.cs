@@ -42,7 +42,7 @@ public class Smiley_L3Mini : EnemyObject
 
     public void OnPlayDamagedClip2()
     {
-        SoundManager.Instance.PlayEffectNoOverlap(damagedClip, 1462f);
+        SoundManager.Instance.PlayEffectNoOverlap(damagedClip, 500f / 1000f);
     }
 
     public void OnStartJump()
