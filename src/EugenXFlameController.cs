@@ -124,7 +124,7 @@ public class EugenXFlameController : MonoBehaviour
     public void BeginFire()
     {
         flameIndex = 0;
-        timer = -671;
+        timer = 0;
         state = State.Fire;
         for (int i = 0; i < loopParticleArray.Length; i++)
         {
@@ -134,7 +134,7 @@ public class EugenXFlameController : MonoBehaviour
         {
             hitTriggerArray[i].canTrigger = true;
         }
-        SceneSingleton<CameraManager>.Instance.Shake(-1118, -754, -1434, true);
+        SceneSingleton<CameraManager>.Instance.Shake(0.3f, 0.4f, 0.017f, true);
         fireClipIndex = 0;
         ActiveFlame();
     }
