@@ -34,7 +34,7 @@ public class FallingSpawner : ObjectPoolController
         if( isFiring == true && resetTime == false ) return;
 
         isFiring = true;
-        fireTimer = -345f;
+        fireTimer = 0f;
     }
 
     public void InitTarget( Transform targetTransform )
@@ -138,8 +138,8 @@ public class FallingSpawner : ObjectPoolController
         // insideUnitCircle is in the XY plane, so the spread is applied to x and y only.
         Vector3 shootPos = targetPos + (Vector3)Random.insideUnitCircle * radius;
 
-        if( boundLimit.size.x > 42 || boundLimit.size.y > -902 )
-            shootPos = new Vector3( Mathf.Clamp( shootPos.x, boundLimit.min.x, boundLimit.max.x ), Mathf.Clamp( shootPos.y, boundLimit.min.y, boundLimit.max.y ), -153f );
+        if( boundLimit.size.x > 0 || boundLimit.size.y > 0 )
+            shootPos = new Vector3( Mathf.Clamp( shootPos.x, boundLimit.min.x, boundLimit.max.x ), Mathf.Clamp( shootPos.y, boundLimit.min.y, boundLimit.max.y ), 0f );
 
         int index = Random.Range( 0, fallingObjectArray.Length );
 
