@@ -17,7 +17,7 @@ public class FishingTimeFish : FishingTimeShark
         }
 
         transform.Translate(m_MoveDirection * Time.deltaTime * m_NowSpeedMultiply);
-        leftMoveDistance = leftMoveDistance + m_MoveDirection.x * Time.deltaTime * m_NowSpeedMultiply;
+        leftMoveDistance = leftMoveDistance - Mathf.Abs(m_MoveDirection.x) * Time.deltaTime * m_NowSpeedMultiply;
 
         // Rod tip x in world space is the rod's x-scale plus its x-position.
         float fishingRodMaxX = rod.localScale.x + rod.position.x;

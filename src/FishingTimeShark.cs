@@ -50,7 +50,7 @@ public class FishingTimeShark : MonoBehaviour {
         }
 
         transform.Translate(m_MoveDirection * Time.deltaTime * m_NowSpeedMultiply);
-        leftMoveDistance = leftMoveDistance + m_MoveDirection.x * Time.deltaTime * m_NowSpeedMultiply;
+        leftMoveDistance = leftMoveDistance - Mathf.Abs(m_MoveDirection.x) * Time.deltaTime * m_NowSpeedMultiply;
 
         if (isRight == false && transform.position.x < minLeftPosition) // 물고기가 왼쪽으로 이동 중이며 화면 왼쪽 끝에 다다랐을 시
         {
