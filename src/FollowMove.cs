@@ -208,7 +208,11 @@ public class FollowMove : MonoBehaviour
 					}
 
 					//Move It
-					this.transform.position = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
+					Vector3 nextPosition = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
+					// Stop at the target on each axis rather than stepping past it.
+					if ((nextPosition.x - targetPositionInverse.x) * direction.x > 0) nextPosition.x = targetPositionInverse.x;
+					if ((nextPosition.y - targetPositionInverse.y) * direction.y > 0) nextPosition.y = targetPositionInverse.y;
+					this.transform.position = nextPosition;
 				}
 				else if (directionType == DirectionType.Four)
 				{ 
@@ -255,7 +259,11 @@ public class FollowMove : MonoBehaviour
 							break;
 					}
 					//Move It
-					this.transform.position = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
+					Vector3 nextPosition = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
+					// Stop at the target on each axis rather than stepping past it.
+					if ((nextPosition.x - targetPositionInverse.x) * direction.x > 0) nextPosition.x = targetPositionInverse.x;
+					if ((nextPosition.y - targetPositionInverse.y) * direction.y > 0) nextPosition.y = targetPositionInverse.y;
+					this.transform.position = nextPosition;
 				}
 
 				//Get direction angle for controll visual (more easy) 
