@@ -13,6 +13,8 @@ public class FyberSDK : MonoBehaviour
 
     private float musicVolume;
 
+    private bool musicMuted;
+
     /// <summary>
     /// Matches OnNativeExceptionReceivedFromSDK, but this underscore-named variant is not
     /// subscribed in OnEnable.
@@ -124,6 +126,7 @@ public class FyberSDK : MonoBehaviour
             // before a finish would overwrite the saved value with 0.
             this.musicVolume = SoundManager.Instance.musicVolume;
             SoundManager.Instance.SetMusicVolume(0f);
+            this.musicMuted = true;
             this.ad = null;
         }
     }
@@ -180,14 +183,15 @@ public class FyberSDK : MonoBehaviour
 
     private void OnAdFinished(AdResult result)
     {
-        // "CLOSE_FINISHED" is the only message that puts back the music volume saved in
-        // OnAdStarted. Any other message leaves the volume as it is.
+        // Any rewarded-video close puts back the music volume saved in OnAdStarted, if it was
+        // muted there.
         if (result.Message == "CLOSE_FINISHED")
         {
             FyberPlugin.AdFormat adFormat = result.AdFormat;
             if (adFormat == FyberPlugin.AdFormat.REWARDED_VIDEO)
             {
                 SoundManager.Instance.SetMusicVolume(this.musicVolume);
+                this.musicMuted = false;
                 Debug.Log(string.Concat(new object[]
                 {
                     "[Fyber] rewarded video closed with result: ",
@@ -201,6 +205,11 @@ public class FyberSDK : MonoBehaviour
         {
             // Any other close message, including abort-style closes, ends the wait silently. Only
             // "ERROR" adds the network-error popup.
+            if (result.AdFormat == FyberPlugin.AdFormat.REWARDED_VIDEO && this.musicMuted)
+            {
+                SoundManager.Instance.SetMusicVolume(this.musicVolume);
+                this.musicMuted = false;
+            }
             base.StopCoroutine("CheckTimeout");
             GlobalUi.Instance.globalPopup.CloseLoadingPopup();
             if (result.Message == "ERROR")
