@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.Networking;
 using System;
 using System.Linq;
+using System.Globalization;
 
 public class GameDataParser : SceneSingleton<GameDataParser> {
 
@@ -591,8 +592,8 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 				bonusStageData.description = rawData [idx++, i];
 				bonusStageData.info = rawData [idx++, i];
 				bonusStageData.icon = rawData [idx++, i];
-				bonusStageData.starCount = float.Parse (rawData [idx++, i]);
-				bonusStageData.gammeOverScore = float.Parse (rawData [idx++, i]);
+				bonusStageData.starCount = float.Parse (rawData [idx++, i], CultureInfo.InvariantCulture);
+				bonusStageData.gammeOverScore = float.Parse (rawData [idx++, i], CultureInfo.InvariantCulture);
 				// The cartridge that plays it is the item "X_<id>" when Items has one.
 				bonusStageData.cartridgeItemId = GameData.Instance.items.ContainsKey ("X_" + id) ? "X_" + id : string.Empty;
 				GameData.Instance.m_dicBonusStage.Add (id, bonusStageData);
@@ -1208,9 +1209,9 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.levelUpRewardGold = int.Parse (rawData [1, lineIndex++]);
 			etcData.trialWeaponDays = int.Parse (rawData [1, lineIndex++]);
 			etcData.dailyMissionCount = int.Parse (rawData [1, lineIndex++]);
-			// float.Parse uses the current culture, so the decimal separator in this cell has to
-			// match it.
-			etcData.changeTelegraphOffset = float.Parse (rawData [1, lineIndex++]);
+			// float.Parse uses the invariant culture, so this cell uses '.' as the decimal
+			// separator.
+			etcData.changeTelegraphOffset = float.Parse (rawData [1, lineIndex++], CultureInfo.InvariantCulture);
 			etcData.resurrectionRequireCost = int.Parse (rawData [1, lineIndex++]);
 			etcData.resurrectionRequirePercent = int.Parse (rawData [1, lineIndex++]);
 			etcData.realMoneyMultiplicationFactor = int.Parse (rawData [1, lineIndex++]);
@@ -1267,7 +1268,7 @@ public class GameDataParser : SceneSingleton<GameDataParser> {
 			etcData.goldToResetGameModeStage = int.Parse (rawData [1, lineIndex++]);
 			etcData.maxReviveCount = int.Parse (rawData [1, lineIndex++]);
 			etcData.maxReviveCoinCostBonusCount = int.Parse (rawData [1, lineIndex++]);
-			etcData.ItemFallRandomPercent = float.Parse (rawData [1, lineIndex++]);
+			etcData.ItemFallRandomPercent = float.Parse (rawData [1, lineIndex++], CultureInfo.InvariantCulture);
 			etcData.readForeignSaves = bool.Parse (rawData [1, lineIndex++]);
 			etcData.rookiePackDelayTime = int.Parse (rawData [1, lineIndex++]);
 			etcData.rookiePackPeriod = int.Parse (rawData [1, lineIndex++]);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -64,6 +65,23 @@ public class DataTests : GameTest
             d.m_dicLevel[3].coinReward, d.m_dicStage["Ulrich"].energyCost, d.m_dicStage["Ulrich"].exp, d.m_dicStage["Ulrich"].coin,
             d.m_dicStage["Ulrich"].primaryItemBonusExp, d.m_dicStage["Ulrich"].rewardItemId, d.m_dicBonusStage["WitchIdol"].gammeOverScore,
             d.m_dicGameMode["GameMode2"].exp, d.m_dicGameMode["GameMode2"].coin, d.m_dicHelmet["Rookie"].descriptionTextId));
+    }
+
+    [Fact]
+    public void DecimalsReadTheSameOnADeviceThatWritesThemWithAComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            LoadGameData();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(0.1f, GameData.Instance.m_dicBonusStage["WitchIdol"].gammeOverScore);
+        Assert.Equal(0.2f, GameData.Instance.m_etcInfo.ItemFallRandomPercent);
     }
 
     [Fact]
