@@ -59,7 +59,7 @@ public class GameDataStore
         }
     }
 
-    private bool initialized;
+    private volatile bool initialized;
 
     public void Init()
     {
@@ -80,6 +80,7 @@ public class GameDataStore
     {
         while (!initialized)
         {
+            System.Threading.Thread.Yield();
         }
     }
 
