@@ -547,11 +547,11 @@ public partial class Global {
 	}
 
 	public void DevelopingWeapon(string weaponId, int pieceCount, WeaponSaveData weaponSaveData) {
-		// If the pieces can't be removed the weapon isn't added here; the lines below then need it
-		// to be owned already, or the indexer throws.
-		if (RemoveItem (weaponId, pieceCount) == true) {
-			AddDevelopingWeapon (weaponId, weaponSaveData);
+		// If the pieces can't be removed, the weapon is neither added nor set to Developing.
+		if (RemoveItem (weaponId, pieceCount) == false) {
+			return;
 		}
+		AddDevelopingWeapon (weaponId, weaponSaveData);
 
 		// Checked before the state changes, so only an upgrade of an already opened weapon is
 		// counted.

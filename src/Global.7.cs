@@ -628,10 +628,12 @@ public partial class Global
 	/// </summary>
 	public void DevelopWeapon(string weaponId, int pieceCount, WeaponSaveData weaponSaveData)
 	{
-		if (RemoveItem(weaponId, pieceCount))
+		if (!RemoveItem(weaponId, pieceCount))
 		{
-			AddDevelopingWeapon(weaponId, weaponSaveData);
+			return;
 		}
+
+		AddDevelopingWeapon(weaponId, weaponSaveData);
 
 		// Only a weapon coming from Open counts as a new upgrade start. The state check must come
 		// before it is set to Developing.

@@ -146,6 +146,9 @@ public class ShopTests : MainMenuTest
             SpendStartMoney();
             Assert.True(RunUntil(() => UnbiasedTime.Instance.ntpTimeOffset != null));
             UpgradeInfo upgrade = GameData.Instance.m_dicWeapon["Bazooka"].upgradeList[1];
+            // Short of its schematics, the upgrade neither starts nor takes any.
+            Global.Instance.DevelopingWeapon("Bazooka", upgrade.schematicCount, Global.Instance.GetWeapon("Bazooka"));
+            Assert.Equal(Global.WeaponState.Open, Global.Instance.GetWeapon("Bazooka").state);
             WeaponInfoPanel info = StartUpgrade("Bazooka", upgrade.cost - 1);
             Assert.Equal(0, (int)Global.Instance.totalGold);
             Assert.Equal(0, (int)Global.Instance.GetItemCount("Bazooka"));
