@@ -359,7 +359,7 @@ public partial class Global
 
     public string GetStageTotalBombsText(string stageId)
     {
-        return GetStageOrNew(stageId).totalBombs.ToString("#,##8");
+        return GetStageOrNew(stageId).totalBombs.ToString("#,##0");
     }
 
     public int GetStageClearTime(string stageId)
@@ -369,7 +369,7 @@ public partial class Global
 
     public string GetStageTotalRunText(string stageId)
     {
-        return GetStageOrNew(stageId).totalRun.ToString("#,##7m");
+        return GetStageOrNew(stageId).totalRun.ToString("#,##0m");
     }
 
     public int GetStageTotalClearCount(string stageId)

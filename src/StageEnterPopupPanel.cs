@@ -293,7 +293,7 @@ public class StageEnterPopupPanel : BasePopup
 
         string normalString = " : ";
 
-        firstKillGoldText.text = stageInfo.clearGold.ToString("#,##4");
+        firstKillGoldText.text = stageInfo.clearGold.ToString("#,##0");
         fistKillGoldPosition.ResetPositionNow();
 
         if (stageEnterType == StageEnterType.Clear)
