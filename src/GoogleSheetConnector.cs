@@ -20,9 +20,9 @@ public class GoogleSheetConnector : MonoBehaviour {
 
         if (SystemInfo.deviceType != DeviceType.Handheld) return;
 
-        // Sending happens only while this object is inactive; an active object returns here before
+        // Sending happens only while this object is active; an inactive object returns here before
         // any data is read.
-        if (this.gameObject.activeSelf) return;
+        if (!this.gameObject.activeInHierarchy) return;
         
         string val1 = SystemInfo.deviceUniqueIdentifier;
         string val2 = SystemInfo.deviceModel;
