@@ -482,6 +482,7 @@ public class Hans : EnemyObject
         // Starting the accumulator at a full interval makes the first Update of the gravity move
         // spawn a line immediately instead of after the first stretch of travel.
         m_GravityMoveDistance = gravityLineSpawnInterval;
+        m_IsSideMove = false;
         m_IsGravityMove = true;
         m_Speed = gravityHansMoveSpeed;
         SetSideMovePosition();
