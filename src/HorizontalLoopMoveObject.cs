@@ -32,8 +32,8 @@ public class HorizontalLoopMoveObject : MonoBehaviour
     private void Awake()
     {
         startPosition = this.transform.position;
-        // Velocity is fixed from speed at Awake; changing speed later has no effect. Left and
-        // Right also start moving +X, so Left needs a negative speed to reach minPosition.
+        // Velocity is fixed from speed at Awake; changing speed later has no effect. Left always
+        // moves -X; PingPong and Right start moving +X.
         dir.x = speed;
 
         // loopType is read only here; changing it at runtime does not switch the movement.
@@ -43,6 +43,7 @@ public class HorizontalLoopMoveObject : MonoBehaviour
                 moveEvent = PingPongMove;
                 break;
             case LoopType.Left:
+                dir.x = -Mathf.Abs(speed);
                 moveEvent = LeftMove;
                 break;
             case LoopType.Right:
