@@ -46,6 +46,12 @@ public class HorizontalScroller : MonoBehaviour
 
     public void Reset()
     {
+        if (animating)
+        {
+            animating = false;
+            nowAnimating = false;
+        }
+        velocity = Vector3.zero;
         currentTabNum = 0;
         rectTransform.anchoredPosition3D = initPos;
         // On the first tab the back key has nothing to return to.
