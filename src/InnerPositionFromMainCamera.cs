@@ -27,9 +27,8 @@ public class InnerPositionFromMainCamera : MonoBehaviour
 			minRect.x += selfRect.sizeDelta.x * 0.5f / SceneSingleton<CameraManager>.Instance.pixelsToUnits;
 			minRect.y += selfRect.sizeDelta.y * 0.5f / SceneSingleton<CameraManager>.Instance.pixelsToUnits;
 			maxRect.x -= selfRect.sizeDelta.x * 0.5f / SceneSingleton<CameraManager>.Instance.pixelsToUnits;
-			// The top margin uses the full height, so the upper bound is pulled down twice as far
-			// as the others.
-			maxRect.y -= selfRect.sizeDelta.y/        SceneSingleton<CameraManager>.Instance.pixelsToUnits;
+			// The top margin uses half the height, matching the other edges.
+			maxRect.y -= selfRect.sizeDelta.y * 0.5f / SceneSingleton<CameraManager>.Instance.pixelsToUnits;
 		}
 
 		Vector3 checkedPos 	= transform.position;
