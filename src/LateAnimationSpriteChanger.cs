@@ -54,6 +54,7 @@ public class LateAnimationSpriteChanger : MonoBehaviour
         if (spriteRenderer.sprite.name.Equals(checkSpriteName) == false)
         {
             checkSpriteName = spriteRenderer.sprite.name;
+            matchSprite = spriteRenderer.sprite;
             var find = checkSpriteName + nameTokenOfRotoersGroup;
             for (int i = 0; i < spriteNameArray.Length; i++)
             {
