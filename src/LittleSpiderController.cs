@@ -127,9 +127,9 @@ public class LittleSpiderController : MonoBehaviour
             Debug.LogWarning("m_PositionIndex Is Out of Index littleSpiderAttackPositionGroup.childCount");
         }
 
-        // Reads the shuffled slot through m_PositionIndex, not the shuffled value in
-        // m_AttackPositionIndex.
-        var position = littleSpiderAttackPositionGroup.GetChild(m_PositionIndex).position;
+        // Reads the shuffled value in m_AttackPositionIndex for this slot, wrapped to the child
+        // count.
+        var position = littleSpiderAttackPositionGroup.GetChild(m_AttackPositionIndex[m_PositionIndex] % littleSpiderAttackPositionGroup.childCount).position;
         var randomCircle = (Vector3) Random.insideUnitCircle * spiderGoalRandomRange;
         // Goals stay on the z = 0 plane no matter where the child sits.
         position.z = 0;
