@@ -11,11 +11,10 @@ public class MessageDialog {
         CompletedCallback.Invoke();
     }
     /// <summary>
-    /// CompletedCallback must be assigned before the message closes, or Invoke throws
-    /// NullReferenceException.
+    /// CompletedCallback is invoked when the message closes, if it has been assigned.
     /// </summary>
     private void OnCompleteListener(MNDialogResult res) {
-        CompletedCallback.Invoke();
+        if (CompletedCallback != null) CompletedCallback.Invoke();
     }
     private static System.Action noopCallback;
     private static void DoNothing() { }
