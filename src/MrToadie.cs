@@ -57,9 +57,9 @@ public class MrToadie : Toadie
 		m_FireballCount = fireballCount + (m_DamageState == DamageState.Damaged ? damagedFireBallIncreaseCount : 0);
 		fireThrowProjectiles.Init (fireThrowAttackPositionTransform, speed, lifeDistance, false);
 
-		// This reads the current magnitude, so each InitAttack call while damaged lowers the force
-		// again from the already lowered value.
-		m_OriginalInhaleForce = inhaleEffector.forceMagnitude;
+		// This restores the Awake-saved magnitude, so each InitAttack call sets the force from
+		// the original value.
+		inhaleEffector.forceMagnitude = m_OriginalInhaleForce;
 		// Subtracting makes the value more negative; with a negative magnitude the effector pulls,
 		// so the damaged inhale is stronger.
 		inhaleEffector.forceMagnitude = m_OriginalInhaleForce - (m_DamageState == DamageState.Damaged ? damagedInhaleIncreaseForce : 0f);
