@@ -570,6 +570,16 @@ public class NewMarkManager
 			SaveNewShopWeapons();
 			break;
 		}
+		case NewIconMarkType.ShopWeaponLevel:
+		{
+			List<string> list2 = new List<string>(newShopWeaponLevels.Keys);
+			foreach (string item4 in list2)
+			{
+				newShopWeaponLevels[item4] = NewState.Old;
+			}
+			SaveNewShopWeaponLevels();
+			break;
+		}
 		case NewIconMarkType.AchievementOpen:
 		{
 			List<string> list = new List<string>(newAchievementOpens.Keys);
