@@ -17,9 +17,9 @@ public class NotchScreenChangeTopBottom : MonoBehaviour
         if (NativeManager.ExistNotch() || (applyToExceedMaxAspectRatio && NativeManager.ExceedMaxHeightAspectRatio()))
         {
             m_rect.offsetMin = new Vector2(m_rect.offsetMin.x, notchChangeBottom);
-            // offsetMax X is negated here, unlike offsetMin X which is kept; top inset is stored
+            // offsetMax X is kept here, like offsetMin X; top inset is stored
             // positive and applied as negative.
-            m_rect.offsetMax = new Vector2(-m_rect.offsetMax.x, -notchChangeTop);
+            m_rect.offsetMax = new Vector2(m_rect.offsetMax.x, -notchChangeTop);
         }
     }
 }
