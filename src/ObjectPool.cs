@@ -157,7 +157,10 @@ public class ObjectPool : MonoBehaviour
 		// If no object is found, allocate more objects.
 		// Update the desired index to the newly allocated object.
 		GameObject obj = GetObjectForType (objectType);
-		obj.transform.position = position;
+		if (obj != null)
+		{
+			obj.transform.position = position;
+		}
 		
 		return obj;
 	}
