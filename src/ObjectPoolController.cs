@@ -115,7 +115,7 @@ public class ObjectPoolController : MonoBehaviour {
 			if (childTransform.gameObject.activeSelf)
 			{
                 trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
-                trashBase.StartPlay();
+                if(trashBase) trashBase.StartPlay();
 			}
 		}
 	}
@@ -277,7 +277,7 @@ public class ObjectPoolController : MonoBehaviour {
 			if (childTransform.gameObject.activeSelf)
 			{
                 trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
-                trashBase.StartPlay();
+                if(trashBase) trashBase.StartPlay();
 			}
 		}
 	}
