@@ -88,6 +88,7 @@ public class Pascal : EnemyObject
                         m_FollowMove.targetTransform = fireflameAttackPosition;
                     }
 					else {
+						m_AreaAttackInterval = (m_DamageState != DamageState.Normal) ? areaAttackInterval_Damaged : areaAttackInterval;
 						SetState(State.Attack3);
 					}
                 }
@@ -312,12 +313,12 @@ public class Pascal : EnemyObject
         m_FollowMove.isFollow = true;
         invincible = false;
 
-        // A flag set in Update picks a random arrival threshold here, but Update then sets the
-        // threshold to 0.03 directly.
+        // Following the player uses a random arrival threshold; heading to the flame position
+        // uses 0.03, which Update also sets directly.
         if (m_IsMovingForFireflameAttack) {
-            m_FollowMove.ChangeThreshold (Random.Range (fireballMinThreshold, fireballMaxThreshold));
-        } else {
             m_FollowMove.ChangeThreshold(0.03f);
+        } else {
+            m_FollowMove.ChangeThreshold (Random.Range (fireballMinThreshold, fireballMaxThreshold));
         }
     }
 
