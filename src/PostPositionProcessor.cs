@@ -79,9 +79,8 @@ public sealed class PostPositionProcessor
 					pattern = string.Format ("{0}({1})",  splititems[0], splititems[1]);
 				}
 
-				// The minus one drops the character just before the match, the backslash the regex
-				// consumes.
-				s = srcString.Substring(index, mc[i].Index - index - 1);
+				// The match begins at the backslash, so the text before its index is kept whole.
+				s = srcString.Substring(index, mc[i].Index - index);
 				s += pattern;
 				sb.Append(s);
 				index = mc[i].Index + mc[i].Value.Length;
