@@ -68,8 +68,8 @@ public class RandomRangeProjectiles : MonoBehaviour
     {
         for (int i = 0; i < attackCount; i++)
         {
-            // With a count of 1, no projectile is ever fired.
-            if (attackCount > 1)
+            // Each count fires one projectile.
+            if (attackCount > 0)
                 projectileController.StartProjectile(nameObject.name, attackTransform.position, attackAngle + UnityEngine.Random.Range(-attackAngleRange, attackAngleRange),
                     attackSpeed + UnityEngine.Random.Range(-attackSpeedRandomRange, attackSpeedRandomRange), rotationSpeed, true, 0, isLookDirectionAtStart, false);
         }
