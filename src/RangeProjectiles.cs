@@ -55,11 +55,11 @@ public class RangeProjectiles : MonoBehaviour
 
         for (int i = 0; i < attackCount; i++)
         {
-            // This check keeps count-1 from being zero in the division. The cost is that a count
-            // of 1 fires nothing.
-            if (attackCount > 1)
-                projectileController.StartProjectile(nameObject.name, attackTransform.position, startAngle + i * (attackAngleRange / (attackCount - 1)),
-                    attackSpeed, attackRotationSpeed, true, 0, isLookDirectionAtStart, attackIsMoveRotateDirection);
+            // This check keeps count-1 from being zero in the division. A count
+            // of 1 fires a single shot at the attack angle.
+            float shotAngle = attackCount > 1 ? startAngle + i * (attackAngleRange / (attackCount - 1)) : attackAngle;
+            projectileController.StartProjectile(nameObject.name, attackTransform.position, shotAngle,
+                attackSpeed, attackRotationSpeed, true, 0, isLookDirectionAtStart, attackIsMoveRotateDirection);
         }
 
         // 발사 사운드 재생
