@@ -165,7 +165,7 @@ public class Rotoers : EnemyObject {
   /// runs; whichever finishes first only sets the flag.
   /// </summary>
   public override void OnFinishStageStartDialogue() {
-    if (m_IsReadyStartStageDialogue)
+    if (m_IsReadyStartStageDialogue || SceneSingleton<StageManager>.Instance.retryCount != 0)
       base.OnFinishStageStartDialogue();
     else
       m_IsReadyStartStageDialogue = true;
