@@ -131,7 +131,7 @@ public class SchematicPopupPanel : BasePopup
 
             // Fill fraction, clamped to at most 1. For example, 3 of 5 gives 0.6, and 7 of 5 gives
             // 1.
-            float rate = (float)itemCount / (float)maxCount;
+            float rate = maxCount > 0 ? (float)itemCount / (float)maxCount : 1f;
             rate = Mathf.Min(1, rate);
 
             // Both gauges are reset before setting, so the fill animates from its start rather
