@@ -60,8 +60,8 @@ public class ShootingBgController : MonoBehaviour
             spriteRenderer = objPool.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>();
         }
         var spriteHalfHeight = spriteRenderer.sprite.bounds.extents.y;
-        // Tiles are spaced four half-heights apart, exactly one full sprite height.
-        height = spriteHalfHeight * 4f;
+        // Tiles are spaced two half-heights apart, exactly one full sprite height.
+        height = spriteHalfHeight * 2f;
         bottomPos = transform.position + Vector3.up * (bottomOffset + this.offsetY);
         for (int i = 0; i < this.maxShowCount; i++)
         {
