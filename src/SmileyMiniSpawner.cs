@@ -24,7 +24,10 @@ public class SmileyMiniSpawner : MonoBehaviour
     {
         GameObject instance = objectPool.GetObjectForType(miniSmileyObject.name);
         Smiley_L3Mini mini = instance.GetComponent<Smiley_L3Mini>();
-        m_AttackedInstance.Add(mini);
+        if (!m_AttackedInstance.Contains(mini))
+        {
+            m_AttackedInstance.Add(mini);
+        }
         mini.SetProvokeMoveAngle(angle, moveBoundaryTopLeft, moveBoundaryButtomRight);
         mini.Init();
         // Init must have been called first, or m_StartPosition is null here.
