@@ -104,6 +104,7 @@ public class SocialManager : SceneSingleton<SocialManager> {
         // The flag is cleared before anything else, so the button stays hidden while a capture is
         // missing or in progress.
         hasScreenShot = false;
+        _hasCombineScreenShot = false;
 
         if (lastDeadEnemy == null)
             return;
