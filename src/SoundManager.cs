@@ -268,9 +268,9 @@ public class SoundManager : MonoBehaviour
     {
         if (canPlayMusic == false)
             return;
-        // Asking for the clip that is already playing does nothing. Any running fade continues and
-        // is not restarted.
-        if (musicAudioSource.isPlaying && musicAudioSource.clip == clip)
+        // Asking for the clip that is already playing does nothing unless it is fading out. A
+        // running fade-in continues and is not restarted.
+        if (musicAudioSource.isPlaying && musicAudioSource.clip == clip && musicVolumeState != MusicVolumeState.FadeOut)
             return;
         // This clears any pending Invoke calls on this component before the volume state is reset.
         CancelInvoke();
