@@ -74,7 +74,7 @@ public class StickBombController : ObjectPoolController
         // The same 0.3 constant serves here as a minimum landing distance.
         if (hitDistance < BOMB_HIT_POSITION_DISTANCE_RANDOM_TIME)
         {
-            hitDistance = stickBombAppearingPositionDistance + Random.Range(-1f, 1f); // 비정상적으로 가까운 경우 랜덤값으로 타겟 위치에서 조금 멀리
+            hitDistance = Mathf.Max(BOMB_HIT_POSITION_DISTANCE_RANDOM_TIME, stickBombAppearingPositionDistance + Random.Range(-1f, 1f)); // 비정상적으로 가까운 경우 랜덤값으로 타겟 위치에서 조금 멀리
         }
 
         // Spread angle grows with how far off this bomb is meant to land, so later bombs fan out
