@@ -96,6 +96,7 @@ public class TextFontChanger : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
+		text = GetComponent<Text>();
 		Awake();
 	}
 
