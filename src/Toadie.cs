@@ -264,6 +264,8 @@ public class Toadie : EnemyObject
     {
         base.StartAttack2();
 
+        m_IsTargetAttached = false;
+
         // Delays aiming so the tongue targets where the noticed object is after m_TongueAimTime,
         // giving the player time to move.
         Invoke("SetTongueAngle", m_TongueAimTime);
