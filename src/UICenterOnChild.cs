@@ -149,7 +149,8 @@ public class UICenterOnChild : UnityEngine.EventSystems.EventTrigger
 		float diffMount = m_StartPosition - scrollPosition;
 
 		// 『セルのサイズ×子の数 - スクロールビューのサイズ』
-		m_MinIndex = Mathf.FloorToInt(targetScrollRect.GetComponent<RectTransform>().rect.size.y / cellSize) - targetScrollContent.childCount - 1;
+		Vector2 viewSize = targetScrollRect.GetComponent<RectTransform>().rect.size;
+		m_MinIndex = Mathf.FloorToInt((type == GridLayoutGroup.Axis.Vertical ? viewSize.y : viewSize.x) / cellSize) - targetScrollContent.childCount - 1;
 
 		// 差分をセルのサイズで割って、移動方向に一つ送[1 ~ -1]
 		int moveIndex =
