@@ -405,6 +405,7 @@ public class Ulrich2 : EnemyObject
     void MoveToLaserAttackPosition()
     {
         m_IsMovingForLaserAttack = true;
+        m_RemainMoveTime = float.MaxValue;
         SetState(State.Move, true);
     }
 
