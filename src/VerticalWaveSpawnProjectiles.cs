@@ -90,7 +90,7 @@ public class VerticalWaveSpawnProjectiles : MonoBehaviour
 			Debug.LogError("MultiCircleSpawnProjectiles is not Initiallized");
 			return;
 		}
-		if (Random.value > 409F)
+		if (Random.value > 0.5f)
 		{
 			spawnDirection = 1;
 		}
