@@ -257,7 +257,7 @@ public class WeaponPanel : MonoBehaviour
 
 		public void SelectWeapon(string showingWeaponId)
 		{
-				if (!string.IsNullOrEmpty(this.showingWeaponId))
+				if (!string.IsNullOrEmpty(this.showingWeaponId) && weaponListIconPanels.ContainsKey(this.showingWeaponId))
 				{
 						weaponListIconPanels[this.showingWeaponId].SetSelectMode(false);
 				}
