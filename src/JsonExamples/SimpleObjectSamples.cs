@@ -19,9 +19,9 @@ namespace JsonExamples
 				};
 			// Round trip: the object is written to a JSON string, then read back into a new
 			// instance.
-			string s = AAAAAAAAAAAAAAez.JsonConvert.SerializeObject(sampleObject);
+			string s = Newtonsoft.Json.JsonConvert.SerializeObject(sampleObject);
 			JsonModels.JNSimpleObjectModel2 sampleDeObject =
-				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
+				Newtonsoft.Json.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
 			// Four entries went in, so a logged count of 4 shows that IntList survived the round
 			// trip.
 			Debug.Log(sampleDeObject.IntList.Count);
@@ -42,9 +42,9 @@ namespace JsonExamples
 					IntList = new List<int> {4, 7, 102, 112},
 					ObjectType = JNObjectType.BaseClass
 				};
-			string s = AAAAAAAAAAAAAAez.JsonConvert.SerializeObject(sampleObject);
+			string s = Newtonsoft.Json.JsonConvert.SerializeObject(sampleObject);
 			JsonModels.JNSimpleObjectModel2 sampleDeObject =
-				AAAAAAAAAAAAAAez.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
+				Newtonsoft.Json.JsonConvert.DeserializeObject<JsonModels.JNSimpleObjectModel2>(s);
 			Debug.Log(sampleDeObject.IntList.Count);
 		}
 	}

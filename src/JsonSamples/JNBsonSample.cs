@@ -4,7 +4,6 @@ namespace JsonSamples
 	using System.Collections.Generic;
 	using System.IO;
 	using JsonSamples.Models;
-	using AAAAAAAAAAAAAAAAAAAAev;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Bson;
 	using UnityEngine;
@@ -30,9 +29,7 @@ namespace JsonSamples
 			{
 				using (writer = new BsonWriter(stream))
 				{
-					AAAAAAAAAAAAAAAAAAAAev.JsonSerializer j_sz = new AAAAAAAAAAAAAAAAAAAAev.JsonSerializer();
-					// The serializer here comes from the AAAAAAAAAAAAAAAAAAAAev namespace, not
-					// Newtonsoft.Json, so its settings are whatever that type sets.
+					JsonSerializer j_sz = new JsonSerializer();
 					j_sz.Serialize(writer, value);
 				}
 				// The BsonWriter must be disposed before ToArray so that everything it wrote is
@@ -51,7 +48,7 @@ namespace JsonSamples
 				{
 					using (reader = new BsonReader(readStream))
 					{
-						AAAAAAAAAAAAAAAAAAAAev.JsonSerializer b_sz = new AAAAAAAAAAAAAAAAAAAAev.JsonSerializer();
+						JsonSerializer b_sz = new JsonSerializer();
 						// BSON has no root value other than an object, so the model is written and
 						// read back as a document.
 						result = b_sz.Deserialize<JNSimpleObjectModel>(reader);
@@ -82,7 +79,7 @@ namespace JsonSamples
 			{
 				using (writer = new BsonWriter(stream))
 				{
-					AAAAAAAAAAAAAAAAAAAAev.JsonSerializer j_sz = new AAAAAAAAAAAAAAAAAAAAev.JsonSerializer();
+					JsonSerializer j_sz = new JsonSerializer();
 					j_sz.Serialize(writer, value);
 				}
 				data = stream.ToArray();
@@ -99,7 +96,7 @@ namespace JsonSamples
 				{
 					using (reader = new BsonReader(readStream))
 					{
-						AAAAAAAAAAAAAAAAAAAAev.JsonSerializer b_sz = new AAAAAAAAAAAAAAAAAAAAev.JsonSerializer();
+						JsonSerializer b_sz = new JsonSerializer();
 						result = b_sz.Deserialize<JNSimpleObjectModel>(reader);
 					}
 				}

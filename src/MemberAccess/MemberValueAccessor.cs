@@ -3,9 +3,8 @@ using System;
 using System.Globalization;
 using System.Linq.Expressions;
 using System.Reflection;
-using AAAAAAAAAAAAAAAAAAAgl;
-using AAAAAAAAAAAAAAAAAAfh;
-using AAAAAAAAAAAAAAAAAAAAAfk;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Utilities;
 #endregion
 
 namespace MemberAccess

@@ -1,8 +1,8 @@
-// Stand-in for ReflectionUtils (Json.NET's internal reflection helpers inside JSON .NET for Unity, under the obfuscated namespace AAAAAAAAAAAAAAAAAAAgl): reads and writes a field or property by reflection.
+// Stand-in for ReflectionUtils (Json.NET's reflection helpers inside JSON .NET for Unity, internal in the real package): reads and writes a field or property by reflection.
 using System;
 using System.Reflection;
 
-namespace AAAAAAAAAAAAAAAAAAAgl
+namespace Newtonsoft.Json.Utilities
 {
     public static class ReflectionUtils
     {

@@ -1,7 +1,7 @@
-// Stand-in for StringUtils (Json.NET's internal string helpers inside JSON .NET for Unity, under the obfuscated namespace AAAAAAAAAAAAAAAAAAfh): formats a message with the given culture.
+// Stand-in for StringUtils (Json.NET's string helpers inside JSON .NET for Unity, internal in the real package): formats a message with the given culture.
 using System;
 
-namespace AAAAAAAAAAAAAAAAAAfh
+namespace Newtonsoft.Json.Utilities
 {
     public static class StringUtils
     {
