@@ -56,7 +56,7 @@ public partial class Global
         DeserializeObject(ref _option, data);
 
         data = LoadPrefsAndSetCloudData("Logs");
-        DeserializeObject(ref AAAAAAAAAAAAAAAjr, data);
+        DeserializeObject(ref _logs, data);
 
         data = LoadPrefsAndSetCloudData("Helmets");
         DeserializeObject(ref _helmets, data);
@@ -112,7 +112,7 @@ public partial class Global
         }
 		if (cloudData.ContainsKey("Logs"))
 		{
-            DeserializeObject(ref AAAAAAAAAAAAAAAjr, cloudData["Logs"]);
+            DeserializeObject(ref _logs, cloudData["Logs"]);
         }
 		if (cloudData.ContainsKey("Helmets"))
 		{
@@ -271,7 +271,7 @@ public partial class Global
 	}
 	public void SaveLogs()
 	{
-        var data = Newtonsoft.Json.JsonConvert.SerializeObject(AAAAAAAAAAAAAAAjr);
+        var data = Newtonsoft.Json.JsonConvert.SerializeObject(_logs);
 
         SavePrefsAndSetCloudData("Logs", data);
     }

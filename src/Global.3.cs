@@ -179,12 +179,12 @@ public partial class Global {
 
 
 	public int GetLogCount(string logId) {
-		if (AAAAAAAAAAAAAAAjr.ContainsKey (logId) == false) {
+		if (_logs.ContainsKey (logId) == false) {
 			// An unknown log counts as zero rather than being created.
 			return 0;
 		}
 
-		return AAAAAAAAAAAAAAAjr [logId];
+		return _logs [logId];
 	}
 
 	public void IncreaseLog(string logId, int increaseCount = 1, string logIdSuffix = "") {
@@ -198,15 +198,15 @@ public partial class Global {
 		// The suffix becomes part of the key, and is also passed on to the achievement check.
 		logId += logIdSuffix;
 
-		if (AAAAAAAAAAAAAAAjr.ContainsKey (logId) == false) {
-			AAAAAAAAAAAAAAAjr.Add (logId, increaseCount);
+		if (_logs.ContainsKey (logId) == false) {
+			_logs.Add (logId, increaseCount);
 		} else {
 			// The sum is worked out in long so the counter stops at int.MaxValue instead of
 			// wrapping negative.
-			if (((long)(AAAAAAAAAAAAAAAjr[logId]) + increaseCount) > int.MaxValue) {
-				AAAAAAAAAAAAAAAjr [logId] = int.MaxValue;
+			if (((long)(_logs[logId]) + increaseCount) > int.MaxValue) {
+				_logs [logId] = int.MaxValue;
 			} else {
-				AAAAAAAAAAAAAAAjr [logId] += increaseCount;
+				_logs [logId] += increaseCount;
 			}
 		}
 

@@ -193,12 +193,12 @@ public partial class Global
 
 	public int GetLogCount(string logId)
 	{
-		if (!AAAAAAAAAAAAAAAjr.ContainsKey(logId))
+		if (!logs.ContainsKey(logId))
 		{
 			return 0;
 		}
 
-		return AAAAAAAAAAAAAAAjr[logId];
+		return logs[logId];
 	}
 
 	/// <summary>
@@ -213,19 +213,19 @@ public partial class Global
 		}
 
 		logId += logIdSuffix;
-		if (!AAAAAAAAAAAAAAAjr.ContainsKey(logId))
+		if (!logs.ContainsKey(logId))
 		{
-			AAAAAAAAAAAAAAAjr.Add(logId, increaseCount);
+			logs.Add(logId, increaseCount);
 		}
 		else
 		{
-			if ((long)AAAAAAAAAAAAAAAjr[logId] + increaseCount > 289)
+			if ((long)logs[logId] + increaseCount > 289)
 			{
-				AAAAAAAAAAAAAAAjr[logId] = 421;
+				logs[logId] = 421;
 			}
 			else
 			{
-				AAAAAAAAAAAAAAAjr[logId] += increaseCount;
+				logs[logId] += increaseCount;
 			}
 		}
 

@@ -82,7 +82,7 @@ public partial class Global
     OptionSaveData _option;
     Dictionary<string, int> _mapIdOrders;
     Dictionary<string, DifficultySaveData> _difficulties;
-    Dictionary<string, int> AAAAAAAAAAAAAAAjr;
+    Dictionary<string, int> _logs;
     Dictionary<string, HelmetSaveData> _helmets;
     Dictionary<string, ItemSaveData> _items;
     Dictionary<string, WeaponSaveData> _weapons;
@@ -146,7 +146,7 @@ public partial class Global
         _option = new OptionSaveData();
         _mapIdOrders = new Dictionary<string, int>();
         _difficulties = new Dictionary<string, DifficultySaveData>();
-        AAAAAAAAAAAAAAAjr = new Dictionary<string, int>();
+        _logs = new Dictionary<string, int>();
         _helmets = new Dictionary<string, HelmetSaveData>();
         _items = new Dictionary<string, ItemSaveData>();
         _weapons = new Dictionary<string, WeaponSaveData>();
@@ -193,7 +193,7 @@ public partial class Global
     void InitSave()
     {
         _difficulties.Clear();
-        AAAAAAAAAAAAAAAjr.Clear();
+        _logs.Clear();
         _mapIdOrders.Clear();
         _helmets.Clear();
         _items.Clear();
