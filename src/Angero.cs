@@ -153,7 +153,7 @@ public class Angero : EnemyObject
         }
 
         base.OnFinishIdle();
-        m_Animator.SetTrigger(MetaData.AAAAAAAAAAAAAAly); //paralysis
+        m_Animator.SetTrigger(MetaData.Paralysis); //paralysis
     }
 
     public override void WakeUp()

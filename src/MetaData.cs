@@ -664,7 +664,7 @@ public class MetaData {
 		// Magical_Sosho, Rocco_Projectile, ...), in the form of the strings above.
 
 		// Triggers
-		public static readonly int AAAAAAAAAAAAAAly = UnityEngine.Animator.StringToHash("Paralysis"); // Angero: paralysis
+		public static readonly int Paralysis = UnityEngine.Animator.StringToHash("Paralysis"); // Angero: paralysis
 		public static readonly int ANI_HASH_LEO_FAIL = UnityEngine.Animator.StringToHash("Fail");
 		public static readonly int PROC_HASH_GIG_FIRE_END = UnityEngine.Animator.StringToHash("FireEnd");
 		public static readonly int resetTrigger = UnityEngine.Animator.StringToHash("Reset");
