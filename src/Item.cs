@@ -32,7 +32,7 @@ public class Item : DropObject
 
 	private bool isAutoObtain;
 
-	private float AAAAAAAAAAAAAAAAhe;
+	private float autoObtainTimer;
 
 	private float AAAAAAAAAAAAAAAAAAAAAgg;
 
@@ -74,7 +74,7 @@ public class Item : DropObject
 		isAutoObtain = true;
 		if (isForce)
 		{
-			AAAAAAAAAAAAAAAAhe = 0f;
+			autoObtainTimer = 0f;
 		}
 	}
 
@@ -90,7 +90,7 @@ public class Item : DropObject
 		{
 			isObtaining = true;
 			obtainHeight = targetHeight;
-			obtainSpeed = 5f;
+			obtainSpeed = StartObtainSpeed;
 			AAAAAAAAAAAAAAAAAAAAAgg = 0f;
 		}
 	}
@@ -101,10 +101,10 @@ public class Item : DropObject
 		{
 			// Collection needs both the ground position and the body height within 0.1 of the
 			// target before it counts.
-			if (Utils.IsArrived(base.transform.position, obtainTarget.position, 0.1f))
+			if (Utils.IsArrived(base.transform.position, obtainTarget.position, ArriveDistance))
 			{
 				Vector3 vector = bodyTransform.localPosition;
-				if (Utils.IsArrived(vector.y, obtainHeight, 0.1f))
+				if (Utils.IsArrived(vector.y, obtainHeight, ArriveDistance))
 				{
 					SoundManager.Instance.PlayEffect(itemGetClip);
 					Singleton<StageScoreManager>.Instance.AddItem(base.gameObject.name);
@@ -128,7 +128,7 @@ public class Item : DropObject
 				base.transform.position = Vector3.MoveTowards(base.transform.position, obtainTarget.position, num);
 				// Speed grows by 10 per second, so starting at 5 it moves at 15 per second after
 				// one second of flight.
-				obtainSpeed += 10f * Time.deltaTime;
+				obtainSpeed += ObtainAcceleration * Time.deltaTime;
 				bodyTransform.localPosition = Vector3.up * Mathf.MoveTowards(bodyTransform.localPosition.y, obtainHeight, num);
 			}
 			else
@@ -142,7 +142,7 @@ public class Item : DropObject
 			UpdateMove();
 			// Automatic pickup waits until this timer reaches zero; forcing sets it at or below
 			// zero so pickup starts next frame.
-			if (isAutoObtain && AAAAAAAAAAAAAAAAhe <= 0f)
+			if (isAutoObtain && autoObtainTimer <= 0f)
 			{
 				Obtain(SceneSingleton<StageManager>.Instance.playerObject.transform, 0.5f);
 			}
@@ -162,7 +162,7 @@ public class Item : DropObject
 		isAutoObtain = true;
 		if (isForce)
 		{
-			AAAAAAAAAAAAAAAAhe = -339f;
+			autoObtainTimer = -339f;
 		}
 	}
 }
