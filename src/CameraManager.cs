@@ -469,7 +469,7 @@ public class CameraManager : SceneSingleton<CameraManager>
 		m_Glitch.enabled = true;
 		m_noiseAndScratches.enabled = true;
 		SetSaturationActive(true);
-		SetSaturationValue(0.4f);
+		SetSaturationValue(DieEffect_Saturation);
 		animator.enabled = true;
 	}
 	public void SetDieEffectDeactive()

@@ -102,7 +102,7 @@ public class DialogueController : MonoBehaviour
 			// Unscaled time is used because skip mode sets timeScale to 4, which would otherwise
 			// shorten the interval.
 			_skipSpeed += Time.unscaledDeltaTime;
-			if (_skipSpeed > 0.1f)
+			if (_skipSpeed > _SKIP_INTERVAL)
 			{
 				_skipSpeed = 0f;
 				NextDialogue();
@@ -228,7 +228,7 @@ public class DialogueController : MonoBehaviour
 
 	private void Awake()
 	{
-		_dialogueInfoQueue = new Queue<DialogueInfo>(20);
+		_dialogueInfoQueue = new Queue<DialogueInfo>(_DEFAULT_DIALOGUE_INFO_QUEUE_SIZE);
 		_simpleSkipCanvas = simpleSkipButtonObject.GetComponent<CanvasGroup>();
 	}
 

@@ -32,14 +32,14 @@ public class DropObject : DisappearObject
 
 	protected virtual void UpdateMove()
 	{
-		if (MoveSpeed > 0.3f)
+		if (MoveSpeed > MinMoveSpeed)
 		{
 			transform.Translate(MoveDirection * MoveSpeed * Time.deltaTime);
 			// At 60 fps each frame keeps about 96% of the speed; sliding stops at 0.3.
 			MoveSpeed *= 1f - MoveDrag * Time.deltaTime;
 		}
 		// After four ground contacts the body rests on the ground.
-		if (BounceCount < 4f)
+		if (BounceCount < MaxBounces)
 		{
 			bodyTransform.localPosition += Vector3.up * VerticalSpeed * Time.deltaTime;
 			VerticalSpeed -= Gravity * Time.deltaTime;

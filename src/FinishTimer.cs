@@ -27,7 +27,7 @@ public class FinishTimer : MonoBehaviour
 		{
 			return;
 		}
-		if (_currentTime >= 21f)
+		if (_currentTime >= _DEFAULT_TIME)
 		{
 			OnStartGameResult();
 		}
@@ -44,7 +44,7 @@ public class FinishTimer : MonoBehaviour
 	{
 		// The value is truncated, so 0.3 s elapsed shows "0:20" and the timer reads "0:00" only
 		// after the count ends.
-		int num = (int)(21f - _currentTime);
+		int num = (int)(_DEFAULT_TIME - _currentTime);
 		_timerStringBuilder.Length = 0;
 		_timerStringBuilder.Append("0:");
 		_timerStringBuilder.Append(num.ToString("00"));

@@ -28,7 +28,7 @@ public class SimpleGageConroller : MonoBehaviour
     /// </summary>
     public void SetValue(float percent)
     {
-        if (percent > 0.01f)
+        if (percent > kFillMinValue)
         {
             mImage.enabled = true;
 

@@ -106,8 +106,7 @@ public class WeaponInfoPanel : MonoBehaviour
 
 	/// <summary>
 	/// Width in pixels that the light gauge always extends past the main gauge, so a light gauge
-	/// stays visible even at a tiny fill ratio. It must match the literal 28 used in Init and
-	/// SetPieceGage.
+	/// stays visible even at a tiny fill ratio.
 	/// </summary>
 	private const int NoPieceGageOffset = 28;
 
@@ -138,7 +137,7 @@ public class WeaponInfoPanel : MonoBehaviour
 			// The stored light width excludes the fixed 28-pixel offset; SetPieceGage scales only
 			// the remainder and adds the offset back. The initFlag guard keeps the offset from
 			// being subtracted twice.
-			schematicGageLightOriginalSize.x -= 28f;
+			schematicGageLightOriginalSize.x -= NoPieceGageOffset;
 		}
 	}
 
@@ -418,7 +417,7 @@ public class WeaponInfoPanel : MonoBehaviour
 		float num = (float)count / (float)maxCount;
 		num = Mathf.Min(1f, num);
 		gage.rectTransform.sizeDelta = new Vector2(schematicGageOriginalSize.x * num, schematicGageOriginalSize.y);
-		gageLight.rectTransform.sizeDelta = new Vector2(schematicGageLightOriginalSize.x * num + 28f, schematicGageLightOriginalSize.y);
+		gageLight.rectTransform.sizeDelta = new Vector2(schematicGageLightOriginalSize.x * num + NoPieceGageOffset, schematicGageLightOriginalSize.y);
 	}
 
 	private void SetName(int upgradeIndex)
