@@ -43,7 +43,7 @@ public class ObjectPoolController : MonoBehaviour {
 		{
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf && childTransform.name == objectType) {
-				trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject>();
+				trashBase = childTransform.GetComponentInChildren<MovingObject>();
 				if (trashBase != null) {
 					// The cast drops any fraction of each value before summing, so 2.9 and 3.9 add
 					// up to 5, not 6.
@@ -96,7 +96,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf && childTransform.name == objectType)
 			{
-				trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+				trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 // A matching active child without a MovingObject throws here, unlike the sum
                 // methods that check for null.
                 trashBase.StartPlay();
@@ -114,7 +114,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 if(trashBase) trashBase.StartPlay();
 			}
 		}
@@ -134,7 +134,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf && childTransform.name == objectType)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 // Hitting with damage equal to full hp, not currentHp, so the hit is at least as
                 // large as any remaining health.
                 trashBase.OnHit(new HitInfo((int)trashBase.hp, childTransform.position));
@@ -172,7 +172,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
 				// Children without a MovingObject are skipped here instead of throwing.
 				if(trashBase) trashBase.OnHit(new HitInfo((int)trashBase.hp, childTransform.position));
 			}
@@ -190,7 +190,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf && childTransform.name == objectType)
 			{
-				trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+				trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 if (trashBase != null)
                     hp += (int)trashBase.currentHp;
 			}
@@ -209,7 +209,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf)
 			{
-				trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+				trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 if (trashBase != null)
                     hp += (int)trashBase.currentHp;
 			}
@@ -237,7 +237,7 @@ public class ObjectPoolController : MonoBehaviour {
             childTransform = pool.transform.GetChild(i);
             if (childTransform.gameObject.activeSelf && childTransform.name == objectType)
             {
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 trashBase.StartPlay();
             }
         }
@@ -260,7 +260,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf && childTransform.name == objectType)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 trashBase.OnHit(new HitInfo((int)trashBase.hp, childTransform.position));
 			}
 		}
@@ -276,7 +276,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                 if(trashBase) trashBase.StartPlay();
 			}
 		}
@@ -298,7 +298,7 @@ public class ObjectPoolController : MonoBehaviour {
 			childTransform = pool.transform.GetChild(i);
 			if (childTransform.gameObject.activeSelf)
 			{
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
 				if(trashBase) trashBase.OnHit(new HitInfo((int)trashBase.hp, childTransform.position));
 			}
 		}
@@ -330,7 +330,7 @@ public class ObjectPoolController : MonoBehaviour {
             childTransform = pool.transform.GetChild(i);
             if (childTransform.gameObject.activeSelf)
             {
-                trashBase = (MovingObject)childTransform.GetComponentInChildren<MovingObject> ();
+                trashBase = childTransform.GetComponentInChildren<MovingObject> ();
                  if (trashBase != null)
                     hp += (int)trashBase.currentHp;
             }

@@ -312,7 +312,7 @@ public class StageManager : SceneSingleton<StageManager>
   public void Restart()
   {
     this.Init();
-    ((MonoBehaviour) this).StartCoroutine(this.DisplayPlayerEnterance());
+    this.StartCoroutine(this.DisplayPlayerEnterance());
   }
     
   public void OnRetry()
@@ -699,7 +699,7 @@ public class StageManager : SceneSingleton<StageManager>
     if (Global.Instance.isBossRushMode)
       this.FinishStageStart2Dialogue();
     else if (GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart.Length > 0)
-      ((MonoBehaviour) this).StartCoroutine(this.DisplayStageStartDialogue(finishWithActiveSkipButton));
+      this.StartCoroutine(this.DisplayStageStartDialogue(finishWithActiveSkipButton));
     else
       this.m_Enemy.OnFinishStageStartDialogue();
   }
@@ -720,7 +720,7 @@ public class StageManager : SceneSingleton<StageManager>
     // A supplied finishCallback replaces FinishStageStart2Dialogue, so that caller must start the
     // play itself.
     if (GameData.Instance.m_dicStage[Global.Instance.stageId].gameStart2.Length > 0)
-      ((MonoBehaviour) this).StartCoroutine(this.DisplayStageStart2Dialogue(finishCallback));
+      this.StartCoroutine(this.DisplayStageStart2Dialogue(finishCallback));
     else if (finishCallback == null)
       this.FinishStageStart2Dialogue();
     else
@@ -740,13 +740,13 @@ public class StageManager : SceneSingleton<StageManager>
   
   public void FinishStageStart2Dialogue()
   {
-    ((MonoBehaviour) this).StartCoroutine(this.DisplayStartPlay(false));
+    this.StartCoroutine(this.DisplayStartPlay(false));
   }
   
   private void SkipPlayerEnterance()
   {
     this.SetStartMusicAndCameraAndPlayer(true);
-    ((MonoBehaviour) this).StartCoroutine(this.DisplayStartPlay(isSkipEnemyAp));
+    this.StartCoroutine(this.DisplayStartPlay(isSkipEnemyAp));
   }
     
   private void SetStartMusicAndCameraAndPlayer(bool isSkipPlay)
@@ -776,7 +776,7 @@ public class StageManager : SceneSingleton<StageManager>
   {
     yield return null;
     if (this.m_StageType == StageManager.StageType.Normal)
-      ((MonoBehaviour) this).StartCoroutine(SceneSingleton<SocialManager>.Instance.StartRecordingWithDelay());
+      this.StartCoroutine(SceneSingleton<SocialManager>.Instance.StartRecordingWithDelay());
     else
       SceneSingleton<SocialManager>.Instance.ReleaseHasRecording();
     // Only the first attempt decides whether the enemy appearance is skipped.
@@ -919,7 +919,7 @@ public class StageManager : SceneSingleton<StageManager>
       // dialogue it finishes at once; otherwise nothing here advances until StartEnemyDieDialogue
       // is called.
       if (isEnemyDieFadeInOut )
-        ((MonoBehaviour) this).StartCoroutine(this.DisplayEnemyDie());
+        this.StartCoroutine(this.DisplayEnemyDie());
       else if (GameData.Instance.m_dicStage[Global.Instance.stageId].enemyDie.Length == 0)
         this.FinishEnemyDieDialogue();
       MissionManager.Instance.EndStage(lastHitInfo);
@@ -1022,7 +1022,7 @@ public class StageManager : SceneSingleton<StageManager>
     // A stage cleared before opens the elevator at once. A first clear may first wait for a
     // tutorial item.
     if (Global.Instance.GetStageTotalClearCount(Global.Instance.stageId) > 0)
-      ((MonoBehaviour) this).StartCoroutine(this.DisplayElevatorOpen());
+      this.StartCoroutine(this.DisplayElevatorOpen());
     else
       this.CheckObtainTutorialItem();
   }
@@ -1034,19 +1034,19 @@ public class StageManager : SceneSingleton<StageManager>
     if (Global.Instance.stageId == "Otto")
     {
       if (Singleton<StageScoreManager>.Instance.GetItems().Count > 0)
-        ((MonoBehaviour) this).StartCoroutine(this.DisplayElevatorOpen());
+        this.StartCoroutine(this.DisplayElevatorOpen());
       else
         this.Invoke("CheckObtainTutorialItem", 1f);
     }
     else if (Global.Instance.stageId == "Buffy")
     {
       if (Singleton<StageScoreManager>.Instance.HasSchematic())
-        ((MonoBehaviour) this).StartCoroutine(this.DisplayElevatorOpen());
+        this.StartCoroutine(this.DisplayElevatorOpen());
       else
         this.Invoke("CheckObtainTutorialItem", 1f);
     }
     else
-      ((MonoBehaviour) this).StartCoroutine(this.DisplayElevatorOpen());
+      this.StartCoroutine(this.DisplayElevatorOpen());
   }
     
   private IEnumerator DisplayElevatorOpen()
@@ -1085,7 +1085,7 @@ public class StageManager : SceneSingleton<StageManager>
     if (!this.enemy.CanStartWinResult())
       return;
     if (this.stageTheme == StageManager.StageTheme.Elevator)
-      ((MonoBehaviour) this).StartCoroutine(this.FinishElevatorMap());
+      this.StartCoroutine(this.FinishElevatorMap());
     else
       this.StartGameResult(true);
   }
@@ -1165,7 +1165,7 @@ public class StageManager : SceneSingleton<StageManager>
     // Only one ramp may run at a time. Without stopping the previous one, two coroutines would
     // pull m_ShootingMapSpeed towards different targets.
     if (this.coroutineChangeShootingMapSpeed != null)
-      ((MonoBehaviour) this).StopCoroutine(this.coroutineChangeShootingMapSpeed);
+      this.StopCoroutine(this.coroutineChangeShootingMapSpeed);
     float speed = 0.0f;
     switch (shootingMapSpeedState)
     {
@@ -1182,7 +1182,7 @@ public class StageManager : SceneSingleton<StageManager>
         speed = 0.0f;
         break;
     }
-    this.coroutineChangeShootingMapSpeed = ((MonoBehaviour) this).StartCoroutine(this.ChangeShootingMapSpeed(speed));
+    this.coroutineChangeShootingMapSpeed = this.StartCoroutine(this.ChangeShootingMapSpeed(speed));
   }
     
   /// <summary>
