@@ -541,7 +541,7 @@ public class MetaData {
 	/// <summary>
 	/// Anchored positions of the joystick and the weapon buttons, laid out for left-hand control
 	/// (the default); right-hand control stores them mirrored on X. The values are the fallbacks
-	/// Global.5.cs reads for the same PlayerPrefs keys. TutorialHandSelectPopup writes the right*
+	/// Global.Copy.cs reads for the same PlayerPrefs keys. TutorialHandSelectPopup writes the right*
 	/// positions as the settings popup writes the default ones (as is for left-hand control,
 	/// mirrored for right-hand), so they hold the same layout.
 	/// </summary>

@@ -43,7 +43,7 @@ namespace GameDB.Ex { }
 // SettingPopupPanel
 namespace BalloonGameLibrary { }
 
-// Global.4
+// Global.Progress
 namespace AsukaLibrary.Android { }
 namespace BGTools.PopupSystem { }
 namespace FyberDefine { }
