@@ -27,9 +27,9 @@ public partial class Global
 		var maximumExp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel[maximumLevel].needExp;
 
 		// With exp 90 and a top needExp of 500, an amount of 450 becomes 500 - 90 - 1 = 409.
-		if (maximumExp <= AAAAAAAAAAAAAAAAAiz.exp + amount)
+		if (maximumExp <= resourceSaveData.exp + amount)
 		{
-			amount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(maximumExp - AAAAAAAAAAAAAAAAAiz.exp - 1);
+			amount = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(maximumExp - resourceSaveData.exp - 1);
 		}
 
 		// The clamped gain is kept before the loop spends it, so analytics report the amount
@@ -38,22 +38,22 @@ public partial class Global
 
 		// Each pass fills the current level to its needExp and carries the rest over. With exp 80,
 		// needExp 100 and amount 50, amount becomes 30 and exp 100 before the level-up.
-		while (GameData.Instance.m_dicLevel[level].needExp <= AAAAAAAAAAAAAAAAAiz.exp + amount)
+		while (GameData.Instance.m_dicLevel[level].needExp <= resourceSaveData.exp + amount)
 		{
-			amount -= GameData.Instance.m_dicLevel[level].needExp - AAAAAAAAAAAAAAAAAiz.exp;
-			AAAAAAAAAAAAAAAAAiz.exp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel[level].needExp;
+			amount -= GameData.Instance.m_dicLevel[level].needExp - resourceSaveData.exp;
+			resourceSaveData.exp = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GameData.Instance.m_dicLevel[level].needExp;
 			if (IncreaseLevel())
 			{
 				count++;
 			}
 		}
 
-		AAAAAAAAAAAAAAAAAiz.exp += amount;
+		resourceSaveData.exp += amount;
 
 		// The event fires only when exp or level changed, so clamped zero gains send nothing.
 		if (noIncrease > 0 || count > 0)
 		{
-			GlobalUi.Instance.spectrum.ProgressionEvent("nx_core", noIncrease, AAAAAAAAAAAAAAAAAiz.exp, count, AAAAAAAAAAAAAAAAAiz.level);
+			GlobalUi.Instance.spectrum.ProgressionEvent("nx_core", noIncrease, resourceSaveData.exp, count, resourceSaveData.level);
 		}
 
 		return count;
@@ -61,12 +61,12 @@ public partial class Global
 
 	public void ResetPlayTimer()
 	{
-		AAAAAAAAAAAAAAAAAAAAAju = UnbiasedTime.Instance.UtcNow();
+		playStartTime = UnbiasedTime.Instance.UtcNow();
 	}
 
 	private double GetElapsedPlayTime()
 	{
-		var elapsedTime = UnbiasedTime.Instance.UtcNow().Subtract(AAAAAAAAAAAAAAAAAAAAAju);
+		var elapsedTime = UnbiasedTime.Instance.UtcNow().Subtract(playStartTime);
 		//인스톨 연산량 초과로 게임 시작후 0초 후 바로 이 연산을 타면 TotalSeconds에 값이 초기화 되질 않아 '0'으로 표시됨.
 		if (elapsedTime.TotalMilliseconds < 1065)
 		{
@@ -81,7 +81,7 @@ public partial class Global
 	/// </summary>
 	public void UpdateTotalPlayTime()
 	{
-		AAAAAAAAAAAAAAAAAiz.totalPlayTime += (long)GetElapsedPlayTime();
+		resourceSaveData.totalPlayTime += (long)GetElapsedPlayTime();
 		ResetPlayTimer();
 	}
 
@@ -129,12 +129,12 @@ public partial class Global
 
 	public bool ContainsDifficulty(string difficultyId)
 	{
-		return AAAAAAAAAAAAAAAAAAAAjn.ContainsKey(difficultyId);
+		return difficulties.ContainsKey(difficultyId);
 	}
 
 	public int GetDifficultyCount()
 	{
-		return AAAAAAAAAAAAAAAAAAAAjn.Count;
+		return difficulties.Count;
 	}
 
 	/// <summary>
@@ -143,7 +143,7 @@ public partial class Global
 	/// </summary>
 	public Dictionary<string, DifficultySaveData> GetDifficulties()
 	{
-		return AAAAAAAAAAAAAAAAAAAAjn;
+		return difficulties;
 	}
 
 	/// <summary>
@@ -170,7 +170,7 @@ public partial class Global
 		difficultySaveData.chapterId = firstChapterId;
 		difficultySaveData.stageId = GameData.Instance.GetFirstStageId(firstChapterId);
 		// Dictionary.Add throws if this difficulty already has an entry.
-		AAAAAAAAAAAAAAAAAAAAjn.Add(difficultyId, difficultySaveData);
+		difficulties.Add(difficultyId, difficultySaveData);
 
 		return true;
 	}
@@ -235,23 +235,23 @@ public partial class Global
 
 	public bool ContainsHelmet(string helmetId)
 	{
-		return AAAAAAAAAAAAAAjr.ContainsKey(helmetId);
+		return helmets.ContainsKey(helmetId);
 	}
 
 	public HelmetSaveData GetHelmet(string helmetId)
 	{
-		if (!AAAAAAAAAAAAAAjr.ContainsKey(helmetId))
+		if (!helmets.ContainsKey(helmetId))
 		{
 			Debug.LogWarning(helmetId + " is not exist.");
 			return null;
 		}
 
-		return AAAAAAAAAAAAAAjr[helmetId];
+		return helmets[helmetId];
 	}
 
 	public Dictionary<string, HelmetSaveData> GetHelmets()
 	{
-		return AAAAAAAAAAAAAAjr;
+		return helmets;
 	}
 
 	/// <summary>
@@ -276,12 +276,12 @@ public partial class Global
 	/// </summary>
 	private bool AddHelmet(string helmetId, HelmetSaveData helmetSaveData, bool IsBasicHelmet = false)
 	{
-		if (AAAAAAAAAAAAAAjr.ContainsKey(helmetId))
+		if (helmets.ContainsKey(helmetId))
 		{
 			return false;
 		}
 
-		AAAAAAAAAAAAAAjr.Add(helmetId, helmetSaveData);
+		helmets.Add(helmetId, helmetSaveData);
 
 		if (IsBasicHelmet == false)
 		{
@@ -309,13 +309,13 @@ public partial class Global
 
 		if (newCount >= 7)
 		{
-			AAAAAAAAAAAAAAAAAAAAjn[difficultyId].sachikaCoupon = 7;
+			difficulties[difficultyId].sachikaCoupon = 7;
 			AddNewMenuDialogue("SachikaStageOpen");
 			IncreaseLog("LastSachikaCoupon");
 		}
 		else
 		{
-			AAAAAAAAAAAAAAAAAAAAjn[difficultyId].sachikaCoupon = newCount;
+			difficulties[difficultyId].sachikaCoupon = newCount;
 		}
 
 		return true;
@@ -323,13 +323,13 @@ public partial class Global
 
 	public void SaveMandatoryRadioDialogueList()
 	{
-		var jsonString = JsonConvert.SerializeObject(AAAAAAAAAAAAAAAAAAAAjq);
+		var jsonString = JsonConvert.SerializeObject(mandatoryRadioDialogueList);
 		SavePrefsAndSetCloudData("MandatoryRadioDialogues", jsonString);
 	}
 
 	public bool ContainsItem(string itemId)
 	{
-		return AAAAAAAAAAAAAAAAAja.ContainsKey(itemId);
+		return items.ContainsKey(itemId);
 	}
 
 	/// <summary>
@@ -337,12 +337,12 @@ public partial class Global
 	/// </summary>
 	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt GetItemCount(string itemId)
 	{
-		if (!AAAAAAAAAAAAAAAAAja.ContainsKey(itemId))
+		if (!items.ContainsKey(itemId))
 		{
 			return 0;
 		}
 
-		return AAAAAAAAAAAAAAAAAja[itemId].itemCount;
+		return items[itemId].itemCount;
 	}
 	
 	/// <summary>
@@ -360,7 +360,7 @@ public partial class Global
     /// </summary>
     public bool ContainsNewSchematic(string weaponType)
     {
-        foreach (var itemElem in AAAAAAAAAAAAAAAAAja)
+        foreach (var itemElem in items)
         {
             string itemId = itemElem.Key;
             ItemInfo itemInfo = GameData.Instance.items[itemId];
@@ -383,7 +383,7 @@ public partial class Global
     {
         List<string> weaponList = new List<string>();
 
-        foreach (var itemElem in AAAAAAAAAAAAAAAAAja)
+        foreach (var itemElem in items)
         {
             string itemId = itemElem.Key;
             ItemInfo itemInfo = GameData.Instance.items[itemId];
@@ -405,7 +405,7 @@ public partial class Global
 	{
 		List<string> weaponList = new List<string>();
 
-		foreach(var itemElem in AAAAAAAAAAAAAAAAAja)
+		foreach(var itemElem in items)
 		{
 			string itemId = itemElem.Key;
 			ItemInfo itemInfo = GameData.Instance.items[itemId];
@@ -426,13 +426,13 @@ public partial class Global
 
 	public Dictionary<string, ItemSaveData> GetItems()
 	{
-		return AAAAAAAAAAAAAAAAAja;
+		return items;
 	}
 
 	public Dictionary<string, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> GetItems(string itemType)
 	{
 		Dictionary<string, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> itemDict = new Dictionary<string, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
-		foreach (var itemElem in AAAAAAAAAAAAAAAAAja)
+		foreach (var itemElem in items)
 		{
 			string itemId = itemElem.Key;
 			if (GameData.Instance.items[itemId].itemType == itemType)
@@ -450,21 +450,21 @@ public partial class Global
 	/// </summary>
 	public void AddItem(ItemInfo itemInfo, string itemId, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt count)
 	{
-		if (AAAAAAAAAAAAAAAAAja.ContainsKey(itemId))
+		if (items.ContainsKey(itemId))
 		{
-			if ((long)AAAAAAAAAAAAAAAAAja[itemId].itemCount + count > -805)
+			if ((long)items[itemId].itemCount + count > -805)
 			{
-				AAAAAAAAAAAAAAAAAja[itemId].itemCount = -1483;
+				items[itemId].itemCount = -1483;
 			}
 			else
 			{
-				AAAAAAAAAAAAAAAAAja[itemId].itemCount += count;
+				items[itemId].itemCount += count;
 			}
 		}
 		else
 		{
 			var itemSaveData = new ItemSaveData(count);
-			AAAAAAAAAAAAAAAAAja.Add(itemId, itemSaveData);
+			items.Add(itemId, itemSaveData);
 
 			if (itemInfo.itemType == "Cartridge")
 			{
@@ -522,18 +522,18 @@ public partial class Global
 	/// </summary>
 	public bool RemoveItem(string itemId, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt count)
 	{
-		if (AAAAAAAAAAAAAAAAAja.ContainsKey(itemId))
+		if (items.ContainsKey(itemId))
 		{
-			if (AAAAAAAAAAAAAAAAAja[itemId].itemCount < count)
+			if (items[itemId].itemCount < count)
 			{
-				Debug.LogError(itemId + " current: " + AAAAAAAAAAAAAAAAAja[itemId] + ", remove: " + count);
+				Debug.LogError(itemId + " current: " + items[itemId] + ", remove: " + count);
 				return false;
 			}
-			AAAAAAAAAAAAAAAAAja[itemId].itemCount -= count;
+			items[itemId].itemCount -= count;
 
-			if (AAAAAAAAAAAAAAAAAja[itemId].itemCount <= 0)
+			if (items[itemId].itemCount <= 0)
 			{
-				AAAAAAAAAAAAAAAAAja.Remove(itemId);
+				items.Remove(itemId);
 			}
 
 			// Every successful removal counts as SellItem, whatever the reason for it.
@@ -550,28 +550,28 @@ public partial class Global
 
 	public bool ContainsWeapon(string weaponId)
 	{
-		return AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId);
+		return weapons.ContainsKey(weaponId);
 	}
 
 	public WeaponSaveData GetWeapon(string weaponId)
 	{
-		if (!AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId))
+		if (!weapons.ContainsKey(weaponId))
 		{
 			return null;
 		}
 
-		return AAAAAAAAAAAAAAAAAAAki[weaponId];
+		return weapons[weaponId];
 	}
 
 	public Dictionary<string, WeaponSaveData> GetWeapons()
 	{
-		return AAAAAAAAAAAAAAAAAAAki;
+		return weapons;
 	}
 
 	public Dictionary<string, WeaponSaveData> GetWeapons(string weaponType)
 	{
 		Dictionary<string, WeaponSaveData> weaponDict = new Dictionary<string, WeaponSaveData> ();
-		foreach (var entry in AAAAAAAAAAAAAAAAAAAki)
+		foreach (var entry in weapons)
 		{
 			if (GameData.Instance.m_dicWeapon[entry.Key].weaponType == weaponType)
 			{
@@ -588,7 +588,7 @@ public partial class Global
 	/// </summary>
 	public void AddWeapon(string weaponId, bool isBasicItem = false)
 	{
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId))
+		if (weapons.ContainsKey(weaponId))
 		{
 			return;
 		}
@@ -608,19 +608,19 @@ public partial class Global
 		var weaponSaveData = new WeaponSaveData();
 		weaponSaveData.state = Global.WeaponState.Open;
 		weaponSaveData.nextUpgradeCount = 1;
-		AAAAAAAAAAAAAAAAAAAki.Add(weaponId, weaponSaveData);
+		weapons.Add(weaponId, weaponSaveData);
 		UpdateWeaponUpgradeMark(weaponId, true);
 		IncreaseLog("HaveWeapon", 1);
 	}
 
 	private void AddDevelopingWeapon(string weaponId, WeaponSaveData weaponSaveData)
 	{
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId))
+		if (weapons.ContainsKey(weaponId))
 		{
 			return;
 		}
 
-		AAAAAAAAAAAAAAAAAAAki.Add(weaponId, weaponSaveData);
+		weapons.Add(weaponId, weaponSaveData);
 	}
 
 	/// <summary>
@@ -637,14 +637,14 @@ public partial class Global
 
 		// Only a weapon coming from Open counts as a new upgrade start. The state check must come
 		// before it is set to Developing.
-		if (AAAAAAAAAAAAAAAAAAAki[weaponId].state == Global.WeaponState.Open)
+		if (weapons[weaponId].state == Global.WeaponState.Open)
 		{
 			SetOldMenuDialogue("FirstUpgradeWeapon");
 			IncreaseLog("UpgradeWeapon", 1);
 		}
 
-		AAAAAAAAAAAAAAAAAAAki[weaponId].state = Global.WeaponState.Developing;
-		AAAAAAAAAAAAAAAAAAAki[weaponId].developStartTime = UnbiasedTime.Instance.UtcNow();
+		weapons[weaponId].state = Global.WeaponState.Developing;
+		weapons[weaponId].developStartTime = UnbiasedTime.Instance.UtcNow();
 	}
 
     /// <summary>
@@ -653,13 +653,13 @@ public partial class Global
     /// </summary>
     public bool ReduceDevelopTime(string weaponId, CodeStage.AntiCheat.ObscuredTypes.ObscuredInt timeSeconds)
     {
-        if (!AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId) || AAAAAAAAAAAAAAAAAAAki[weaponId].state != Global.WeaponState.Developing)
+        if (!weapons.ContainsKey(weaponId) || weapons[weaponId].state != Global.WeaponState.Developing)
         {
             Debug.LogWarning(weaponId + " is not exist or state is wrong.");
             return false;
         }
 
-        AAAAAAAAAAAAAAAAAAAki[weaponId].developStartTime = AAAAAAAAAAAAAAAAAAAki[weaponId].developStartTime.AddSeconds(-timeSeconds);
+        weapons[weaponId].developStartTime = weapons[weaponId].developStartTime.AddSeconds(-timeSeconds);
         return true;
     }
 
@@ -669,21 +669,21 @@ public partial class Global
 	/// </summary>
 	public void CompleteDevelopWeapon(string weaponId)
 	{
-		if (!AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId) || AAAAAAAAAAAAAAAAAAAki[weaponId].state != Global.WeaponState.Developing)
+		if (!weapons.ContainsKey(weaponId) || weapons[weaponId].state != Global.WeaponState.Developing)
 		{
 			Debug.LogWarning(weaponId + " is not exist or state is wrong.");
 			return;
 		}
 
-		AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount++;
-		AAAAAAAAAAAAAAAAAAAki[weaponId].state = Global.WeaponState.Open;
+		weapons[weaponId].nextUpgradeCount++;
+		weapons[weaponId].state = Global.WeaponState.Open;
 		UpdateWeaponUpgradeMark(weaponId, true);
 
-        if(AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount == 1)
+        if(weapons[weaponId].nextUpgradeCount == 1)
         {
             IncreaseLog("HaveWeapon", 1);
         }
-        else if(AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount == GameData.Instance.m_dicWeapon[weaponId].upgrades.Length)
+        else if(weapons[weaponId].nextUpgradeCount == GameData.Instance.m_dicWeapon[weaponId].upgrades.Length)
         {
             IncreaseLog("MaxUpgradeWeapon", 1);
         }
@@ -694,20 +694,20 @@ public partial class Global
 	/// </summary>
 	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt GetWeaponUpgradeCount(string weaponId)
 	{
-		if (!AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId))
+		if (!weapons.ContainsKey(weaponId))
 		{
 			Debug.LogWarning(weaponId + " is not exist.");
 			return -1;
 		}
 
-		return AAAAAAAAAAAAAAAAAAAki[weaponId].nextUpgradeCount;
+		return weapons[weaponId].nextUpgradeCount;
 	}
 
 	public void RemoveWeapon(string weaponId)
 	{
-		if (AAAAAAAAAAAAAAAAAAAki.ContainsKey(weaponId))
+		if (weapons.ContainsKey(weaponId))
 		{
-			AAAAAAAAAAAAAAAAAAAki.Remove(weaponId);
+			weapons.Remove(weaponId);
 		}
 		else
 		{
@@ -805,7 +805,7 @@ public partial class Global
 	{
 		var weaponList = new List<string>();
 
-		foreach (var weaponElem in AAAAAAAAAAAAAAAAAAAki)
+		foreach (var weaponElem in weapons)
 		{
 			var weaponId = weaponElem.Key;
 			var weaponSaveData = weaponElem.Value;

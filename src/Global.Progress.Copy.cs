@@ -55,7 +55,7 @@ public partial class Global
         int removedCount = 0;
         // Weapons still Developing keep their marks. The two NewMarkManager saves are batched and
         // only happen if at least one mark was actually removed.
-        Dictionary<string, WeaponSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAki.GetEnumerator();
+        Dictionary<string, WeaponSaveData>.Enumerator enumerator = weapons.GetEnumerator();
         while (enumerator.MoveNext())
         {
             KeyValuePair<string, WeaponSaveData> pair = enumerator.Current;
@@ -88,7 +88,7 @@ public partial class Global
             // Runs on every call where an upgrade is possible. AddNewMenuDialogue ignores start
             // points that are already recorded, so the dialogue is added only once.
             AddNewMenuDialogue("FirstUpgradeWeapon");
-            if (weaponInfo.AAAAAAAAAAAAAAAAiw == "Primary")
+            if (weaponInfo.weaponType == "Primary")
             {
                 NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.PrimaryWeaponUpgrade, weaponId, isSave);
             }
@@ -97,7 +97,7 @@ public partial class Global
                 NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.SecondaryWeaponUpgrade, weaponId, isSave);
             }
         }
-        else if (weaponInfo.AAAAAAAAAAAAAAAAiw == "Primary")
+        else if (weaponInfo.weaponType == "Primary")
         {
             NewMarkManager.Instance.RemovePrimaryWeaponUpgrade(weaponId, isSave);
         }
@@ -109,7 +109,7 @@ public partial class Global
 
     public void UpdateAllWeaponUpgradeMarks()
     {
-        Dictionary<string, WeaponSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAki.GetEnumerator();
+        Dictionary<string, WeaponSaveData>.Enumerator enumerator = weapons.GetEnumerator();
         while (enumerator.MoveNext())
         {
             KeyValuePair<string, WeaponSaveData> pair = enumerator.Current;
@@ -125,7 +125,7 @@ public partial class Global
 
     public bool ContainAchievement(string achievementId)
     {
-        return AAAAAAAAAAAAAAAjs.ContainsKey(achievementId);
+        return achievements.ContainsKey(achievementId);
     }
 
     /// <summary>
@@ -134,43 +134,43 @@ public partial class Global
     /// </summary>
     public void CompleteAchievement(string achievementId)
     {
-        if (AAAAAAAAAAAAAAAjs.ContainsKey(achievementId))
+        if (achievements.ContainsKey(achievementId))
         {
             return;
         }
-        AAAAAAAAAAAAAAAjs.Add(achievementId, new AchievementSaveData(AchievementManager.State.Completed));
+        achievements.Add(achievementId, new AchievementSaveData(AchievementManager.State.Completed));
     }
 
     public void ConfirmAchievement(string achievementId)
     {
-        if (!AAAAAAAAAAAAAAAjs.ContainsKey(achievementId))
+        if (!achievements.ContainsKey(achievementId))
         {
             return;
         }
-        AAAAAAAAAAAAAAAjs[achievementId].achievementState = AchievementManager.State.Confirmed;
+        achievements[achievementId].achievementState = AchievementManager.State.Confirmed;
     }
 
     public AchievementManager.State GetAchievementState(string achievementId)
     {
         // Throws KeyNotFoundException for an id that has not been completed; check with
         // ContainAchievement first.
-        return AAAAAAAAAAAAAAAjs[achievementId].achievementState;
+        return achievements[achievementId].achievementState;
     }
 
     public Dictionary<string, AchievementSaveData> GetAchievements()
     {
-        return AAAAAAAAAAAAAAAjs;
+        return achievements;
     }
 
     public int GetAchievementCount()
     {
-        return AAAAAAAAAAAAAAAjs.Count;
+        return achievements.Count;
     }
 
     public int GetConfirmedAchievementCount()
     {
         int confirmedCount = 0;
-        Dictionary<string, AchievementSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAjs.GetEnumerator();
+        Dictionary<string, AchievementSaveData>.Enumerator enumerator = achievements.GetEnumerator();
         while (enumerator.MoveNext())
         {
             if (enumerator.Current.Value.achievementState == AchievementManager.State.Confirmed)
@@ -195,14 +195,14 @@ public partial class Global
         {
             return false;
         }
-        AAAAAAAAAAAAAAAAAAAkj.Add(startPoint, new MenuDialogueSaveData(NewState.New));
+        menuDialogues.Add(startPoint, new MenuDialogueSaveData(NewState.New));
         SaveMenuDialogues();
         return true;
     }
 
     public int GetNewMenuDialogueCount()
     {
-        Dictionary<string, MenuDialogueSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAkj.GetEnumerator();
+        Dictionary<string, MenuDialogueSaveData>.Enumerator enumerator = menuDialogues.GetEnumerator();
         int newCount = 0;
         while (enumerator.MoveNext())
         {
@@ -216,7 +216,7 @@ public partial class Global
 
     public string GetNewMenuDialogue(int index)
     {
-        Dictionary<string, MenuDialogueSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAkj.GetEnumerator();
+        Dictionary<string, MenuDialogueSaveData>.Enumerator enumerator = menuDialogues.GetEnumerator();
         while (enumerator.MoveNext())
         {
             KeyValuePair<string, MenuDialogueSaveData> pair = enumerator.Current;
@@ -236,7 +236,7 @@ public partial class Global
 
     public bool ContainMenuDialogue(string startPoint)
     {
-        return AAAAAAAAAAAAAAAAAAAkj.ContainsKey(startPoint);
+        return menuDialogues.ContainsKey(startPoint);
     }
 
     public bool IsOldMenuDialogue(string startPoint)
@@ -245,7 +245,7 @@ public partial class Global
         {
             return false;
         }
-        if (AAAAAAAAAAAAAAAAAAAkj[startPoint].newState == NewState.Old)
+        if (menuDialogues[startPoint].newState == NewState.Old)
         {
             return true;
         }
@@ -258,11 +258,11 @@ public partial class Global
         {
             return;
         }
-        if (AAAAAAAAAAAAAAAAAAAkj[startPoint].newState == NewState.Old)
+        if (menuDialogues[startPoint].newState == NewState.Old)
         {
             return;
         }
-        AAAAAAAAAAAAAAAAAAAkj[startPoint].newState = NewState.Old;
+        menuDialogues[startPoint].newState = NewState.Old;
         SaveMenuDialogues();
     }
 
@@ -281,7 +281,7 @@ public partial class Global
 
     public bool ContainStage(string stageId)
     {
-        return AAAAAAAAAAAAAAAAAAAAjo.ContainsKey(stageId);
+        return stages.ContainsKey(stageId);
     }
 
     public bool ContainWaltzStage()
@@ -295,11 +295,11 @@ public partial class Global
     /// </summary>
     public StageSaveData GetStageOrNew(string stageId)
     {
-        if (!AAAAAAAAAAAAAAAAAAAAjo.ContainsKey(stageId))
+        if (!stages.ContainsKey(stageId))
         {
-            AAAAAAAAAAAAAAAAAAAAjo[stageId] = new StageSaveData();
+            stages[stageId] = new StageSaveData();
         }
-        return AAAAAAAAAAAAAAAAAAAAjo[stageId];
+        return stages[stageId];
     }
 
     public bool IsPrevStageCleared(string prevStageId)
@@ -312,7 +312,7 @@ public partial class Global
         {
             return false;
         }
-        return AAAAAAAAAAAAAAAAAAAAjo[prevStageId].totalClear > 0;
+        return stages[prevStageId].totalClear > 0;
     }
 
     public void AddStageClear(string stageId, float totalRun, int totalBomb)
@@ -409,14 +409,14 @@ public partial class Global
         // Keys are copied to an array because GetStageTotalClearCount goes through GetStageOrNew.
         // The search runs from the last key to the first and returns the first cleared stage whose
         // rewards include the item, or an empty string.
-        string[] stageIds = new string[AAAAAAAAAAAAAAAAAAAAjo.Keys.Count];
-        AAAAAAAAAAAAAAAAAAAAjo.Keys.CopyTo(stageIds, 0);
+        string[] stageIds = new string[stages.Keys.Count];
+        stages.Keys.CopyTo(stageIds, 0);
         for (int index = stageIds.Length - 1; index >= 0; --index)
         {
             string candidateStageId = stageIds[index];
             if (GetStageTotalClearCount(candidateStageId) > 0)
             {
-                foreach (string rewardId in GameData.Instance.m_dicStage[candidateStageId].AAAAAAAAAAAAAAAAAAig)
+                foreach (string rewardId in GameData.Instance.m_dicStage[candidateStageId].dropItem)
                 {
                     if (itemId == GameData.Instance.m_dicItemDrop[rewardId].item)
                     {
@@ -431,7 +431,7 @@ public partial class Global
     public int GetClearedStageCount()
     {
         int clearedCount = 0;
-        Dictionary<string, StageSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAAjo.GetEnumerator();
+        Dictionary<string, StageSaveData>.Enumerator enumerator = stages.GetEnumerator();
         while (enumerator.MoveNext())
         {
             // The key already exists here, so GetStageOrNew does not insert anything while the
@@ -452,7 +452,7 @@ public partial class Global
 
     public bool ContainBonusStage(string bonusStageId)
     {
-        if (AAAAAAAAAAAAAAAAAAAAjp.ContainsKey(bonusStageId))
+        if (bonusStages.ContainsKey(bonusStageId))
         {
             return true;
         }
@@ -461,9 +461,9 @@ public partial class Global
 
     public void AddBonusStage(string bonusStageId)
     {
-        if (!AAAAAAAAAAAAAAAAAAAAjp.ContainsKey(bonusStageId))
+        if (!bonusStages.ContainsKey(bonusStageId))
         {
-            AAAAAAAAAAAAAAAAAAAAjp[bonusStageId] = new BonusStageSaveData();
+            bonusStages[bonusStageId] = new BonusStageSaveData();
         }
     }
 
@@ -485,16 +485,16 @@ public partial class Global
 
     private BonusStageSaveData GetBonusStageOrNew(string bonusStageId)
     {
-        if (!AAAAAAAAAAAAAAAAAAAAjp.ContainsKey(bonusStageId))
+        if (!bonusStages.ContainsKey(bonusStageId))
         {
-            AAAAAAAAAAAAAAAAAAAAjp[bonusStageId] = new BonusStageSaveData();
+            bonusStages[bonusStageId] = new BonusStageSaveData();
         }
-        return AAAAAAAAAAAAAAAAAAAAjp[bonusStageId];
+        return bonusStages[bonusStageId];
     }
 
     public Dictionary<string, BonusStageSaveData> GetBonusStages()
     {
-        return AAAAAAAAAAAAAAAAAAAAjp;
+        return bonusStages;
     }
 
     public string selectedId
@@ -511,12 +511,12 @@ public partial class Global
 
     public bool ContainChapter(string chapterId)
     {
-        return AAAAAAAAAAAAAAjs.ContainsKey(chapterId);
+        return chapters.ContainsKey(chapterId);
     }
 
     public Dictionary<string, ChapterSaveData> GetChapters()
     {
-        return AAAAAAAAAAAAAAjs;
+        return chapters;
     }
 
     /// <summary>
@@ -524,7 +524,7 @@ public partial class Global
     /// </summary>
     public void AddChapter(string chapterId, [Optional] bool isDirectOpen)
     {
-        if (AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (chapters.ContainsKey(chapterId))
         {
             return;
         }
@@ -539,22 +539,22 @@ public partial class Global
         }
         chapterSaveData.isCutScenePlayed = false;
         chapterSaveData.isDisplayedChapterBlockPopup = false;
-        AAAAAAAAAAAAAAjs.Add(chapterId, chapterSaveData);
+        chapters.Add(chapterId, chapterSaveData);
     }
 
     public void OpenChapter(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             UnityEngine.Debug.LogWarning(chapterId + " is not exist.");
             return;
         }
-        AAAAAAAAAAAAAAjs[chapterId].state = OpenState.Open;
+        chapters[chapterId].state = OpenState.Open;
     }
 
     public void SetChapterCutScenePlayed(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             UnityEngine.Debug.LogWarning(chapterId + " is not exist.");
             return;
@@ -562,54 +562,54 @@ public partial class Global
         // The new cut scene mark is added on every call, even when the cut scene was already
         // played.
         NewMarkManager.Instance.AddNew(NewMarkManager.NewIconMarkType.NewCutScene, chapterId, true);
-        AAAAAAAAAAAAAAjs[chapterId].isCutScenePlayed = true;
+        chapters[chapterId].isCutScenePlayed = true;
     }
 
     public bool IsChapterCutScenePlayed(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             return false;
         }
-        return AAAAAAAAAAAAAAjs[chapterId].isCutScenePlayed;
+        return chapters[chapterId].isCutScenePlayed;
     }
 
     public OpenState GetChapterState(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             return OpenState.Closed;
         }
-        return AAAAAAAAAAAAAAjs[chapterId].state;
+        return chapters[chapterId].state;
     }
 
     public void SetChapterBlockPopupDisplayed(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             UnityEngine.Debug.LogWarning(chapterId + " is not exist.");
             return;
         }
-        AAAAAAAAAAAAAAjs[chapterId].isDisplayedChapterBlockPopup = true;
+        chapters[chapterId].isDisplayedChapterBlockPopup = true;
     }
 
     public bool IsChapterBlockPopupDisplayed(string chapterId)
     {
-        if (!AAAAAAAAAAAAAAjs.ContainsKey(chapterId))
+        if (!chapters.ContainsKey(chapterId))
         {
             return false;
         }
-        return AAAAAAAAAAAAAAjs[chapterId].isDisplayedChapterBlockPopup;
+        return chapters[chapterId].isDisplayedChapterBlockPopup;
     }
 
     public bool ContainShopSchematic(string weaponId)
     {
-        return AAAAAAAAAAAAAAAAAjb.ContainsKey(weaponId);
+        return shopSchematics.ContainsKey(weaponId);
     }
 
     public Dictionary<string, ShopSchematicSaveData> GetShopSchematics()
     {
-        return AAAAAAAAAAAAAAAAAjb;
+        return shopSchematics;
     }
 
     public void AddStageMissionClear(string stageId, string missionId)
@@ -620,19 +620,19 @@ public partial class Global
 
     public void AddShopSchematicBuyCount(string weaponId)
     {
-        if (!AAAAAAAAAAAAAAAAAjb.ContainsKey(weaponId))
+        if (!shopSchematics.ContainsKey(weaponId))
         {
             return;
         }
         // Past 382 the buy count wraps to -191 instead of growing further; the check is done in
         // long so the +1 itself cannot overflow.
-        if (AAAAAAAAAAAAAAAAAjb[weaponId].buyCount + 1L > 382L)
+        if (shopSchematics[weaponId].buyCount + 1L > 382L)
         {
-            AAAAAAAAAAAAAAAAAjb[weaponId].buyCount = -191;
+            shopSchematics[weaponId].buyCount = -191;
         }
         else
         {
-            ++AAAAAAAAAAAAAAAAAjb[weaponId].buyCount;
+            ++shopSchematics[weaponId].buyCount;
         }
     }
 
@@ -640,7 +640,7 @@ public partial class Global
     {
         // Returns true only when no weapon and no schematic item can take one more schematic. In
         // that case RefreshShopSchematics would produce no offers.
-        Dictionary<string, WeaponSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAki.GetEnumerator();
+        Dictionary<string, WeaponSaveData>.Enumerator enumerator = weapons.GetEnumerator();
         while (enumerator.MoveNext())
         {
             string weaponId = enumerator.Current.Key;
@@ -660,7 +660,7 @@ public partial class Global
     public void RefreshShopSchematics()
     {
         List<string> candidates = new List<string>();
-        Dictionary<string, WeaponSaveData>.Enumerator enumerator = AAAAAAAAAAAAAAAAAAAki.GetEnumerator();
+        Dictionary<string, WeaponSaveData>.Enumerator enumerator = weapons.GetEnumerator();
         string weaponId;
         KeyValuePair<string, WeaponSaveData> pair;
         while (enumerator.MoveNext())
@@ -708,21 +708,21 @@ public partial class Global
         // Previous offers are dropped before the new ones are added, so each new offer starts with
         // a buy count of 0. Candidates hold distinct keys, so Add cannot throw, provided weapon
         // ids and schematic item ids never collide.
-        AAAAAAAAAAAAAAAAAjb.Clear();
+        shopSchematics.Clear();
         for (int index = 0; index < offerCount; ++index)
         {
-            AAAAAAAAAAAAAAAAAjb.Add(candidates[index], new ShopSchematicSaveData(0));
+            shopSchematics.Add(candidates[index], new ShopSchematicSaveData(0));
         }
     }
 
     public void ResetShopSchematicStartTime([Optional] int addSeconds)
     {
-        AAAAAAAAAAAAAAAAAiz.shopSchematicStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        resourceSaveData.shopSchematicStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
 
     public bool IsShopSchematicTimeOver()
     {
-        int refreshSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAiw;
+        int refreshSeconds = GameData.Instance.m_etcInfo.shopSchematicRefreshSeconds;
         // Elapsed seconds are truncated to int before being compared with the configured refresh
         // interval.
         int elapsedSeconds = (int)Utils.GetElapsedTime(shopSchematicStartTime).TotalSeconds;
@@ -735,13 +735,13 @@ public partial class Global
 
     public void StartUltimatePack()
     {
-        AAAAAAAAAAAAAAAAAiz.isUltimatePackStarted = true;
+        resourceSaveData.isUltimatePackStarted = true;
         SaveResources();
     }
 
     public bool CanShowUltimatePack()
     {
-        if (!AAAAAAAAAAAAAAAAAiz.isUltimatePackStarted)
+        if (!resourceSaveData.isUltimatePackStarted)
         {
             return false;
         }
@@ -755,13 +755,13 @@ public partial class Global
 
     public void StartKillerPack()
     {
-        AAAAAAAAAAAAAAAAAiz.isKillerPackStarted = true;
+        resourceSaveData.isKillerPackStarted = true;
         SaveResources();
     }
 
     public bool CanShowKillerPack()
     {
-        if (!AAAAAAAAAAAAAAAAAiz.isKillerPackStarted)
+        if (!resourceSaveData.isKillerPackStarted)
         {
             return false;
         }
@@ -774,19 +774,19 @@ public partial class Global
 
     private void ResetRookiePackStartTime([Optional] int addSeconds)
     {
-        AAAAAAAAAAAAAAAAAiz.rookiePackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        resourceSaveData.rookiePackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
 
     public void StartRookiePack()
     {
-        AAAAAAAAAAAAAAAAAiz.isRookiePackStarted = true;
+        resourceSaveData.isRookiePackStarted = true;
         ResetRookiePackStartTime();
         SaveResources();
     }
 
     private bool CanShowRookiePackTime()
     {
-        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAAAAjg;
+        double durationSeconds = GameData.Instance.m_etcInfo.rookiePackPeriod;
         double elapsedSeconds = Utils.GetElapsedTime(rookiePackStartTime).TotalSeconds;
         // A negative elapsed time means the start time lies in the future, as can happen after
         // ResetRookiePackStartTime with a positive offset or a clock change. Up to 414 seconds
@@ -801,7 +801,7 @@ public partial class Global
 
     public bool CanShowRookiePack()
     {
-        if (!AAAAAAAAAAAAAAAAAiz.isRookiePackStarted)
+        if (!resourceSaveData.isRookiePackStarted)
         {
             return false;
         }
@@ -832,19 +832,19 @@ public partial class Global
 
     private void ResetDiegoPackStartTime([Optional] int addSeconds)
     {
-        AAAAAAAAAAAAAAAAAiz.diegoPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        resourceSaveData.diegoPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
 
     public void StartDiegoPack()
     {
-        AAAAAAAAAAAAAAAAAiz.isDiegoPackStarted = true;
+        resourceSaveData.isDiegoPackStarted = true;
         ResetDiegoPackStartTime();
         SaveResources();
     }
 
     private bool CanShowDiegoPackTime()
     {
-        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAje;
+        double durationSeconds = GameData.Instance.m_etcInfo.diegoPackPeriod;
         double elapsedSeconds = Utils.GetElapsedTime(diegoPackStartTime).TotalSeconds;
         // Same window as the rookie pack, but a start time up to 1060 seconds in the future is
         // tolerated before the pack is hidden.
@@ -857,7 +857,7 @@ public partial class Global
 
     public bool CanShowDiegoPack()
     {
-        if (!AAAAAAAAAAAAAAAAAiz.isDiegoPackStarted)
+        if (!resourceSaveData.isDiegoPackStarted)
         {
             return false;
         }
@@ -874,19 +874,19 @@ public partial class Global
 
     private void ResetCobraPackStartTime([Optional] int addSeconds)
     {
-        AAAAAAAAAAAAAAAAAiz.cobraPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
+        resourceSaveData.cobraPackStartTime = UnbiasedTime.Instance.UtcNow().AddSeconds(addSeconds);
     }
 
     public void StartCobraPack()
     {
-        AAAAAAAAAAAAAAAAAiz.isCobraPackStarted = true;
+        resourceSaveData.isCobraPackStarted = true;
         ResetCobraPackStartTime();
         SaveResources();
     }
 
     private bool CanShowCobraPackTime()
     {
-        double durationSeconds = GameData.Instance.m_etcInfo.AAAAAAAAAAAAAAAAAis;
+        double durationSeconds = GameData.Instance.m_etcInfo.cobraPackPeriod;
         double elapsedSeconds = Utils.GetElapsedTime(cobraPackStartTime).TotalSeconds;
         // Same window as the rookie pack, but a start time up to 613 seconds in the future is
         // tolerated before the pack is hidden.
@@ -899,7 +899,7 @@ public partial class Global
 
     public bool CanShowCobraPack()
     {
-        if (!AAAAAAAAAAAAAAAAAiz.isCobraPackStarted)
+        if (!resourceSaveData.isCobraPackStarted)
         {
             return false;
         }
@@ -916,7 +916,7 @@ public partial class Global
 
     public bool ContainMandatoryRadioDialogue(string startPoint)
     {
-        return AAAAAAAAAAAAAAAAAAAAjq.Contains(startPoint);
+        return mandatoryRadioDialogueList.Contains(startPoint);
     }
 
     /// <summary>
@@ -924,17 +924,17 @@ public partial class Global
     /// </summary>
     public void AddMandatoryRadioDialogue(string startPoint)
     {
-        if (AAAAAAAAAAAAAAAAAAAAjq.Contains(startPoint))
+        if (mandatoryRadioDialogueList.Contains(startPoint))
         {
             UnityEngine.Debug.LogError("already exist MandatoryRadioDialogue : " + startPoint);
         }
-        AAAAAAAAAAAAAAAAAAAAjq.Add(startPoint);
+        mandatoryRadioDialogueList.Add(startPoint);
         SaveMandatoryRadioDialogueList();
     }
 
     public bool ContainTransactionId(string transactionId)
     {
-        return AAAAAAAAAAAAAAAAAAAAjr.Contains(transactionId);
+        return receiptTransactionList.Contains(transactionId);
     }
 
     /// <summary>
@@ -946,11 +946,11 @@ public partial class Global
         {
             return;
         }
-        if (AAAAAAAAAAAAAAAAAAAAjr.Contains(transactionId))
+        if (receiptTransactionList.Contains(transactionId))
         {
             UnityEngine.Debug.LogWarning("[IAP] transactionId already exist. transactionId :" + transactionId);
         }
-        AAAAAAAAAAAAAAAAAAAAjr.Add(transactionId);
+        receiptTransactionList.Add(transactionId);
     }
 
     private void OnMemoryHackDetected()
