@@ -158,29 +158,29 @@ public class GameDataStore
     }
 
     /// <summary>
-    /// An unknown id throws KeyNotFoundException; the AAAAAAAAAAAAAAAAAAAAAiy array must be
+    /// An unknown id throws KeyNotFoundException; the chapter array must be
     /// non-empty.
     /// </summary>
     public string GetFirstChapterId(string difficultyId)
     {
-        return difficulties[difficultyId].AAAAAAAAAAAAAAAAAAAAAiy[0];
+        return difficulties[difficultyId].chapter[0];
     }
 
     public string GetDifficultyFirstChapter(string difficultyId)
     {
-        return difficulties[difficultyId].AAAAAAAAAAAAAAAAAAAAAiy[0];
+        return difficulties[difficultyId].chapter[0];
     }
 
     public string GetDifficultyLastChapter(string difficultyId)
     {
         var chapterInfo = difficulties[difficultyId];
-        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+        return chapterInfo.chapter[chapterInfo.chapter.Length - 1];
     }
 
     public string GetDifficultyLastChapterId(string difficultyId)
     {
         var chapterInfo = difficulties[difficultyId];
-        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+        return chapterInfo.chapter[chapterInfo.chapter.Length - 1];
     }
 
     public string GetFirstDifficultyId()
@@ -194,42 +194,42 @@ public class GameDataStore
     public string GetChapterLastStage(string chapterId)
     {
         var chapterInfo = chapters[chapterId];
-        return chapterInfo.AAAAAAAAAAAAAAAir[chapterInfo.AAAAAAAAAAAAAAAir.Length - 1];
+        return chapterInfo.stage[chapterInfo.stage.Length - 1];
     }
 
     public string GetChapterLastStageId(string chapterId)
     {
         var chapterInfo = chapters[chapterId];
-        return chapterInfo.AAAAAAAAAAAAAAAir[chapterInfo.AAAAAAAAAAAAAAAir.Length - 1];
+        return chapterInfo.stage[chapterInfo.stage.Length - 1];
     }
 
     public string GetDifficultyFirstChapterId(string difficultyId)
     {
         var chapterInfo = difficulties[difficultyId];
-        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[0];
+        return chapterInfo.chapter[0];
     }
 
     /// <summary>
-    /// Takes the last entry of the difficulty's AAAAAAAAAAAAAAAAAAAAAiy array; an empty array
+    /// Takes the last entry of the difficulty's chapter array; an empty array
     /// throws IndexOutOfRangeException.
     /// </summary>
     public string GetLastChapterId(string difficultyId)
     {
         var chapterInfo = difficulties[difficultyId];
-        return chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy[chapterInfo.AAAAAAAAAAAAAAAAAAAAAiy.Length - 1];
+        return chapterInfo.chapter[chapterInfo.chapter.Length - 1];
     }
 
     /// <summary>
-    /// chapterId must be a key of chapters, and its AAAAAAAAAAAAAAAir array must be non-empty.
+    /// chapterId must be a key of chapters, and its stage array must be non-empty.
     /// </summary>
     public string GetFirstStageId(string chapterId)
     {
-        return chapters[chapterId].AAAAAAAAAAAAAAAir[0];
+        return chapters[chapterId].stage[0];
     }
 
     public string GetChapterFirstStage(string chapterId)
     {
-        return chapters[chapterId].AAAAAAAAAAAAAAAir[0];
+        return chapters[chapterId].stage[0];
     }
 
     /// <summary>
@@ -239,6 +239,6 @@ public class GameDataStore
     public string GetLastStageId(string chapterId)
     {
         var stageInfo = chapters[chapterId];
-        return stageInfo.AAAAAAAAAAAAAAAir[stageInfo.AAAAAAAAAAAAAAAir.Length - 1];
+        return stageInfo.stage[stageInfo.stage.Length - 1];
     }
 }
