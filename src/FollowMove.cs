@@ -208,11 +208,7 @@ public class FollowMove : MonoBehaviour
 					}
 
 					//Move It
-					Vector3 nextPosition = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
-					// Stop at the target on each axis rather than stepping past it.
-					if ((nextPosition.x - targetPositionInverse.x) * direction.x > 0) nextPosition.x = targetPositionInverse.x;
-					if ((nextPosition.y - targetPositionInverse.y) * direction.y > 0) nextPosition.y = targetPositionInverse.y;
-					this.transform.position = nextPosition;
+					this.transform.position = StepTowardsTarget(beforePosition, direction);
 				}
 				else if (directionType == DirectionType.Four)
 				{ 
@@ -259,11 +255,7 @@ public class FollowMove : MonoBehaviour
 							break;
 					}
 					//Move It
-					Vector3 nextPosition = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
-					// Stop at the target on each axis rather than stepping past it.
-					if ((nextPosition.x - targetPositionInverse.x) * direction.x > 0) nextPosition.x = targetPositionInverse.x;
-					if ((nextPosition.y - targetPositionInverse.y) * direction.y > 0) nextPosition.y = targetPositionInverse.y;
-					this.transform.position = nextPosition;
+					this.transform.position = StepTowardsTarget(beforePosition, direction);
 				}
 
 				//Get direction angle for controll visual (more easy) 
@@ -274,6 +266,15 @@ public class FollowMove : MonoBehaviour
 
 			}
 		} 
+	}
+
+	// One step along direction that stops at the target on each axis rather than stepping past it.
+	Vector3 StepTowardsTarget(Vector3 beforePosition, Vector3 direction)
+	{
+		Vector3 nextPosition = Vector3.MoveTowards(beforePosition, beforePosition + direction, speed * forwardFactor * Time.deltaTime);
+		if ((nextPosition.x - targetPositionInverse.x) * direction.x > 0) nextPosition.x = targetPositionInverse.x;
+		if ((nextPosition.y - targetPositionInverse.y) * direction.y > 0) nextPosition.y = targetPositionInverse.y;
+		return nextPosition;
 	}
 
 	void SetTargetByMoveBoundary()
