@@ -279,9 +279,10 @@ public class AchievementManager {
         // one become open.
         ResetList();
 
-        if(!string.IsNullOrEmpty(achievementInfo.nextAchievementId)) {
-            // The next achievement may already have enough logged count from earlier play, so it
-            // is checked at once instead of waiting for a new event.
+        if(!string.IsNullOrEmpty(achievementInfo.nextAchievementId) && openedAchievementIdList.Contains(achievementInfo.nextAchievementId)) {
+            // The next achievement, once open and not yet completed, may already have enough
+            // logged count from earlier play, so it is checked at once instead of waiting for a
+            // new event.
             CheckCompleteCount(achievementInfo.nextAchievementId);
         }
     }

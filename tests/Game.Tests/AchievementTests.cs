@@ -65,6 +65,15 @@ public class AchievementTests : GameTest
         Global.Instance.IncreaseLog("DieInStage", 1, string.Empty);
         Assert.True(Global.Instance.ContainsAchievement("Ach_Open"));
         Assert.Contains("Ach_Completed", AchievementManager.Instance.GetOpenedList());
+
+        // Its follow-up (a long stay), completed before Ach_Open's reward is claimed, doesn't complete again on the
+        // claim.
+        Global.Instance.IncreaseLog("StayLongTime", 1, string.Empty);
+        Global.Instance.CompleteAchievement("Ach_Completed");
+        AchievementManager.Instance.ResetList();
+        int completions = Global.Instance.GetLogCount("Achievement");
+        AchievementManager.Instance.ReceiveReward("Ach_Open");
+        Assert.Equal(completions, Global.Instance.GetLogCount("Achievement"));
     }
 
     [Fact]
