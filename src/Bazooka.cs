@@ -63,11 +63,9 @@ public class Bazooka : SecondaryWeaponObject
             WeaponManager.secondaryBombId++;
  
             BaseObject monster = other.GetComponentInParent<BaseObject>();           
-            // If the collider has no BaseObject parent, the rocket stays visible and inactive
-            // without exploding until it is disabled.
-            if(monster == null) return;
-
-            monster.OnHit(new HitInfo(damage,transform.position, Vector3.up, 5f, WeaponManager.secondaryBombId,m_WeaponId));
+            // A collider with no BaseObject parent takes no hit, but the rocket still explodes on it.
+            if(monster != null)
+                monster.OnHit(new HitInfo(damage,transform.position, Vector3.up, 5f, WeaponManager.secondaryBombId,m_WeaponId));
 
             projectile.gameObject.SetActive(false);
             

@@ -196,6 +196,20 @@ public class PlayTests : GamePlayTest
     }
 
     [Fact]
+    public void ABazookaRocketThatHitsAWallExplodesThere()
+    {
+        EnterUlrichFight();
+        // The button charges the Bazooka; its rocket flies once the charge is full.
+        player.StartSecondaryWeaponByButton();
+        Assert.True(RunUntil(() => Object.FindObjectOfType<Bazooka>() != null, 6 * 60));
+        Bazooka rocket = Object.FindObjectOfType<Bazooka>();
+        Collider2D wall = new GameObject("wall").AddComponent<BoxCollider2D>();
+        rocket.gameObject.SendMessage("OnTriggerEnter2D", wall, SendMessageOptions.RequireReceiver);
+        Assert.False(rocket.projectile.activeSelf);
+        Assert.True(RunUntil(() => !rocket.gameObject.activeSelf, 120));
+    }
+
+    [Fact]
     public void PauseStopsTimeUntilTheBackKeyResumesAndItsMainMenuButtonLeavesTheStage()
     {
         Ulrich ulrich = EnterUlrichFight();
