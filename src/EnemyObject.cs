@@ -121,7 +121,7 @@ public class EnemyObject : MovingObject {
     }
 
     public void OnCameraShakeDown (float time) {
-        SceneSingleton<CameraManager>.Instance.ShakeDown (time, -50f);
+        SceneSingleton<CameraManager>.Instance.ShakeDown (time, 0.2f);
     }
 
     /// <summary>
@@ -129,15 +129,15 @@ public class EnemyObject : MovingObject {
     /// CameraManager unchanged.
     /// </summary>
     public void OnCameraShakingMode1 (float time) {
-        SceneSingleton<CameraManager>.Instance.Shake (time, 505, -294);
+        SceneSingleton<CameraManager>.Instance.Shake (time, 0.5f, 0.017f);
     }
 
     public void OnCameraShakingMode2 () {
-        SceneSingleton<CameraManager>.Instance.Shake (976, -1031, 969);
+        SceneSingleton<CameraManager>.Instance.Shake (1f, 0.5f, 0.017f);
     }
 
     public void OnCameraShakingMode3 (float time) {
-        SceneSingleton<CameraManager>.Instance.Shake (time, 196, 691);
+        SceneSingleton<CameraManager>.Instance.Shake (time, 0.2f, 0.017f);
     }
 
     public void SetEnemyController (EnemyController enemyController) {

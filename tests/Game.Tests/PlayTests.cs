@@ -210,6 +210,31 @@ public class PlayTests : GamePlayTest
     }
 
     [Fact]
+    public void TheBossAnimationEventsShakeTheCameraNearItsViewAndStop()
+    {
+        Ulrich ulrich = EnterUlrichFight();
+        Transform view = CameraManager.Instance.transform;
+        foreach (string hook in new[] { "OnCameraShakeDown", "OnCameraShakingMode1", "OnCameraShakingMode2", "OnCameraShakingMode3" })
+        {
+            // The clip's animation event, with the shake's time where the hook takes one.
+            if (hook == "OnCameraShakingMode2")
+            {
+                ulrich.SendMessage(hook);
+            }
+            else
+            {
+                ulrich.gameObject.SendMessage(hook, 0.5f, SendMessageOptions.RequireReceiver);
+            }
+            for (int frame = 0; frame < 30; frame++)
+            {
+                EngineLoop.Step();
+                Assert.True(view.localPosition.magnitude < 1.5f, hook);
+            }
+            Assert.True(RunUntil(() => view.localPosition == Vector3.zero, 90), hook);
+        }
+    }
+
+    [Fact]
     public void PauseStopsTimeUntilTheBackKeyResumesAndItsMainMenuButtonLeavesTheStage()
     {
         Ulrich ulrich = EnterUlrichFight();
