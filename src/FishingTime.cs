@@ -173,7 +173,8 @@ public class FishingTime : BonusStage
     // 상어에게 부딪혔을 때 호출되는 함수
     public void hitToShark()
     {
-        // This only clears the hooked fish. The fish that hit the shark regens itself.
+        // Called by the hooked fish when it hits a shark: this clears the hook, and the fish regens
+        // itself.
         m_CatchingFish = null;
         hook.SetCatchFish(m_CatchingFish);
         mentImageViewer.SetImage(failImage, 0.5f, null);

@@ -72,7 +72,10 @@ public class FishingTimeFish : FishingTimeShark
         if (collision.CompareTag("Obstacle"))   // hit의 Tag가 Obsatcle일 때(장애물과 충돌 시)
         {
             collision.GetComponent<Animator>().SetTrigger(MetaData.HideTrigger);
-            main.hitToShark();
+            // Only the hooked fish is lost from the hook; another fish that swims into a shark
+            // only goes back to its spawn point.
+            if (main.catchingFish == this)
+                main.hitToShark();
             Regen();
         }
         else if (collision.CompareTag("Player") && main.catchingFish == null)  // hit의 Tag가 Player일 때(낚싯줄 부분과 충돌 시)

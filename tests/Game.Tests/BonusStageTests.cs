@@ -109,6 +109,18 @@ public class BonusStageTests : GameTest
         Assert.True(RunUntil(() => stage.catchingFish == null, 60));
         Assert.Equal(fish.score, stage.score);
 
+        // Hooked again, it stays on the line while another fish swims into a shark (which hides), away from the line.
+        fish.gameObject.SendMessage("OnTriggerEnter2D", line, SendMessageOptions.RequireReceiver);
+        GameObject shark = new GameObject("shark");
+        shark.transform.position = new Vector3(50f, 0f, 0f);
+        shark.AddComponent<Animator>();
+        shark.tag = "Obstacle";
+        FishingTimeFish other = stage.GetComponentsInChildren<FishingTimeFish>()[1];
+        other.gameObject.SendMessage("OnTriggerEnter2D", shark.AddComponent<BoxCollider2D>(), SendMessageOptions.RequireReceiver);
+        Assert.Same(fish, stage.catchingFish);
+        Assert.True(RunUntil(() => stage.catchingFish == null, 60));
+        Assert.Equal(2 * fish.score, stage.score);
+
         // The fish that touch the line later are hooked and reeled the same way, until the time is up; the result pays
         // the score's gold; it, the high score and the spent cartridge are saved.
         RunToResult(stage);
