@@ -570,9 +570,12 @@ public partial class Global
         }
 
         List<String> items = GetSchematicItems();
-        if (items.Count > 0)
+        for (int i = 0; i < items.Count; ++i)
         {
-            return false;
+            if (CanAddSchematic(items[i], 1))
+            {
+                return false;
+            }
         }
 
         return true;

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -6,10 +7,12 @@ using Xunit;
 // from Title closed (its animation event), then the scene's data callback, OnLoadAll.
 public abstract class MainMenuTest : GameTest
 {
-    protected static void GotoMainMenu()
+    // setup: what the save holds before going there.
+    protected static void GotoMainMenu(Action setup = null)
     {
         LoadGameData();
         LoadSave();
+        setup?.Invoke();
         SceneLoader loader = GlobalUi.Instance.sceneLoader;
         EngineLoop.Step();
         loader.GotoMainMenu(SceneLoader.TransitionType.Door);

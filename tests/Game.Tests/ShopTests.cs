@@ -362,6 +362,32 @@ public class ShopTests : MainMenuTest
     }
 
     [Fact]
+    public void SchematicShopWithEveryPieceHeldShowsItsNotice()
+    {
+        // The shop open, every weapon's pieces held up to its full count (the pieces of weapons not yet owned among
+        // them), and the offers refreshed since: none.
+        GotoMainMenu(() =>
+        {
+            Global.Instance.AddNewMenuDialogue("ClearStageUlrich");
+            foreach (var pair in GameData.Instance.m_dicWeapon)
+            {
+                if (GameData.Instance.items.ContainsKey(pair.Key))
+                {
+                    Global.Instance.AddItem(pair.Key, pair.Value.upgradeList.Sum(upgrade => upgrade.schematicCount));
+                }
+            }
+            Global.Instance.RefreshShopSchematics();
+            Assert.Empty(Global.Instance.GetShopSchematics());
+        });
+
+        SchematicBuyPanel schematics = UnityEngine.Object.FindObjectOfType<WeaponBuyPanel>().GetComponentInChildren<SchematicBuyPanel>();
+        Assert.True(schematics.noticeObject.activeSelf);
+        Assert.Equal(GameData.Instance.texts["ShopUI_AllSchematicMax"], schematics.noticeText.text);
+        EngineLoop.RunFrames(60);
+        Assert.Empty(Global.Instance.GetShopSchematics());
+    }
+
+    [Fact]
     public void ShortFuelsAdGrantsNothingAndWithoutPlatinumTheCashShopOpens()
     {
         GotoMainMenu();
