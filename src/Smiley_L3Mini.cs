@@ -48,6 +48,7 @@ public class Smiley_L3Mini : EnemyObject
     public void OnStartJump()
     {
         m_IsInJump = true;
+        sortingOrder.childSortingOrderOffset = sortingOrderInJump;
     }
 
     protected override void SetInitAnimationState()
@@ -79,7 +80,6 @@ public class Smiley_L3Mini : EnemyObject
         invincible = false;
         // The single spawn body is swapped for the separate orbiting bodies, then the minion
         // starts bouncing.
-        sortingOrder.childSortingOrderOffset = sortingOrderInJump;
         bodyTransform.gameObject.SetActive(false);
         for (var i = 0; i < bodyArray.Length; i++)
         {
@@ -237,6 +237,7 @@ public class Smiley_L3Mini : EnemyObject
     public void OnStartJump2()
     {
         m_IsInJump = true;
+        sortingOrder.childSortingOrderOffset = sortingOrderInJump;
     }
 
     public void OnStopJump2()
