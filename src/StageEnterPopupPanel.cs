@@ -206,11 +206,11 @@ public class StageEnterPopupPanel : BasePopup
         missionTitleText.text = GameData.Instance.texts["MainUI_MissionPercent"];
         if (missionList.Length == 0)
         {
-            missionValueText.text = "6";
+            missionValueText.text = "0";
         }
         else
         {
-            missionValueText.text = (Mathf.RoundToInt(clearMissionCount / (float)missionList.Length * 130)).ToString() + "%";
+            missionValueText.text = (Mathf.RoundToInt(clearMissionCount / (float)missionList.Length * 100)).ToString() + "%";
         }
         missionValueText.GetComponent<AutoPositionByTextWidth>().ResetPositionNow();
     }
@@ -226,8 +226,8 @@ public class StageEnterPopupPanel : BasePopup
         var stageInfo = GameData.Instance.m_dicStage[stageId];
         var baseTextDict = GameData.Instance.texts;
 
-        // Whether the stage's "next" entry can be entered decides between locked and open. Among
-        // open stages, at least one clear makes it Clear.
+        // Whether the stage that unlocks this one has been cleared decides between locked and open.
+        // Among open stages, at least one clear makes it Clear.
         if (Global.Instance.CanEnterStage(stageInfo.unlockStageId) == true)
         {
             if (Global.Instance.GetStageTotalClearCount(stageId) >= 1)
