@@ -556,7 +556,7 @@ public class MetaData {
 	/// </summary>
 	public static readonly Vector2 DEFAULT_GRAVITY = new Vector2(0f, -9.81f);
 	/// <summary>
-	/// Set by WitchIdol when its time runs out (play itself runs at (0, -9.8)). No code gives another
+	/// Set by WitchIdol for its play (its time over puts (0, -9.8) back). No code gives another
 	/// value, so it is Unity's default gravity.
 	/// </summary>
 	public static readonly Vector2 Magical_Sosho_Gravity = new Vector2(0f, -9.81f);

@@ -47,8 +47,8 @@ public class WitchIdol : BonusStage
         base.StartGame();
         tileController.Init(moveSpeed);
         sachika.Init(sachikaJumpPower, maxJumpCount);
-        // Normal gravity during play; time over switches to the stage gravity from MetaData.
-        Physics2D.gravity = new Vector2(0, -9.8f);
+        // The stage gravity from MetaData during play; time over puts normal gravity back.
+        Physics2D.gravity = MetaData.Magical_Sosho_Gravity;
         m_GainJewelCount = 0;
         m_TotalMoveDistance = 0;
         sachika.ResetPosition();
@@ -59,7 +59,7 @@ public class WitchIdol : BonusStage
     protected override void StartGameTimeOver()
     {
         base.StartGameTimeOver();
-        Physics2D.gravity = MetaData.Magical_Sosho_Gravity;
+        Physics2D.gravity = new Vector2(0, -9.8f);
         sachika.StopPhysics();
         SetScore();
         mentImageViewer.SetImage(timeOverImage, 3f, GotoResult);
