@@ -607,6 +607,7 @@ public class Helga : EnemyObject
             StartEvade();
 
         } else {
+            m_EvadeForAttack3 = false;
             SetState(State.Attack3);
         }
 
@@ -735,6 +736,7 @@ public class Helga : EnemyObject
 
         m_AttackIndex = 0;
         m_IsInEvade = false;
+        m_EvadeForAttack3 = false;
 
         if (m_DamageState == DamageState.Normal) {
             m_Speed = speed;
