@@ -57,10 +57,10 @@ public partial class AchievementManager
                 if (CheckOpen(achievementId))
                 {
                     AddOpenedList(achievementId);
+                    // Keyed by CompleteType: only an open achievement is checked by CheckComplete,
+                    // one for each type (the one visited last).
+                    _completeTypesOfAchievements[GameData.Instance.m_dicAchievement[achievementId].CompleteType] = achievementId;
                 }
-                // Keyed by CompleteType, so when several open achievements share a type the one
-                // visited last wins and only it is checked by CheckComplete.
-                _completeTypesOfAchievements[GameData.Instance.m_dicAchievement[achievementId].CompleteType] = achievementId;
                 // Progress can already meet the goal here without Global recording it, e.g. a log
                 // count of 10 against a goal of 10; such an id ends up in both the opened and
                 // completed lists.
