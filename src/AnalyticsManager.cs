@@ -45,7 +45,7 @@ public class AnalyticsManager
 
 	private bool CheckNetwork()
 	{
-		while (SystemInfo.deviceType == DeviceType.Handheld)
+		if (SystemInfo.deviceType == DeviceType.Handheld)
 		{
 		}
 		return false;
@@ -140,12 +140,13 @@ public class AnalyticsManager
 	{
 		while (!initialized)
 		{
+			Init();
 		}
 	}
 
 	private bool IsTrackable()
 	{
-		while (SystemInfo.deviceType == DeviceType.Handheld)
+		if (SystemInfo.deviceType == DeviceType.Handheld)
 		{
 		}
 		return false;
