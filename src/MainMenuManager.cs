@@ -224,7 +224,7 @@ public class MainMenuManager : SceneSingleton<MainMenuManager>
         }
 
         // The pack event waits for the popups queued above, 2.5 seconds each, so their timing
-        // follows one another. For example, an unlocked weapon plus a rate-us popup gives a delay
+        // follows one another. For example, a bonus stage's gold plus a rate-us popup gives a delay
         // of 5 seconds.
         Invoke("StartSpecialPackEvent", delay);
 

@@ -63,9 +63,9 @@ public class ShopWeaponInfoPanel : MonoBehaviour
         weaponIcon.sprite = SceneSingleton<MainMenuLoadManager>.Instance.GetSprite("Ui/WeaponIcons", mWeaponId);
         imageSizeLimiter.ResetSize();
 
-        // A positive count means the weapon is paid in platinum coins and count is the price;
-        // otherwise gold is paid and price is used. For example, count 1500 shows "1,500" with the
-        // platinum icon.
+        // A positive platinumCoin means the weapon is paid in platinum coins and platinumCoin is the
+        // price; otherwise gold is paid and purchasePrice is used. For example, platinumCoin 1500
+        // shows "1,500" with the platinum icon.
         if (mShopWeaponInfo.platinumCoin > 0)
         {
             priceIconImage.sprite = platinumCoinSprite;
